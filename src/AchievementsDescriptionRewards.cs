@@ -1,6 +1,5 @@
 using System.Collections.Generic;
-using GameConfig;
-using UI.Battle;
+using static GameConfig;
 using UnityEngine;
 
 public class AchievementsDescriptionRewards : LanguageUtil

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GameEnum;
 
 /// <summary>
 /// Stats, skill tabs and active effects for one unit. Skill texts are cached per unit so switching

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using GameBattle.GameUtility;
-using Battle;
 using System;
 
 /// <summary>

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 
 using GameBattle.GameUtility;
-using Battle;
 
 /// <summary>
 /// Base for potions that appear after a countdown, grow Normal to Rare to SRare over turns, and

@@ -1,7 +1,5 @@
 using UnityEngine;
-using Constant;
 using Net;
-using GameDataEditor;
 using System.Collections;
 using System.Collections.Generic;
 using GameBattle;

@@ -1,7 +1,4 @@
 using UnityEngine;
-using Initialization;
-using Initialization.Battle;
-using roomdata_v2;
 using GameBattle;
 
 using CLerp = GameBattle.GameUtility.CLerp;

@@ -212,6 +212,18 @@ public partial class CommonManager
         LeagueFriendBattleResultOpponentLeftFromRoom, //フレンド対戦で相手が結果に進む前にルームから退出した
         LeagueFriendBattleCannotRematch, //フレンド再戦不可能
         AppleServerError, //Appleサーバーエラー、購入後の処理に失敗しました。<br>課金された場合は復帰後に「不明な購入」のリストから回収してください
+        NetworkError,               //! 通信に失敗しました。タイトルに戻ります。
+        TeamCostOverLocationClose,  //! チームコストが超過しているので移動できません
+        Team_Mission_Cost,          //! クエストのチームコストが超過しています
+        Mission_NotOpen,            //! クエストは開催されていません
+        Mission_Closed,             //! クエストは終了しました
+        Mission_MimtTimeOver,       //! クエストの制限時間を過ぎました
+        PvP_NotOpen,                //! 闘技場は開催されていません
+        PvP_Closed,                 //! 闘技場は終了しました
+        Gasha_NotOpen,              //! ガチャは開催されていません
+        Gasha_Abolish,              //! ガチャは終了しました
+        JewelShop_NotOpen,          //! ショップは開いていません
+        Home_ResPvPOut,             //! 闘技場から退出しました
         None
     }
 

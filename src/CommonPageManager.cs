@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Net;
 using Net.Unit;
 using System;
-using Effect;
 
 public partial class CommonPageManager : ManagerPageBase
 {

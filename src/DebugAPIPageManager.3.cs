@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using GameConfig;
+using static GameConfig;
 using Net;
 
 public partial class DebugAPIPageManager : ManagerPageBase {

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Wizard;
 using Net;
-using brameren;
 
 public partial class DebugAPIPageManager : ManagerPageBase
 {

@@ -2,7 +2,6 @@ using Net;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using UnityEngine;
-using GameDataEditor;
 using System;
 
 public partial class DebugAPIPageManager : ManagerPageBase

@@ -1,6 +1,4 @@
 using Net;
-using P31;
-using P31RestKit;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using DeviceKit.Data;
-using DSAS2014.Unit;
-using XD;
 
 public partial class DebugAPIPageManager : ManagerPageBase
 {

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using TownData;
-using ExternalMaster;
 
 [Serializable]
 public class GemLimitedData : IGemLimitedData

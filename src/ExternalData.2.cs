@@ -1,15 +1,8 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Storage;
-using Or2Json;
 using Prime31;
-using BattleMonster;
-using SRPG;
-using Network;
-using NetworkBinary;
 using Net;
-using GameUtility;
 
 public partial class ExternalData : SingleObject<ExternalData>
 {
@@ -695,10 +688,10 @@ public partial class ExternalData : SingleObject<ExternalData>
 		// restDayText.
 		if(string.IsNullOrEmpty(restDayText))
 		{
-			restDayText = ExternalData.GetLanguageData("system_463");		//あと{0}日
-			restHourText = ExternalData.GetLanguageData("system_464");		//あと{0}時間
-			restMiniteText = ExternalData.GetLanguageData("system_465");	//あと{0}分
-			restScondText = ExternalData.GetLanguageData("common_name_532");	//あと{0}秒
+			restDayText = GetLanguageData("system_463");		//あと{0}日
+			restHourText = GetLanguageData("system_464");		//あと{0}時間
+			restMiniteText = GetLanguageData("system_465");	//あと{0}分
+			restScondText = GetLanguageData("common_name_532");	//あと{0}秒
 		}
 
 		// Only the largest non-zero unit is shown. Example: 1 day 5 hours reads as one day, and
@@ -735,10 +728,10 @@ public partial class ExternalData : SingleObject<ExternalData>
 
 		if(string.IsNullOrEmpty(restDayText))
 		{
-			restDayText = ExternalData.GetLanguageData("system_463");		//あと{0}日
-			restHourText = ExternalData.GetLanguageData("system_464");		//あと{0}時間
-			restMiniteText = ExternalData.GetLanguageData("system_465");	//あと{0}分
-			restScondText = ExternalData.GetLanguageData("common_name_532");	//あと{0}秒
+			restDayText = GetLanguageData("system_463");		//あと{0}日
+			restHourText = GetLanguageData("system_464");		//あと{0}時間
+			restMiniteText = GetLanguageData("system_465");	//あと{0}分
+			restScondText = GetLanguageData("common_name_532");	//あと{0}秒
 		}
 
 		if(day > 0)
@@ -776,10 +769,10 @@ public partial class ExternalData : SingleObject<ExternalData>
 
 		if(string.IsNullOrEmpty(restGrayoutDayText))
 		{
-			restGrayoutDayText = ExternalData.GetLanguageData("system_721");		//{0}日後に再登場します
-			restGrayoutHourText = ExternalData.GetLanguageData("system_722");		//{0}時間後に再登場します
-			restGrayoutMiniteText = ExternalData.GetLanguageData("system_723");		//{0}分後に再登場します
-			restGrayoutScondText = ExternalData.GetLanguageData("system_724");		//{0}秒後に再登場します
+			restGrayoutDayText = GetLanguageData("system_721");		//{0}日後に再登場します
+			restGrayoutHourText = GetLanguageData("system_722");		//{0}時間後に再登場します
+			restGrayoutMiniteText = GetLanguageData("system_723");		//{0}分後に再登場します
+			restGrayoutScondText = GetLanguageData("system_724");		//{0}秒後に再登場します
 		}
 
 		if(day > 0)
@@ -826,7 +819,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 	/// <returns></returns>
 	public string getPurchaseItemAmountText( ushort _amount )
 	{
-		return string.Format( ExternalData.GetLanguageData( "common_name_269" ), _amount );
+		return string.Format( GetLanguageData( "common_name_269" ), _amount );
 	}
 
 	/// <summary>

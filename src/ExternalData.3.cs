@@ -2,9 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Net;
-using FarmData;
-using Tutorial;
-using SmartialMenu;
 using System.Linq;
 using String = System.String;
 

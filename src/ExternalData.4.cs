@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using System.Collections;
-using P31.Datamining;
 using Net;
 
 public partial class ExternalData : SingleObject<ExternalData>

@@ -5,8 +5,7 @@ using System.Linq;
 using ExitGames.Client.Photon;
 using ExitGames.Client.MultiplayCode;
 using ExitGames.Client.CodeUtil;
-using GameConfig;
-using Miscs;
+using static GameConfig;
 
 /** <summary>
   * 外部との通資に使用するデータまとめ.
@@ -638,7 +637,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 	}
 	
 	/** <summary>称号IDを取得する</summary> */
-	public uint GetTitleId(uint seasonId, uint titleId, int offset, bool inLeague)
+	public uint GetTitleId(uint seasonId, uint titleId, int offset, bool inLeague = false)
 	{
 		// An offset of 0 returns the input as is without any lookup.
 		if(offset == 0)

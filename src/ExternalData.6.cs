@@ -5,13 +5,7 @@ using System.Linq;
 using System.Text;
 using UnityEngine;
 using Net;
-using ServerParameter;
 using TS;
-using ServerDataDefine;
-using DeviceKit;
-using DeviceSystemUtil;
-using P31RestKit;
-using Save;
 
 public partial class ExternalData : SingleObject<ExternalData>
 {
@@ -916,14 +910,6 @@ public partial class ExternalData : SingleObject<ExternalData>
 
 
     #region 倍数パネル関連
-
-
-    #region フィールド
-
-    private List<MultiStampData> _multiStampDataList;
-    private List<GimmickData> _gimmickDataList;
-
-    #endregion
 
 
     #region メソッド

@@ -733,5 +733,48 @@ public partial class ExternalData : SingleObject<ExternalData>
 		{
 			Initialize();
 		}
+
+		public enum Result
+		{
+			Win = 1,
+			Lose = 2,
+			Draw = 3,
+		}
+
+		public LeagueFriendBattleRecordMatchingInfo(RtPvPLogCurrentData logCurrentData)
+		{
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			RtPvPPlayerInfoData playerData = logCurrentData.getOpponentInfo;
+			playerId = logCurrentData.player_id;
+			playerRank = playerData.rank;
+			playerName = logCurrentData.player_name;
+			public_id = 0;
+			seasonId = ed.selectedSeasonId;
+			leagueId = ed.GetLeagueId(playerData.title_id);
+			titleId = playerData.title_id;
+			titlePoint = playerData.title_pt;
+			rank = playerData.ranking;
+			rankPoint = playerData.ranking_pt;
+			rankFrame = logCurrentData.frame_id;
+			result = (Result)logCurrentData.result;
+			lastAccessDate = DateTime.Now;
+			charas = playerData.charas_list.ToArray();
+		}
+
+		public void Initialize()
+		{
+			playerId = 0;
+			playerRank = 1;
+			playerName = string.Empty;
+			public_id = 0;
+			seasonId = 0;
+			leagueId = 0;
+			titleId = 0;
+			titlePoint = 0;
+			rank = 0;
+			rankPoint = 0;
+			result = Result.Win;
+			charas = new Net.CharaData[0];
+		}
 	}
 }

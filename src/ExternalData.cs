@@ -248,7 +248,6 @@ public partial class ExternalData : SingleObject<ExternalData>
 	public bool isFriendBattle = false;		// 通常のリーグ戦ではない用フラグ
 
 	bool _isLeagueMatchingMask = false;
-	Net.MailData _selectMailData;
 
 	public LeagueBattleReport leagueBattleReport = new LeagueBattleReport();
 
@@ -514,4 +513,546 @@ public partial class ExternalData : SingleObject<ExternalData>
 		// that could actually be filled.
 		return openCount > closeCount ? closeCount : openCount;
 	}
+
+	#region 各マネージャーへの近道
+
+	public ResourceManager rm { get { return SingleObject<ResourceManager>.instance; } }
+	public NetworkManager nm { get { return SingleObject<NetworkManager>.instance; } }
+	public AssetBundleResource.ABRManager abrm { get { return SingleObject<AssetBundleResource.ABRManager>.instance; } }
+
+	#endregion
+
+	#region 設定・言語
+
+	/// <summary>効果音の音量(オプション設定)。設定がまだ無ければ 1</summary>
+	public float getSEVolume { get { return (userInfo != null) ? userInfo.se : 1.0f; } }
+
+	/// <summary>BGM の音量(オプション設定)。設定がまだ無ければ 1</summary>
+	public float getBgmVolume { get { return (userInfo != null) ? userInfo.bgm : 1.0f; } }
+
+	/// <summary>
+	/// 言語 ID から表示文字列を引く。読み込まれていない ID はそのまま返すので、書式文字列を直に渡してもよい
+	/// </summary>
+	public string GetLanguageData(string _languageId)
+	{
+		string text = null;
+		if (!string.IsNullOrEmpty(_languageId) && rm.getLanguageString != null && rm.getLanguageString.TryGetValue(_languageId, out text))
+		{
+			return text;
+		}
+		return _languageId;
+	}
+
+	#endregion
+
+	#region プレイヤー情報
+
+	public ulong getPlayerId { get { return (userInfo != null) ? userInfo.playerId : 0; } }
+
+	public string getPlayerName { get { return (userInfo != null && userInfo.playerData != null) ? userInfo.playerData.player_name : string.Empty; } }
+
+	private Net.PlayerStatusData playerStatus { get { return (userInfo != null && userInfo.playerData != null) ? userInfo.playerData.u_status : null; } }
+
+	public uint getPlayerRank { get { return (playerStatus != null) ? playerStatus.player_rank : 1; } }
+	public uint getPlayerJewel { get { return (playerStatus != null) ? playerStatus.jewel : 0; } }
+	public uint getPlayerCoin { get { return (playerStatus != null) ? playerStatus.coin : 0; } }
+	public uint getFriendPoint { get { return (playerStatus != null) ? playerStatus.friend_point : 0; } }
+
+	/// <summary>
+	/// 消費に使うポイントの所持数。限定石は ID ごとの所持数
+	/// </summary>
+	public uint getPlayerConsumePointMaxCap(GameConfig.PresentItemType _type, uint _limitedId = 0)
+	{
+		Net.PlayerStatusData status = playerStatus;
+		if (status == null) { return 0; }
+		switch (_type)
+		{
+			case GameConfig.PresentItemType.Jewel:			return status.jewel;
+			case GameConfig.PresentItemType.Gem:			return status.jewel_normal;
+			case GameConfig.PresentItemType.Gem_Rare:		return status.jewel_rare;
+			case GameConfig.PresentItemType.Gem_Special:	return status.jewel_special;
+			case GameConfig.PresentItemType.Coin:			return status.coin;
+			case GameConfig.PresentItemType.FriendPoint:	return status.friend_point;
+			case GameConfig.PresentItemType.Gem_Limited:
+			{
+				Net.JewelLimitedData limited;
+				if (userInfo.playerData.u_jewel_limited != null && userInfo.playerData.u_jewel_limited.TryGetValue(_limitedId.ToString(), out limited))
+				{
+					return limited.num;
+				}
+				return 0;
+			}
+		}
+		return 0;
+	}
+
+	/// <summary>所持キャラ(キーはキャラ番号)</summary>
+	public Dictionary<string, Net.CharaData> userCharas
+	{
+		get
+		{
+			if (userInfo == null || userInfo.playerData == null || userInfo.playerData.u_chara == null)
+			{
+				return new Dictionary<string, Net.CharaData>();
+			}
+			return userInfo.playerData.u_chara;
+		}
+	}
+
+	public Net.CharaData GetPlayerCharaData(ulong _chara_no)
+	{
+		Net.CharaData charaData;
+		if (userCharas.TryGetValue(_chara_no.ToString(), out charaData))
+		{
+			return charaData;
+		}
+		return null;
+	}
+
+	/// <summary>素材キャラの進化先(無ければ元の ID)</summary>
+	public uint GetMaterialNextCharaId(uint _chara_id)
+	{
+		Unit unit = GetUnit(_chara_id);
+		return (unit.nextId > 0) ? unit.nextId : _chara_id;
+	}
+
+	/// <summary>データが無いユニットの代わり</summary>
+	public Unit DummyUnit
+	{
+		get
+		{
+			if (_DummyUnit == null) { _DummyUnit = new Unit(); }
+			return _DummyUnit;
+		}
+	}
+
+	public List<UnitTypeData> getUnitTypeList { get { return unitTypeDataList; } }
+
+	/// <summary>復帰ユーザーかどうか(サーバーの復帰フラグ)</summary>
+	public bool isComebackUser { get { return userInfo != null && userInfo.playerData != null && userInfo.playerData.comeback_flag != 0; } }
+
+	#endregion
+
+	#region チュートリアル
+
+	/// <summary>この進行度に達するとチュートリアルは終わり</summary>
+	public const int TutorialEndProgress = 7;
+
+	public int getPlayerTutorialProgress { get { return (userInfo != null && userInfo.playerData != null) ? userInfo.playerData.tutorial_id : 0; } }
+	public int getPlayerNextTutorialProgress { get { return getPlayerTutorialProgress + 1; } }
+
+	public void SetPlayerTutorialProgress(int _progress)
+	{
+		if (userInfo == null || userInfo.playerData == null) { return; }
+		userInfo.playerData.tutorial_id = _progress;
+		userInfo.Save();
+	}
+
+	/// <summary>チュートリアルを終えていない</summary>
+	public bool isTutorialOpen { get { return getPlayerTutorialProgress < TutorialEndProgress; } }
+
+	/// <summary>チュートリアルを遊んでいる最中</summary>
+	public bool isNowTutorialPlay { get { return SingleObject<TutorialManager>.isInstance && SingleObject<TutorialManager>.instance.isTutorialPlay; } }
+
+	/// <summary>初心者アチーブメントが始まっている</summary>
+	public bool IsBeginnerAchievement { get { return userInfo != null && userInfo.isBeginnerAchievement; } }
+
+	public List<TutorialData> getCurrentTutorialList { get { return currentTutorialList; } }
+
+	/// <summary>
+	/// 読み込んだチュートリアルデータのうち、今の進行度のものを並べ直す
+	/// </summary>
+	public void LoadCurrentTutorialList()
+	{
+		int progress = getPlayerTutorialProgress;
+		currentTutorialList = (rm.tutorialDataList == null) ? new List<TutorialData>() : rm.tutorialDataList.FindAll(data => data.progress == progress);
+		tutorialIndex = 0;
+	}
+
+	#endregion
+
+	#region 画面間フラグ
+
+	public bool isMatched { get { return _isMatched; } set { _isMatched = value; } }
+	public bool isLeagueMatchingMask { get { return _isLeagueMatchingMask; } set { _isLeagueMatchingMask = value; } }
+	public void ResetLeagueMatchingMask() { _isLeagueMatchingMask = false; }
+
+	/// <summary>編成を変えた(サーバーへ送る必要がある)</summary>
+	public bool isMemberChange;
+
+	public bool isMemberChangeConnectSkillAnimFlag { get { return _isMemberChangeConnectSkillAnimFlag; } set { _isMemberChangeConnectSkillAnimFlag = value; } }
+
+	public int stageId { get { return (userInfo != null) ? userInfo.stageId : 0; } }
+
+	#endregion
+
+	#region ユニット選択
+
+	public void AddSelectCharaData(uint _chara_id, uint _chara_type, ulong _chara_no, int _location_id)
+	{
+		selectCharaList.Add(new SelectUICharaData(_chara_id, _chara_type, 1, _chara_no, _location_id));
+	}
+
+	public void ClearAllSelectCharaData()
+	{
+		selectCharaList.Clear();
+	}
+
+	/// <summary>
+	/// コストが上限を超えているミッション用編成の番号(1 から)。超えていなければ 0
+	/// </summary>
+	public int GetTeamCostOverDeckIndex()
+	{
+		if (userInfo == null || userInfo.playerData == null || userInfo.playerData.u_chara_team_mission == null) { return 0; }
+		int maxCost = userInfo.GetDeckCost();
+		foreach (KeyValuePair<string, Net.CharaTeamMissionData> pair in userInfo.playerData.u_chara_team_mission)
+		{
+			Net.CharaTeamMissionData team = pair.Value;
+			int cost = 0;
+			foreach (ulong charaNo in new ulong[] { team.member1_chara_no, team.member2_chara_no, team.member3_chara_no, team.member4_chara_no, team.member5_chara_no })
+			{
+				Net.CharaData charaData = GetPlayerCharaData(charaNo);
+				if (charaData != null) { cost += GetUnit(charaData.chara_id).cost; }
+			}
+			if (cost > maxCost)
+			{
+				int teamNo;
+				return int.TryParse(pair.Key, out teamNo) ? teamNo : 0;
+			}
+		}
+		return 0;
+	}
+
+	#endregion
+
+	#region ステージ・ミッション
+
+	/// <summary>ステージ ID からステージデータを探す(カテゴリを問わない)</summary>
+	public StageData GetStageData(int _stageId)
+	{
+		foreach (StageInfo.Stage stage in stageInfo.stages)
+		{
+			StageData data = stage.stageList.Find(p => p.id == _stageId);
+			if (data != null) { return data; }
+		}
+		return null;
+	}
+
+	public StageData GetStageData(GameConfig.StageCategory _category, int _stageId)
+	{
+		foreach (StageInfo.Stage stage in stageInfo.stages)
+		{
+			StageData data = stage.stageList.Find(p => p.id == _stageId && p.category == _category);
+			if (data != null) { return data; }
+		}
+		return null;
+	}
+
+	/// <summary>リーグ戦のステージ</summary>
+	public StageData GetLeagueStageData(uint _stageId)
+	{
+		return GetStageData((int)_stageId);
+	}
+
+	public MissionInfo GetMissionInfo(uint _missionId)
+	{
+		MissionInfo info;
+		return missionInfoList.TryGetValue(_missionId, out info) ? info : null;
+	}
+
+	/// <summary>配信情報 ID から配信情報を探す</summary>
+	public Net.StageOpenData GetOpenStageIdData(uint _stageOpenId)
+	{
+		if (nm.startUpData == null || nm.startUpData.m_mission_stage_open == null) { return null; }
+		foreach (Net.StageOpenData data in nm.startUpData.m_mission_stage_open.Values)
+		{
+			if (data.mission_stage_open_id == _stageOpenId) { return data; }
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// ステージの配信情報のうち、今開いているもの、無ければ次に開くものを返す
+	/// </summary>
+	public Net.StageOpenData GetOpenDataStageNearest(uint _stageId)
+	{
+		if (nm.startUpData == null || nm.startUpData.m_mission_stage_open == null) { return null; }
+		DateTime now = TimeUtility.GetNow();
+		Net.StageOpenData nearest = null;
+		foreach (Net.StageOpenData data in nm.startUpData.m_mission_stage_open.Values)
+		{
+			if (data.mission_stage_id != _stageId || data.ed_date < now) { continue; }
+			if (IsOpenStageConditions(data)) { return data; }
+			if (nearest == null || GetAgainDate(data, now) < GetAgainDate(nearest, now)) { nearest = data; }
+		}
+		return nearest;
+	}
+
+	/// <summary>リーグ戦ステージの配信情報</summary>
+	public Net.StageOpenData GetLeagueStageOpenData(uint _stageId)
+	{
+		return GetOpenDataStageNearest(_stageId);
+	}
+
+	#endregion
+
+	#region リーグ
+
+	public LeagueParamData leagueParamData
+	{
+		get
+		{
+			if (_leagueParamData == null) { _leagueParamData = new LeagueParamData(); }
+			return _leagueParamData;
+		}
+		set { _leagueParamData = value; }
+	}
+
+	public List<LeagueLeagueData> GetLeagueLeagueDatas() { return leagueLeagueDatas ?? new List<LeagueLeagueData>(); }
+	public List<LeagueTitleData> GetLeagueTitleDatas() { return leagueTitleDatas ?? new List<LeagueTitleData>(); }
+
+	public List<LeagueTitleRewardData> GetLeagueTitleRewardDatas(uint _seasonId)
+	{
+		List<LeagueTitleRewardData> datas;
+		return (leagueTitleRewardDatas != null && leagueTitleRewardDatas.TryGetValue(_seasonId, out datas)) ? datas : new List<LeagueTitleRewardData>();
+	}
+
+	public List<LeagueRankingData> GetLeagueRankingDatas(uint _seasonId)
+	{
+		List<LeagueRankingData> datas;
+		return (leagueRankingDatas != null && leagueRankingDatas.TryGetValue(_seasonId, out datas)) ? datas : new List<LeagueRankingData>();
+	}
+
+	private const string DamageToKey = "LeagueTotalDamageTo";
+	private const string DamageFromKey = "LeagueTotalDamageFrom";
+
+	/// <summary>相手に与えたダメージの合計(代入すると足し込む)</summary>
+	public int damageTo { get { return _damageTo; } set { _damageTo += value; } }
+	/// <summary>相手から受けたダメージの合計(代入すると足し込む)</summary>
+	public int damageFrom { get { return _damageFrom; } set { _damageFrom += value; } }
+
+	public void DamageReset()
+	{
+		_damageTo = 0;
+		_damageFrom = 0;
+		RecordTotalDamage();
+	}
+
+	/// <summary>中断に備えてダメージの合計を残す</summary>
+	public void RecordTotalDamage()
+	{
+		PlayerPrefs.SetInt(DamageToKey, _damageTo);
+		PlayerPrefs.SetInt(DamageFromKey, _damageFrom);
+	}
+
+	/// <summary>残しておいたダメージの合計を戻す</summary>
+	public void ReflectTotalDamage()
+	{
+		_damageTo = PlayerPrefs.GetInt(DamageToKey, 0);
+		_damageFrom = PlayerPrefs.GetInt(DamageFromKey, 0);
+	}
+
+	#endregion
+
+	#region 後片付け
+
+	private void ClearPlayerExternalData()
+	{
+		searchId = 0;
+		searchFriend = null;
+		selectCharaList.Clear();
+		_selectMixMaterialCharaList.Clear();
+		_unitIconBases.Clear();
+		_selectCharaData = null;
+		_beforeAwakeCharaData = null;
+		_longPressCharaDataDetail = null;
+		charaTeamMissionTemp = null;
+		charaTeamPvPTemp = null;
+		charaTeamTowerTemp = null;
+		charaTeamLeagueTemp = null;
+		_isMatched = false;
+		_isLeagueMatchingMask = false;
+		isMemberChange = false;
+		myLeagueTeam = null;
+		otherLeagueTeam = null;
+		_selectMailData = null;
+		u_rtpvp = new Dictionary<string, Net.RtPvPData>();
+		u_rtpvpPractice = new Net.RtPvPPracticeData();
+		currentTutorialList = new List<TutorialData>();
+		tutorialIndex = 0;
+	}
+
+	/// <summary>スプライト一覧のキャッシュを捨てる</summary>
+	private static void spriteListCacheClear()
+	{
+		foreach (SpriteFileList list in new SpriteFileList[] { ssUnitSpriteList, ssUnitMotionList, ssUnitTextureList, ssEffectList, ssCutInTextureList, ssBgSpriteList, ssGimmickSpriteList })
+		{
+			if (list != null) { list.CacheClear(); }
+		}
+	}
+
+	/// <summary>使った修練場チームを記録する(0 の所が空き)</summary>
+	public void UpdateUsedTowerTeam(uint _teamNo)
+	{
+		List<uint> used = new List<uint>(userInfo.towerUsedTeams);
+		used.RemoveAll(no => no == 0);
+		if (!used.Contains(_teamNo)) { used.Add(_teamNo); }
+		userInfo.towerUsedTeams = used.ToArray();
+		userInfo.Save();
+	}
+
+	#endregion
+
+	#region 種別
+
+	public enum FriendListType
+	{
+		List, Accept, Request, MailBox, FriendSelect, FriendInviteMailList, ChangeFrame,
+		ResultFriendRequest, LeagueResultRequest, LeagueTeamDetail, LeagueRecordMatching,
+		LeagueFriendBattleMatcing, LeagueFriendBattleResult, LeagueFriendBattleResultFriendRequest,
+	}
+
+	public enum PresentIconType { Unit, Item }
+
+	public enum ArenaDeckType { Location, Ohter }
+
+	public enum TabItemTypeLocation { Parameter, FieldSkill }
+
+	public enum TabItemTypePvPLocation { Parameter, FieldSkill }
+
+	/// <summary>リーグ解放の段階(数が大きいほど進んでいる)</summary>
+	public enum LeagueLockState { NotAchieved = 0, Locked, Achievement, Unlock, Open }
+
+	public enum LeagueBattleKind { Normal, TutorialBattle, TitlePromotion, LeaguePromotion, FriendBattle }
+
+	public enum LeagueRankingPlateType { League, Title }
+
+	public enum LeagueRankingType { TitleTotal, TitleMy, WorldTotal, WorldMy, WorldFriend, WorldRecordTotal }
+
+	public enum LeagueWorldRankingType { Title, World, Record }
+
+	public enum LeagueRankingRecordType { Off, On }
+
+	public enum MissionPlayMode { None, League, FriendBattle }
+
+	public enum PaymentItemType { GashaAdditionEvent }
+
+	public enum AchievementPopupState { before, opening, opened, closing, closed }
+
+	/// <summary>ランクオーバー実績の判定結果</summary>
+	enum SpecialRuleHitIsOverRankType { None, OK, NG, PAS, Error }
+
+	enum LoadGameDataPhase { Start, Master, Player, End }
+
+	/// <summary>リーグ戦に出る 1 チーム</summary>
+	public class LeagueTeam
+	{
+		public ulong playerID;
+		public string playerName = string.Empty;
+		public uint playerRank;
+		public uint titleId;
+		public uint titlePoint;
+		public uint frameId;
+		public int winningStreak;
+		public bool isTitlePromotedBattle;
+		public uint seasonId;
+		public uint totalLevel;
+		public Net.CharaData[] teamCharacters = new Net.CharaData[0];
+	}
+
+	/// <summary>過去シーズンの戦歴</summary>
+	public class LeagueRecordSeasonInfo
+	{
+		public uint seasonId;
+		public uint leagueId;
+		public uint titleId;
+		public uint titlePoint;
+		public uint rank;
+		public uint rankPoint;
+		public uint rankFrame;
+		public uint winCount;
+		public uint loseCount;
+		public uint drawCount;
+		public DateTime opDate;
+		public DateTime edDate;
+
+		public LeagueRecordSeasonInfo(Net.RtPvPLogPastData _data)
+		{
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			seasonId = _data.rtpvp_id;
+			leagueId = ed.GetLeagueId(_data.title_id);
+			titleId = _data.title_id;
+			titlePoint = _data.title_pt;
+			rank = _data.ranking;
+			rankPoint = _data.ranking_pt;
+			rankFrame = _data.frame_id;
+			winCount = _data.win_count;
+			loseCount = _data.lose_count;
+			drawCount = _data.draw_count;
+			opDate = _data.op_date;
+			edDate = _data.ed_date;
+		}
+	}
+
+	/// <summary>シーズンごとの世界ランキング</summary>
+	public class LeagueRankingWorldRecordInfo
+	{
+		public uint seasonId;
+		public DateTime opDate;
+		public DateTime edDate;
+		public int newsId;
+
+		public LeagueRankingWorldRecordInfo(Net.RtPvPOpenData _data)
+		{
+			seasonId = _data.rtpvp_id;
+			opDate = _data.op_date;
+			edDate = _data.ed_date;
+			newsId = _data.news_id;
+		}
+	}
+
+	/// <summary>ステージのクリア状況</summary>
+	public class MissionClearData
+	{
+		public uint mission_id;
+		public byte clear_flag;
+		public List<Net.MissionSubData> mission_sub = new List<Net.MissionSubData>();
+	}
+
+	/// <summary>ミッション結果画面の情報</summary>
+	public class MissionResultData
+	{
+		public uint missionId;
+		public uint getExp;
+		public uint getCoin;
+		public uint getFriendPoint;
+		public bool isClear;
+	}
+
+	/// <summary>サブミッションの条件ごとの達成値</summary>
+	public class SubMissionAchievementInfo
+	{
+		private readonly Dictionary<GameConfig.SubMissionConditionType, int> values = new Dictionary<GameConfig.SubMissionConditionType, int>();
+		public List<MissionInfo.SubMission> subMissions = new List<MissionInfo.SubMission>();
+
+		public SubMissionAchievementInfo() { }
+
+		public SubMissionAchievementInfo(List<MissionInfo.SubMission> _subMissions)
+		{
+			if (_subMissions != null) { subMissions = _subMissions; }
+		}
+
+		public int GetAchievementValue(GameConfig.SubMissionConditionType _type)
+		{
+			int value;
+			return values.TryGetValue(_type, out value) ? value : 0;
+		}
+
+		public void SetAchievementValue(GameConfig.SubMissionConditionType _type, int _value)
+		{
+			values[_type] = _value;
+		}
+	}
+
+	#endregion
 }

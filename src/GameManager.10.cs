@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using GameBattle;
-using AssetBundles;
 
 public partial class GameManager : MonoBehaviour {
 

@@ -5,9 +5,7 @@ using System.Linq;
 
 using UnityEngine;
 using GameBattle;
-using MapEditData;
-using MapEditEnum;
-using GameConfig;
+using static GameConfig;
 using Net;
 using BattleInfoConnecter;
 using BattlePvPConnecter;

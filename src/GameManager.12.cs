@@ -8,9 +8,8 @@ using UILabel = UILabel;
 
 using GameBattle;
 using Net;
-using AbstractTutorial;
 using ResultCarryOverDatas = BE.BattleEndCarryOverDataStore.ResultCarryOverDatas;
-using GameConfig;
+using static GameConfig;
 
 /// <summary>
 /// バトルをインスタンス化して紐付けするクラス

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using UnityEngine;
-using UnityStandardAssets.ImageEffects;
 using Net;
 using GameBattle;
 using GameBattle.GameUtility;

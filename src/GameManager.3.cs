@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using ExitGames.Client.MultiplayCode;
 using GameBattle;
 using UnityEngine;
-using Utility;
 
 public partial class GameManager : MonoBehaviour
 {

@@ -494,7 +494,7 @@ public partial class GameManager : MonoBehaviour
 	/// A null point lowers every item. With use set, every hit usable item is used and the list is
 	/// refreshed once afterwards.
 	/// </summary>
-	public void CheckItemPoint( Vector2? point, bool use )
+	public void CheckItemPoint( Vector2? point = null, bool use = false )
 	{
 		if( point.HasValue )
 		{

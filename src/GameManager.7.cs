@@ -2,14 +2,8 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Network;
-using Network.Model;
-using WebAPIRequest;
-using Network.EventData;
-using WebAPICommon;
 using System.Linq;
 using AssetBundleResource;
-using DragAndDrop;
 using GameBattle;
 
 

@@ -1,9 +1,6 @@
 using UnityEngine;
 using BattleScript;
-using Multiplay;
 using GameBattle;
-using Personal;
-using Assertion;
 using System.Linq;
 using System.Collections.Generic;
 using ExitGames.Client.MultiplayCode;

@@ -545,7 +545,7 @@ public partial class GameManager : MonoBehaviour {
 
 	/// <summary>前回引いた乱数が確率内ならtrueを返し、次の乱数を引きます</summary>
 	/// <param name="rate">確率(0～1)</param>
-	public bool IsTurnRandCheck(float rate) {
+	public bool IsTurnRandCheck(float rate = 0f) {
 		int v = turnRand;
 		turnRand = RandomRange(0, 10000);
 		return v < (int)(rate * 10000f);

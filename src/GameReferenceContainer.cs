@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityStandardAssets.ImageEffects;
 
 /// <summary>
 /// Holds the battle scene's references, assigned in the inspector. On destroy it frees the textures

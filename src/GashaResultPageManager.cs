@@ -1,11 +1,8 @@
 using UnityEngine;
-using Fabric;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using Net;
-using DeviceKit;
-using Rest.DataType.Gasha;
 using Rest.DataType.Drop;
 
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using AssetBundleResource;
-using AssetBundleManager;
 
 /// <summary>
 /// Shrinks the bar sprite horizontally by a 0 to 1 fraction of its starting scale.

@@ -1,5 +1,5 @@
 using UnityEngine;
-using GameConfig;
+using static GameConfig;
 
 /// <summary>
 /// プレゼント情報(API表記)のインターフェース

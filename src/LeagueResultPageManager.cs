@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using ExitGames.Client.MultiplayCode;
-using XlsClass;
-using LitJson;
 
 public class LeagueResultPageManager : ManagerPageBase
 {

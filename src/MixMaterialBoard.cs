@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using P31RestKit;
 
 /// <summary>
 /// 覚醒素材に渡すキャラの情報管理クラス

@@ -1,4 +1,3 @@
-using PlayerSettingData;
 using UnityEngine;
 
 public class NaviMessageWindow : LanguageUtil

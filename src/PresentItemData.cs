@@ -1,4 +1,4 @@
-using GameConfig;
+using static GameConfig;
 
 /// <summary>
 /// Present entry that can only be created through the public constructors. The fields are read-only

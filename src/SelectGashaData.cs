@@ -1,7 +1,6 @@
 using System;
 using Net;
 using UnityEngine;
-using dokan;
 
 /// <summary>
 /// ガチャ選択用データ

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using P31RestKit;
 
 
 [Serializable]

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Net;
-using Meltenor;
 
 /// <summary>
 /// Detail screen for one character: card art, stat/passive/skill tabs, favourite toggle, type icons

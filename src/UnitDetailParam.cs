@@ -1,6 +1,5 @@
 using UnityEngine;
 using Net;
-using Meltenor;
 
 public class UnitDetailParam : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDataEditor;
 using GameBattle;
 
 namespace BattleItem

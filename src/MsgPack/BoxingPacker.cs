@@ -84,6 +84,12 @@ namespace MsgPack
 				return;
 			}
 
+			if ( o is string )
+			{
+				writer.Write ((string)o);
+				return;
+			}
+
 			// Dictionaries are checked before arrays. The count is written first, then key and
 			// value pairs in enumeration order.
 			if ( o is IDictionary )

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using RewardCommon;
 using System.Linq;
 
 namespace Net{

@@ -1,6 +1,5 @@
 namespace Net{
 using System;
-using RewardCommon;
 	/// <summary>
 	///　キャラユニットデータ.
 	/// </summary>

@@ -1,0 +1,13 @@
+using System;
+
+/// <summary>
+/// 配列の小物
+/// </summary>
+public static class ArrayExtention
+{
+	/// <summary>配列に値が含まれているか(null の配列は含まない扱い)</summary>
+	public static bool Containts<T>(this T[] _array, T _value)
+	{
+		return _array != null && Array.IndexOf(_array, _value) >= 0;
+	}
+}

@@ -1,0 +1,35 @@
+using System;
+using System.Collections.Generic;
+
+namespace Net
+{
+	/// <summary>
+	/// ステージのマップごとのドロップ石
+	/// </summary>
+	[Serializable]
+	public class DropGemData
+	{
+		public uint map_id;
+		public uint[] gem;
+
+		public DropGemData()
+		{
+			Initialize();
+		}
+
+		/// <summary>サーバーから届いた辞書の各キーを読む</summary>
+		public DropGemData(object _value)
+		{
+			Initialize();
+			Dictionary<string, object> dic = _value as Dictionary<string, object>;
+			map_id = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "map_id" );
+		}
+
+		/// <summary>メンバの初期化</summary>
+		public void Initialize()
+		{
+			map_id = 0;
+			gem = new uint[0];
+		}
+	}
+}

@@ -1,0 +1,35 @@
+using System;
+using System.Collections.Generic;
+
+namespace Net
+{
+	/// <summary>
+	/// 結果送信時に除く(拾わなかった)ドロップ
+	/// </summary>
+	[Serializable]
+	public class ExcludeDropUnitData
+	{
+		public uint map_id;
+		public uint[] enemy;
+
+		public ExcludeDropUnitData()
+		{
+			Initialize();
+		}
+
+		/// <summary>サーバーから届いた辞書の各キーを読む</summary>
+		public ExcludeDropUnitData(object _value)
+		{
+			Initialize();
+			Dictionary<string, object> dic = _value as Dictionary<string, object>;
+			map_id = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "map_id" );
+		}
+
+		/// <summary>メンバの初期化</summary>
+		public void Initialize()
+		{
+			map_id = 0;
+			enemy = new uint[0];
+		}
+	}
+}

@@ -1,0 +1,48 @@
+using System;
+using System.Collections.Generic;
+
+namespace Net
+{
+	/// <summary>
+	/// 限定石ショップの商品マスタ
+	/// </summary>
+	[Serializable]
+	public class JewelShopLimitedMasterData
+	{
+		public uint jewel_shop_limited_id;
+		public uint jewel_limited_id;
+		public uint limit_count;
+		public ItemPackageData get_item_package;
+		public DateTime op_date;
+		public DateTime ed_date;
+
+		public JewelShopLimitedMasterData()
+		{
+			Initialize();
+		}
+
+		/// <summary>サーバーから届いた辞書の各キーを読む</summary>
+		public JewelShopLimitedMasterData(object _value)
+		{
+			Initialize();
+			Dictionary<string, object> dic = _value as Dictionary<string, object>;
+			jewel_shop_limited_id = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "jewel_shop_limited_id" );
+			jewel_limited_id = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "jewel_limited_id" );
+			limit_count = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "limit_count" );
+			if (dic != null && dic.ContainsKey("get_item_package")) { get_item_package = HttpConnect.DeserializeObjectToSingle<ItemPackageData>( dic, "get_item_package" ); }
+			op_date = HttpConnect.DeserializeObjectToKeyword<DateTime>( dic, "op_date" );
+			ed_date = HttpConnect.DeserializeObjectToKeyword<DateTime>( dic, "ed_date" );
+		}
+
+		/// <summary>メンバの初期化</summary>
+		public void Initialize()
+		{
+			jewel_shop_limited_id = 0;
+			jewel_limited_id = 0;
+			limit_count = 0;
+			get_item_package = new ItemPackageData();
+			op_date = default(DateTime);
+			ed_date = default(DateTime);
+		}
+	}
+}
