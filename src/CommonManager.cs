@@ -131,6 +131,7 @@ public partial class CommonManager : SingleObject<CommonManager>
     protected void Awake()
     {
 		campaignUIManager = new CampaignUIManager();
+		SingleObject<SceneManager>.instance.isCommonPage = true;
     }
 
     /// <summary>

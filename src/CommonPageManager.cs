@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Net;
-using Net.Unit;
 using System;
 
 public partial class CommonPageManager : ManagerPageBase

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using RewardCommon;
 using UnityEngine;
 
 /// <summary>
