@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 /// <summary>
 /// 配列の小物
@@ -9,5 +10,11 @@ public static class ArrayExtention
 	public static bool Containts<T>(this T[] _array, T _value)
 	{
 		return _array != null && Array.IndexOf(_array, _value) >= 0;
+	}
+
+	/// <summary>配列をリストにする</summary>
+	public static List<T> ToList<T>(T[] _array)
+	{
+		return new List<T>(_array);
 	}
 }

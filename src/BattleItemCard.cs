@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using GameBattle.GameUtility;
+using GameBattle;
 using System;
 
 /// <summary>

@@ -1,7 +1,8 @@
 using UnityEngine;
 using System;
 
-using GameBattle.GameUtility;
+using GameBattle;
+using static GameBattle.GameUtility;
 using BattleItem;
 
 [Serializable]

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 
-using GameBattle.GameUtility;
+using static GameBattle.GameUtility;
 
 /// <summary>
 /// Base for potions that appear after a countdown, grow Normal to Rare to SRare over turns, and

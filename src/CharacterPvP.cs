@@ -3,8 +3,6 @@ using GameBattle;
 
 using CLerp = GameBattle.GameUtility.CLerp;
 using MstBackSkill = GameBattle.BattleSkillEffect.MstBackSkill;
-using Gravity = UnitData.Gravity;
-using Attribute = UnitData.Attribute;
 
 public class CharacterPvP : CharacterUnit
 {

@@ -3455,7 +3455,7 @@ public class CharacterUnit : CharacterBase, MarkerManager.IMarkerPoint, ICalcula
 	//---------------------------------------//
 	//				 AI　詰め替え処理			 //
 	//---------------------------------------//
-	public void NearTargetDir(CharacterUnit focusUnit) {
+	public void NearTargetDir(CharacterUnit focusUnit = null) {
 		float distance = float.PositiveInfinity;
 		int isBoss = -1;
 		CharacterUnit near = null;

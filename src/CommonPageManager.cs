@@ -5,6 +5,322 @@ using System;
 
 public partial class CommonPageManager : ManagerPageBase
 {
+	#region ページマネージャー本体
+
+	/// <summary>
+	/// 各画面で共通しているコンポーネント(ヘッダー、フッター、タッチを止めるコライダー)
+	/// </summary>
+	[System.Serializable]
+	public class DataPageCommon
+	{
+		public CommonHeader header;
+		public CommonFooter footer;
+		/// <summary>共通ダイアログを開いている間、後ろの画面のタッチを止める</summary>
+		public BoxCollider systemCollider;
+		/// <summary>フッターのタッチを止める</summary>
+		public BoxCollider footerCollider;
+		/// <summary>画面遷移中のタッチを止める</summary>
+		public BoxCollider transitMask;
+
+		public void SystemColliderEnable(bool _enabled)
+		{
+			if (systemCollider != null) systemCollider.enabled = _enabled;
+		}
+
+		public void FooterColliderEnable(bool _enabled)
+		{
+			if (footerCollider != null) footerCollider.enabled = _enabled;
+		}
+
+		public void SetTransitMaskCollider(bool _enabled)
+		{
+			if (transitMask != null) transitMask.enabled = _enabled;
+		}
+	}
+
+	/// <summary>
+	/// キャラを並べて確認するダイアログ(合成の確認など)
+	/// ウィンドウの本文の下にユニットアイコンを grid に並べる。
+	/// </summary>
+	[System.Serializable]
+	public class DataPageCharaListConfirm : CommonDialogSetting
+	{
+		public GameObject unitIconPrefab;
+		public GameObject unitIconTexturePrefab;
+		public UIGrid grid;
+
+		/// <summary>キャラ(所持キャラの番号)のアイコンを並べる</summary>
+		public void Initialize(List<ulong> _charaList, UISprite _windowBg)
+		{
+			ClearGrid();
+			for (int i = 0; i < _charaList.Count; ++i)
+			{
+				string charaKey = _charaList[i].ToString();
+				if (ed.userCharas.ContainsKey(charaKey))
+				{
+					var chara = new CharaData();
+					chara.chara_id = ed.userCharas[charaKey].chara_id;
+					CreateIcon().EditUnitData(true, true, false, chara, false, false, UnitIconBase.SortType.None);
+				}
+				else
+				{
+					CreateIcon().SetEject(false, -1);
+				}
+			}
+			LayoutGrid(_windowBg);
+		}
+
+		/// <summary>素材(キャラID と数)のアイコンを並べる(デッキ用)</summary>
+		public void Initialize(List<CharaMaterialData> _charaList, UISprite _windowBg)
+		{
+			ClearGrid();
+			for (int i = 0; i < _charaList.Count; ++i)
+			{
+				var chara = new CharaData();
+				chara.chara_id = _charaList[i].chara_id;
+				CreateIcon().EditUnitData(true, true, false, chara, false, false, UnitIconBase.SortType.None);
+			}
+			LayoutGrid(_windowBg);
+		}
+
+		UnitIconBase CreateIcon()
+		{
+			var unitIcon = ResourceManager.CreateObject<UnitIconBase>(unitIconPrefab, grid.transform);
+			unitIcon.iconTexture = ResourceManager.CreateObject<UITexture>(unitIconTexturePrefab, unitIcon.transform);
+			return unitIcon;
+		}
+
+		void ClearGrid()
+		{
+			NGUITools.DestroyChildren(grid.transform);
+		}
+
+		/// <summary>アイコンを並べ直し、並んだ行の分だけウィンドウを高くする</summary>
+		void LayoutGrid(UISprite _windowBg)
+		{
+			grid.Reposition();
+			int count = grid.transform.childCount;
+			int perLine = grid.maxPerLine > 0 ? grid.maxPerLine : Mathf.Max(count, 1);
+			int lines = (count + perLine - 1) / perLine;
+			if (_windowBg != null)
+			{
+				_windowBg.height += (int)(grid.cellHeight * lines);
+			}
+		}
+	}
+
+	public DataPageCommon dataPageCommon = new DataPageCommon();
+
+	public Transform rootPageConnecting;
+	public Transform rootPageNetworkError;
+	public Transform rootPageLoading;
+	public Transform rootPageDialogWindow;
+	public Transform rootPageCustumDialogWindow;
+	public Transform rootPageConfirmDialogWindow;
+	public Transform rootPageConfirmFrameWindow;
+	public Transform rootPageFrameWindow;
+	public Transform rootPageFriendDialogWindow;
+	public Transform rootPageCharaListFullDialogWindow;
+	public Transform rootPageMixFavoriteConfirm;
+	public Transform rootPageMixRareConfirm;
+	public Transform rootPageMultiStamp;
+	public Transform rootPageAgreement;
+	public Transform rootPageAgreementConfirm;
+	public Transform rootPagePaymentItem;
+	public Transform rootPageCommonScrollWindow;
+	public Transform rootPageOtherMenuHelpDescription;
+	public Transform rootPageOtherMenuSetting;
+	public Transform rootPageRoomIDInputWindow;
+	public Transform rootPageRoomGimmickWindow;
+	public Transform rootPageNested1Window;
+	public Transform rootPageNested2Window;
+	public Transform rootPageCommonLeagueMatching;
+	public Transform rootPageLeagueResetDialogWindow;
+	public Transform rootPageChangeFrameInfoWindow;
+	public Transform rootPageCommonSortFilterWindow;
+
+	public CommonPageConnecting.DataPageConnecting dataPageConnecting = new CommonPageConnecting.DataPageConnecting();
+	public DataPageNetworkError dataPageNetworkError = new DataPageNetworkError();
+	public CommonDialogSetting dataPageDialogWindow = new CommonDialogSetting();
+	public CommonDialogSetting dataPageCustumDialogWindow = new CommonDialogSetting();
+	public CommonDialogSetting dataPageConfirmDialogWindow = new CommonDialogSetting();
+	public CommonDialogSetting dataPageConfirmFrameWindow = new CommonDialogSetting();
+	public CommonDialogSetting dataPageFrameWindow = new CommonDialogSetting();
+	public DataPageFriendDialogWindow dataPageFriendDialogWindow = new DataPageFriendDialogWindow();
+	public DataPageCharaListFullDialogWindow dataPageCharaListFullDialogWindow = new DataPageCharaListFullDialogWindow();
+	public DataPageMixFavoriteConfirm dataPageMixFavoriteConfirm = new DataPageMixFavoriteConfirm();
+	public DataPageMixRareConfirm dataPageMixRareConfirm = new DataPageMixRareConfirm();
+	public DataPageMultiStamp dataPageMultiStamp = new DataPageMultiStamp();
+	public CommonDialogSetting dataPageAgreement = new CommonDialogSetting();
+	public CommonDialogSetting dataPageAgreementConfirm = new CommonDialogSetting();
+	public CommonDialogSetting dataPagePaymentItem = new CommonDialogSetting();
+	public DataPageCommonScrollWindow dataPageCommonScrollWindow = new DataPageCommonScrollWindow();
+	public DataDescription dataDescription = new DataDescription();
+	public DataPageOtherMenuSetting dataPageOtherMenuSetting = new DataPageOtherMenuSetting();
+	public DataPageRoomIDInputWindow dataPageRoomIDInputWindow = new DataPageRoomIDInputWindow();
+	public CommonDialogSetting dataPageRoomGimmickWindow = new CommonDialogSetting();
+	public DataPageNestedWindow dataPageNested1Window = new DataPageNestedWindow();
+	public DataPageNestedWindow dataPageNested2Window = new DataPageNestedWindow();
+	public DataPageCommonLeagueMatching dataPageCommonLeagueMatching = new DataPageCommonLeagueMatching();
+	public DataPageLeagueResetDialogWindow dataPageLeagueResetDialogWindow = new DataPageLeagueResetDialogWindow();
+	public DataPageChangeFrameInfoWindow dataPageChangeFrameInfoWindow = new DataPageChangeFrameInfoWindow();
+	public CommonDialogSetting dataPageCommonSortFilterWindow = new CommonDialogSetting();
+
+	public PageIn pageIn;
+	public PageOut pageOut;
+	public CommonPageConnecting pageConnecting;
+	public PageNetworkError pageNetworkError;
+	public PageLoading pageLoading;
+	public PageDialogWindow pageDialogWindow;
+	public PageCustumDialogWindow pageCustumDialogWindow;
+	public PageConfirmDialogWindow pageConfirmDialogWindow;
+	public PageConfirmFrameWindow pageConfirmFrameWindow;
+	public PageFrameWindow pageFrameWindow;
+	public PageFriendDialogWindow pageFriendDialogWindow;
+	public PageCharaListFullDialogWindow pageCharaListFullDialogWindow;
+	public PageMixFavoriteConfirm pageMixFavoriteConfirm;
+	public PageMixRareConfirm pageMixRareConfirm;
+	public PageMultiStamp pageMultiStamp;
+	public PageAgreement pageAgreement;
+	public PageAgreementConfirm pageAgreementConfirm;
+	public PagePaymentItem pagePaymentItem;
+	public PageCommonScrollWindow pageCommonScrollWindow;
+	public PageOtherMenuHelpDescription pageOtherMenuHelpDescription;
+	public PageOtherMenuSetting pageOtherMenuSetting;
+	public PageRoomIDInputWindow pageRoomIDInputWindow;
+	public PageRoomGimmickWindow pageRoomGimmickWindow;
+	public PageNestedWindow pageNested1Window;
+	public PageNestedWindow pageNested2Window;
+	public PageCommonLeagueMatching pageCommonLeagueMatching;
+	public PageLeagueResetDialogWindow pageLeagueResetDialogWindow;
+	public PageChangeFrameInfoWindow pageChangeFrameInfoWindow;
+	public PageCommonSortFilterWindow pageCommonSortFilterWindow;
+
+	public override void Awake()
+	{
+		base.Awake();
+
+		pages.AddPage(pageIn = new PageIn(this, null));
+		pages.AddPage(pageOut = new PageOut(this, null));
+		pages.AddPage(pageConnecting = new CommonPageConnecting(this, rootPageConnecting));
+		pages.AddPage(pageNetworkError = new PageNetworkError(this, rootPageNetworkError));
+		pages.AddPage(pageLoading = new PageLoading(this, rootPageLoading));
+		pages.AddPage(pageDialogWindow = new PageDialogWindow(this, rootPageDialogWindow));
+		pages.AddPage(pageCustumDialogWindow = new PageCustumDialogWindow(this, rootPageCustumDialogWindow));
+		pages.AddPage(pageConfirmDialogWindow = new PageConfirmDialogWindow(this, rootPageConfirmDialogWindow));
+		pages.AddPage(pageConfirmFrameWindow = new PageConfirmFrameWindow(this, rootPageConfirmFrameWindow));
+		pages.AddPage(pageFrameWindow = new PageFrameWindow(this, rootPageFrameWindow));
+		pages.AddPage(pageFriendDialogWindow = new PageFriendDialogWindow(this, rootPageFriendDialogWindow));
+		pages.AddPage(pageCharaListFullDialogWindow = new PageCharaListFullDialogWindow(this, rootPageCharaListFullDialogWindow));
+		pages.AddPage(pageMixFavoriteConfirm = new PageMixFavoriteConfirm(this, rootPageMixFavoriteConfirm));
+		pages.AddPage(pageMixRareConfirm = new PageMixRareConfirm(this, rootPageMixRareConfirm));
+		pages.AddPage(pageMultiStamp = new PageMultiStamp(this, rootPageMultiStamp));
+		pages.AddPage(pageAgreement = new PageAgreement(this, rootPageAgreement));
+		pages.AddPage(pageAgreementConfirm = new PageAgreementConfirm(this, rootPageAgreementConfirm));
+		pages.AddPage(pagePaymentItem = new PagePaymentItem(this, rootPagePaymentItem));
+		pages.AddPage(pageCommonScrollWindow = new PageCommonScrollWindow(this, rootPageCommonScrollWindow));
+		pages.AddPage(pageOtherMenuHelpDescription = new PageOtherMenuHelpDescription(this, rootPageOtherMenuHelpDescription));
+		pages.AddPage(pageOtherMenuSetting = new PageOtherMenuSetting(this, rootPageOtherMenuSetting));
+		pages.AddPage(pageRoomIDInputWindow = new PageRoomIDInputWindow(this, rootPageRoomIDInputWindow));
+		pages.AddPage(pageRoomGimmickWindow = new PageRoomGimmickWindow(this, rootPageRoomGimmickWindow));
+		pages.AddPage(pageNested1Window = new PageNestedWindow(this, rootPageNested1Window, TransitMode.Common_Nested1Window, dataPageNested1Window));
+		pages.AddPage(pageNested2Window = new PageNestedWindow(this, rootPageNested2Window, TransitMode.Common_Nested2Window, dataPageNested2Window));
+		pages.AddPage(pageCommonLeagueMatching = new PageCommonLeagueMatching(this, rootPageCommonLeagueMatching));
+		pages.AddPage(pageLeagueResetDialogWindow = new PageLeagueResetDialogWindow(this, rootPageLeagueResetDialogWindow));
+		pages.AddPage(pageChangeFrameInfoWindow = new PageChangeFrameInfoWindow(this, rootPageChangeFrameInfoWindow));
+		pages.AddPage(pageCommonSortFilterWindow = new PageCommonSortFilterWindow(this, rootPageCommonSortFilterWindow));
+	}
+
+	/// <summary>
+	/// 共通ページを遷移する。通信エラーへは再実行の処理を渡して開く。
+	/// </summary>
+	public void NextPage(TransitMode _transitMode, System.Action _retryCallback = null)
+	{
+		if (_transitMode == TransitMode.Common_NetworkError)
+		{
+			pageNetworkError.Open(_retryCallback);
+			return;
+		}
+		TransitPage(_transitMode);
+	}
+
+	/// <summary>設定ダイアログを開く</summary>
+	public void OpenMenuSettingDialog(bool _isLanguage, bool _isPushEnabele, System.Action _callback)
+	{
+		pageOtherMenuSetting.Open(_isLanguage, _isPushEnabele, _callback);
+	}
+
+	/// <summary>フレンド対戦のルーム ID を入力するダイアログを開く。決定で _callback</summary>
+	public void OpenFriendBattleIDSetting(System.Action _callback)
+	{
+		pageRoomIDInputWindow.Open(_callback);
+	}
+
+	#region ボタン
+	public void OnClickErrorWindow()
+	{
+		SingleObject<AudioManager>.instance.SE_UI_play(AudioManager.SE_Type.SE_SELECT, ed.getSEVolume);
+		System.Action retry = dataPageNetworkError.retryCallback;
+		dataPageNetworkError.retryCallback = null;
+		if (retry != null)
+		{
+			// 呼び出し元の通信をやり直す
+			pageNetworkError.Retry();
+			retry();
+		}
+		else
+		{
+			pageIn.Open();
+		}
+	}
+
+	public void OnClickFriendDialogYes()
+	{
+		SingleObject<SceneManager>.instance.ClearBackKeyCallback();
+		dataPageFriendDialogWindow.OnClickYes(pageFriendDialogWindow.Close);
+	}
+
+	public void OnClickFriendDialogNo()
+	{
+		SingleObject<SceneManager>.instance.ClearBackKeyCallback();
+		dataPageFriendDialogWindow.OnClickNo(pageFriendDialogWindow.Close);
+	}
+
+	public void OnClickMixFavoriteConfirm()
+	{
+		dataPageMixFavoriteConfirm.OnClickYes(pageMixFavoriteConfirm.Close);
+	}
+
+	public void OnClickMixRareConfirmOk()
+	{
+		dataPageMixRareConfirm.OnClickYes(pageMixRareConfirm.Close);
+	}
+
+	public void OnClickMixRareConfirmNo()
+	{
+		dataPageMixRareConfirm.OnClickNo(pageMixRareConfirm.Close);
+	}
+
+	public void OnClickLeagueResetDialogOK()
+	{
+		SingleObject<SceneManager>.instance.ClearBackKeyCallback();
+		dataPageLeagueResetDialogWindow.OnClickYes(pageLeagueResetDialogWindow.Close);
+	}
+
+	public void OnClickPaymentItemOk()
+	{
+		pagePaymentItem.OnClickOk();
+	}
+
+	public void OnClickCloseOtherMenuHelpDescription()
+	{
+		SingleObject<AudioManager>.instance.SE_UI_play(AudioManager.SE_Type.SE_CANCEL_AUDIO, ed.getSEVolume);
+		pageOtherMenuHelpDescription.Close();
+	}
+	#endregion
+
+	#endregion
+
 	#region PageCharaListFullDialogWindow
 
 	// PageCharaListFullDialogWindow

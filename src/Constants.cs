@@ -698,6 +698,9 @@ public enum TransitMode
     Debug_GashaCountResetWindow,
     Debug_ModStepGashaWindow,
     Debug_NinkaiLockStateWindow,
+    Debug_CharacterStatus,
+    Debug_CharacterEnhanced,
+    Debug_BonusCharaSelect,
 
     //---Transit_Page最大値
     Transit_Page_Max = 90038

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using RestAPI;
-using Network;
 
 public partial class DebugAPIPageManager : ManagerPageBase
 {

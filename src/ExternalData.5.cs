@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ExitGames.Client.Photon;
 using ExitGames.Client.MultiplayCode;
-using ExitGames.Client.CodeUtil;
 using static GameConfig;
 
 /** <summary>

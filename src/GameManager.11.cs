@@ -7,11 +7,7 @@ using UnityEngine;
 using GameBattle;
 using static GameConfig;
 using Net;
-using BattleInfoConnecter;
-using BattlePvPConnecter;
-using BattlePvEConnecter;
-using BattleRaidBossConnecter;
-using ExtraBattleConnecter;
+using static BattleInfoConnecter;
 
 using Random = UnityEngine.Random;
 

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using CircleData = Gimmick.CircleData;
-using Net = GameBattle.GameNetwork;
 using GameBattle;
 
 public partial class GameManager : MonoBehaviour

@@ -24,6 +24,19 @@ public partial class TutorialPageManager : ManagerPageBase
 
 	public BoxCollider touchMaskCollider;
 
+	/// <summary>
+	/// Parent of the tutorial overlay (mask, focus frames, collider and cursor).
+	/// </summary>
+	public Transform contents;
+
+	public TutorialManager tutorial
+	{
+		get
+		{
+			return SingleObject<TutorialManager>.instance;
+		}
+	}
+
 	public Transform rootPageNaviCharaMessageLeft;
 
 	public Transform rootPageNaviCharaMessageRight;

@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using BattleScript;					//スクリプト情報
 using BattleCompute;				//戦闘演算構造
-using BossBoost;					//ボスブースト
 using AIPattern;					//AIパターン
 using AIReactiveType = AIPattern.AIReactiveType.Flag;//AIリアクション
 using Params = AIPattern.Params;	//AIパターン

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using GameBattle.GameUtility;
+using static GameBattle.GameUtility;
 
 namespace BattleItem
 {

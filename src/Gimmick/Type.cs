@@ -5,6 +5,24 @@ using System.Collections.Generic;
 namespace Gimmick
 {
     /// <summary>
+    /// ギミックの種類。Create.Get が種類ごとの処理クラスを作る。
+    /// </summary>
+    public enum Type
+    {
+        Poison = 0,     //!< 毒
+        ChakraDmg,      //!< チャクラ減少
+        ChangeBind,     //!< 交代不能
+        Bind,           //!< 行動不能
+        Damage,         //!< ダメージ
+        Heal,           //!< 回復
+        AttrBoost,      //!< 属性強化
+        Invalid,        //!< ギミック無効
+        Barrier,        //!< バリア
+        ScapeGoat,      //!< 確率回避
+        ChakraHeal,     //!< チャクラ回復
+    }
+
+    /// <summary>
     /// A marker placement for a gimmick on the map.
     /// </summary>
     [Serializable]

@@ -1,0 +1,21 @@
+using System;
+
+/// <summary>
+/// アビリティ（特性）のデータ
+/// </summary>
+[Serializable]
+public class AbilitySkill
+{
+	public uint id = 0;
+
+	/// <summary>アビリティ名翻訳文字列ID</summary>
+	public string nameLangId = string.Empty;
+
+	/// <summary>効果スクリプト（BattleScript.AbilityBuff で読む）</summary>
+	public string script = string.Empty;
+
+	public AbilitySkill Clone()
+	{
+		return (AbilitySkill)MemberwiseClone();
+	}
+}

@@ -1,0 +1,1 @@
+namespace Net { public class BattleInterruptedData { } }

@@ -1,0 +1,1 @@
+public partial class RewardCommon { public class Unit {} public enum RewardItemType {} }
