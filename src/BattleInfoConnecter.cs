@@ -220,6 +220,12 @@ public class BattleInfoConnecter : SingleObject<BattleInfoConnecter>
 
 	private void OnEvent(byte code, int senderActorNumber, object content)
 	{
+		// バトルが終わって破棄された後は受け取らない
+		if (!this)
+		{
+			mm.Client.onEvent -= OnEvent;
+			return;
+		}
 		if (code >= MultiplayClient.EventSyncKey || code < EventInfo || code > EventThinkTime) return;
 		receivedCodes.Enqueue(code);
 		received.Enqueue(new KeyValuePair<int, object[]>(senderActorNumber, (object[])content));

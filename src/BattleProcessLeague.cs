@@ -11,7 +11,7 @@ using Gimmick;
 
 public partial class GameManager
 {
-	private partial class BattleProcessLeague : IBattleProcessAccessor, BattleProcessSupport
+	private partial class BattleProcessLeague : BattleProcessSupport, IBattleProcessAccessor
 	{
 		public void Initialize()
 		{

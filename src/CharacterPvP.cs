@@ -2,7 +2,6 @@ using UnityEngine;
 using GameBattle;
 
 using CLerp = GameBattle.GameUtility.CLerp;
-using MstBackSkill = GameBattle.BattleSkillEffect.MstBackSkill;
 
 public class CharacterPvP : CharacterUnit
 {

@@ -663,7 +663,7 @@ public partial class GameManager : MonoBehaviour
       case GameConfig.BattleMode.Tower:
         {
           // Solo-type modes seed the generator locally.
-          rMT = new RandomMT();
+          rMT = new Utility.RandomMT();
         }
         break;
       case GameConfig.BattleMode.Multi:
@@ -671,7 +671,7 @@ public partial class GameManager : MonoBehaviour
         {
           // Multi and league play use the shared seed from MultiplayManager, so every client draws
           // the same sequence. The loop waits here until the battle-start sync is ready.
-          rMT = new RandomMT(SingleObject<MultiplayManager>.instance.randomSeed);
+          rMT = new Utility.RandomMT(SingleObject<MultiplayManager>.instance.randomSeed);
 
           //ゲームの開始を待つ
           while (!connecter.isSync)
@@ -688,7 +688,7 @@ public partial class GameManager : MonoBehaviour
 
     // Seeded from the first draw of rMT, so in shared-seed modes this second generator also
     // matches across clients. Drawing from rMT before this point would change that seed.
-    pushRMT = new RandomMT(rMT.GenrandInt32());
+    pushRMT = new Utility.RandomMT(rMT.GenrandInt32());
 
     //状態
     SetProgress(ProgressStartLoad.Setting);

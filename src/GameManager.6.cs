@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using CircleData = Gimmick.CircleData;
 using GameBattle;
 
 public partial class GameManager : MonoBehaviour

@@ -691,7 +691,7 @@ public partial class GameManager : MonoBehaviour {
 	/// <param name="parentFrame">親トランスフォーム</param>
 	/// <param name="isBackCreate">背面に出現するならtrue</param>
 	/// <returns>バディユニット（味方ユニット）</returns>
-	private BuddyUnit CreateBuddyUnit<T>(Transform parentFrame, bool isBackCreate) where T : CharacterUnit {
+	private BuddyUnit CreateBuddyUnit<T>(Transform parentFrame, bool isBackCreate = true) where T : CharacterUnit {
 		BuddyUnit buddy = new BuddyUnit();
 
 		// ユニットの背面（フレーム・雲）やユニット背面のHPゲージ

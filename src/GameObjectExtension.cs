@@ -1,21 +1,22 @@
 using UnityEngine;
 
 /// <summary>
-/// GameObject の生成の手伝い
+/// GameObject の小物: プレハブを親の下に生成して部品を取り出す
 /// </summary>
 public static class GameObjectExtension
 {
 	/// <summary>
-	/// プレハブを _parent の子として生成し (位置 0・回転なし・拡大 1)、その T を返す
+	/// _prefab を _parent の子として生成し (位置 0・拡大 1・親のレイヤー)、T を返す
 	/// </summary>
 	public static T Instantiate<T>(GameObject _prefab, Transform _parent) where T : Component
 	{
-		GameObject obj = (GameObject)Object.Instantiate(_prefab);
+		GameObject obj = Object.Instantiate(_prefab) as GameObject;
 		Transform trans = obj.transform;
 		trans.parent = _parent;
 		trans.localPosition = Vector3.zero;
 		trans.localRotation = Quaternion.identity;
 		trans.localScale = Vector3.one;
+		obj.layer = _parent.gameObject.layer;
 		return obj.GetComponent<T>();
 	}
 }

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Net;
-using Rest.DataType.Drop;
 
 
 public class GashaResultPageManager : ManagerPageBase

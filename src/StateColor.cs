@@ -10,4 +10,5 @@ public enum StateColor
 	Translucent	= 1 << 2,	//!< 半透明
 	PauseLock	= 1 << 3,	//!< ポーズ中の操作不可
 	Blind		= 1 << 4,	//!< 暗転
+	Shadow		= 1 << 5,	//!< 影（移動先の表示）
 }

@@ -11,7 +11,7 @@ namespace AssetBundleResource
 	/// パスごとに覚えておき、二度目からはそれを渡す。
 	/// ここではバンドルを取りに行かないので、資産は Resources の同じパス(拡張子抜き)から読む。
 	/// </summary>
-	public class ABRManager : SingleObject<ABRManager>
+	public partial class ABRManager : SingleObject<ABRManager>
 	{
 		private Dictionary<string, UnityEngine.Object> cachedAssets = new Dictionary<string, UnityEngine.Object>();
 

@@ -140,7 +140,8 @@ namespace GameBattle
 			int uniqueId { get; }
 			Vector2 mapPosition { get; }
 			Vector2 viewPosition { get; }
-			Vector3 WaistTopPosition { get; }
+			Vector2 WaistTopPosition { get; }
+			Vector2 platePosition { get; }
 			bool isFieldMount { get; }
 			bool isDefender { get; }
 			bool isPlayer { get; }

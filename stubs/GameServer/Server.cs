@@ -184,6 +184,7 @@ namespace GameServer
 			reply["date"] = DateTime.Now;
 			reply["main_revision"] = 1;
 			reply["assetbundle_revision"] = 1;
+			Console.WriteLine("[Server] " + api + " -> " + code);
 			byte[] bytes = Encoding.UTF8.GetBytes(reply.ToString(Formatting.None));
 			_context.Response.StatusCode = code;
 			_context.Response.ContentType = "application/json";

@@ -19,30 +19,45 @@ namespace UnityEngine
 
 		static bool IsReference(Type t) { return t == typeof(GameObject) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && (t == typeof(Transform) || !Object.EngineBase(t))); }
 
-		// Before Awake: each null serialized GameObject/Component field gets a blank child, a null array or list of them an empty one.
-		// A component type already on the path from the first filled script is left null, so this ends.
+		// A plain [Serializable] class that the editor would have saved inside the script.
+		static bool IsSerializableClass(Type t) { return t.IsClass && !t.IsAbstract && t != typeof(string) && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null; }
+
+		// Before Awake: each null serialized GameObject/Component field gets a blank child, a null array or list of them an empty one,
+		// and a null [Serializable] class field a new instance whose fields are filled the same way.
+		// A type already on the path from the first filled script is left null, so this ends.
 		internal static void Fill(MonoBehaviour mb)
 		{
 			GameObject go = mb.gameObject;
 			var chain = new List<Type>(go.m_placeholderChain) { mb.GetType() };
+			FillFields(mb, typeof(MonoBehaviour), go, chain);
+		}
+
+		static void FillFields(object target, Type stop, GameObject go, List<Type> chain)
+		{
 			Type[] chainArray = chain.ToArray();
-			for (Type t = mb.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+			for (Type t = target.GetType(); t != null && t != stop && t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
 					Type ft = f.FieldType;
-					if (f.GetValue(mb) != null) continue;
-					if (ft.IsArray && ft.GetArrayRank() == 1 && IsReference(ft.GetElementType()))
-						f.SetValue(mb, Array.CreateInstance(ft.GetElementType(), 0));
-					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsReference(ft.GetGenericArguments()[0]))
-						f.SetValue(mb, Activator.CreateInstance(ft));
+					if (f.GetValue(target) != null) continue;
+					if (ft.IsArray && ft.GetArrayRank() == 1 && (IsReference(ft.GetElementType()) || IsSerializableClass(ft.GetElementType())))
+						f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && (IsReference(ft.GetGenericArguments()[0]) || IsSerializableClass(ft.GetGenericArguments()[0])))
+						f.SetValue(target, Activator.CreateInstance(ft));
 					else if (IsReference(ft) && !chain.Contains(ft))
 					{
 						GameObject child = Make(f.Name, chainArray);
 						child.transform.SetParentRaw(go.transform);
-						if (ft == typeof(GameObject)) f.SetValue(mb, child);
-						else if (ft == typeof(Transform)) f.SetValue(mb, child.transform);
-						else f.SetValue(mb, child.AddComponent(ft));
+						if (ft == typeof(GameObject)) f.SetValue(target, child);
+						else if (ft == typeof(Transform)) f.SetValue(target, child.transform);
+						else f.SetValue(target, child.AddComponent(ft));
+					}
+					else if (IsSerializableClass(ft) && !chain.Contains(ft))
+					{
+						object value = Activator.CreateInstance(ft);
+						f.SetValue(target, value);
+						FillFields(value, typeof(object), go, new List<Type>(chain) { ft });
 					}
 				}
 		}

@@ -1,6 +1,9 @@
 using System;
 
-namespace Utility
+/// <summary>
+/// ゲーム共通の道具
+/// </summary>
+public static partial class Utility
 {
 	/// <summary>
 	/// Mersenne Twister (MT19937) pseudo random generator. The same seed always gives the same

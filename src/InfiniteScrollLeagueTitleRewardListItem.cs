@@ -1,0 +1,20 @@
+/// <summary>
+/// 称号報酬リストの1行: 割り当てられた報酬を中身に渡す
+/// </summary>
+public class InfiniteScrollLeagueTitleRewardListItem : InfiniteScrollLeagueRewardListItemBase
+{
+	/// <summary>称号報酬1件分の情報</summary>
+	[System.Serializable]
+	public class LeagueTitleReward : LeagueRewardBase
+	{
+		public LeagueTitleReward(int _listNo, ExternalData.LeagueRewardInfo _info) : base(_listNo, _info)
+		{
+		}
+	}
+
+	public override void UpdateItem(CommonListItemDataBase _itemData, float _cellPitch)
+	{
+		base.UpdateItem(_itemData, _cellPitch);
+		rewardItem.SetTitleRewardItem((LeagueTitleReward)_itemData);
+	}
+}

@@ -1,0 +1,77 @@
+// The program's start: does the part the Unity player does, and no more. It registers the root
+// component of each scene whose manager is in src/, starts the game's server stand-in on a loopback
+// port and points the game's server setting at it, creates the game's first object and runs frames.
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using UnityEngine;
+
+public static class GameStart
+{
+	/// <summary>Each scene of SceneList whose manager is in src/, with that manager's class.</summary>
+	static readonly string[,] sceneRoots = {
+		{ "SceneAchievements", "AchievementsPageManager" },
+		{ "SceneBattle", "GameManager" },
+		{ "SceneBattleResult", "BattleResultPageManager" },
+		{ "SceneDebugAPI", "DebugAPIPageManager" },
+		{ "SceneFriend", "FriendPageManager" },
+		{ "SceneGacha", "GashaPageManager" },
+		{ "SceneGachaResult", "GashaResultPageManager" },
+		{ "SceneGashaView", "GashaViewPageManager" },
+		{ "SceneHome", "HomeManager" },
+		{ "SceneLeague", "LeaguePageManager" },
+		{ "SceneLeagueResult", "LeagueResultPageManager" },
+		{ "SceneMix", "MixPageManager" },
+		{ "SceneNekobaa", "NekobaaPageManager" },
+		{ "ScenePresentBox", "PresentBoxPageManager" },
+		{ "SceneUnitMenu", "UnitMenuPageManager" },
+	};
+
+	public static GameServer.Server server;
+
+	/// <summary>Registers the scenes, starts the server stand-in and the game, and runs the frames.</summary>
+	public static void Boot(int frames)
+	{
+		for (int i = 0; i < sceneRoots.GetLength(0); i++)
+		{
+			Type root = typeof(ProjectManager).Assembly.GetType(sceneRoots[i, 1]);
+			if (root != null) { EngineHost.RegisterScene(sceneRoots[i, 0], root); }
+		}
+
+		server = new GameServer.Server();
+		server.Start(FreePort());
+		HttpConnect.serverUrl = server.Url;
+		Debug.Log("[Start] server stand-in at " + server.Url);
+
+		// The player opens the first scene: its SceneManager creates ProjectManager and the shared managers.
+		SingleObject<SceneManager>.SetInstance();
+		SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneHome, TransitMode.Home_Home);
+		Run(frames);
+	}
+
+	/// <summary>Runs frames, giving the loopback server a moment between them as real frames would.</summary>
+	public static void Run(int frames)
+	{
+		for (int i = 0; i < frames; i++)
+		{
+			EngineHost.RunFrames(1);
+			Thread.Sleep(1);
+		}
+	}
+
+	static int FreePort()
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		return port;
+	}
+
+	public static void Main(string[] args)
+	{
+		Boot(args.Length > 0 ? int.Parse(args[0]) : 600);
+		server.Stop();
+	}
+}
