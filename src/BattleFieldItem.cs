@@ -24,7 +24,7 @@ public abstract class BattleFieldItem : MarkerManager.IMarkerPoint, BattleSpeedI
 	public Vector2 mapPosition = Vector2.zero;//マップ上の移動に影響する座標
 	public Vector2 mapViewPosition { get { return this.mapPosition - (Vector2.up * this.offsetY); } }
 	public Vector2 imagePosition { get { return (Vector2)(this.image ? this.image.cachedTransform.position : Vector3.zero); } }
-	public Vector2 IMarkerPoint_getMarkerTransPosition { get { return this.imagePosition; } }
+	Vector2 MarkerManager.IMarkerPoint.getMarkerTransPosition { get { return this.imagePosition; } }
 	public UIWidget getIcon { get { return this.image; } }
 
 	public abstract void UseItem();

@@ -2568,10 +2568,10 @@ public partial class CommonManager : SingleObject<CommonManager>
 				Unit _unitSkill = _values[0] as Unit;
 
 				//ヘッダー
-				var header = ResourceManager.CreateObject<UnitDetailConnectSkillWindowHeader>( commonNestedWindowData.unitDetailConnectSkillWindowHeaderPrefab , _parent );
-				if( header != null )
+				var skillHeader = ResourceManager.CreateObject<UnitDetailConnectSkillWindowHeader>( commonNestedWindowData.unitDetailConnectSkillWindowHeaderPrefab , _parent );
+				if( skillHeader != null )
 				{
-					header.SetHeader( _unitSkill );
+					skillHeader.SetHeader( _unitSkill );
 				}
 
 				var connectSkill = ResourceManager.CreateObject<InfiniteScrollCommonList>( commonNestedWindowData.infiniteScrollCommonConnectSkillListPrefab , _parent );

@@ -245,6 +245,8 @@ public enum TransitMode
     UnitDetail_Status_BlazingEvolve,
     UnitDetail_Status_RevertEvolve,
     UnitDetail_StatusPageJump,
+    UnitDetail_ChangeTeam_Main,
+    UnitDetail_ChangeTeam_Support,
 
     // mission
     Mission_Story_Top = 1400,
@@ -299,6 +301,8 @@ public enum TransitMode
     Location_GuestRoomBreakUp,
     Location_ConnectOut,
     Location_Kickout,
+    Map1502 = 1502,
+    Map1503 = 1503,
 
     // Arena
     Arena_Top = 1600,
@@ -347,13 +351,15 @@ public enum TransitMode
     TicketGasha_Top,
 
     GashaResult_Result,
+    Gasha_Event_Result_FreeResult,
 
     // friend
     Friend_Menu_Top = 1900,
+    FriendMenu_BonusFriend_Top,
+    FriendMenu_Friend_ConfirmDelete,
 
     /// <summary>
-    /// The friend screens get their own 2000 base, so Friend_Menu_Top is the only entry in the 1900
-    /// range.
+    /// The friend screens get their own 2000 base, apart from the friend menu's 1900 range.
     /// </summary>
     Friend_Top = 2000,
     Friend_Top_Support,
@@ -418,6 +424,7 @@ public enum TransitMode
     Battle_BossBoost,
 
     Battle_DefeatAllTeamsConfirm,
+    Battle_Multi,
 
     // battle result
     BattleResult_MainRewardPrepare = 2200,
@@ -647,6 +654,12 @@ public enum TransitMode
     League_TopUnlock,
     League_BrigadeTeamLocked,
     League_ChangeTeamPositionLocked,
+    League_PrepareResult,
+    League_FromBattleWinResultTeamInfo,
+    League_MySelectLeagueTeamFormationSetting,
+    League_MySelectLeagueTeamFormationSetting_Matching,
+    League_MySelectLeagueTeamFormationSetting_Authentication,
+    League_OtherSelectLeagueTeamFormationSetting,
 
     // LeagueResult
     LeagueResult_Reward = 3800,
@@ -657,6 +670,7 @@ public enum TransitMode
     LeagueResult_TutorialBattle,
     LeagueResult_ResultAdvice,
     LeagueResult_PlayerRankExp,
+    LeagueResult_Main,
 
     //--- デバッグ
     Debug_APITop = 90000,
@@ -703,7 +717,10 @@ public enum TransitMode
     Debug_BonusCharaSelect,
 
     //---Transit_Page最大値
-    Transit_Page_Max = 90038
+    Transit_Page_Max = 90038,
+
+    // Transits from here on block the back key.
+    PrepareResult_FightingStyle_Normal = 100000
 }
 
 /// <summary>

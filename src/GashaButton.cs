@@ -65,13 +65,13 @@ public class GashaButton : LanguageUtil
 	/// <summary>
 	/// フレンドガチャ (フレンドポイントで回す)
 	/// </summary>
-	public void InitializeFriendGasha(uint _gashaId, uint _count, byte _bonusFlag, uint _bonusCount, uint _consume)
+	public void InitializeFriendGasha(uint _gashaId, uint _count, byte _bonusFlag, uint _bonusCount, int _consume)
 	{
-		selectData = new SelectGashaData(SelectGashaData.GashaType.Friend, _gashaId, _count, string.Empty, _consume, ed.getFriendPoint);
+		selectData = new SelectGashaData(SelectGashaData.GashaType.Friend, _gashaId, _count, string.Empty, (uint)_consume, ed.getFriendPoint);
 		selectData.bonus_flag = _bonusFlag;
 		selectData.bonus_count = _bonusCount;
 
-		SetLabels(_count, _consume);
+		SetLabels(_count, (uint)_consume);
 		freeObject.SetActive(false);
 		bonusObject.SetActive(_bonusFlag > 0);
 		LimitGashaCountDisable();

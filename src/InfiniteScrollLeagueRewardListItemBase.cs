@@ -36,14 +36,14 @@ public class InfiniteScrollLeagueRewardListItemBase : InfiniteScrollCommonListIt
 			{
 				units[i] = reward.units[i].Clone();
 			}
-			jewel = (int)reward.jewel;
-			coin = (int)reward.coin;
-			fp = (int)reward.fp;
-			gemNormal = (int)reward.gemNormal;
-			gemRare = (int)reward.gemRare;
-			gemSpecial = (int)reward.gemSpecial;
-			g_ticket_id = (uint)reward.g_ticket_id;
-			g_ticket_num = (uint)reward.g_ticket_num;
+			jewel = reward.jewel;
+			coin = reward.coin;
+			fp = reward.fp;
+			gemNormal = reward.gemNormal;
+			gemRare = reward.gemRare;
+			gemSpecial = reward.gemSpecial;
+			g_ticket_id = reward.g_ticket_id;
+			g_ticket_num = reward.g_ticket_num;
 			frame_id = _info.frameId;
 		}
 	}

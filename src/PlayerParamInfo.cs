@@ -530,6 +530,9 @@ public class PlayerParamInfo
 		return ret;
 	}
 
+	/// <summary>RankRange の添字（0 は経験値、1 はスタミナ、2 はコスト）</summary>
+	public enum TypeRange { ExpType, Stamina, Cost }
+
 	public int GetExp(uint rank) {
 		return GetValue((int)TypeRange.ExpType, rank);
 	}

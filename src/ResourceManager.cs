@@ -125,4 +125,271 @@ public class ResourceManager : SingleObject<ResourceManager>
 		Resources.UnloadUnusedAssets();
 	}
 	#endregion
+
+	#region 言語
+	/// <summary>翻訳文字列(ID → 文字列)。言語データを読んだ側が入れる</summary>
+	public Dictionary<string, string> getLanguageString = new Dictionary<string, string>();
+
+	Dictionary<int, LanguageListAsset.LanguageAssetData> languageList;
+
+	/// <summary>
+	/// 言語の一覧(ID → 言語)。初めて使う時に Resources の言語リストから読む(無ければ空)
+	/// </summary>
+	public Dictionary<int, LanguageListAsset.LanguageAssetData> getLanguageList {
+		get {
+			if (languageList == null) {
+				languageList = new Dictionary<int, LanguageListAsset.LanguageAssetData>();
+				LanguageListAsset asset = LoadComponent<LanguageListAsset>(Resources.Load(GetResourcesPath(LanguageListAsset.GetAssetPath())));
+				if (asset != null) {
+					foreach (LanguageListAsset.LanguageAssetData data in asset.list) {
+						if (!languageList.ContainsKey(data.id)) {
+							languageList.Add(data.id, data);
+						}
+					}
+				}
+			}
+			return languageList;
+		}
+	}
+
+	/// <summary>
+	/// エディタのアセットのパス("Assets/SourceResources/…/名前.prefab")を Resources のパスにする
+	/// </summary>
+	static string GetResourcesPath(string _assetPath) {
+		const string ROOT = "Assets/SourceResources/";
+		string path = _assetPath.StartsWith(ROOT) ? _assetPath.Substring(ROOT.Length) : _assetPath;
+		int dot = path.LastIndexOf('.');
+		return dot > 0 ? path.Substring(0, dot) : path;
+	}
+	#endregion
+
+	#region データの読み込み
+	/// <summary>
+	/// 読んだアセット(プレハブ)の T を返す。空のアセットや別の型なら null
+	/// </summary>
+	static T LoadComponent<T>(Object _asset) where T : Component {
+		GameObject go = _asset as GameObject;
+		if (go == null) {
+			Component component = _asset as Component;
+			go = component != null ? component.gameObject : null;
+		}
+		return go != null ? go.GetComponent<T>() : null;
+	}
+
+	public List<LeagueLeagueData> LoadLeagueLeagueData(Object _asset) {
+		LeagueLeagueAsset asset = LoadComponent<LeagueLeagueAsset>(_asset);
+		return asset != null ? asset.Clone() : new List<LeagueLeagueData>();
+	}
+
+	public List<LeagueTitleData> LoadLeagueTitleData(Object _asset) {
+		LeagueTitleAsset asset = LoadComponent<LeagueTitleAsset>(_asset);
+		return asset != null ? asset.Clone() : new List<LeagueTitleData>();
+	}
+
+	public List<LeagueSeasonData> LoadLeagueSeasonData(Object _asset) {
+		LeagueSeasonDataAsset asset = LoadComponent<LeagueSeasonDataAsset>(_asset);
+		List<LeagueSeasonData> list = new List<LeagueSeasonData>();
+		if (asset != null) {
+			foreach (LeagueSeasonData data in asset.leagueSeasonDatas) {
+				list.Add(data.Clone());
+			}
+		}
+		return list;
+	}
+
+	public LeagueParamData LoadLeagueParamData(Object _asset) {
+		LeagueParamDataAsset asset = LoadComponent<LeagueParamDataAsset>(_asset);
+		return asset != null ? asset.leagueParamData : new LeagueParamData();
+	}
+
+	/// <summary>ランキングの ID ごとのランキング</summary>
+	public Dictionary<uint, List<LeagueRankingData>> LoadLeagueRankingListData(Object _asset) {
+		Dictionary<uint, List<LeagueRankingData>> datas = new Dictionary<uint, List<LeagueRankingData>>();
+		LeagueRankingListAsset asset = LoadComponent<LeagueRankingListAsset>(_asset);
+		if (asset != null) {
+			foreach (LeagueCombinedRankingData data in asset.rankingDatas) {
+				if (!datas.ContainsKey(data.rankingId)) {
+					datas.Add(data.rankingId, data.rankingDatas);
+				}
+			}
+		}
+		return datas;
+	}
+
+	public List<LeagueResultBonusData> LoadLeagueResultBonusData(Object _asset) {
+		LeagueResultBonus asset = LoadComponent<LeagueResultBonus>(_asset);
+		return asset != null ? asset.Clone() : new List<LeagueResultBonusData>();
+	}
+
+	/// <summary>地域ごとの CPU</summary>
+	public LeagueCPUAsset.LeagueCPUList LoadLeagueCPUData(Object _asset) {
+		LeagueCPUAsset asset = LoadComponent<LeagueCPUAsset>(_asset);
+		return asset != null ? asset.leagueCPUDatas : new LeagueCPUAsset.LeagueCPUList();
+	}
+
+	public List<GimmickData> LoadGimmickData(Object _asset) {
+		GimmickDataAsset asset = LoadComponent<GimmickDataAsset>(_asset);
+		List<GimmickData> list = new List<GimmickData>();
+		if (asset != null) {
+			foreach (GimmickData data in asset.gimmickDatas) {
+				list.Add(data.Clone());
+			}
+		}
+		return list;
+	}
+
+	public List<MultiStampData> LoadMultiStampData(Object _asset) {
+		MultiStampAsset asset = LoadComponent<MultiStampAsset>(_asset);
+		return asset != null ? asset.Clone() : new List<MultiStampData>();
+	}
+
+	/// <summary>お助けキャラ(空のアセットなら null)</summary>
+	public AssistantCharacterData LoadSetHelperData(Object _asset) {
+		AssistantCharacterAsset asset = LoadComponent<AssistantCharacterAsset>(_asset);
+		return asset != null ? asset.data : null;
+	}
+	#endregion
+
+	#region テクスチャ名・スプライトの一覧
+	/// <summary>名前の一覧を持つテクスチャの種類</summary>
+	public enum TextureNamesType {
+		StoryBg,
+		StoryChara,
+		StoryPicture,
+		CardImage,
+		UnitGashaBg,
+		Achievements,
+		Description,
+		HomeHelp,
+		MapObj,
+	}
+
+	/// <summary>スプライトのファイル一覧の種類</summary>
+	public enum SpriteTextType {
+		UnitSprite,
+		UnitAnimation,
+		UnitTextures,
+		Effect,
+		Cutin,
+		Bg,
+		Gimmick,
+	}
+
+	/// <summary>種類ごとのテクスチャ名の一覧</summary>
+	Dictionary<TextureNamesType, List<string>> textureNames = new Dictionary<TextureNamesType, List<string>>();
+	/// <summary>種類ごとのスプライトのファイル一覧(改行区切り)</summary>
+	Dictionary<SpriteTextType, string> spriteTexts = new Dictionary<SpriteTextType, string>();
+
+	/// <summary>テキスト(1行1名)からテクスチャ名の一覧を読む</summary>
+	public void LoadTextList(Object _asset, TextureNamesType _type) {
+		List<string> names = new List<string>();
+		TextAsset text = _asset as TextAsset;
+		if (text != null && text.text != null) {
+			foreach (string line in text.text.Split('\n', '\r')) {
+				string name = line.Trim();
+				if (name.Length > 0) {
+					names.Add(name);
+				}
+			}
+		}
+		textureNames[_type] = names;
+	}
+
+	/// <summary>種類のテクスチャ名の一覧(未読なら空)</summary>
+	public List<string> GetTextList(TextureNamesType _type) {
+		List<string> names;
+		return textureNames.TryGetValue(_type, out names) ? names : new List<string>();
+	}
+
+	/// <summary>スプライトのファイル一覧(テキスト)を覚える</summary>
+	public void LoadSpriteList(Object _asset, SpriteTextType _type) {
+		TextAsset text = _asset as TextAsset;
+		spriteTexts[_type] = (text != null && text.text != null) ? text.text : string.Empty;
+	}
+
+	/// <summary>スプライトのファイル一覧(未読なら空文字)</summary>
+	public string LoadSpriteText(SpriteTextType _type) {
+		string text;
+		return spriteTexts.TryGetValue(_type, out text) ? text : string.Empty;
+	}
+
+	/// <summary>言語ごとの UX スプライトのバンドルのパス</summary>
+	public string GetLanguageUXSpriteAssetPath(string _folder) {
+		LanguageListAsset.LanguageAssetData language;
+		string code = getLanguageList.TryGetValue(SingleObject<ExternalData>.instance.userInfo.language, out language) ? language.code : LanguageStringParams.language[0];
+		return "sprite/effect/" + code + "/" + _folder.ToLower();
+	}
+
+	/// <summary>言語によらない UX スプライトのバンドルのパス</summary>
+	public string GetCommonUXSpriteAssetPath(string _folder) {
+		return "sprite/effect/common/" + _folder.ToLower();
+	}
+	#endregion
+
+	#region ダウンロードしたテクスチャ
+	/// <summary>種類と画像 ID ごとのダウンロードしたテクスチャ</summary>
+	Dictionary<TextureNamesType, Dictionary<int, Texture2D>> downloadCaches = new Dictionary<TextureNamesType, Dictionary<int, Texture2D>>();
+	/// <summary>名前ごとの説明・戦果のテクスチャ</summary>
+	Dictionary<string, Texture2D> descriptionTextures = new Dictionary<string, Texture2D>();
+	Dictionary<string, Texture2D> achievementsTextures = new Dictionary<string, Texture2D>();
+
+	public void AddDownLoadResourceCache(TextureNamesType _type, int _imageId, Texture2D _texture) {
+		Dictionary<int, Texture2D> caches;
+		if (!downloadCaches.TryGetValue(_type, out caches)) {
+			caches = new Dictionary<int, Texture2D>();
+			downloadCaches.Add(_type, caches);
+		}
+		caches[_imageId] = _texture;
+	}
+
+	public bool IsDownLoadResourceCache(TextureNamesType _type, int _imageId) {
+		return GetDownLoadResourceCache(_type, _imageId) != null;
+	}
+
+	/// <summary>覚えているテクスチャ(無ければ null)</summary>
+	public Texture2D GetDownLoadResourceCache(TextureNamesType _type, int _imageId) {
+		Dictionary<int, Texture2D> caches;
+		Texture2D texture;
+		if (downloadCaches.TryGetValue(_type, out caches) && caches.TryGetValue(_imageId, out texture) && texture != null) {
+			return texture;
+		}
+		return null;
+	}
+
+	public void AddDescriptionTexture(Texture2D _texture) {
+		descriptionTextures[_texture.name] = _texture;
+	}
+
+	public void AddAchievementsTexture(Texture2D _texture) {
+		achievementsTextures[_texture.name] = _texture;
+	}
+
+	/// <summary>説明の画像(読んでいなければ null)</summary>
+	public Texture2D GetDescriptionTexture(string _name) {
+		Texture2D texture;
+		return descriptionTextures.TryGetValue(_name, out texture) ? texture : null;
+	}
+
+	/// <summary>戦果の画像(読んでいなければ null)</summary>
+	public Texture2D GetAchievementsTexture(string _name) {
+		Texture2D texture;
+		return achievementsTextures.TryGetValue(_name, out texture) ? texture : null;
+	}
+
+	/// <summary>
+	/// シーンをまたいで覚えていたテクスチャを手放す
+	/// </summary>
+	public void clearCaches() {
+		foreach (Dictionary<int, Texture2D> caches in downloadCaches.Values) {
+			foreach (Texture2D texture in caches.Values) {
+				if (texture != null) {
+					Resources.UnloadAsset(texture);
+				}
+			}
+		}
+		downloadCaches.Clear();
+		descriptionTextures.Clear();
+		achievementsTextures.Clear();
+	}
+	#endregion
 }

@@ -46,6 +46,14 @@ public class BetterList<T>
 
 	public bool Contains(T item) { return IndexOf(item) != -1; }
 
+	/// <summary>Trims the buffer to the list's size and returns it; null when the list is empty.</summary>
+	public T[] ToArray()
+	{
+		if (size == 0) { buffer = null; return null; }
+		if (size < buffer.Length) System.Array.Resize(ref buffer, size);
+		return buffer;
+	}
+
 	public void RemoveAt(int index)
 	{
 		if (buffer == null || index < 0 || index >= size) return;

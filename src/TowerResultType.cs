@@ -1,0 +1,9 @@
+/// <summary>
+/// 修練場のバトルの結果
+/// </summary>
+public enum TowerResultType
+{
+	None,
+	Win,
+	Lose,
+}
