@@ -1,1 +1,9 @@
-public class CombinedOnDemandMissionData { }
+using System;
+
+/// <summary>
+/// オンデマンドで読むミッションのデータ（アセットから読む）
+/// </summary>
+[Serializable]
+public class CombinedOnDemandMissionData
+{
+}

@@ -903,6 +903,164 @@ public partial class ExternalData : SingleObject<ExternalData>
 
 	#endregion
 
+	#region マスターデータの参照
+
+	/// <summary>アビリティアイコンの色（習得済み・未習得）</summary>
+	public static readonly Color COLOR_ABILITY_LEARN = Color.white;
+	public static readonly Color COLOR_ABILITY_NOT_LEARN = new Color(0.4f, 0.4f, 0.4f, 1.0f);
+
+	/// <summary>画面で分けるときの TransitParam.to の値</summary>
+	public static class SCREEN_TYPE
+	{
+		public const uint EXLIMIT3_MATERIAL = (uint)TransitMode.Debug_AddExLimitChara;	// 限界突破素材キャラ追加
+	}
+
+	/// <summary>Unit.type3 のうち、ステータスを持たない設置物</summary>
+	public static class UNIT_TYPE_3_ID
+	{
+		public const int barricade = 90;
+		public const int gun = 91;
+		public const int bow = 92;
+		public const int rocket = 93;
+		public const int drone = 94;
+	}
+
+	public FriendListType friendListType { get { return _friendListType; } set { _friendListType = value; } }
+	public ArenaDeckType arenaDeckType { get { return _arenaDeckType; } set { _arenaDeckType = value; } }
+	public TabItemTypePvPLocation tabItemTypePvPLocation { get { return _tabItemTypePvPLocation; } set { _tabItemTypePvPLocation = value; } }
+
+	/// <summary>術。無ければ空の術。</summary>
+	public Skill GetSkill(uint _skillId)
+	{
+		Skill skill;
+		if (skills != null && skills.TryGetValue(_skillId, out skill)) { return skill; }
+		if (_DummySkill == null) { _DummySkill = new Skill(); }
+		return _DummySkill;
+	}
+
+	public AbilitySkill GetAbilitySkill(uint _abilityId)
+	{
+		AbilitySkill skill;
+		return (abilitySkills != null && abilitySkills.TryGetValue(_abilityId, out skill)) ? skill : null;
+	}
+
+	public PassiveSkill GetBuddySkill(uint _skillId)
+	{
+		PassiveSkill skill;
+		return (buddySkills != null && buddySkills.TryGetValue(_skillId, out skill)) ? skill : null;
+	}
+
+	public PassiveSkill GetFieldSkills(uint _skillId)
+	{
+		PassiveSkill skill;
+		return (fieldSkills != null && fieldSkills.TryGetValue(_skillId, out skill)) ? skill : null;
+	}
+
+	public ConnectSkill GetConnectSkillData(uint _connectSkillId)
+	{
+		return connectSkillDataList.Find(data => data.id == (int)_connectSkillId);
+	}
+
+	public CircleData GetCircleData(uint _circleId)
+	{
+		CircleData circle;
+		return rm.circleDatas.TryGetValue(_circleId, out circle) ? circle : null;
+	}
+
+	public AIPattern.AIPatternList GetAIData(int _aiId)
+	{
+		AIPattern.AIPatternList data;
+		return rm.aiDatas.TryGetValue(_aiId, out data) ? data : null;
+	}
+
+	public UnitTypeData GetUnitTypeDataList(uint _typeId)
+	{
+		return unitTypeDataList.Find(data => data.id == _typeId);
+	}
+
+	public TransitModeParamData GetTransitModeDataList(uint _transitMode)
+	{
+		return transitModeDataList.Find(data => data.transitMode == _transitMode);
+	}
+
+	/// <summary>術の説明文</summary>
+	public string GetSkillInfoText(Skill _skill)
+	{
+		return (_skill != null) ? _skill.explanation : string.Empty;
+	}
+
+	public string GetSkillInfoText(uint _skillId)
+	{
+		return GetSkillInfoText(GetSkill(_skillId));
+	}
+
+	/// <summary>パッシブスキルの説明文（翻訳があればそちら）</summary>
+	string GetPassiveSkillInfoText(PassiveSkill _skill)
+	{
+		if (_skill == null) { return string.Empty; }
+		return string.IsNullOrEmpty(_skill.explanationLangId) ? _skill.explanation : GetLanguageData(_skill.explanationLangId);
+	}
+
+	public string GetBuddySkillInfoText(uint _skillId)
+	{
+		return GetPassiveSkillInfoText(GetBuddySkill(_skillId));
+	}
+
+	public string GetFieldSkillInfoText(uint _skillId)
+	{
+		return GetPassiveSkillInfoText(GetFieldSkills(_skillId));
+	}
+
+	/// <summary>アビリティの名前</summary>
+	public string GetAbilitySkillInfoText(AbilitySkill _ability)
+	{
+		return (_ability != null) ? GetLanguageData(_ability.nameLangId) : string.Empty;
+	}
+
+	/// <summary>アビリティの種類ごとのアイコン画像名</summary>
+	public string GetAbilityIconName(int _iconType)
+	{
+		return string.Format("icon_ability_{0:D2}", _iconType);
+	}
+
+	public string GetFavoriteIconName(bool _isFavorite)
+	{
+		return _isFavorite ? "icon_favorite_on" : "icon_favorite_off";
+	}
+
+	/// <summary>
+	/// 効果スクリプトの値を順に並べる（説明文の {0}, {1}… に入れる）。
+	/// 例 "Heal(300)&amp;AtkUp(2,3)" は { "300", "2", "3" }。
+	/// </summary>
+	public string[] GetScriptParams(string _script)
+	{
+		List<string> ret = new List<string>();
+		if (string.IsNullOrEmpty(_script)) { return ret.ToArray(); }
+		foreach (string command in _script.Split('&'))
+		{
+			int open = command.IndexOf('(');
+			if (open < 0) { continue; }
+			int close = command.LastIndexOf(')');
+			if (close < open) { close = command.Length; }
+			string args = command.Substring(open + 1, close - open - 1);
+			if (args.Trim().Length == 0) { continue; }
+			foreach (string value in args.Split(',')) { ret.Add(value.Trim()); }
+		}
+		return ret.ToArray();
+	}
+
+	/// <summary>アビリティ込みのコストを表示する</summary>
+	public void SetUnitCost(UILabel _label, Unit _unit, Net.CharaUnitData _charaData)
+	{
+		if (_label == null) { return; }
+		_label.text = _unit.GetCostWithAbility(_charaData).ToString();
+	}
+
+	/// <summary>編成できる総コスト</summary>
+	public int getMaxTeamCost { get { return (userInfo != null) ? userInfo.GetDeckCost() : 0; } }
+
+	#endregion
+
 	#region 種別
 
 	public enum FriendListType

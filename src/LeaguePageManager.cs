@@ -645,7 +645,7 @@ public class LeaguePageManager : ManagerPageBase
         // The league stage and mission are copied into userInfo and saved before matching, so the
         // battle scene reads the same selection.
         StageData stageData = ed.selectedLeagueStageData;
-        ed.userInfo.stageTypeIndex = stageData.category;
+        ed.userInfo.stageTypeIndex = (int)stageData.category;
         ed.userInfo.stageIndex = 0;
         ed.userInfo.stageId = stageData.id;
         ed.userInfo.stagePublicId = stageData.publicID;
@@ -5055,7 +5055,7 @@ public class LeaguePageManager : ManagerPageBase
             telops.Clear();
             // With the league unlocked the ticker shows one fixed message. Otherwise it shows each
             // campaign rate and the benefit bonus text when present.
-            if (mpb.ed.leagueLockState == LockState.Off)
+            if (mpb.ed.leagueLockState == ExternalData.LeagueLockState.NotAchieved)
             {
                 telops.Add(mpb.ed.GetLanguageData("system_941"));
             }

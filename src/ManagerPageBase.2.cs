@@ -7,7 +7,9 @@ public partial class ManagerPageBase
 	public UIManager um { get { return UIManager.instance; } }
 
 	public AchievementsPageManager achievementsPageManager { get { return this as AchievementsPageManager; } }
+	public BattleResultPageManager battleResultPageManager { get { return this as BattleResultPageManager; } }
 	public DebugAPIPageManager debugAPIPageManager { get { return this as DebugAPIPageManager; } }
+	public FriendPageManager friendPageManager { get { return this as FriendPageManager; } }
 	public GashaViewPageManager gashaViewPageManager { get { return this as GashaViewPageManager; } }
 	public LeaguePageManager leaguePageManager { get { return this as LeaguePageManager; } }
 	public LeagueResultPageManager leagueResultPageManager { get { return this as LeagueResultPageManager; } }

@@ -1,1 +1,9 @@
-public class PvPResultData { }
+using System;
+
+/// <summary>
+/// アリーナ戦の結果画面に渡す情報
+/// </summary>
+[Serializable]
+public class PvPResultData
+{
+}

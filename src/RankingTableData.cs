@@ -1,1 +1,9 @@
-public class RankingTableData { }
+using System;
+
+/// <summary>
+/// アリーナのランキング表 1 段分（アセットから読む）
+/// </summary>
+[Serializable]
+public class RankingTableData
+{
+}

@@ -176,6 +176,154 @@ public class ResourceManager : SingleObject<ResourceManager>
 		return go != null ? go.GetComponent<T>() : null;
 	}
 
+	/// <summary>
+	/// マスターデータのテキスト(データの JSON 配列)を読む。空のアセットなら空のリスト
+	/// </summary>
+	static List<T> LoadList<T>(Object _asset) {
+		TextAsset text = _asset as TextAsset;
+		if (text == null || string.IsNullOrEmpty(text.text)) {
+			return new List<T>();
+		}
+		return text.text.ListJsonUtilityToObject<T>() ?? new List<T>();
+	}
+
+	/// <summary>
+	/// マスターデータのテキスト(データ1つの JSON)を読む。空のアセットなら新しい T
+	/// </summary>
+	static T LoadObject<T>(Object _asset) where T : new() {
+		TextAsset text = _asset as TextAsset;
+		if (text == null || string.IsNullOrEmpty(text.text)) {
+			return new T();
+		}
+		T data = text.text.JsonUtilityToObject<T>();
+		return data != null ? data : new T();
+	}
+
+	/// <summary>円(攻撃範囲)の ID ごとのデータ</summary>
+	public Dictionary<uint, CircleData> circleDatas = new Dictionary<uint, CircleData>();
+	/// <summary>AI の ID ごとの行動パターン</summary>
+	public Dictionary<int, AIPattern.AIPatternList> aiDatas = new Dictionary<int, AIPattern.AIPatternList>();
+	/// <summary>チュートリアルの全ステップ</summary>
+	public List<TutorialData> tutorialDataList;
+
+	/// <summary>バディスキル: バイナリ(テキスト)か、スキル一覧のプレハブ</summary>
+	public List<PassiveSkill> LoadBuddySkillList(Object _asset, bool _useBin) {
+		return LoadPassiveSkills(_asset, _useBin);
+	}
+
+	/// <summary>フィールドスキル: バイナリ(テキスト)か、スキル一覧のプレハブ</summary>
+	public List<PassiveSkill> LoadFieldSkillList(Object _asset, bool _useBin) {
+		return LoadPassiveSkills(_asset, _useBin);
+	}
+
+	List<PassiveSkill> LoadPassiveSkills(Object _asset, bool _useBin) {
+		if (_useBin) {
+			return LoadList<PassiveSkill>(_asset);
+		}
+		PassiveSkillList asset = LoadComponent<PassiveSkillList>(_asset);
+		return (asset != null && asset.passiveSkills != null) ? new List<PassiveSkill>(asset.passiveSkills) : new List<PassiveSkill>();
+	}
+
+	/// <summary>ユニットのリーグ用の値。読み終わったら _callback</summary>
+	public void LoadLeagueUnit(Object _asset, bool _useBin, System.Action<List<UnitLeagueData>> _callback) {
+		_callback(LoadList<UnitLeagueData>(_asset));
+	}
+
+	public StageInfo LoadStageInfo(Object _asset) {
+		return LoadObject<StageInfo>(_asset);
+	}
+
+	/// <summary>ミッションの ID ごとの情報</summary>
+	public Dictionary<uint, MissionInfo> LoadMissionInfos(Object _asset) {
+		Dictionary<uint, MissionInfo> infos = new Dictionary<uint, MissionInfo>();
+		foreach (MissionInfo info in LoadList<MissionInfo>(_asset)) {
+			if (!infos.ContainsKey(info.id)) {
+				infos.Add(info.id, info);
+			}
+		}
+		return infos;
+	}
+
+	public void LoadMissionInfos(Object _asset, System.Action<Dictionary<uint, MissionInfo>> _callback) {
+		_callback(LoadMissionInfos(_asset));
+	}
+
+	public List<CircleData> LoadCircleData(Object _asset) {
+		return LoadList<CircleData>(_asset);
+	}
+
+	public List<AIPattern.AIPatternList> LoadAIData(Object _asset) {
+		return LoadList<AIPattern.AIPatternList>(_asset);
+	}
+
+	public void LoadAIData(Object _asset, System.Action<List<AIPattern.AIPatternList>> _callback) {
+		_callback(LoadAIData(_asset));
+	}
+
+	public List<RankTableData> LoadRankTable(Object _asset) {
+		return LoadList<RankTableData>(_asset);
+	}
+
+	public void LoadTutorialData(Object _asset) {
+		tutorialDataList = LoadList<TutorialData>(_asset);
+	}
+
+	public List<DescriptionDisplayData> LoadDescriptionDisplayData(Object _asset) {
+		return LoadList<DescriptionDisplayData>(_asset);
+	}
+
+	public List<TransitModeParamData> LoadTransitModeData(Object _asset) {
+		return LoadList<TransitModeParamData>(_asset);
+	}
+
+	public List<UnitTypeData> LoadUnitTypeDataList(Object _asset, bool _useBin) {
+		return LoadList<UnitTypeData>(_asset);
+	}
+
+	public List<ShinobiAchievementsData> LoadAchievementsData(Object _asset) {
+		return LoadList<ShinobiAchievementsData>(_asset);
+	}
+
+	/// <summary>戦果を読み、_callback に渡してから _finished</summary>
+	public void LoadAchievementsData(Object _asset, System.Action<List<ShinobiAchievementsData>> _callback, System.Action _finished) {
+		_callback(LoadAchievementsData(_asset));
+		_finished();
+	}
+
+	public List<AchievementsCategoryRankData> LoadAchievementsCategoryData(Object _asset) {
+		return LoadList<AchievementsCategoryRankData>(_asset);
+	}
+
+	public List<SRoadMapClearReward> LoadSRoadMapClearRewardData(Object _asset) {
+		return LoadList<SRoadMapClearReward>(_asset);
+	}
+
+	/// <summary>ミッションの ID ごとのマップギミックの ID(JSON のオブジェクト: "ミッション ID": [ギミック ID, …])</summary>
+	public Dictionary<uint, List<int>> LoadMapGimmickListData(Object _asset) {
+		Dictionary<uint, List<int>> datas = new Dictionary<uint, List<int>>();
+		TextAsset text = _asset as TextAsset;
+		if (text == null || string.IsNullOrEmpty(text.text)) {
+			return datas;
+		}
+		Dictionary<string, List<int>> json = text.text.JsonToObject<Dictionary<string, List<int>>>();
+		if (json != null) {
+			foreach (KeyValuePair<string, List<int>> pair in json) {
+				uint missionId;
+				if (uint.TryParse(pair.Key, out missionId) && !datas.ContainsKey(missionId)) {
+					datas.Add(missionId, pair.Value);
+				}
+			}
+		}
+		return datas;
+	}
+
+	/// <summary>ガチャチケットの一覧</summary>
+	public GashaTicketList gashaTicketList = new GashaTicketList();
+
+	public GashaTicketList LoadGashaTicketList(Object _asset) {
+		return LoadObject<GashaTicketList>(_asset);
+	}
+
 	public List<LeagueLeagueData> LoadLeagueLeagueData(Object _asset) {
 		LeagueLeagueAsset asset = LoadComponent<LeagueLeagueAsset>(_asset);
 		return asset != null ? asset.Clone() : new List<LeagueLeagueData>();
@@ -374,6 +522,21 @@ public class ResourceManager : SingleObject<ResourceManager>
 	public Texture2D GetAchievementsTexture(string _name) {
 		Texture2D texture;
 		return achievementsTextures.TryGetValue(_name, out texture) ? texture : null;
+	}
+
+	/// <summary>
+	/// 読んだデータと覚えていたテクスチャを全て手放す(ExternalData を消す時)
+	/// </summary>
+	public void DestroyResourceDataInfo() {
+		circleDatas.Clear();
+		aiDatas.Clear();
+		tutorialDataList = null;
+		gashaTicketList = new GashaTicketList();
+		getLanguageString.Clear();
+		languageList = null;
+		textureNames.Clear();
+		spriteTexts.Clear();
+		clearCaches();
 	}
 
 	/// <summary>

@@ -1,1 +1,9 @@
-public class RoomSettingData { }
+using System;
+
+/// <summary>
+/// マルチ部屋を作るときの設定
+/// </summary>
+[Serializable]
+public class RoomSettingData
+{
+}

@@ -1,1 +1,9 @@
-public class SRoadMapClearReward { }
+using System;
+
+/// <summary>
+/// 忍の道のマップクリア報酬（アセットから読む）
+/// </summary>
+[Serializable]
+public class SRoadMapClearReward
+{
+}
