@@ -107,7 +107,10 @@ public partial class CommonPageManager
 			{
 				dialog.CreateWindow(root, OnClickYes);
 			}
-			dialog.window.buttons[0].setting.SetButtonType(_buttonType);
+			if (dialog.window.buttons.Length > 0)
+			{
+				dialog.window.buttons[0].setting.SetButtonType(_buttonType);
+			}
 			OpenDialog(false, _isCloseNowPage);
 		}
 	}

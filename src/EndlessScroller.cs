@@ -14,6 +14,7 @@ public class EndlessScroller : MonoBehaviour
 	public float contentHeight;
 
 	Transform mTrans;
+	bool isMoving = true;
 	float startY;
 	bool isInit;
 
@@ -64,9 +65,18 @@ public class EndlessScroller : MonoBehaviour
 		mTrans.localPosition = pos;
 	}
 
+	/// <summary>ドラッグでスクロールできるか (チュートリアル中などは止める)</summary>
+	public void SetMoving(bool _isMoving)
+	{
+		isMoving = _isMoving;
+	}
+
 	/// <summary>NGUI のドラッグ: 上へのドラッグで下の行が見える</summary>
 	void OnDrag(Vector2 _delta)
 	{
-		Scroll(_delta.y);
+		if (isMoving)
+		{
+			Scroll(_delta.y);
+		}
 	}
 }

@@ -1059,6 +1059,19 @@ public partial class ExternalData : SingleObject<ExternalData>
 	/// <summary>編成できる総コスト</summary>
 	public int getMaxTeamCost { get { return (userInfo != null) ? userInfo.GetDeckCost() : 0; } }
 
+	/// <summary>そのキャラ番号のキャラを持っている</summary>
+	public bool IsExsistCharaData(ulong _chara_no)
+	{
+		return userCharas.ContainsKey(_chara_no.ToString());
+	}
+
+	/// <summary>ガシャチケットの名前</summary>
+	public string GetGashaTicketName(uint _ticketId)
+	{
+		GashaTicketData ticket = rm.gashaTicketList.Find((int)_ticketId);
+		return (ticket != null) ? GetLanguageData(ticket.GetNameLangId()) : string.Empty;
+	}
+
 	#endregion
 
 	#region 種別

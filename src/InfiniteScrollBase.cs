@@ -14,6 +14,8 @@ public class InfiniteScrollBase : MonoBehaviour
 	public float cellHeight = 100f;
 	/// <summary>行の間隔</summary>
 	public float cellPadiding = 0f;
+	/// <summary>リストのスクロールバー</summary>
+	public GameObject scrollBar;
 
 	/// <summary>行数</summary>
 	[System.NonSerialized]
@@ -84,7 +86,7 @@ public class InfiniteScrollBase : MonoBehaviour
 	/// <summary>
 	/// 行を全て破棄する。_isResetPosition なら先頭までスクロールを戻す。
 	/// </summary>
-	public void ResetListItems(bool _isResetPosition)
+	public void ResetListItems(bool _isResetPosition = false)
 	{
 		foreach (Transform child in table.transform)
 		{
@@ -98,6 +100,21 @@ public class InfiniteScrollBase : MonoBehaviour
 		{
 			table.ResetPosition();
 		}
+	}
+
+	/// <summary>スクロールバーの表示・非表示</summary>
+	public void SetActiveScrollBar(bool _isActive)
+	{
+		if (scrollBar != null)
+		{
+			scrollBar.SetActive(_isActive);
+		}
+	}
+
+	/// <summary>先頭までスクロールを戻す</summary>
+	public void ResetScrollPosition()
+	{
+		table.ResetPosition();
 	}
 
 	/// <summary>

@@ -7,6 +7,7 @@ public partial class ManagerPageBase
 	public UIManager um { get { return UIManager.instance; } }
 
 	public AchievementsPageManager achievementsPageManager { get { return this as AchievementsPageManager; } }
+	public ArenaPageManager arenaPageManager { get { return this as ArenaPageManager; } }
 	public BattleResultPageManager battleResultPageManager { get { return this as BattleResultPageManager; } }
 	public DebugAPIPageManager debugAPIPageManager { get { return this as DebugAPIPageManager; } }
 	public FriendPageManager friendPageManager { get { return this as FriendPageManager; } }

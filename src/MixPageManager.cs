@@ -45,7 +45,7 @@ public class MixPageManager : ManagerPageBase
 		{
 			// The start page comes from CheckStartTransitMode, so a transit parameter passed in on
 			// scene load can override Mix_Top. isReady is set only after the fade has finished.
-			this.TransitPage(base.CheckStartTransitMode(TransitMode.Mix_Top, this.ed.transitParam), null, null);
+			this.TransitPage(base.CheckStartTransitMode(TransitMode.Mix_Top, this.ed.transitParam));
 			this.isReady = true;
 		});
 		yield break;
@@ -62,7 +62,7 @@ public class MixPageManager : ManagerPageBase
 		{
 			this.cm.SceneFadeOut(delegate
 			{
-				this.TransitPage(base.CheckStartTransitMode(TransitMode.Mix_Top, this.ed.transitParam), null, null);
+				this.TransitPage(base.CheckStartTransitMode(TransitMode.Mix_Top, this.ed.transitParam));
 				this.isReady = true;
 			});
 		}
@@ -443,7 +443,7 @@ public class MixPageManager : ManagerPageBase
 		{
 			// Only a response accepted by IsConflictResponseOk moves on to the result scene. Any
 			// other status leaves mixStart set until OnEnable runs again.
-			if (NetworkManager.IsConflictResponseOk(res.status_code))
+			if (NetworkManager.IsConflictResponseOk((StatusCode)res.status_code))
 			{
 				this.sm.LoadScene(SceneList.SceneUnitDetail, TransitMode.UnitDetail_Mix_UXView, false, false, null);
 			}

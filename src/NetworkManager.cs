@@ -1146,6 +1146,18 @@ public partial class NetworkManager : SingleObject<NetworkManager>
         }
     }
 
+    public class AcceptRequestBodyData : CommonRequestBodyData
+    {
+        public byte accept_flag;
+        public ulong[] partner_player_id_list;
+        public AcceptRequestBodyData(NetworkManager _nm, bool _is_accept, ulong[] _partner_player_id_list)
+        {
+            this.SetCommonRequestBodyData(_nm);
+            this.accept_flag = (byte)(_is_accept ? 1 : 0);
+            this.partner_player_id_list = _partner_player_id_list;
+        }
+    }
+
     public class SendRequestBodyData : CommonRequestBodyData
     {
         public ulong partner_player_id;
@@ -1187,6 +1199,12 @@ public partial class NetworkManager : SingleObject<NetworkManager>
     public void Cancel(byte _cancel_type, ulong[] _partner_player_id_list, Action<CommonData> _callback)
     {
         Connect<CommonData>("Cancel", new CancelRequestBodyData(this, _cancel_type, _partner_player_id_list), null, _callback);
+    }
+
+    /// <summary>届いたフレンド申請の承認 (_is_accept) か拒否</summary>
+    public void Accept(bool _is_accept, ulong[] _partner_player_id_list, Action<CommonData> _callback)
+    {
+        Connect<CommonData>("Accept", new AcceptRequestBodyData(this, _is_accept, _partner_player_id_list), null, _callback);
     }
 
     /// <summary>フレンドへ誘いのメールを送る</summary>

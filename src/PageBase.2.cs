@@ -16,4 +16,5 @@ public partial class PageBase
 	public NekobaaPageManager nbpm { get { return mpb as NekobaaPageManager; } }
 	public PresentBoxPageManager pbpm { get { return mpb as PresentBoxPageManager; } }
 	public UnitMenuPageManager umpm { get { return mpb as UnitMenuPageManager; } }
+	public MixPageManager mxpm { get { return mpb as MixPageManager; } }
 }

@@ -127,6 +127,8 @@ public class PresentBoxPageManager : ManagerPageBase
 		private PresentIconBase presentItemIconBase;
 
 		public UILabel detailLabel;
+		[System.NonSerialized] public int originalBodyWidth;	// 本文ラベルの元の幅
+		[System.NonSerialized] public int originalBodyHeight;	// 本文ラベルの元の高さ
 
 		/// <summary>
 		/// Creates the icons once per window; calling it again would add a second set of icons

@@ -48,7 +48,7 @@ public class PresentItem : LanguageUtil
 	/// Hides both icon anchors first, so a reused row never keeps the icon from its previous data.
 	/// </summary>
 	public void SetState(
-		BoxData _boxData
+		Net.BoxData _boxData
 		)
 	{
 		DisableItemIcon();

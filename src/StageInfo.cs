@@ -15,6 +15,15 @@ public class StageInfo
 		GetCoin,
 		GetExp,
 		Extras,
+		Growth,
+		Awake,
+		Campaign,
+		Boos,
+		Event,
+		Tutorial,
+		Beginner,
+		ExLimit,
+		LimitedTimes,
 	}
 
 	/// <summary>ステージのまとまり(カテゴリごと)</summary>

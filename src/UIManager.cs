@@ -37,9 +37,9 @@ public class UIManager : SingleObject<UIManager>
 	/// <summary>フレンド対戦のルーム ID の桁数</summary>
 	const int FRIEND_BATTLE_ID_LENGTH = 7;
 	/// <summary>リーグのルーム名の頭</summary>
-	const string LEAGUE_ROOM_PREFIX = "_LG";
+	const string LEAGUE_ROOM_PREFIX = "_RP";
 	/// <summary>フレンド対戦のルーム名の頭</summary>
-	const string FRIEND_BATTLE_ROOM_PREFIX = "_FR";
+	const string FRIEND_BATTLE_ROOM_PREFIX = "_FB";
 
 	public ExternalData ed { get { return SingleObject<ExternalData>.instance; } }
 	public SceneManager sm { get { return SingleObject<SceneManager>.instance; } }

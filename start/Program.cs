@@ -12,8 +12,10 @@ public static class GameStart
 	/// <summary>Each scene of SceneList whose manager is in src/, with that manager's class.</summary>
 	static readonly string[,] sceneRoots = {
 		{ "SceneAchievements", "AchievementsPageManager" },
+		{ "SceneArena", "ArenaPageManager" },
 		{ "SceneBattle", "GameManager" },
 		{ "SceneBattleResult", "BattleResultPageManager" },
+		{ "SceneBoot", "BootPageManager" },
 		{ "SceneDebugAPI", "DebugAPIPageManager" },
 		{ "SceneFriend", "FriendPageManager" },
 		{ "SceneGacha", "GashaPageManager" },
@@ -44,9 +46,8 @@ public static class GameStart
 		HttpConnect.serverUrl = server.Url;
 		Debug.Log("[Start] server stand-in at " + server.Url);
 
-		// The player opens the first scene: its SceneManager creates ProjectManager and the shared managers.
-		SingleObject<SceneManager>.SetInstance();
-		SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneHome, TransitMode.Home_Home);
+		// The player opens the first scene, the boot scene; its manager brings up the rest.
+		UnityEngine.SceneManagement.SceneManager.LoadScene(SceneList.SceneBoot.ToString());
 		Run(frames);
 	}
 

@@ -23,6 +23,8 @@ namespace Net
 			Initialize();
 			Dictionary<string, object> dic = _value as Dictionary<string, object>;
 			map_id = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "map_id" );
+			List<object> gemList = (dic != null && dic.ContainsKey( "gem" )) ? dic["gem"] as List<object> : null;
+			if( gemList != null ) { gem = gemList.ConvertAll( v => Convert.ToUInt32( v ) ).ToArray(); }
 		}
 
 		/// <summary>メンバの初期化</summary>

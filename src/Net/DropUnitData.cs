@@ -23,6 +23,8 @@ namespace Net
 			Initialize();
 			Dictionary<string, object> dic = _value as Dictionary<string, object>;
 			map_id = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "map_id" );
+			List<object> enemyList = (dic != null && dic.ContainsKey( "enemy" )) ? dic["enemy"] as List<object> : null;
+			if( enemyList != null ) { enemy = enemyList.ConvertAll( v => Convert.ToUInt32( v ) ).ToArray(); }
 		}
 
 		/// <summary>メンバの初期化</summary>

@@ -12,6 +12,7 @@ namespace Net
 		public uint jewel_shop_limited_id;
 		public uint jewel_limited_id;
 		public uint limit_count;
+		public uint price;
 		public string get_item_package;
 		public DateTime op_date;
 		public DateTime ed_date;
@@ -29,6 +30,7 @@ namespace Net
 			jewel_shop_limited_id = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "jewel_shop_limited_id" );
 			jewel_limited_id = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "jewel_limited_id" );
 			limit_count = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "limit_count" );
+			price = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "price" );
 			if (dic != null && dic.ContainsKey("get_item_package")) { get_item_package = HttpConnect.DeserializeObjectToSingle<string>( dic, "get_item_package" ); }
 			op_date = HttpConnect.DeserializeObjectToKeyword<DateTime>( dic, "op_date" );
 			ed_date = HttpConnect.DeserializeObjectToKeyword<DateTime>( dic, "ed_date" );
@@ -40,6 +42,7 @@ namespace Net
 			jewel_shop_limited_id = 0;
 			jewel_limited_id = 0;
 			limit_count = 0;
+			price = 0;
 			get_item_package = "";
 			op_date = default(DateTime);
 			ed_date = default(DateTime);

@@ -25,6 +25,8 @@ namespace Net
 			Dictionary<string, object> dic = _value as Dictionary<string, object>;
 			mission_id = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "mission_id" );
 			complete_flag = HttpConnect.DeserializeObjectToKeyword<byte>( dic, "complete_flag" );
+			List<object> drop_unitsList = (dic != null && dic.ContainsKey( "drop_units" )) ? dic["drop_units"] as List<object> : null;
+			if( drop_unitsList != null ) { drop_units = drop_unitsList.ConvertAll( v => Convert.ToUInt32( v ) ).ToArray(); }
 		}
 
 		/// <summary>メンバの初期化</summary>

@@ -37,6 +37,8 @@ namespace Net
 			rtpvp_ranking = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "rtpvp_ranking" );
 			rtpvp_ranking_pt = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "rtpvp_ranking_pt" );
 			rtpvp_frame_id = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "rtpvp_frame_id" );
+			List<object> charaList = (dic != null && dic.ContainsKey( "u_chara_multi" )) ? dic["u_chara_multi"] as List<object> : null;
+			if( charaList != null ) { u_chara_multi = charaList.ConvertAll( v => Newtonsoft.Json.Linq.JToken.FromObject( v ).ToObject<CharaData>() ).ToArray(); }
 		}
 
 		/// <summary>メンバの初期化</summary>

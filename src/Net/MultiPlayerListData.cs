@@ -21,6 +21,8 @@ namespace Net
 		{
 			Initialize();
 			Dictionary<string, object> dic = _value as Dictionary<string, object>;
+			Dictionary<string, object> players = (dic != null && dic.ContainsKey( "player_list" )) ? dic["player_list"] as Dictionary<string, object> : null;
+			if( players != null ) { foreach( KeyValuePair<string, object> pair in players ) { player_list[pair.Key] = new MultiJoinPlayerData( pair.Value ); } }
 		}
 
 		/// <summary>メンバの初期化</summary>

@@ -51,6 +51,8 @@ namespace Net
 			plus_sp = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "plus_sp" );
 			growth_count = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "growth_count" );
 			exlimit_count = HttpConnect.DeserializeObjectToKeyword<ushort>( dic, "exlimit_count" );
+			Dictionary<string, object> charas = (dic != null && dic.ContainsKey( "team_charas" )) ? dic["team_charas"] as Dictionary<string, object> : null;
+			if( charas != null ) { foreach( KeyValuePair<string, object> pair in charas ) { team_charas[pair.Key] = new PvPOopponentCharaData( pair.Value ); } }
 		}
 
 		/// <summary>メンバの初期化</summary>

@@ -33,6 +33,8 @@ namespace Net
 			title_id = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "title_id" );
 			ranking_pt = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "ranking_pt" );
 			ranking = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "ranking" );
+			List<object> charaList = (dic != null && dic.ContainsKey( "charas_list" )) ? dic["charas_list"] as List<object> : null;
+			if( charaList != null ) { charas_list = charaList.ConvertAll( v => Newtonsoft.Json.Linq.JToken.FromObject( v ).ToObject<CharaData>() ); }
 		}
 
 		/// <summary>メンバの初期化</summary>

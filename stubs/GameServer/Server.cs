@@ -56,6 +56,7 @@ namespace GameServer
 				{ "FriendList", () => new JObject { ["friend_list"] = P("friend_list"), ["request_list"] = P("request_list"), ["accept_list"] = P("accept_list") } },
 				{ "Request", Request },
 				{ "Cancel", Cancel },
+				{ "Accept", Accept },
 				{ "Send", () => { FindPlayer(P("friend_list"), U("partner_player_id")); return new JObject(); } },
 				{ "Detail", Detail },
 				{ "StartSolo", StartSolo },
@@ -443,6 +444,23 @@ namespace GameServer
 			{
 				FindPlayer(list, (uint)id);
 				list.Remove((string)id);
+			}
+			return new JObject();
+		}
+
+		JObject Accept()
+		{
+			// Flag 1 moves the requests received to the friend list; 0 drops them.
+			bool accept = U("accept_flag") == 1;
+			foreach (JToken id in (JArray)body["partner_player_id_list"] ?? throw new Error(BadRequest, "missing partner_player_id_list"))
+			{
+				JObject partner = FindPlayer(P("accept_list"), (uint)id);
+				if (accept)
+				{
+					if (P("friend_list").Count >= (int)Status()["friend_list_cap"]) { throw new Error(FullMyFriendList, "friend list full"); }
+					P("friend_list")[(string)id] = partner;
+				}
+				P("accept_list").Remove((string)id);
 			}
 			return new JObject();
 		}

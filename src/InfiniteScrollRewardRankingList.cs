@@ -1,0 +1,6 @@
+/// <summary>
+/// アリーナのランキング報酬リスト (行は InfiniteScrollRewardRankingListItem)
+/// </summary>
+public class InfiniteScrollRewardRankingList : InfiniteScrollBase
+{
+}

@@ -1,1 +1,0 @@
-namespace Net { public class BattleInterruptedData { } }

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// ユニット詳細のスキル欄に置くスキルビューワーへのボタン
+/// </summary>
+public class UnitDetailSkillViewObject : MonoBehaviour
+{
+}
