@@ -40,6 +40,7 @@ public class InfiniteScrollBase : MonoBehaviour
 			}
 			return mMpb;
 		}
+		set { mMpb = value; }
 	}
 
 	/// <summary>行の間隔込みの高さ</summary>

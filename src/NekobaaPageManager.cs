@@ -369,6 +369,19 @@ public class NekobaaPageManager : ManagerPageBase
 			AddTweenAlpha(productListItem.gameObject);
 		}
 
+		/// <summary>
+		/// _target のウィジェットを、ダイアログの開閉の Tween で一緒に透明度を変えるようにする
+		/// </summary>
+		void AddTweenAlpha(GameObject _target)
+		{
+			Tween tween = _target.GetComponentInParent<Tween>();
+			if (tween == null) return;
+			foreach (UIWidget widget in _target.GetComponentsInChildren<UIWidget>(true))
+			{
+				tween.AddAlphaList(widget);
+			}
+		}
+
 		public void SetState(InfiniteScrollNekobaaListItem.Product product)
 		{
 			if (product.getItemData == null) return;

@@ -9,6 +9,6 @@ public class RankTableData
 	public int rank;
 	public int exp;				// 次のランクまでの経験値
 	public int totalExp;		// このランクを終えるまでの累計経験値
-	public int stamina;
+	public uint stamina;
 	public int cost;
 }

@@ -72,6 +72,15 @@ public class TextureString : MonoBehaviour
 	}
 
 	/// <summary>
+	/// 貼る画像を _fileName に替えて貼る
+	/// </summary>
+	public void SetTexture(string _fileName)
+	{
+		fileName = _fileName;
+		SetTexture();
+	}
+
+	/// <summary>
 	/// fileName の画像を読み込んで (読み込み済みなら共有して) 貼る
 	/// </summary>
 	public void SetTexture(ResourceManager.ShaderFormat _format = ResourceManager.ShaderFormat.RGBA)

@@ -1,20 +1,26 @@
 using UnityEngine;
-using Net;
+using AssetBundleResource;
 
 /// <summary>
-/// ユニットのチャクラゲージ: ユニットの最大チャクラの数だけ目盛りを点ける
+/// ユニット詳細で出すアイコンとチャクラ（スキル・奥義に要る量）の表示
 /// </summary>
 public class UnitChakuraGauge : MonoBehaviour
 {
-	public UISprite[] gauges;		// 目盛り (左から)
+	public UITexture icon;
+	public UILabel skillChakra;
+	public UILabel secretChakra;
 
-	public void Initialize(CharaData _charaData)
+	public void Initialize(Net.CharaData data)
 	{
 		ExternalData ed = SingleObject<ExternalData>.instance;
-		Unit unit = ed.GetUnit(_charaData.chara_id, ed.paramMode);
-		for (int i = 0; i < gauges.Length; i++)
-		{
-			gauges[i].enabled = i < unit.chakuraMax;
+		Unit unit = ed.GetUnit(data.chara_id, ed.paramMode);
+		// A secret costs twice the chakra of a skill.
+		if(skillChakra) { skillChakra.text = unit.chakuraMax.ToString(); }
+		if(secretChakra) { secretChakra.text = (unit.chakuraMax * 2).ToString(); }
+		if(icon) {
+			StartCoroutine(ABRManager.instance.LoadUnitIconTextureCoroutine(unit.iconImageId, true, tex => {
+				if(icon) { icon.mainTexture = tex; }
+			}));
 		}
 	}
 }

@@ -13,7 +13,7 @@ namespace Net
 		public uint wins_b;
 		public uint opponent_b;
 		public uint league_b;
-		public uint camp_b;
+		public ushort camp_b;
 		public uint total_pt;
 
 		public JewelSpecialWinData()
@@ -30,7 +30,7 @@ namespace Net
 			wins_b = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "wins_b" );
 			opponent_b = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "opponent_b" );
 			league_b = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "league_b" );
-			camp_b = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "camp_b" );
+			camp_b = HttpConnect.DeserializeObjectToKeyword<ushort>( dic, "camp_b" );
 			total_pt = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "total_pt" );
 		}
 

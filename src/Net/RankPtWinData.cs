@@ -12,12 +12,12 @@ namespace Net
 		public uint base_pt;
 		public uint turn_b;
 		public uint cattack_b;
-		public uint benefit_b;
+		public ushort benefit_b;
 		public uint league_b;
 		public uint promotion_b;
 		public uint wins_b;
 		public uint luck_b;
-		public uint camp_b;
+		public ushort camp_b;
 		public uint total_pt;
 
 		public RankPtWinData()
@@ -33,12 +33,12 @@ namespace Net
 			base_pt = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "base_pt" );
 			turn_b = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "turn_b" );
 			cattack_b = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "cattack_b" );
-			benefit_b = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "benefit_b" );
+			benefit_b = HttpConnect.DeserializeObjectToKeyword<ushort>( dic, "benefit_b" );
 			league_b = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "league_b" );
 			promotion_b = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "promotion_b" );
 			wins_b = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "wins_b" );
 			luck_b = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "luck_b" );
-			camp_b = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "camp_b" );
+			camp_b = HttpConnect.DeserializeObjectToKeyword<ushort>( dic, "camp_b" );
 			total_pt = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "total_pt" );
 		}
 

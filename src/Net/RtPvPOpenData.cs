@@ -10,7 +10,7 @@ namespace Net
 	public class RtPvPOpenData
 	{
 		public uint rtpvp_id;
-		public int news_id;
+		public ushort news_id;
 		public DateTime op_date;
 		public DateTime ed_date;
 
@@ -25,7 +25,7 @@ namespace Net
 			Initialize();
 			Dictionary<string, object> dic = _value as Dictionary<string, object>;
 			rtpvp_id = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "rtpvp_id" );
-			news_id = HttpConnect.DeserializeObjectToKeyword<int>( dic, "news_id" );
+			news_id = HttpConnect.DeserializeObjectToKeyword<ushort>( dic, "news_id" );
 			op_date = HttpConnect.DeserializeObjectToKeyword<DateTime>( dic, "op_date" );
 			ed_date = HttpConnect.DeserializeObjectToKeyword<DateTime>( dic, "ed_date" );
 		}

@@ -16,7 +16,7 @@ namespace Net
 		public uint promotion_b;
 		public uint wins_b;
 		public uint opponent_b;
-		public uint camp_b;
+		public ushort camp_b;
 		public uint total_pt;
 
 		public TitlePtWinData()
@@ -36,7 +36,7 @@ namespace Net
 			promotion_b = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "promotion_b" );
 			wins_b = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "wins_b" );
 			opponent_b = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "opponent_b" );
-			camp_b = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "camp_b" );
+			camp_b = HttpConnect.DeserializeObjectToKeyword<ushort>( dic, "camp_b" );
 			total_pt = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "total_pt" );
 		}
 

@@ -17,5 +17,27 @@ namespace TS
 			builder.Length = 0;
 			return builder;
 		}
+
+		/// <summary>
+		/// ラベルの文が枠の高さに収まらなければ、文字を最大 _allowFontSizeRange だけ小さくして収める。
+		/// それでも収まらなければ (文が省略されて見える) true
+		/// </summary>
+		public static bool ChangeExpandLabel(UILabel _label, int _allowFontSizeRange)
+		{
+			int minSize = _label.fontSize - UnityEngine.Mathf.Max(0, _allowFontSizeRange);
+			while (true)
+			{
+				int count = UnityEngine.Mathf.Max(NGUIText.WrapText(NGUIText.StripSymbols(_label.text), _label.fontSize, _label.spacingX, _label.width, 0).Count, 1);
+				if (count * _label.fontSize + (count - 1) * _label.spacingY <= _label.height)
+				{
+					return false;
+				}
+				if (_label.fontSize <= minSize || _label.fontSize <= 1)
+				{
+					return true;
+				}
+				_label.fontSize -= 1;
+			}
+		}
 	}
 }
