@@ -6,4 +6,6 @@ using System;
 [Serializable]
 public class CombinedOnDemandMissionData
 {
+	/// <summary>ミッション ID(ResourceManager が一覧をこれで引けるようにする)</summary>
+	public uint missionId;
 }

@@ -296,6 +296,8 @@ public partial class GameManager : MonoBehaviour
 	public enum Phase
 	{
 		Start,
+		Initialize = Start,
+		INITIALIZE = Start,
 		ChangeDeck,
 		ChangeWait,
 		ChangeStart,
@@ -337,14 +339,20 @@ public partial class GameManager : MonoBehaviour
 	public enum ResultCode : ushort
 	{
 		Init		=      0,
+		Null		= Init,
 		Victory		= 1 << 0,
 		Defeat		= 1 << 1,
 		Draw		= 1 << 2,
+		End			= 1 << 3,
 		TurnLimit	= 1 << 4,
 		LeagueCPU	= 1 << 5,
+		MultiCPU	= 1 << 6,
 		Disconnect	= 1 << 12,
+		Disconnection	= Disconnect,
 		EnemyDisconnect	= 1 << 13,
+		EnemyDisconnection	= EnemyDisconnect,
 		GiveUp			= 1 << 14,
+		Give_up			= GiveUp,
 		EnemyGiveUp		= 1 << 15,
 	}
 

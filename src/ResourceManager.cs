@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
@@ -391,6 +392,109 @@ public class ResourceManager : SingleObject<ResourceManager>
 		return asset != null ? asset.Clone() : new List<MultiStampData>();
 	}
 
+	/// <summary>カードの切り抜き(画面ごとの位置と拡大)</summary>
+	CardTrimmingController cardTrimming = new CardTrimmingController();
+
+	public CardTrimmingList cardTrimmingDatas {
+		get { return cardTrimming.trimmingList; }
+		set { cardTrimming.trimmingList = value; }
+	}
+
+	public CardTrimmingList LoadCardTrimmingData(Object _asset) {
+		return LoadObject<CardTrimmingList>(_asset);
+	}
+
+	/// <summary>ユニットのカードの画面ごとの切り抜き(無ければ既定)</summary>
+	public DataCardTrimming GetCardTrimming(uint _unitId, TrimmingCardType _type) {
+		return cardTrimming.GetParam(_unitId, _type);
+	}
+
+	/// <summary>期間限定の宝石の一覧</summary>
+	public GemLimitedList gemLimitedList = new GemLimitedList();
+
+	public GemLimitedList LoadGemLimitedDataList(Object _asset) {
+		return LoadObject<GemLimitedList>(_asset);
+	}
+
+	/// <summary>NG ワード</summary>
+	public List<string> ngWords = new List<string>();
+
+	public List<string> LoadNgWord(Object _asset) {
+		return LoadList<string>(_asset);
+	}
+
+	/// <summary>マッチのボーナスの表。まだ読む画面が無く行の形が決まっていないので、読んだ JSON のまま持つ</summary>
+	public LitJson.JsonData matchBonus = NewJsonArray();
+
+	public LitJson.JsonData LoadMatchBonus(Object _asset) {
+		return LoadJson(_asset);
+	}
+
+	/// <summary>覚醒アビリティの表。まだ読む画面が無く行の形が決まっていないので、読んだ JSON のまま持つ</summary>
+	public LitJson.JsonData evoAbilityTree = NewJsonArray();
+
+	public void LoadEvoAbilityTree(Object _asset) {
+		evoAbilityTree = LoadJson(_asset);
+	}
+
+	static LitJson.JsonData NewJsonArray() {
+		LitJson.JsonData data = new LitJson.JsonData();
+		data.SetJsonType(LitJson.JsonType.Array);
+		return data;
+	}
+
+	/// <summary>マスターデータのテキスト(JSON)をそのまま読む。空のアセットなら空の配列</summary>
+	static LitJson.JsonData LoadJson(Object _asset) {
+		TextAsset text = _asset as TextAsset;
+		if (text == null || string.IsNullOrEmpty(text.text)) {
+			return NewJsonArray();
+		}
+		return text.text.JsonToObject<LitJson.JsonData>() ?? NewJsonArray();
+	}
+
+	/// <summary>ストーリーのテクスチャをまとめたパックの一覧</summary>
+	public List<CombinedStoryTextureData> storyTextrueList = new List<CombinedStoryTextureData>();
+
+	/// <summary>ストーリーのテクスチャのパック: バイナリ(テキスト)か、一覧のプレハブ</summary>
+	public List<CombinedStoryTextureData> LoadStoryTextureList(Object _asset) {
+		if (_asset is TextAsset) {
+			return LoadList<CombinedStoryTextureData>(_asset);
+		}
+		StoryTextureDataList asset = LoadComponent<StoryTextureDataList>(_asset);
+		return asset != null ? new List<CombinedStoryTextureData>(asset.textureDatas) : new List<CombinedStoryTextureData>();
+	}
+
+	/// <summary>ヘルプの項目</summary>
+	public HomeHelpDataWrapper homeHelpData = new HomeHelpDataWrapper();
+
+	/// <summary>ヘルプ: ヘルプのアセットか、その中身のテキスト</summary>
+	public void LoadHelpData(Object _asset) {
+		HomeHelpData2 asset = _asset as HomeHelpData2;
+		homeHelpData.SetHelpData2(asset != null ? asset.m_wrapperData.Clone() : LoadObject<HelpDirectoryWrapper2>(_asset));
+	}
+
+	/// <summary>オンデマンドで読むミッションの ID ごとのデータ</summary>
+	public Dictionary<uint, CombinedOnDemandMissionData> LoadOnDemandMissionDataList(Object _asset) {
+		Dictionary<uint, CombinedOnDemandMissionData> datas = new Dictionary<uint, CombinedOnDemandMissionData>();
+		foreach (CombinedOnDemandMissionData data in LoadList<CombinedOnDemandMissionData>(_asset)) {
+			if (!datas.ContainsKey(data.missionId)) {
+				datas.Add(data.missionId, data);
+			}
+		}
+		return datas;
+	}
+
+	public UnitDropMissionData LoadUnitDropMissionData(Object _asset) {
+		return LoadObject<UnitDropMissionData>(_asset);
+	}
+
+	public RewardJewelDataList LoadRewardDataList(Object _asset) {
+		return LoadObject<RewardJewelDataList>(_asset);
+	}
+
+	/// <summary>バトルで読んだマップオブジェクト(マップを読み直す時にもう一度並べる)</summary>
+	public List<MapObj> cacheMapObjects = new List<MapObj>();
+
 	/// <summary>お助けキャラ(空のアセットなら null)</summary>
 	public AssistantCharacterData LoadSetHelperData(Object _asset) {
 		AssistantCharacterAsset asset = LoadComponent<AssistantCharacterAsset>(_asset);
@@ -474,6 +578,155 @@ public class ResourceManager : SingleObject<ResourceManager>
 	}
 	#endregion
 
+	#region テクスチャコンバイナー
+	// 1枚の大きさは表示する側の大きさ、アトラスの大きさは(決まりが無いので)コンバイナーごとに選んだもの
+	/// <summary>ステージのバナー: BannerEventStageBase のバナーと同じ 512x130</summary>
+	const int STAGE_BANNER_WIDTH = 512;
+	const int STAGE_BANNER_HEIGHT = 130;
+	/// <summary>バナーのアトラス(選んだ値: 2列7段)</summary>
+	const int STAGE_BANNER_ATLAS_SIZE = 1024;
+	/// <summary>マルチのスタンプ: MultiStampItem の 128 四方(アトラスは MultiStampItem の例の 1024)</summary>
+	const int MULTI_STAMP_SIZE = 128;
+	const int MULTI_STAMP_ATLAS_SIZE = 1024;
+	/// <summary>ギミックのシンボル: GimmickSymbol の 64 四方(アトラスは選んだ値)</summary>
+	const int GIMMICK_SYMBOL_SIZE = 64;
+	const int GIMMICK_SYMBOL_ATLAS_SIZE = 512;
+	/// <summary>戦果のキャラアイコン: AchievementCharaIcon の 256 四方(アトラスは選んだ値)</summary>
+	const int ACHIEVEMENTS_CHARA_ICON_SIZE = 256;
+	const int ACHIEVEMENTS_CHARA_ICON_ATLAS_SIZE = 1024;
+	/// <summary>ユニットのアイコンとサムネイル(どちらも表示側に決まりが無いので選んだ値)</summary>
+	const int ICON_SIZE = 128;
+	const int ICON_ATLAS_SIZE = 1024;
+	const int THUMBNAIL_SIZE = 128;
+	const int THUMBNAIL_ATLAS_SIZE = 1024;
+
+	public TextureCombiner stageBannerStoryTextureCombiner = new TextureCombiner(STAGE_BANNER_WIDTH, STAGE_BANNER_HEIGHT, STAGE_BANNER_ATLAS_SIZE, STAGE_BANNER_ATLAS_SIZE);
+	public TextureCombiner stageBannerEventTextureCombiner = new TextureCombiner(STAGE_BANNER_WIDTH, STAGE_BANNER_HEIGHT, STAGE_BANNER_ATLAS_SIZE, STAGE_BANNER_ATLAS_SIZE);
+	public TextureCombiner multiStampTextureCombiner = new TextureCombiner(MULTI_STAMP_SIZE, MULTI_STAMP_SIZE, MULTI_STAMP_ATLAS_SIZE, MULTI_STAMP_ATLAS_SIZE);
+	public TextureCombiner gimmickSymbolTextureCombiner = new TextureCombiner(GIMMICK_SYMBOL_SIZE, GIMMICK_SYMBOL_SIZE, GIMMICK_SYMBOL_ATLAS_SIZE, GIMMICK_SYMBOL_ATLAS_SIZE);
+	public TextureCombiner achievementsCharaIconCombiner = new TextureCombiner(ACHIEVEMENTS_CHARA_ICON_SIZE, ACHIEVEMENTS_CHARA_ICON_SIZE, ACHIEVEMENTS_CHARA_ICON_ATLAS_SIZE, ACHIEVEMENTS_CHARA_ICON_ATLAS_SIZE);
+	public TextureCombiner iconTextureCombiner = new TextureCombiner(ICON_SIZE, ICON_SIZE, ICON_ATLAS_SIZE, ICON_ATLAS_SIZE);
+	public TextureCombiner thumbnailTextureCombiner = new TextureCombiner(THUMBNAIL_SIZE, THUMBNAIL_SIZE, THUMBNAIL_ATLAS_SIZE, THUMBNAIL_ATLAS_SIZE);
+
+	/// <summary>ミッション画面で読むバナーのバンドルのパス</summary>
+	List<string> stageBannerStoryPaths = new List<string>();
+	List<string> stageBannerEventPaths = new List<string>();
+
+	/// <summary>
+	/// 名前(パス)の末尾の数字を画像 ID にする("img_story_banner_00012.png" → 12)。数字が無ければ 0
+	/// </summary>
+	static uint GetImageId(string _name) {
+		int dot = _name.LastIndexOf('.');
+		string name = (dot > _name.LastIndexOf('/')) ? _name.Substring(0, dot) : _name;
+		int start = name.Length;
+		while (start > 0 && char.IsDigit(name[start - 1])) {
+			start--;
+		}
+		uint imageId;
+		return uint.TryParse(name.Substring(start), out imageId) ? imageId : 0;
+	}
+
+	/// <summary>テクスチャを名前の画像 ID でコンバイナーに入れる(テクスチャでない・ID の無いものは入れない)</summary>
+	static void AddCombinerTexture(TextureCombiner _combiner, Object _asset) {
+		Texture2D texture = _asset as Texture2D;
+		if (texture == null) {
+			return;
+		}
+		uint imageId = GetImageId(texture.name);
+		if (imageId > 0) {
+			_combiner.Add(imageId, texture);
+		}
+	}
+
+	public void LoadStageBannerStoryTextrue(Object _asset) {
+		AddCombinerTexture(stageBannerStoryTextureCombiner, _asset);
+	}
+
+	public void LoadMultiStampTextrue(Object _asset) {
+		AddCombinerTexture(multiStampTextureCombiner, _asset);
+	}
+
+	public void LoadGimmickSymbolTextrue(Object _asset) {
+		AddCombinerTexture(gimmickSymbolTextureCombiner, _asset);
+	}
+
+	public void LoadAchievementsCharaIcons(Object _asset) {
+		AddCombinerTexture(achievementsCharaIconCombiner, _asset);
+	}
+
+	public void LoadIconTextrue(Object _asset) {
+		AddCombinerTexture(iconTextureCombiner, _asset);
+	}
+
+	public void LoadThumbnailTextrue(Object _asset) {
+		AddCombinerTexture(thumbnailTextureCombiner, _asset);
+	}
+
+	public void AddStageBannerStoryPath(string _path) {
+		if (!stageBannerStoryPaths.Contains(_path)) {
+			stageBannerStoryPaths.Add(_path);
+		}
+	}
+
+	public void AddStageBannerEventPath(string _path) {
+		if (!stageBannerEventPaths.Contains(_path)) {
+			stageBannerEventPaths.Add(_path);
+		}
+	}
+
+	/// <summary>
+	/// 覚えたパスのバナーのうちまだ無いものを読んでコンバイナーに入れ、_callback
+	/// </summary>
+	public IEnumerator LoadBannerTextureCombiner(System.Action _callback) {
+		yield return StartCoroutine(LoadBannerTextures(stageBannerStoryPaths, stageBannerStoryTextureCombiner));
+		yield return StartCoroutine(LoadBannerTextures(stageBannerEventPaths, stageBannerEventTextureCombiner));
+		if (_callback != null) {
+			_callback();
+		}
+	}
+
+	IEnumerator LoadBannerTextures(List<string> _paths, TextureCombiner _combiner) {
+		foreach (string path in _paths) {
+			uint imageId = GetImageId(path);
+			if (imageId < 1 || _combiner.Contains(imageId)) {
+				continue;
+			}
+			yield return StartCoroutine(SingleObject<AssetBundleResource.ABRManager>.instance.LoadTextureCoroutine(path, (Texture2D _texture) => {
+				if (_texture != null) {
+					_combiner.Add(imageId, _texture);
+				}
+			}));
+		}
+	}
+
+	/// <summary>読んだバナーを手放す(パスは覚えたまま)</summary>
+	public void ClearBannerTextureCombiner() {
+		stageBannerStoryTextureCombiner.Clear();
+		stageBannerEventTextureCombiner.Clear();
+	}
+	#endregion
+
+	#region ホームのボタン・PvP のナビキャラ
+	/// <summary>名前ごとのホームのボタンの画像</summary>
+	public Dictionary<string, Texture2D> homeButtonTextures = new Dictionary<string, Texture2D>();
+	/// <summary>名前ごとの PvP のナビキャラの画像</summary>
+	public Dictionary<string, Texture2D> pvpNaviCharaTextures = new Dictionary<string, Texture2D>();
+
+	public void LoadHomeButtons(Object _asset) {
+		Texture2D texture = _asset as Texture2D;
+		if (texture != null) {
+			homeButtonTextures[texture.name] = texture;
+		}
+	}
+
+	public void SetPvPNaviCharaTexture(Object _asset) {
+		Texture2D texture = _asset as Texture2D;
+		if (texture != null) {
+			pvpNaviCharaTextures[texture.name] = texture;
+		}
+	}
+	#endregion
+
 	#region ダウンロードしたテクスチャ
 	/// <summary>種類と画像 ID ごとのダウンロードしたテクスチャ</summary>
 	Dictionary<TextureNamesType, Dictionary<int, Texture2D>> downloadCaches = new Dictionary<TextureNamesType, Dictionary<int, Texture2D>>();
@@ -532,6 +785,23 @@ public class ResourceManager : SingleObject<ResourceManager>
 		aiDatas.Clear();
 		tutorialDataList = null;
 		gashaTicketList = new GashaTicketList();
+		cardTrimmingDatas = new CardTrimmingList();
+		gemLimitedList = new GemLimitedList();
+		ngWords = new List<string>();
+		matchBonus = NewJsonArray();
+		evoAbilityTree = NewJsonArray();
+		storyTextrueList = new List<CombinedStoryTextureData>();
+		homeHelpData = new HomeHelpDataWrapper();
+		cacheMapObjects.Clear();
+		stageBannerStoryPaths.Clear();
+		stageBannerEventPaths.Clear();
+		multiStampTextureCombiner.Clear();
+		gimmickSymbolTextureCombiner.Clear();
+		achievementsCharaIconCombiner.Clear();
+		iconTextureCombiner.Clear();
+		thumbnailTextureCombiner.Clear();
+		homeButtonTextures.Clear();
+		pvpNaviCharaTextures.Clear();
 		getLanguageString.Clear();
 		languageList = null;
 		textureNames.Clear();
@@ -553,6 +823,8 @@ public class ResourceManager : SingleObject<ResourceManager>
 		downloadCaches.Clear();
 		descriptionTextures.Clear();
 		achievementsTextures.Clear();
+		// コンバインしたバナー(ミッション画面に入る時に読み直す)
+		ClearBannerTextureCombiner();
 	}
 	#endregion
 }

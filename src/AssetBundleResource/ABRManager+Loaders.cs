@@ -42,6 +42,12 @@ namespace AssetBundleResource
 			return LoadAssetCoroutine("commontexture/" + _imageId, true, _callback);
 		}
 
+		/// <summary>バンドルのパス("フォルダ/名前.png")のテクスチャ</summary>
+		public IEnumerator LoadTextureCoroutine(string _bundlePath, Action<Texture2D> _callback)
+		{
+			return LoadAssetCoroutine(GetResourcesPath(_bundlePath, _bundlePath.Substring(_bundlePath.LastIndexOf('/') + 1)), false, _callback);
+		}
+
 		/// <summary>ユニットのカード</summary>
 		public IEnumerator LoadUnitCardTextureCoroutine(int _cardImageId, Action<Texture2D> _callback)
 		{

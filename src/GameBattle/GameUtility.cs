@@ -125,7 +125,7 @@ namespace GameBattle
 				return new CLerp(duration);
 			}
 
-			public static explicit operator float(CLerp lerp)
+			public static implicit operator float(CLerp lerp)
 			{
 				float e = lerp.easing != null ? lerp.easing(lerp.t) : lerp.t;
 				return Mathf.LerpUnclamped(lerp.start, lerp.next, e);

@@ -3,6 +3,9 @@ namespace UnityEngine
 {
 	public class Material : Object
 	{
+		// A blank placeholder for a material that is not here (Resources.Load).
+		Material() { }
+
 		public Material(Shader shader) { this.shader = shader; }
 
 		public Material(Material source)

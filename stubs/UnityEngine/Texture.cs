@@ -12,6 +12,9 @@ namespace UnityEngine
 		static Texture2D s_white;
 		Color32[] m_pixels;
 
+		// A blank placeholder for an image that is not here (Resources.Load).
+		Texture2D() : this(0, 0) { }
+
 		public Texture2D(int width, int height) { Resize(width, height); }
 
 		void Resize(int w, int h)

@@ -1,0 +1,91 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// バトル画面 (SceneBattle) のページマネージャー: バトル中のメニュー・キャラ詳細の開閉と、バトルを抜ける遷移
+/// </summary>
+public class BattlePageManager : ManagerPageBase
+{
+	/// <summary>キャラ詳細ページの参照</summary>
+	[Serializable]
+	public class PageBattleCharaDetailData
+	{
+		public BattleCharaDetail battleCharaDetail;
+	}
+
+	public Transform rootPageBattleCharaDetail;
+	public PageBattleCharaDetailData dataPageBattleCharaDetail = new PageBattleCharaDetailData();
+
+	/// <summary>レアリティ毎に拾ったカードの数（結果画面に渡す）</summary>
+	[NonSerialized] public int[] battleDropCounts = new int[0];
+
+	public override void Awake()
+	{
+		base.Awake();
+		SetParam(SceneList.SceneBattle);
+	}
+
+	private IEnumerator Start()
+	{
+		while (!SceneManager.isInitializeCommon)
+		{
+			yield return null;
+		}
+		TransitPage(TransitMode.Battle_Main);
+		isReady = true;
+	}
+
+	protected override void Update()
+	{
+		if (!isReady)
+		{
+			return;
+		}
+		base.Update();
+	}
+
+	/// <summary>バトル画面に戻す</summary>
+	public void StartBattleMainMode()
+	{
+		TransitPage(TransitMode.Battle_Main);
+	}
+
+	/// <summary>ユニットの詳細を開く</summary>
+	public void OpenCharaDetail(Net.CharaData _charaData, CharacterUnit _unit, Skill _skill, Skill _secret)
+	{
+		BattleCharaDetail detail = dataPageBattleCharaDetail.battleCharaDetail;
+		if (detail)
+		{
+			detail.SetCharaData(_charaData, _unit, _skill, _secret);
+			detail.SetBuffStatus(_unit);
+		}
+		ed.isBattleCharaDetail = true;
+		TransitPage(TransitMode.Battle_CharaDetail);
+	}
+
+	public void CloseCharaDetail()
+	{
+		ed.isBattleCharaDetail = false;
+		TransitPage(TransitMode.Battle_Main);
+	}
+
+	/// <summary>全滅したのでコンティニューを確認する</summary>
+	public void ContinueBattle()
+	{
+		TransitPage(TransitMode.Battle_ContinueConfirm);
+	}
+
+	public void ClearBattleExit() { ExitBattle(); }
+	public void GiveUpBattleExit() { ExitBattle(); }
+	public void FailedBattleExit() { ExitBattle(); }
+	public void DrawBattleExit() { ExitBattle(); }
+
+	/// <summary>結果画面へ（リーグ戦はリーグの結果画面）</summary>
+	private void ExitBattle()
+	{
+		ed.isBattleCharaDetail = false;
+		SceneList next = ed.battleMode == GameConfig.BattleMode.League ? SceneList.SceneLeagueResult : SceneList.SceneBattleResult;
+		sm.LoadScene(next, TransitMode.Transit_NONE);
+	}
+}
