@@ -12,6 +12,12 @@ public static class ArrayExtention
 		return _array != null && Array.IndexOf(_array, _value) >= 0;
 	}
 
+	/// <summary>値の位置 (無ければ -1)</summary>
+	public static int IndexOf<T>(this T[] _array, T _value)
+	{
+		return Array.IndexOf(_array, _value);
+	}
+
 	/// <summary>配列をリストにする</summary>
 	public static List<T> ToList<T>(T[] _array)
 	{

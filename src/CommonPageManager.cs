@@ -22,7 +22,7 @@ public partial class CommonPageManager : ManagerPageBase
 		/// <summary>画面遷移中のタッチを止める</summary>
 		public BoxCollider transitMask;
 
-		public void SystemColliderEnable(bool _enabled)
+		public void SystemColliderEnable(bool _enabled = true)
 		{
 			if (systemCollider != null) systemCollider.enabled = _enabled;
 		}

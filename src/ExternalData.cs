@@ -1074,6 +1074,1068 @@ public partial class ExternalData : SingleObject<ExternalData>
 
 	#endregion
 
+	#region 編成
+
+	/// <summary>今のクエスト編成(main_team_flag の立った組、無ければ最初の組)。無ければ null</summary>
+	Net.CharaTeamMissionData currentMissionTeam
+	{
+		get
+		{
+			if (userInfo == null || userInfo.playerData == null || userInfo.playerData.u_chara_team_mission == null) { return null; }
+			Net.CharaTeamMissionData first = null;
+			foreach (Net.CharaTeamMissionData team in userInfo.playerData.u_chara_team_mission.Values)
+			{
+				if (team.main_team_flag != 0) { return team; }
+				if (first == null) { first = team; }
+			}
+			return first;
+		}
+	}
+
+	/// <summary>キャラ番号の並びを所持キャラにする(持っていない番号は null)</summary>
+	List<Net.CharaData> ToCharaDatas(params ulong[] _charaNos)
+	{
+		List<Net.CharaData> ret = new List<Net.CharaData>();
+		foreach (ulong charaNo in _charaNos) { ret.Add(charaNo > 0 ? GetPlayerCharaData(charaNo) : null); }
+		return ret;
+	}
+
+	/// <summary>今のクエスト編成のキャラ 5 体(空き枠は null)</summary>
+	List<Net.CharaData> currentMissionTeamCharaDatas
+	{
+		get
+		{
+			Net.CharaTeamMissionData team = currentMissionTeam;
+			if (team == null) { return new List<Net.CharaData>(); }
+			return ToCharaDatas(team.member1_chara_no, team.member2_chara_no, team.member3_chara_no, team.member4_chara_no, team.member5_chara_no);
+		}
+	}
+
+	/// <summary>先鋒(0, 2, 4 番目の枠)のユニット。空き枠は空のユニット</summary>
+	Unit[] GetVanguards(List<Net.CharaData> _charaDatas)
+	{
+		Unit[] units = new Unit[3];
+		for (int i = 0; i < units.Length; i++)
+		{
+			Net.CharaData charaData = (i * 2 < _charaDatas.Count) ? _charaDatas[i * 2] : null;
+			units[i] = (charaData != null && charaData.chara_id > 0) ? GetUnit(charaData.chara_id, paramMode) : new Unit();
+		}
+		return units;
+	}
+
+	/// <summary>選んだ支援キャラ(選んでいなければ null)</summary>
+	Net.CharaData selectFriendCharaData
+	{
+		get { return (selectFriendData != null && selectFriendData.chara_id > 0) ? new Net.CharaData(selectFriendData) : null; }
+	}
+
+	public Unit[] getCurrentMissionTeamVanguards { get { return GetVanguards(currentMissionTeamCharaDatas); } }
+
+	/// <summary>クエスト用デッキ: 編成の 5 体と支援キャラ(偶数が前衛、奇数が後衛)</summary>
+	public Net.CharaData[] getCurrentTeamAddFriendCharaDatas
+	{
+		get
+		{
+			List<Net.CharaData> deck = currentMissionTeamCharaDatas;
+			while (deck.Count < 5) { deck.Add(null); }
+			deck.Add(selectFriendCharaData);
+			return deck.ToArray();
+		}
+	}
+
+	/// <summary>今のクエスト編成の総コスト(アビリティ込み)</summary>
+	public int GetCurrentTeamCost()
+	{
+		int cost = 0;
+		foreach (Net.CharaData charaData in currentMissionTeamCharaDatas)
+		{
+			if (charaData != null && charaData.chara_id > 0) { cost += GetUnit(charaData.chara_id).GetCostWithAbility(charaData); }
+		}
+		return cost;
+	}
+
+	/// <summary>ランク表のコスト上限</summary>
+	public int currentCost { get { return GetRankTable((int)getPlayerRank).cost; } }
+
+	/// <summary>プレイヤー設定のコスト上限</summary>
+	public int getPlayerTeamCost { get { return getMaxTeamCost; } }
+
+	/// <summary>そのキャラがどれかの編成(クエスト・アリーナ・リーグ・修練場)に入っている</summary>
+	public bool IsExsistAllTeamMember(ulong _chara_no)
+	{
+		if (_chara_no == 0 || userInfo == null || userInfo.playerData == null) { return false; }
+		List<ulong> members = new List<ulong>();
+		if (userInfo.playerData.u_chara_team_mission != null)
+		{
+			foreach (Net.CharaTeamMissionData team in userInfo.playerData.u_chara_team_mission.Values)
+			{
+				members.AddRange(new ulong[] { team.member1_chara_no, team.member2_chara_no, team.member3_chara_no, team.member4_chara_no, team.member5_chara_no });
+			}
+		}
+		if (userInfo.playerData.u_chara_team_pvp != null)
+		{
+			foreach (Net.CharaTeamPvPData team in userInfo.playerData.u_chara_team_pvp.Values)
+			{
+				members.AddRange(new ulong[] { team.member1_chara_no, team.member2_chara_no, team.member3_chara_no });
+			}
+		}
+		if (userInfo.playerData.u_chara_team_rtpvp != null)
+		{
+			foreach (Net.CharaTeamLeagueData team in userInfo.playerData.u_chara_team_rtpvp.Values)
+			{
+				members.AddRange(new ulong[] { team.member1_chara_no, team.member2_chara_no, team.member3_chara_no, team.member4_chara_no, team.member5_chara_no, team.member6_chara_no });
+			}
+		}
+		if (userInfo.towerTeams != null)
+		{
+			foreach (TowerTeamData team in userInfo.towerTeams) { members.AddRange(TowerTeamCharaNos(team)); }
+		}
+		return members.Contains(_chara_no);
+	}
+
+	/// <summary>マルチの部屋の全員のキャラ(プレイヤーごとに前衛・後衛の 2 体)</summary>
+	public List<Net.CharaData> getMultiTeamCharaData
+	{
+		get
+		{
+			List<Net.CharaData> ret = new List<Net.CharaData>();
+			if (multi_player_list == null || multi_player_list.player_list == null) { return ret; }
+			foreach (Net.MultiJoinPlayerData player in multi_player_list.player_list.Values)
+			{
+				for (int i = 0; i < 2; i++)
+				{
+					ret.Add((player.u_chara_multi != null && i < player.u_chara_multi.Length) ? player.u_chara_multi[i] : null);
+				}
+			}
+			return ret;
+		}
+	}
+
+	public void ResetMultiPlayerListData()
+	{
+		multi_player_list = new Net.MultiPlayerListData();
+	}
+
+	/// <summary>リーグ(忍界)の今の編成番号</summary>
+	public int getCurrentNinkaiTeamNo { get { return currentLeagueTeamNo; } }
+
+	// 編成を画面に入った時の形と比べる(覚えていなければ変更フラグで決める)
+	public bool ModifiedCharaTeamMissionData()
+	{
+		if (charaTeamMissionTemp == null) { return isMemberChange; }
+		Dictionary<string, Net.CharaTeamMissionData> teams = userInfo.playerData.u_chara_team_mission ?? new Dictionary<string, Net.CharaTeamMissionData>();
+		if (teams.Count != charaTeamMissionTemp.Count) { return true; }
+		foreach (KeyValuePair<string, Net.CharaTeamMissionData> pair in teams)
+		{
+			Net.CharaTeamMissionData temp;
+			if (!charaTeamMissionTemp.TryGetValue(pair.Key, out temp)) { return true; }
+			Net.CharaTeamMissionData team = pair.Value;
+			if (team.member1_chara_no != temp.member1_chara_no || team.member2_chara_no != temp.member2_chara_no || team.member3_chara_no != temp.member3_chara_no ||
+				team.member4_chara_no != temp.member4_chara_no || team.member5_chara_no != temp.member5_chara_no || team.main_team_flag != temp.main_team_flag)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	public bool ModifiedCharaTeamPvPData()
+	{
+		if (charaTeamPvPTemp == null) { return isMemberChange; }
+		Dictionary<string, Net.CharaTeamPvPData> teams = userInfo.playerData.u_chara_team_pvp ?? new Dictionary<string, Net.CharaTeamPvPData>();
+		if (teams.Count != charaTeamPvPTemp.Count) { return true; }
+		foreach (KeyValuePair<string, Net.CharaTeamPvPData> pair in teams)
+		{
+			Net.CharaTeamPvPData temp;
+			if (!charaTeamPvPTemp.TryGetValue(pair.Key, out temp)) { return true; }
+			Net.CharaTeamPvPData team = pair.Value;
+			if (team.member1_chara_no != temp.member1_chara_no || team.member2_chara_no != temp.member2_chara_no || team.member3_chara_no != temp.member3_chara_no ||
+				team.main_team_flag != temp.main_team_flag)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	//ゲームが終了した時にこのディクショナリをクリアしておく必要がある
+	public void CacheCharaTeamLeagueData()
+	{
+		if (charaTeamLeagueTemp == null) { charaTeamLeagueTemp = new Dictionary<string, Net.CharaTeamLeagueData>(); }
+		charaTeamLeagueTemp.Clear();
+		if (userInfo == null || userInfo.playerData == null || userInfo.playerData.u_chara_team_rtpvp == null) { return; }
+		foreach (KeyValuePair<string, Net.CharaTeamLeagueData> element in userInfo.playerData.u_chara_team_rtpvp)
+		{
+			Net.CharaTeamLeagueData newElement = new Net.CharaTeamLeagueData();
+			newElement.team_no = element.Value.team_no;
+			newElement.member1_chara_no = element.Value.member1_chara_no;
+			newElement.member2_chara_no = element.Value.member2_chara_no;
+			newElement.member3_chara_no = element.Value.member3_chara_no;
+			newElement.member4_chara_no = element.Value.member4_chara_no;
+			newElement.member5_chara_no = element.Value.member5_chara_no;
+			newElement.member6_chara_no = element.Value.member6_chara_no;
+			newElement.main_team_flag = element.Value.main_team_flag;
+			charaTeamLeagueTemp.Add(element.Key, newElement);
+		}
+	}
+
+	public bool ModifiedCharaTeamLeagueData()
+	{
+		if (charaTeamLeagueTemp == null) { return isMemberChange; }
+		Dictionary<string, Net.CharaTeamLeagueData> teams = userInfo.playerData.u_chara_team_rtpvp ?? new Dictionary<string, Net.CharaTeamLeagueData>();
+		if (teams.Count != charaTeamLeagueTemp.Count) { return true; }
+		foreach (KeyValuePair<string, Net.CharaTeamLeagueData> pair in teams)
+		{
+			Net.CharaTeamLeagueData temp;
+			if (!charaTeamLeagueTemp.TryGetValue(pair.Key, out temp)) { return true; }
+			Net.CharaTeamLeagueData team = pair.Value;
+			if (team.member1_chara_no != temp.member1_chara_no || team.member2_chara_no != temp.member2_chara_no || team.member3_chara_no != temp.member3_chara_no ||
+				team.member4_chara_no != temp.member4_chara_no || team.member5_chara_no != temp.member5_chara_no || team.member6_chara_no != temp.member6_chara_no ||
+				team.main_team_flag != temp.main_team_flag)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	//ゲームが終了した時にこのリストをクリアしておく必要がある
+	public void CacheCharaTeamTowerData()
+	{
+		charaTeamTowerTemp = new List<TowerTeamData>();
+		if (userInfo == null || userInfo.towerTeams == null) { return; }
+		foreach (TowerTeamData team in userInfo.towerTeams)
+		{
+			TowerTeamData newTeam = new TowerTeamData();
+			newTeam.teamNo = team.teamNo;
+			newTeam.member1CharaNo = team.member1CharaNo;
+			newTeam.member2CharaNo = team.member2CharaNo;
+			newTeam.member3CharaNo = team.member3CharaNo;
+			newTeam.member4CharaNo = team.member4CharaNo;
+			newTeam.member5CharaNo = team.member5CharaNo;
+			newTeam.member6CharaNo = team.member6CharaNo;
+			charaTeamTowerTemp.Add(newTeam);
+		}
+	}
+
+	public bool ModifiedCharaTeamTowerData()
+	{
+		if (charaTeamTowerTemp == null) { return isMemberChange; }
+		List<TowerTeamData> teams = userInfo.towerTeams ?? new List<TowerTeamData>();
+		if (teams.Count != charaTeamTowerTemp.Count) { return true; }
+		for (int i = 0; i < teams.Count; i++)
+		{
+			if (teams[i].teamNo != charaTeamTowerTemp[i].teamNo) { return true; }
+			ulong[] now = TowerTeamCharaNos(teams[i]);
+			ulong[] temp = TowerTeamCharaNos(charaTeamTowerTemp[i]);
+			for (int j = 0; j < now.Length; j++)
+			{
+				if (now[j] != temp[j]) { return true; }
+			}
+		}
+		return false;
+	}
+
+	#endregion
+
+	#region アリーナ(PvP)
+
+	/// <summary>開催中のアリーナの ID。開催していなければ 0</summary>
+	public uint getOpenPvPId
+	{
+		get
+		{
+			if (nm.startUpData == null || nm.startUpData.m_pvp == null) { return 0; }
+			foreach (Net.PvPData data in nm.startUpData.m_pvp.Values)
+			{
+				if (IsOpenDateTime(data.op_date, data.ed_date)) { return data.pvp_id; }
+			}
+			return 0;
+		}
+	}
+
+	public bool isExsistOpenPvP { get { return getOpenPvPId > 0; } }
+
+	/// <summary>開催中のアリーナでのプレイヤーの成績(無ければ空)</summary>
+	Net.PlayerPvPData playerPvPData
+	{
+		get
+		{
+			Net.PlayerPvPData data;
+			if (userInfo != null && userInfo.playerData != null && userInfo.playerData.u_pvp != null && userInfo.playerData.u_pvp.TryGetValue(getOpenPvPId.ToString(), out data))
+			{
+				return data;
+			}
+			return new Net.PlayerPvPData();
+		}
+	}
+
+	public uint getPlayerPvPPoint { get { return playerPvPData.pvp_point; } }
+	public uint getPlayerPvPFloorCount { get { return playerPvPData.floor; } }
+	public uint getPvPWinCount { get { return playerPvPData.win_count; } }
+	public uint getPvPLoseCount { get { return playerPvPData.lose_count; } }
+
+	public uint getStamina { get { return (playerStatus != null) ? playerStatus.stamina : 0; } }
+	public uint getPvPStamina { get { return (playerStatus != null) ? playerStatus.pvp_energy : 0; } }
+
+	/// <summary>報酬の中にその種類(ユニットなら ID も一致)の物がある</summary>
+	static bool IsExistTargetReward(RewardCommon _reward, GameConfig.PresentItemType _presentItemType, uint _value)
+	{
+		foreach (RewardCommon.RewardItemType item in _reward.GetRewardItemTypes())
+		{
+			if (item.itemType != (uint)_presentItemType) { continue; }
+			if (_presentItemType == GameConfig.PresentItemType.Charactor ? item.value == _value : item.value != 0) { return true; }
+		}
+		return false;
+	}
+
+	/// <summary>開催中のアリーナの階層報酬に対象がある</summary>
+	public bool IsExistTargetPvPFloorReward(GameConfig.PresentItemType _presentItemType, uint _value = 0)
+	{
+		Dictionary<int, ArenaFloorReward> rewards;
+		if (!PvPFloorRewards.TryGetValue(getOpenPvPId, out rewards)) { return false; }
+		foreach (ArenaFloorReward reward in rewards.Values)
+		{
+			if (IsExistTargetReward(reward, _presentItemType, _value)) { return true; }
+		}
+		return false;
+	}
+
+	/// <summary>開催中のアリーナのランキング報酬に対象がある</summary>
+	public bool IsExistTargetPvPRankingReward(GameConfig.PresentItemType _presentItemType, uint _value = 0)
+	{
+		Dictionary<int, ArenaRankingReward> rewards;
+		if (!PvPRankingRewards.TryGetValue(getOpenPvPId, out rewards)) { return false; }
+		foreach (ArenaRankingReward reward in rewards.Values)
+		{
+			if (IsExistTargetReward(reward, _presentItemType, _value)) { return true; }
+		}
+		return false;
+	}
+
+	public int getPvPTeamCount { get { return (userInfo != null && userInfo.playerData != null && userInfo.playerData.u_chara_team_pvp != null) ? userInfo.playerData.u_chara_team_pvp.Count : 0; } }
+
+	/// <summary>今のアリーナ編成の番号(1 から。main_team_flag の立った組、無ければ 1)</summary>
+	public int getCurrentPvPTeamNo
+	{
+		get
+		{
+			if (userInfo == null || userInfo.playerData == null || userInfo.playerData.u_chara_team_pvp == null) { return 1; }
+			foreach (KeyValuePair<string, Net.CharaTeamPvPData> pair in userInfo.playerData.u_chara_team_pvp)
+			{
+				int teamNo;
+				if (pair.Value.main_team_flag != 0 && int.TryParse(pair.Key, out teamNo)) { return teamNo; }
+			}
+			return 1;
+		}
+	}
+
+	/// <summary>アリーナ編成の名前(キー)。番号は 1 から編成数までに収める</summary>
+	public string GetPvPTeamName(uint _teamNo)
+	{
+		return Mathf.Clamp((int)_teamNo, 1, Mathf.Max(1, getPvPTeamCount)).ToString();
+	}
+
+	/// <summary>アリーナ編成のキャラ番号 3 つ(空き枠は 0)</summary>
+	public List<ulong> GetPvPTeamCharaNos(uint _teamNo)
+	{
+		Net.CharaTeamPvPData team;
+		if (userInfo == null || userInfo.playerData == null || userInfo.playerData.u_chara_team_pvp == null ||
+			!userInfo.playerData.u_chara_team_pvp.TryGetValue(GetPvPTeamName(_teamNo), out team))
+		{
+			return new List<ulong> { 0, 0, 0 };
+		}
+		return new List<ulong> { team.member1_chara_no, team.member2_chara_no, team.member3_chara_no };
+	}
+
+	/// <summary>キャラの総 HP(空き枠と ID 0 は数えない)</summary>
+	int GetTotalHp(IEnumerable<Net.CharaData> _charaDatas)
+	{
+		int hp = 0;
+		foreach (Net.CharaData charaData in _charaDatas)
+		{
+			if (charaData == null || charaData.chara_id == 0) { continue; }
+			hp += GetUnit(charaData.chara_id).GetHp(charaData.chara_level);
+		}
+		return hp;
+	}
+
+	public int GetPvPTeamTotalHp(uint _teamNo)
+	{
+		return GetTotalHp(ToCharaDatas(GetPvPTeamCharaNos(_teamNo).ToArray()));
+	}
+
+	public int GetPvPOpponentTeamTotalHp(List<Net.CharaData> _charas)
+	{
+		return GetTotalHp(_charas);
+	}
+
+	/// <summary>今のアリーナ編成を変える(変わったらメンバー変更フラグを立てる)</summary>
+	public void SetCurrentPvPTeam(int _teamNo)
+	{
+		if (userInfo == null || userInfo.playerData == null || userInfo.playerData.u_chara_team_pvp == null) { return; }
+		string current = GetPvPTeamName((uint)getCurrentPvPTeamNo);
+		string next = GetPvPTeamName((uint)_teamNo);
+		if (current == next) { return; }
+		foreach (Net.CharaTeamPvPData team in userInfo.playerData.u_chara_team_pvp.Values) { team.main_team_flag = 0; }
+		Net.CharaTeamPvPData nextTeam;
+		if (userInfo.playerData.u_chara_team_pvp.TryGetValue(next, out nextTeam)) { nextTeam.main_team_flag = 1; }
+		isMemberChangeConnectSkillAnimFlag = isMemberChange = true;
+	}
+
+	List<Net.CharaData> currentPvPTeamCharaDatas { get { return ToCharaDatas(GetPvPTeamCharaNos((uint)getCurrentPvPTeamNo).ToArray()); } }
+
+	public Unit[] getCurrentPvPTeamVanguards
+	{
+		get
+		{
+			// アリーナは 3 体とも前衛
+			List<Net.CharaData> charaDatas = currentPvPTeamCharaDatas;
+			return GetVanguards(new List<Net.CharaData> { charaDatas[0], null, charaDatas[1], null, charaDatas[2] });
+		}
+	}
+
+	/// <summary>アリーナ用デッキ: 編成の 3 体を前衛に、支援キャラを最後の後衛に置く</summary>
+	public Net.CharaData[] getCurrentPvPTeamAddFriendCharaDatas
+	{
+		get
+		{
+			List<Net.CharaData> charaDatas = currentPvPTeamCharaDatas;
+			return new Net.CharaData[] { charaDatas[0], null, charaDatas[1], null, charaDatas[2], selectFriendCharaData };
+		}
+	}
+
+	/// <summary>アリーナのバトルの補正(HP・攻撃は % 、チャクラは負なら初期値 + 値 + 1)</summary>
+	public PvPParam PvPParamData = new PvPParam();
+
+	#endregion
+
+	#region 修練場
+
+	static ulong[] TowerTeamCharaNos(TowerTeamData _team)
+	{
+		return new ulong[] { _team.member1CharaNo, _team.member2CharaNo, _team.member3CharaNo, _team.member4CharaNo, _team.member5CharaNo, _team.member6CharaNo };
+	}
+
+	/// <summary>修練場の 3 編成 × 6 体(空き枠は null)。編成 i の k 体目は i * 6 + k 番目</summary>
+	public List<Net.CharaData> GetTowerTeamAllCharaDatas()
+	{
+		List<Net.CharaData> ret = new List<Net.CharaData>();
+		for (int i = 0; i < 3; i++)
+		{
+			TowerTeamData team = (userInfo != null && userInfo.towerTeams != null && i < userInfo.towerTeams.Count) ? userInfo.towerTeams[i] : new TowerTeamData();
+			ret.AddRange(ToCharaDatas(TowerTeamCharaNos(team)));
+		}
+		return ret;
+	}
+
+	public Unit[] getCurrentTowerTeamVanguards
+	{
+		get
+		{
+			TowerTeamData team = (userInfo != null && userInfo.towerTeams != null) ? userInfo.towerTeams.Find(t => t.teamNo == currentTowerTeamNo) : null;
+			return GetVanguards(ToCharaDatas(TowerTeamCharaNos(team ?? new TowerTeamData())));
+		}
+	}
+
+	/// <summary>出撃中の編成が倒された</summary>
+	public void DefeatUsedTowerTeam()
+	{
+		isDefeatTowerTeam = true;
+		userInfo.towerDefeat++;
+		userInfo.Save();
+	}
+
+	/// <summary>開いている修練場(忍の道)のステージ。無ければ null</summary>
+	StageData openTowerStage
+	{
+		get
+		{
+			foreach (StageInfo.Stage stage in stageInfo.stages)
+			{
+				StageData data = stage.stageList.Find(p => p.category == GameConfig.StageCategory.SRoad && IsOpenStage((uint)p.id));
+				if (data != null) { return data; }
+			}
+			return null;
+		}
+	}
+
+	public bool isExistOpenTower { get { return openTowerStage != null; } }
+
+	/// <summary>開いている修練場の終了日時</summary>
+	public DateTime openTowerEdDate
+	{
+		get
+		{
+			StageData stage = openTowerStage;
+			Net.StageOpenData openData = (stage != null) ? GetOpenDataStageNearest((uint)stage.id) : null;
+			return (openData != null) ? openData.ed_date : DateTime.MinValue;
+		}
+	}
+
+	public bool isExistSelectedTower { get { return selectedTowerStageId > 0 && IsOpenStage(selectedTowerStageId); } }
+
+	public DateTime selectedTowerEdDate
+	{
+		get
+		{
+			Net.StageOpenData openData = GetOpenDataStageNearest(selectedTowerStageId);
+			return (openData != null) ? openData.ed_date : DateTime.MinValue;
+		}
+	}
+
+	/// <summary>選んだ修練場のミッション(ステージの最初のミッション)</summary>
+	public uint selectedTowerMissionId
+	{
+		get
+		{
+			StageData stage = GetStageData((int)selectedTowerStageId);
+			return (stage != null && stage.missionList.Count > 0) ? stage.missionList[0] : 0;
+		}
+	}
+
+	public int selectedTowerStamina
+	{
+		get
+		{
+			MissionInfo info = GetMissionInfo(selectedTowerMissionId);
+			return (info != null) ? info.stamina : 0;
+		}
+	}
+
+	/// <summary>そのミッションで踏破した階層数(マップ順に続けてクリアした数)</summary>
+	public int GetSRoadProgressMax(uint _missionId)
+	{
+		MissionInfo info = GetMissionInfo(_missionId);
+		if (info == null || userInfo == null || userInfo.playerData == null || userInfo.playerData.u_sroad == null) { return 0; }
+		int progress = 0;
+		foreach (uint mapId in info.mapList)
+		{
+			bool clear = false;
+			foreach (Net.SRoadData data in userInfo.playerData.u_sroad.Values)
+			{
+				if (data.sroad_id == _missionId && data.map_id == mapId && data.clear_flag != 0) { clear = true; break; }
+			}
+			if (!clear) { break; }
+			progress++;
+		}
+		return progress;
+	}
+
+	/// <summary>選んだ修練場を踏破した(踏破報酬をもらった)</summary>
+	public bool isGetSelectedTowerCompleteRewards
+	{
+		get
+		{
+			MissionInfo info = GetMissionInfo(selectedTowerMissionId);
+			return info != null && info.mapList.Count > 0 && GetSRoadProgressMax(selectedTowerMissionId) >= info.mapList.Count;
+		}
+	}
+
+	/// <summary>修練場に入る時の画面(初めてなら注意から)</summary>
+	public TransitMode towerStartTransitMode { get { return (userInfo != null && userInfo.isTowerFirstTime) ? TransitMode.Tower_FirstTimeWarning : TransitMode.Tower_Top; } }
+
+	/// <summary>開いている修練場を選ぶ。開いていなければ false</summary>
+	public bool SetTowerMissionData()
+	{
+		StageData stage = openTowerStage;
+		if (stage == null) { return false; }
+		selectedTowerStageId = (uint)stage.id;
+		uint missionId = selectedTowerMissionId;
+		MissionInfo info = GetMissionInfo(missionId);
+		if (info == null) { return false; }
+		userInfo.stageTypeIndex = (int)stage.category;
+		userInfo.stageIndex = 0;
+		userInfo.stageId = stage.id;
+		userInfo.stagePublicId = stage.publicID;
+		userInfo.selectMissionData.SetStageData(stage.id, stage.publicID, GetLanguageData("STAGE") + stage.publicID, GetLanguageData(stage.langStageNameId), stage.category);
+		userInfo.missionId = missionId;
+		userInfo.selectMissionData.SetMissionData((int)missionId, IsMissionClear(missionId), info.publicID, GetLanguageData(info.langMissionTitleId), GetSubMissionProgress(missionId), false);
+		userInfo.Save();
+		return true;
+	}
+
+	#endregion
+
+	#region クエスト
+
+	/// <summary>今のミッション(保存データの選択と同じ)</summary>
+	public uint missionId
+	{
+		get { return (userInfo != null) ? userInfo.missionId : 0; }
+		set { if (userInfo != null) { userInfo.missionId = value; } }
+	}
+
+	/// <summary>ステージ種別の番号(GameConfig.StageCategory の値)</summary>
+	public int stageTypeIndex { get { return (userInfo != null) ? userInfo.stageTypeIndex : 0; } }
+
+	/// <summary>今のミッションのドロップ(マップごとの敵)</summary>
+	public List<Net.DropUnitData> missionDrops
+	{
+		get
+		{
+			if (userInfo.dropUnitsData == null) { userInfo.dropUnitsData = new List<Net.DropUnitData>(); }
+			return userInfo.dropUnitsData;
+		}
+	}
+
+	/// <summary>中断したバトルから再開する</summary>
+	public bool isInterrupted;
+
+	/// <summary>フレンド対戦の中断データがある</summary>
+	public bool isExistFriendBattleInterruptData;
+
+	/// <summary>バトル中のキャラ詳細を開いている</summary>
+	public bool isBattleCharaDetail;
+
+	MissionPlayMode missionPlayMode = MissionPlayMode.None;
+
+	public void SetMissionPlayMode(MissionPlayMode _mode)
+	{
+		missionPlayMode = _mode;
+	}
+
+	public void ResetMissionPlayMode()
+	{
+		missionPlayMode = MissionPlayMode.None;
+	}
+
+	/// <summary>選んでいたステージ・ミッションを忘れる</summary>
+	public void ResetStageData()
+	{
+		if (userInfo == null) { return; }
+		userInfo.stageIndex = 0;
+		userInfo.stageTypeIndex = 0;
+		userInfo.stageId = 0;
+		userInfo.stagePublicId = 0;
+		userInfo.missionId = 0;
+		userInfo.missionIds = new uint[0];
+		userInfo.selectMissionData = new SelectMissionData();
+	}
+
+	/// <summary>配信中のステージの配信情報(開いていなければ null)</summary>
+	public Net.StageOpenData GetOpenStage(uint _stageId)
+	{
+		if (nm.startUpData == null || nm.startUpData.m_mission_stage_open == null) { return null; }
+		foreach (Net.StageOpenData data in nm.startUpData.m_mission_stage_open.Values)
+		{
+			if (data.mission_stage_id == _stageId && IsOpenStageConditions(data)) { return data; }
+		}
+		return null;
+	}
+
+	public bool IsMissionClear(uint _missionId)
+	{
+		Net.MissionData data;
+		return userInfo != null && userInfo.playerData != null && userInfo.playerData.u_mission != null &&
+			userInfo.playerData.u_mission.TryGetValue(_missionId.ToString(), out data) && data.clear_flag != 0;
+	}
+
+	/// <summary>サブミッションごとの達成(sub_mission_id は 1 から、ミッション情報の並び順)</summary>
+	public bool[] GetSubMissionProgress(uint _missionId)
+	{
+		MissionInfo info = GetMissionInfo(_missionId);
+		bool[] ret = new bool[(info != null) ? info.subMission.Count : 0];
+		Dictionary<string, Net.MissionSubData> subs;
+		if (userInfo == null || userInfo.playerData == null || userInfo.playerData.u_mission_sub == null ||
+			!userInfo.playerData.u_mission_sub.TryGetValue(_missionId.ToString(), out subs) || subs == null)
+		{
+			return ret;
+		}
+		foreach (Net.MissionSubData sub in subs.Values)
+		{
+			int index = (int)sub.sub_mission_id - 1;
+			if (index >= 0 && index < ret.Length) { ret[index] = sub.clear_flag != 0; }
+		}
+		return ret;
+	}
+
+	/// <summary>プレイヤーのミッションのクリア状況(サーバーへそのまま送れる形)</summary>
+	public Dictionary<string, Net.MissionData> getPlayerMissionClearData
+	{
+		get
+		{
+			if (userInfo.playerData.u_mission == null) { userInfo.playerData.u_mission = new Dictionary<string, Net.MissionData>(); }
+			return userInfo.playerData.u_mission;
+		}
+	}
+
+	/// <summary>ミッションのクリアフラグを書き換える</summary>
+	public void UpdatePlayerMissionData(uint _missionId, byte _clearFlag)
+	{
+		Net.MissionData data;
+		if (!getPlayerMissionClearData.TryGetValue(_missionId.ToString(), out data))
+		{
+			data = new Net.MissionData();
+			data.mission_id = _missionId;
+			getPlayerMissionClearData[_missionId.ToString()] = data;
+		}
+		data.clear_flag = _clearFlag;
+		MissionClearData clearData;
+		if (playerMissions.TryGetValue(_missionId, out clearData)) { clearData.clear_flag = _clearFlag; }
+	}
+
+	/// <summary>
+	/// ミッションのストーリー(ID はミッション ID × 10 + 種類)を用意する。読めたら _succeeded、無ければ _failed
+	/// </summary>
+	public void SetMissionStoryMode(uint _missionId, GameConfig.StoryMode _storyMode, Action _succeeded, Action _failed)
+	{
+		uint storyId = _missionId * 10 + (uint)_storyMode;
+		StartCoroutine(abrm.LoadAssetBundleCoroutine(StoryList.GetBundlePath(storyId), StoryList.GetBundleName(storyId), true, true, false, asset =>
+		{
+			if (asset != null)
+			{
+				missionStoryData.story_id = storyId;
+				if (_succeeded != null) { _succeeded(); }
+			}
+			else if (_failed != null)
+			{
+				_failed();
+			}
+		}));
+	}
+
+	/// <summary>今のチーム(マルチなら部屋の全員)の運の合計。キーはプレイヤー ID</summary>
+	public Dictionary<string, uint> GetCurrentTeamLucks(TransitMode _transitMode)
+	{
+		Dictionary<string, uint> lucks = new Dictionary<string, uint>();
+		uint luck = 0;
+		foreach (Net.CharaData charaData in currentMissionTeamCharaDatas)
+		{
+			if (charaData != null) { luck += charaData.luck; }
+		}
+		lucks[getPlayerId.ToString()] = luck;
+		switch (_transitMode)
+		{
+		case TransitMode.Location_Top_mission_Host_Setting:
+		case TransitMode.Location_Top_mission_Guest_Setting:
+		case TransitMode.Location_Top_mission_Guest_mode_Setting:
+		case TransitMode.Location_Top_mission_Host_standby:
+		case TransitMode.Location_Top_mission_Guest_standby:
+		case TransitMode.Location_Top_mission_Guest_mode_standby:
+		case TransitMode.Battle_Multi:
+			foreach (Net.MultiJoinPlayerData player in multi_player_list.player_list.Values)
+			{
+				if (player.player_id == getPlayerId) { continue; }
+				uint playerLuck = 0;
+				if (player.u_chara_multi != null)
+				{
+					foreach (Net.CharaData charaData in player.u_chara_multi) { if (charaData != null) { playerLuck += charaData.luck; } }
+				}
+				lucks[player.player_id.ToString()] = playerLuck;
+			}
+			break;
+		}
+		return lucks;
+	}
+
+	/// <summary>運 1 につきドロップ率 1 (運の上限 99 まで)</summary>
+	public static int GetLuckDropRate(uint _luck)
+	{
+		return (int)Math.Min(_luck, GameConfig.rareLuckValues[GameConfig.rareLuckValues.Length - 1]);
+	}
+
+	#endregion
+
+	#region 育成(合成)
+
+	/// <summary>選んだ素材のうち所持キャラの番号</summary>
+	public List<ulong> selectCharaNoList
+	{
+		get
+		{
+			List<ulong> ret = new List<ulong>();
+			foreach (SelectUICharaData select in selectCharaList)
+			{
+				if (select.chara_no > 0) { ret.Add(select.chara_no); }
+			}
+			return ret;
+		}
+	}
+
+	/// <summary>選んだ素材のうち素材アイテム(キーはキャラ ID)</summary>
+	public Dictionary<string, Net.CharaMaterialData> selectMaterialNoList
+	{
+		get
+		{
+			Dictionary<string, Net.CharaMaterialData> ret = new Dictionary<string, Net.CharaMaterialData>();
+			foreach (SelectUICharaData select in selectCharaList)
+			{
+				if (select.chara_no > 0) { continue; }
+				Net.CharaMaterialData material;
+				if (ret.TryGetValue(select.chara_id.ToString(), out material)) { material.num += select.num; }
+				else { ret.Add(select.chara_id.ToString(), new Net.CharaMaterialData(select.chara_id, select.num)); }
+			}
+			return ret;
+		}
+	}
+
+	/// <summary>素材の数(素材アイテムは個数分)</summary>
+	uint selectMaterialCount
+	{
+		get
+		{
+			uint count = 0;
+			foreach (SelectUICharaData select in selectCharaList) { count += (select.chara_no > 0) ? 1 : select.num; }
+			return count;
+		}
+	}
+
+	/// <summary>合成の費用: ベースのレベル × レベルごとの藩金 × 素材の数</summary>
+	public uint getMixCost { get { return selectCharaData.chara_level * (uint)playerParamInfo.mixRingPerLevel * selectMaterialCount; } }
+
+	/// <summary>合成で入る経験値: 素材それぞれの今のレベルの経験値の合計</summary>
+	public int getMixAddExp
+	{
+		get
+		{
+			int exp = 0;
+			foreach (SelectUICharaData select in selectCharaList)
+			{
+				if (select.chara_no > 0)
+				{
+					Net.CharaData charaData = GetPlayerCharaData(select.chara_no);
+					if (charaData != null) { exp += GetUnit(charaData.chara_id).GetExp(charaData.chara_level); }
+				}
+				else
+				{
+					exp += GetUnit(select.chara_id).GetExp(1) * (int)select.num;
+				}
+			}
+			return exp;
+		}
+	}
+
+	/// <summary>所持している素材アイテム(無ければ 0 個)</summary>
+	public Net.CharaMaterialData GetPlayerMaterialCharaData(uint _chara_id)
+	{
+		Net.CharaMaterialData material;
+		if (userInfo != null && userInfo.playerData != null && userInfo.playerData.u_chara_material != null &&
+			userInfo.playerData.u_chara_material.TryGetValue(_chara_id.ToString(), out material))
+		{
+			return material;
+		}
+		return new Net.CharaMaterialData(_chara_id, 0);
+	}
+
+	/// <summary>選んだ素材のうちお気に入りのキャラの番号</summary>
+	public List<ulong> GetSelectFavoriteCharas()
+	{
+		List<ulong> ret = new List<ulong>();
+		foreach (ulong charaNo in selectCharaNoList)
+		{
+			Net.CharaData charaData = GetPlayerCharaData(charaNo);
+			if (charaData != null && charaData.favorite_flag != 0) { ret.Add(charaNo); }
+		}
+		return ret;
+	}
+
+	/// <summary>選んだ素材のうちレア度 _rare 以上のもの(キャラは 1 体ずつ)</summary>
+	public List<Net.CharaMaterialData> GetSelectRareMaterials(uint _rare)
+	{
+		List<Net.CharaMaterialData> ret = new List<Net.CharaMaterialData>();
+		foreach (SelectUICharaData select in selectCharaList)
+		{
+			uint charaId = select.chara_id;
+			if (select.chara_no > 0)
+			{
+				Net.CharaData charaData = GetPlayerCharaData(select.chara_no);
+				if (charaData == null) { continue; }
+				charaId = charaData.chara_id;
+			}
+			if (GetUnit(charaId).rare >= (int)_rare) { ret.Add(new Net.CharaMaterialData(charaId, (select.chara_no > 0) ? 1 : select.num)); }
+		}
+		return ret;
+	}
+
+	/// <summary>選んだ素材のキャラ(素材アイテムは個数分同じキャラ)</summary>
+	List<Net.CharaUnitData> selectMaterialCharaDatas
+	{
+		get
+		{
+			List<Net.CharaUnitData> ret = new List<Net.CharaUnitData>();
+			foreach (SelectUICharaData select in selectCharaList)
+			{
+				if (select.chara_no > 0)
+				{
+					Net.CharaData charaData = GetPlayerCharaData(select.chara_no);
+					if (charaData != null) { ret.Add(charaData); }
+				}
+				else
+				{
+					for (uint i = 0; i < select.num; i++) { ret.Add(new Net.CharaData(select.chara_id)); }
+				}
+			}
+			return ret;
+		}
+	}
+
+	/// <summary>素材にベースと同じキャラがある(アビリティ・運が上がる)</summary>
+	bool IsSelectSameChara(ulong _chara_no)
+	{
+		Net.CharaData baseData = GetPlayerCharaData(_chara_no);
+		return baseData != null && selectMaterialCharaDatas.Exists(p => p.chara_id == baseData.chara_id);
+	}
+
+	static int RareIndex(Unit _unit)
+	{
+		return Mathf.Clamp(_unit.rare, 0, GameConfig.rareLuckValues.Length - 1);
+	}
+
+	public bool IsLevelMax(ulong _chara_no)
+	{
+		Net.CharaData charaData = GetPlayerCharaData(_chara_no);
+		return charaData != null && charaData.chara_level >= GetUnit(charaData.chara_id).GetMaxLevel(charaData);
+	}
+
+	public bool IsAbilityMax(ulong _chara_no)
+	{
+		Net.CharaData charaData = GetPlayerCharaData(_chara_no);
+		return charaData != null && charaData.ability_count >= GetUnit(charaData.chara_id).abilityCount;
+	}
+
+	/// <summary>合成でアビリティが上がる(上限なら無駄になる)</summary>
+	public bool IsOverAbilityValue(ulong _chara_no)
+	{
+		return IsSelectSameChara(_chara_no);
+	}
+
+	public bool IsLuckMax(ulong _chara_no)
+	{
+		Net.CharaData charaData = GetPlayerCharaData(_chara_no);
+		return charaData != null && charaData.luck >= GameConfig.rareLuckValues[RareIndex(GetUnit(charaData.chara_id))];
+	}
+
+	/// <summary>合成で運が上がる(上限なら無駄になる)</summary>
+	public bool IsOverLuck(ulong _chara_no)
+	{
+		return IsSelectSameChara(_chara_no);
+	}
+
+	/// <summary>合成でプラス値(HP・攻撃・防御・速さ)が上限を超える</summary>
+	public void IsOverPlusValue(ulong _chara_no, out bool _isOverS, out bool _isOverA, out bool _isOverD, out bool _isOverSP)
+	{
+		_isOverS = _isOverA = _isOverD = _isOverSP = false;
+		Net.CharaData baseData = GetPlayerCharaData(_chara_no);
+		if (baseData == null) { return; }
+		long addS = 0, addA = 0, addD = 0, addSP = 0;
+		foreach (Net.CharaUnitData material in selectMaterialCharaDatas)
+		{
+			Unit unit = GetUnit(material.chara_id);
+			addS += material.plus_s + unit.dropPlus_s;
+			addA += material.plus_a + unit.dropPlus_a;
+			addD += material.plus_d;
+			addSP += material.plus_sp + unit.dropPlus_sp;
+		}
+		int rare = RareIndex(GetUnit(baseData.chara_id));
+		_isOverS = addS > 0 && baseData.plus_s + addS > GameConfig.rarePlusSValues[rare];
+		_isOverA = addA > 0 && baseData.plus_a + addA > GameConfig.rarePlusAValues[rare];
+		_isOverD = addD > 0 && baseData.plus_d + addD > GameConfig.rarePlusDValues[rare];
+		_isOverSP = addSP > 0 && baseData.plus_sp + addSP > GameConfig.rarePlusSPValues[rare];
+	}
+
+	#endregion
+
+	#region フレンド
+
+	public ulong selectPlayerId;
+	public Net.FriendData selectFriendData;
+
+	/// <summary>フレンド一覧にいるプレイヤー(いなければ player_id 0 の空のデータ)</summary>
+	public Net.FriendData GetFriendData(ulong _player_id)
+	{
+		if (nm.friendListData != null && nm.friendListData.friend_list != null)
+		{
+			foreach (Net.FriendData friend in nm.friendListData.friend_list.Values)
+			{
+				if (friend != null && friend.player_id == _player_id) { return friend; }
+			}
+		}
+		return new Net.FriendData();
+	}
+
+	public bool IsExsistFriendData(ulong _player_id)
+	{
+		return _player_id != 0 && GetFriendData(_player_id).player_id == _player_id;
+	}
+
+	/// <summary>届いているフレンド申請の数</summary>
+	public int getAcceptListCount { get { return (nm.requestListData != null && nm.requestListData.accept_list != null) ? nm.requestListData.accept_list.Count : 0; } }
+
+	/// <summary>キャラ枠の数</summary>
+	public int getCharaListMax { get { return (playerStatus != null) ? (int)playerStatus.chara_list_cap : 0; } }
+
+	/// <summary>キャラ枠をあといくつ広げられるか</summary>
+	public uint getCharaListAddLimit { get { return (nm.startUpData != null && playerStatus != null) ? (uint)Mathf.Max(0, nm.startUpData.chara_list_max_cap - (int)playerStatus.chara_list_cap) : 0; } }
+
+	/// <summary>フレンド枠をあといくつ広げられるか</summary>
+	public uint getFriendListAddLimit { get { return (nm.startUpData != null && playerStatus != null) ? (uint)Mathf.Max(0, nm.startUpData.friend_list_max_cap - (int)playerStatus.friend_list_cap) : 0; } }
+
+	/// <summary>ヘルプ画面で開く項目を選ぶ</summary>
+	public void SetSelectHelpPage(TransitParamHelp _help)
+	{
+		_transitParamHelp = _help ?? new TransitParamHelp();
+		selectHelpMainIndex = _transitParamHelp.helpMaineId;
+		selectHelpSubIndex = _transitParamHelp.helpSubId;
+		selectDescriptionIndex = (_transitParamHelp.descriptionId > 0) ? _transitParamHelp.descriptionId : -1;
+	}
+
+	#endregion
+
+	#region リーグ(結果・ランキング)
+
+	/// <summary>リーグの称号枠</summary>
+	public uint getPlayerFrame { get { return (userInfo != null && userInfo.playerData != null) ? userInfo.playerData.rtpvp_frame_id : 0; } }
+
+	public bool isExistOtherLeagueTeam { get { return otherLeagueTeam != null; } }
+
+	/// <summary>リーグ戦 1 回ごとの結果のデータを捨てる</summary>
+	public void ClearLeagueExternalDataEveryTime()
+	{
+		leagueResultData = null;
+		resultOpponentFriendData = null;
+		demoted_flag = false;
+		leagueBattleReport = new LeagueBattleReport();
+		DamageReset();
+	}
+
+	/// <summary>ランキングの種類ごとの一覧(順位の順)</summary>
+	public List<LeagueRankingInfo> GetLeagueRankingInfos(LeagueRankingType _rankingType)
+	{
+		Dictionary<string, Net.RtPvPRankingData> list;
+		switch (_rankingType)
+		{
+		case LeagueRankingType.TitleTotal:			list = tRankingTotalList; break;
+		case LeagueRankingType.TitleMy:				list = tRankingAroundList; break;
+		case LeagueRankingType.WorldTotal:			list = rRankingTotalList; break;
+		case LeagueRankingType.WorldMy:				list = rRankingAroundList; break;
+		case LeagueRankingType.WorldFriend:			list = rRankingFriendList; break;
+		case LeagueRankingType.WorldRecordTotal:	list = rRankigLog; break;
+		default:									list = null; break;
+		}
+		List<LeagueRankingInfo> ret = new List<LeagueRankingInfo>();
+		if (list == null) { return ret; }
+		foreach (Net.RtPvPRankingData data in list.Values)
+		{
+			LeagueRankingInfo info = new LeagueRankingInfo();
+			info.playerId = data.player_id;
+			info.playerRank = data.player_rank;
+			info.playerName = data.player_name;
+			info.seasonId = selectedSeasonId;
+			info.leagueId = GetLeagueId(data.title_id);
+			info.titleId = data.title_id;
+			info.titlePoint = data.title_pt;
+			info.rank = data.ranking;
+			info.rankPoint = data.ranking_pt;
+			info.rankFrame = data.frame_id;
+			ret.Add(info);
+		}
+		ret.Sort((a, b) => a.rank.CompareTo(b.rank));
+		return ret;
+	}
+
+	#endregion
+
 	#region 種別
 
 	public enum FriendListType
@@ -1223,6 +2285,61 @@ public partial class ExternalData : SingleObject<ExternalData>
 		{
 			values[_type] = _value;
 		}
+
+		public void AddAchievementValue(GameConfig.SubMissionConditionType _type, int _value)
+		{
+			values[_type] = GetAchievementValue(_type) + _value;
+		}
+	}
+
+
+	/// <summary>アリーナのバトルの補正(表の値は %。属性の表は属性 1 から 5 の順)</summary>
+	[Serializable]
+	public class PvPParam
+	{
+		public int arenaHp = 100;
+		public int arenaTurn = 30;
+		public int arenaSP = -1;			// 負なら初期チャクラ + 値 + 1 (-1 で初期チャクラのまま)
+		public int arenaEnemySP = -1;
+		public int[] attributeHPs = { 100, 100, 100, 100, 100 };
+		public int[] attributeEnemyHPs = { 100, 100, 100, 100, 100 };
+		public int[] attributeAtks = { 100, 100, 100, 100, 100 };
+		public int[] attributeEnemyAtks = { 100, 100, 100, 100, 100 };
+	}
+
+	/// <summary>リーグランキングの 1 人分</summary>
+	public class LeagueRankingInfo
+	{
+		public ulong playerId;
+		public uint playerRank;
+		public string playerName = string.Empty;
+		public ulong public_id;
+		public uint seasonId;
+		public uint leagueId;
+		public uint titleId;
+		public uint titlePoint;
+		public uint rank;
+		public uint rankPoint;
+		public uint rankFrame;
+		public uint winCount;
+		public uint loseCount;
+		public Net.CharaData[] charas = new Net.CharaData[0];
+	}
+
+	/// <summary>リーグランキングのプレート(リーグ・称号)1 枚分</summary>
+	public class LeagueRankingPlateInfo
+	{
+		public uint seasonId;
+		public uint leagueId;
+		public uint titleId;
+		public bool isSelected;
+	}
+
+	/// <summary>修練場の報酬</summary>
+	public class TowerRewardInfo
+	{
+		/// <summary>報酬の種類(踏破・階層・初回クリア)</summary>
+		public enum RewardType { Complete, Map, FirstClear }
 	}
 
 	#endregion

@@ -8,7 +8,6 @@ using UILabel = UILabel;
 
 using GameBattle;
 using Net;
-using ResultCarryOverDatas = BE.BattleEndCarryOverDataStore.ResultCarryOverDatas;
 using static GameConfig;
 
 /// <summary>

@@ -6,9 +6,6 @@ using UnityEngine;
 using Net;
 using GameBattle;
 using static GameBattle.GameUtility;
-using FloorGrid = Map.FloorGrid;
-using UnitConfig = UnitUIUtility.UnitConfig;
-using LabelType = FootStampBase.LabelType;
 using GuideType = UnitThumbnailBase.GuideType;
 using DamageType = DamageCountLabel.DamageType;
 

@@ -12,4 +12,15 @@ public struct IVector2
 		this.x = x;
 		this.y = y;
 	}
+
+	/// <summary>成分ごとの積</summary>
+	public static IVector2 operator *(IVector2 a, IVector2 b)
+	{
+		return new IVector2(a.x * b.x, a.y * b.y);
+	}
+
+	public static explicit operator UnityEngine.Vector2(IVector2 v)
+	{
+		return new UnityEngine.Vector2(v.x, v.y);
+	}
 }

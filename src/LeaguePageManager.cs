@@ -3930,7 +3930,7 @@ public class LeaguePageManager : ManagerPageBase
                 {
                     // Minus steps back one league and Plus steps forward one, as GetLeagueId
                     // resolves it from the current league.
-                    leagueId = mpb.ed.GetLeagueId(leagueId, (offset == LeagueIdOffset.Minus) ? -1 : 1);
+                    leagueId = mpb.ed.GetLeagueId(leagueId, (offset == LeagueIdOffset.Minus) ? -1 : 1, true);
                 }
             }
             else

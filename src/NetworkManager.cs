@@ -1253,6 +1253,7 @@ public partial class NetworkManager : SingleObject<NetworkManager>
     {
         public string hash;
         public PlayerStatusData u_status;
+        public DropUnitData[] drop_unit_list;       // マップごとのドロップする敵
     }
 
     public class ResultSoloRequestBodyData : CommonRequestBodyData
@@ -1285,6 +1286,7 @@ public partial class NetworkManager : SingleObject<NetworkManager>
             res =>
             {
                 ed.userInfo.hash = res.hash;
+                ed.userInfo.dropUnitsData = new List<DropUnitData>(res.drop_unit_list ?? new DropUnitData[0]);
                 if (res.u_status != null) { ed.userInfo.SetPlayerStatusData(res.u_status); }
                 ed.userInfo.Save();
             },

@@ -859,7 +859,7 @@ public class SceneLabelContentsData
 	{
 		SceneLabelContentsAsset sceneLabelContentsAsset = this.getData(_mode);
 		// The per-mode data may be absent. In that case the help from the table stays as it is.
-		TransitModeParamData transitModeParamData = SingleObject<ExternalData>.instance.GetTransitModeDataList(_mode);
+		TransitModeParamData transitModeParamData = SingleObject<ExternalData>.instance.GetTransitModeDataList((uint)_mode);
 		// When there is no table entry there is nothing to patch. The per-mode data alone never
 		// creates an asset.
 		if (transitModeParamData != null && sceneLabelContentsAsset != null)

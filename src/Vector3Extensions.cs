@@ -16,4 +16,10 @@ public static class Vector3Extensions
 	{
 		return new Vector3(v.x, y, v.z);
 	}
+
+	/// <summary>y の符号を反転したベクトルを返す</summary>
+	public static Vector3 FlipY(this Vector3 v)
+	{
+		return new Vector3(v.x, -v.y, v.z);
+	}
 }

@@ -13,6 +13,8 @@ namespace Net
 		public uint pvp_point;
 		public uint ranking;
 		public uint floor;
+		public uint win_count;
+		public uint lose_count;
 
 		public PlayerPvPData()
 		{
@@ -28,6 +30,8 @@ namespace Net
 			pvp_point = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "pvp_point" );
 			ranking = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "ranking" );
 			floor = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "floor" );
+			win_count = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "win_count" );
+			lose_count = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "lose_count" );
 		}
 
 		/// <summary>メンバの初期化</summary>
@@ -37,6 +41,8 @@ namespace Net
 			pvp_point = 0;
 			ranking = 0;
 			floor = 0;
+			win_count = 0;
+			lose_count = 0;
 		}
 	}
 }

@@ -27,6 +27,8 @@ namespace Net
 		public uint league_energy_over;
 		public uint league_energy_recovery_time;
 		public uint league_energy_next_recovery_time;
+		public uint chara_list_cap;		// キャラ枠
+		public uint friend_list_cap;		// フレンド枠
 
 		public PlayerStatusData()
 		{
@@ -56,6 +58,8 @@ namespace Net
 			league_energy_over = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "league_energy_over" );
 			league_energy_recovery_time = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "league_energy_recovery_time" );
 			league_energy_next_recovery_time = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "league_energy_next_recovery_time" );
+			chara_list_cap = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "chara_list_cap" );
+			friend_list_cap = HttpConnect.DeserializeObjectToKeyword<uint>( dic, "friend_list_cap" );
 		}
 
 		/// <summary>メンバの初期化</summary>
@@ -79,6 +83,8 @@ namespace Net
 			league_energy_over = 0;
 			league_energy_recovery_time = 0;
 			league_energy_next_recovery_time = 0;
+			chara_list_cap = 0;
+			friend_list_cap = 0;
 		}
 	}
 }

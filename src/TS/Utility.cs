@@ -1,4 +1,5 @@
 using System.Text;
+using UnityEngine;
 
 namespace TS
 {
@@ -16,6 +17,18 @@ namespace TS
 		{
 			builder.Length = 0;
 			return builder;
+		}
+
+		/// <summary>
+		/// _child を _parent の子にし、位置・回転・拡大を初期値に戻す
+		/// </summary>
+		public static void SetParentIdentity(GameObject _parent, GameObject _child)
+		{
+			Transform trans = _child.transform;
+			trans.parent = _parent.transform;
+			trans.localPosition = Vector3.zero;
+			trans.localRotation = Quaternion.identity;
+			trans.localScale = Vector3.one;
 		}
 
 		/// <summary>

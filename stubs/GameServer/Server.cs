@@ -93,7 +93,7 @@ namespace GameServer
 				{ "ModPvPEnergy", () => Mod(() => Status()["pvp_energy"] = U("value1")) },
 				{ "ModItem", () => Mod(() => SetItem(U("type"), U("value1"))) },
 				{ "ModLoginCount", () => Mod(() => { player["login_total_count"] = U("value1"); player["login_continuity_count"] = U("value2"); }) },
-				{ "ModPvPPoint", () => Mod(() => PvP()["point"] = U("value1")) },
+				{ "ModPvPPoint", () => Mod(() => PvP()["pvp_point"] = U("value1")) },
 				{ "ModPvPWinLose", () => Mod(() => { PvP()["win_count"] = U("value1"); PvP()["lose_count"] = U("value2"); }) },
 				{ "AddSupportPassive", () => Mod(() => player["support_passive_friend_point"] = ((uint?)player["support_passive_friend_point"] ?? 0) + Values().Aggregate(0u, (sum, v) => sum + (uint)v)) },
 				{ "ModGashaStepUpCount", ModGashaStepUpCount },
@@ -596,7 +596,7 @@ namespace GameServer
 		JObject PvP()
 		{
 			string id = U("type").ToString();
-			JObject pvp = (JObject)P("u_pvp")[id] ?? new JObject { ["pvp_id"] = U("type"), ["point"] = 0, ["win_count"] = 0, ["lose_count"] = 0 };
+			JObject pvp = (JObject)P("u_pvp")[id] ?? new JObject { ["pvp_id"] = U("type"), ["pvp_point"] = 0, ["win_count"] = 0, ["lose_count"] = 0 };
 			P("u_pvp")[id] = pvp;
 			return pvp;
 		}

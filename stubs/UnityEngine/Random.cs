@@ -14,6 +14,16 @@ namespace UnityEngine
 		/// min inclusive, max inclusive.
 		public static float Range(float min, float max) { return min + (max - min) * value; }
 
+		/// A uniform point inside the circle of radius 1.
+		public static Vector2 insideUnitCircle
+		{
+			get
+			{
+				double angle = rng.NextDouble() * 2.0 * System.Math.PI, radius = System.Math.Sqrt(rng.NextDouble());
+				return new Vector2((float)(radius * System.Math.Cos(angle)), (float)(radius * System.Math.Sin(angle)));
+			}
+		}
+
 		/// min inclusive, max exclusive; min when they are equal.
 		public static int Range(int min, int max)
 		{

@@ -1,0 +1,120 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// 塔バトルの管理クラス: 出撃するチームの選択と、ボスブースト・全滅確認のウィンドウ
+/// </summary>
+public class BattleTowerManager : MonoBehaviour
+{
+	/// <summary>チームの数</summary>
+	private const int cTeamCount = 3;
+
+	/// <summary>チームを選ぶボタン（チーム1～3）</summary>
+	public UIButton[] teamButtons = new UIButton[0];
+	public UIButton decideButton;
+	public UILabel bossBoostLabel;
+
+	private Transform[] teamRoots = new Transform[0];
+	private Action<uint> changeCall;
+	private Action<uint> decideCall;
+	private uint selectNumber = 1;
+	private bool selecting;
+	private bool autoSelected;
+
+	private ExternalData ed { get { return SingleObject<ExternalData>.instance; } }
+	private BattlePageManager bpMng { get { return GameManager.instance.bpMng; } }
+
+	/// <summary>チームを選んでいる最中か</summary>
+	public bool isSelectingTeam { get { return selecting; } }
+	/// <summary>残ったチームが一つだけで、自動で選ばれたか</summary>
+	public bool isAutoSelected { get { return autoSelected; } }
+
+	void Awake()
+	{
+		for(int i = 0; i < teamButtons.Length; ++i) {
+			uint number = (uint)(i + 1);
+			EventDelegate.Set(teamButtons[i].onClick, () => ChangeTeam(number));
+		}
+		if(decideButton) { EventDelegate.Set(decideButton.onClick, Decide); }
+	}
+
+	public void SetTeamRoots(params Transform[] roots) { teamRoots = roots; }
+
+	public void SetSelectTeamCallback(Action<uint> change, Action<uint> decide)
+	{
+		changeCall = change;
+		decideCall = decide;
+	}
+
+	/// <summary>出撃するチームを選ばせる（体力の残るチームが一つなら自動で決める）</summary>
+	public void SelectTeam(List<int> hps, Action<uint> change, Action<uint> decide)
+	{
+		SetSelectTeamCallback(change, decide);
+
+		int alive = 0;
+		uint last = selectNumber;
+		for(int i = 0; i < hps.Count && i < cTeamCount; ++i) {
+			bool enable = 0 < hps[i];
+			if(i < teamButtons.Length) { teamButtons[i].isEnabled = enable; }
+			if(enable) { ++alive; last = (uint)(i + 1); }
+		}
+
+		selecting = true;
+		autoSelected = alive == 1;
+		if(autoSelected) {
+			ChangeTeam(last);
+			Decide();
+		}
+	}
+
+	/// <summary>表示するチームを切り替える（1～3）</summary>
+	public void ChangeTeam(uint number)
+	{
+		selectNumber = number;
+		// The chosen team's plates are shown, the others hidden.
+		for(int i = 0; i < teamRoots.Length; ++i) {
+			if(teamRoots[i]) { teamRoots[i].gameObject.SetActive(i == number - 1); }
+		}
+		if(changeCall != null) { changeCall(number); }
+	}
+
+	public void EnableDecideButton(bool enable)
+	{
+		if(decideButton) { decideButton.isEnabled = enable && selecting; }
+	}
+
+	private void Decide()
+	{
+		if(!selecting) { return; }
+		selecting = false;
+		EnableDecideButton(false);
+		if(decideCall != null) { decideCall(selectNumber); }
+	}
+
+	//---------------------------------------//
+	//               ボスブースト             //
+	//---------------------------------------//
+	/// <summary>倒したボスが与えるブースト（無ければ null）</summary>
+	public BossBoost GetBossBoost(int bossId)
+	{
+		BossList boss;
+		if(!ed.bosses.TryGetValue(bossId, out boss) || !boss.boostEnabled) { return null; }
+		return boss.boost;
+	}
+
+	public void OpenBossBoostWindow(int bossId)
+	{
+		if(bossBoostLabel) { bossBoostLabel.text = ed.GetBossBoostText(GetBossBoost(bossId), false); }
+		bpMng.TransitPage(TransitMode.Battle_BossBoost);
+	}
+
+	public bool IsOpenBossBoostWindow() { return bpMng.transitMode == TransitMode.Battle_BossBoost; }
+
+	public void OpenDefeatAllTeamsConfirmWindow() { bpMng.TransitPage(TransitMode.Battle_DefeatAllTeamsConfirm); }
+
+	public bool IsOpenDefeatAllTeamsConfirmWindow() { return bpMng.transitMode == TransitMode.Battle_DefeatAllTeamsConfirm; }
+
+	/// <summary>ウィンドウの閉じるボタン</summary>
+	public void OnCloseWindow() { bpMng.StartBattleMainMode(); }
+}
