@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using Object = UnityEngine.Object;
 
 /// <summary>
 /// 前衛と後衛の入れ替えの管理クラス
@@ -119,5 +120,11 @@ public class BattleChangeManager
 		CharacterUnit unit = changeUnit;
 		changeUnit = null;
 		if(endMountCall != null) { endMountCall(unit); }
+	}
+
+	public void Destroy()
+	{
+		if(inEffect) { Object.Destroy(inEffect.cachedGameObject); }
+		Initialize();
 	}
 }

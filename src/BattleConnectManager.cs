@@ -115,4 +115,11 @@ public class BattleConnectManager
 		labelTime -= Time.deltaTime;
 		if(labelTime <= 0.0f) { nameLabel.cachedGameObject.SetActive(false); }
 	}
+
+	public void Destroy()
+	{
+		Reset();
+		if(nameLabel) { UnityEngine.Object.Destroy(nameLabel.cachedGameObject); }
+		nameLabel = null;
+	}
 }

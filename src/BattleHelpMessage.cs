@@ -22,6 +22,12 @@ public class BattleHelpMessage : MonoBehaviour
 		ConnectWait,
 		NextTap,
 		ExCounter,
+
+		// Other names the battle processes use for the same messages.
+		Info = SingleTarget,		// 単体対象の技の案内
+		Touch = None,				// 自分が操作する番（案内無し）
+		Message = MultiPlayer,		// 他のプレイヤーが操作中
+		FriendTime = MultiPlayer,	// 対戦相手が操作中
 	}
 
 	private enum HelpPhase

@@ -56,6 +56,8 @@ public class BattleParticle : MonoBehaviour
 		public float minTime = 0.5f;
 		public float maxTime = 0.5f;
 		public Vector2 accelerate = Vector2.zero;
+		/// <summary>粒の不透明度</summary>
+		public float alpha = 1.0f;
 	}
 
 	private class Particle

@@ -134,4 +134,11 @@ public class BattleScreenManager
 		root.localScale = new Vector3(zoom, zoom, 1.0f);
 		root.localPosition = (Vector3)(-follow * zoom + shake);
 	}
+
+	/// <summary>画面を元に戻して、ルートを手放す</summary>
+	public void Destroy()
+	{
+		Initialize();
+		root = null;
+	}
 }

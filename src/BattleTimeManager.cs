@@ -44,7 +44,7 @@ public class BattleTimeManager : RoutineManagerBase
 	public void SetTime_Slow(bool enable)		{ SetTime(TimeCase.Slow, enable); }
 	public void SetTime_Story(bool enable)		{ SetTime(TimeCase.Story, enable); }
 	public void SetTime_Draw(bool enable)		{ SetTime(TimeCase.Draw, enable); }
-	public void SetTime_Failed(bool enable)		{ SetTime(TimeCase.Failed, enable); }
+	public void SetTime_Failed(bool enable = true)		{ SetTime(TimeCase.Failed, enable); }
 	public void SetTime_Clear(bool enable)		{ SetTime(TimeCase.Clear, enable); }
 	public void SetTime_Pause(bool enable)		{ SetTime(TimeCase.Pause, enable); }
 

@@ -417,7 +417,7 @@ public class BattleTouchManager : RoutineManagerBase
 		var scale = 0f;
 		if (fb.levelField)
 		{
-			fieldDatas.Add(string.Format("{0}{1}", fb.passiveName, fb.GetLevelLabel(unit.mapPosition, out scale)), Color.white, Color.black);
+			fieldDatas.Add(string.Format("{0}{1}", fb.passiveName, fb.GetLevelLabel(unit.mapPosition, ref scale)), Color.white, Color.black);
 		}
 		else
 		{
@@ -431,7 +431,7 @@ public class BattleTouchManager : RoutineManagerBase
 		var scale = 0f;
 		if (fb.levelField)
 		{
-			fieldDatas.Add(string.Format("{0}{1}", fb.passiveName, fb.GetLevelLabel(unit.mapPosition, out scale)), Color.red, Color.black);
+			fieldDatas.Add(string.Format("{0}{1}", fb.passiveName, fb.GetLevelLabel(unit.mapPosition, ref scale)), Color.red, Color.black);
 		}
 		else
 		{

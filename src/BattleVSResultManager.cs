@@ -142,4 +142,15 @@ public class BattleVSResultManager
         else if ( ( result & GameManager.ResultCode.Defeat ) != 0 ) create = defeatEffectCall;
         return create != null ? create() : null;
     }
+
+    public void Destroy()
+    {
+        if ( effect )
+        {
+            GameObject.Destroy( effect.cachedGameObject );
+        }
+        effect = null;
+        teamA = teamB = null;
+        phase = ResultPhase.None;
+    }
 }

@@ -2584,7 +2584,7 @@ public class CharacterUnit : CharacterBase, MarkerManager.IMarkerPoint, ICalcula
 		_gRes.DamageRefresh();
 	}
 
-	public void SetStatusEffect(string buff, string debuff) {
+	public void SetStatusEffect(string buff, string debuff = null) {
 		SpriteEffectController el = null;
 
 		if(!string.IsNullOrEmpty(buff)) {

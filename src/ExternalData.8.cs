@@ -358,7 +358,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 	/// <summary>選ばれているヘルプ(メイン番号・サブ番号)の項目</summary>
 	public HelpSubDirectory GetHelpSubData()
 	{
-		HomeHelpData2 helpData = rm.helpData.GetHelpData2;
+		HomeHelpData2 helpData = rm.homeHelpData.GetHelpData2;
 		return helpData.GetData(selectHelpMainIndex).GetDirectoryData(selectHelpSubIndex);
 	}
 

@@ -600,7 +600,7 @@ public partial class GameManager : MonoBehaviour
         return this.CreateMountEffect(enemy, mapObj.cachedTransform);
     }
 
-    SpriteEffectController MountMyUnit(CharacterUnit mine, bool effect)
+    SpriteEffectController MountMyUnit(CharacterUnit mine, bool effect = false)
     {
         mine.isMounted = true;
         this.MountUnit(mine, this.friendBossBoost);

@@ -881,7 +881,7 @@ public partial class GameManager : MonoBehaviour
 		screenMng.SetZoom( zoomScale );
 	}
 
-	public void SafeFollowConvertToPoint( ref Vector2 point, bool flipY )
+	public void SafeFollowConvertToPoint( ref Vector2 point, bool flipY = false )
 	{
 		// Y is flipped before and after the conversion so the caller keeps its own y direction.
 		if(flipY)	point.y = -point.y;
@@ -889,7 +889,7 @@ public partial class GameManager : MonoBehaviour
 		if(flipY)	point.y = -point.y;
 	}
 
-	public void SafeFollowConvertToPoint( ref Vector3 point, bool flipY )
+	public void SafeFollowConvertToPoint( ref Vector3 point, bool flipY = false )
 	{
 		if(flipY)	point.y = -point.y;
 		screenMng.FollowConvertToPoint( ref point );

@@ -130,7 +130,7 @@ public partial class GameManager : MonoBehaviour
 			GimmickSetup( gimmick );
 		}
 		
-		gimmickView.UpdateGimmickMesh( gimmicks, useFix: true );
+		gimmickView.UpdateGimmickMesh( gimmicks, true );
 	}
 	
 	private void CreateSkillGimmick( CharacterUnit.AttackParamInfo paramInfo, Vector2 setPosition )
@@ -168,7 +168,7 @@ public partial class GameManager : MonoBehaviour
 			++gimmickCount;
 		}
 		
-		gimmickView.UpdateGimmickMesh( gimmicks, useFix: true );
+		gimmickView.UpdateGimmickMesh( gimmicks, true );
 	}
 	
 	private void GimmickSetup( Gimmick.IGimmick gimmick )
@@ -209,7 +209,7 @@ public partial class GameManager : MonoBehaviour
 		
 		RemoveGimmick( ref gimmickId );
 		
-		gimmickView.UpdateGimmickMesh( gimmicks, useFix : true );
+		gimmickView.UpdateGimmickMesh( gimmicks, true );
 	}
 	
 	/// <summary>

@@ -115,7 +115,7 @@ public partial class GameManager : MonoBehaviour
             this.gm.clearMng.Update();
         }
 
-        protected void UpdateFailed(bool isGiveUp)
+        protected void UpdateFailed(bool isGiveUp = false)
         {
             this.gm.helpMsg.ViewMessage(BattleHelpMessage.MessageType.None);
             if (this.gm.syncActions.Any<Action>())

@@ -869,7 +869,7 @@ public partial class GameManager : MonoBehaviour {
 	/// <param name="mapPosition">マップ座標</param>
 	/// <returns>ギミックのエフェクト表示用MapObj</returns>
 	private MapObjSort CreateGimmickEffect(int mapGimmickId, Vector2 mapPosition) {
-		MapObjSort mapObj = container.mapObjSortSpriteStudioPrefab.Instantiate(container.mapInCharaRoot);
+		MapObjSort mapObj = container.mapObjSortSpriteStudioPrefab.Instantiate<MapObjSort>(container.mapInCharaRoot);
 		mapObj.mapGimmickId = mapGimmickId;
 		mapObj.layer = MapObj.Layer.BackSort;
 		mapObj.format = MapObj.Format.SpriteStudio;

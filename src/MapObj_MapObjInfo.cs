@@ -12,6 +12,7 @@ public class MapObj
 	{
 		Texture,		// 通常画像
 		SpriteStudio,	// SpriteStudio
+		Sprite = Texture,
 	}
 
 	public enum Layer

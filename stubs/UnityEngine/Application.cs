@@ -24,6 +24,7 @@ namespace UnityEngine
 	public class Application
 	{
 		static string s_dataPath;
+		static string s_persistentDataPath;
 
 		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
 		public static bool isEditor { get { return false; } }
@@ -38,18 +39,19 @@ namespace UnityEngine
 		/// The loopback server is always there.
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
-		/// A folder under the system's temp folder, made on first use.
-		public static string dataPath
+		/// Folders under the system's temp folder, made on first use.
+		public static string dataPath { get { return Folder(ref s_dataPath, "Data"); } }
+
+		public static string persistentDataPath { get { return Folder(ref s_persistentDataPath, "Persistent"); } }
+
+		static string Folder(ref string path, string name)
 		{
-			get
+			if (path == null)
 			{
-				if (s_dataPath == null)
-				{
-					s_dataPath = Path.Combine(Path.GetTempPath(), "GameStandIn", "Data").Replace('\\', '/');
-					Directory.CreateDirectory(s_dataPath);
-				}
-				return s_dataPath;
+				path = Path.Combine(Path.GetTempPath(), "GameStandIn", name).Replace('\\', '/');
+				Directory.CreateDirectory(path);
 			}
+			return path;
 		}
 
 		/// No browser here: the address is logged.
