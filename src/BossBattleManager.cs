@@ -13,10 +13,10 @@ public class BossBattleManager : SingleObject<BossBattleManager>
 	private Dictionary<BossBase.Camp, BossUnit> bosses = new Dictionary<BossBase.Camp, BossUnit>();
 	private float eventTime;
 
-	/// <summary>ボスとして扱えるか（ボスでマップにボスのオブジェクトがある）</summary>
+	/// <summary>マップのボスのオブジェクトの本体となるユニットか</summary>
 	public bool IsValidBoss( CharacterUnit unit )
 	{
-		if( !unit || !unit.isBoss ) return false;
+		if( !unit || unit.bossParts != BossBase.Parts.Body ) return false;
 		return GameManager.instance.GetBossMapObjSort( unit.isEnemy ? BossBase.Camp.Foe : BossBase.Camp.Friend ) != null;
 	}
 
@@ -28,8 +28,6 @@ public class BossBattleManager : SingleObject<BossBattleManager>
 		boss.transform.parent = transform;
 		boss.Setup( camp, GameManager.instance.GetBossMapObjSort( camp ), unit );
 		bosses[ camp ] = boss;
-
-		unit.bossParts = BossBase.Parts.Body;
 		// A skipped wave shows the boss at once, without the entrance event.
 		eventTime = skip ? 0.0f : cBossEventTime;
 	}

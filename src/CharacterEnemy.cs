@@ -134,19 +134,24 @@ public class CharacterEnemy : CharacterUnit, IAIPatternChara {
 		return null;
 	}
 
+	/// <summary>AIが決めた攻撃の情報を作る（攻撃の種類は選び直さない）</summary>
 	private ActionManager.ActionInfo CreateAttackInfo() {
-		var ai = base.GetAIActionInfo() as AttackInfo;
-		if(ai == null) { return null; }
+		AttackParamInfo param = paramInfo;
+		AttackInfo ai = GetAttackInfo();
+		ai.searchRot = param.circle.circleAngle;
+		ai.targetDeck = select(this, param.targetType);
+		ai.paramInfo = param;
 
-		CharacterUnit target = SelectTarget(ai.targetDeck);
 		if(pattern.GetAIType() == AIType.Type.Floor) {
-			IVector2 p = pattern.GetAttackPoint();
-			ai.selectPos = ai.searchPos = Map.ToPosition(p);
+			ai.selectPos = Map.ToPosition(pattern.GetAttackPoint());
+			ai.searchPos = ai.selectPos + param.circle.OffsetToVector2();
+			return ai;
 		}
-		else if(target) {
-			ai.selectPos = moveAreaCall(this, target.mapPosition);
-			ai.searchPos = ai.selectPos + ai.paramInfo.circle.OffsetToVector2();
-		}
+
+		CharacterUnit target = SelectTarget(ai.targetDeck) ?? GameUtility.GetNearTarget<CharacterUnit>(mapPosition, ai.targetDeck, this);
+		Vector2 point = target ? target.mapPosition : mapPosition;
+		ai.selectPos = moveAreaCall(this, point);
+		ai.searchPos = ai.selectPos + param.circle.OffsetToVector2();
 		return ai;
 	}
 

@@ -89,15 +89,13 @@ public class SpriteUnitController : SpriteController
 		PlayAnimation(ex, true, true);
 	}
 
-	/// <summary>ヒットモーション（stop なら最後で止まったままにする）</summary>
+	/// <summary>ヒットモーション（stop なら endLabel で止め、次のヒットを待つ）</summary>
 	public void PlayHit(string endLabel, bool stop)
 	{
 		attachCtrl = false;
 		var hit = Motion(cHit, 1);
-		hit.end = string.IsNullOrEmpty(endLabel) ? cHit + "_end" : endLabel;
-		SetStopDisable(false);
+		hit.end = stop && !string.IsNullOrEmpty(endLabel) ? endLabel : cHit + "_end";
 		PlayAnimation(hit, true, false);
-		if(!stop) { hit.end = cHit + "_end"; }
 	}
 
 	public void PlayHit(bool stop) { PlayHit(string.Empty, stop); }

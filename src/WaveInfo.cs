@@ -15,6 +15,10 @@ public class WaveInfo
 	public int id;
 	public uint level = 1;
 	public int type;
+	/// <summary>出てくるターン（0ならマップの始め）</summary>
+	public int turn;
+	/// <summary>出てくる入口の番号（1～10、0ならどの入口でも）</summary>
+	public int enter;
 	/// <summary>カードを落とす確率（千分率）</summary>
 	public int dropRate;
 	public int dropRarity = 1;

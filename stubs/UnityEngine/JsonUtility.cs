@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's JsonUtility: reads public and [SerializeField] fields, as the engine does.
+// Stand-in for the Unity engine's JsonUtility: writes and reads public and [SerializeField] fields, as the engine does.
 using System.Collections.Generic;
 using System.Reflection;
 using Newtonsoft.Json;
@@ -9,6 +9,8 @@ namespace UnityEngine
 	public static class JsonUtility
 	{
 		static readonly JsonSerializerSettings settings = new JsonSerializerSettings { ContractResolver = new FieldResolver() };
+
+		public static string ToJson(object obj) { return JsonConvert.SerializeObject(obj, settings); }
 
 		public static T FromJson<T>(string json) { return JsonConvert.DeserializeObject<T>(json, settings); }
 
