@@ -96,6 +96,13 @@ public class AudioManager : SingleObject<AudioManager>
 	}
 
 	/// <summary>
+	/// SE を音程を変えて再生する (音程は鳴らす時だけのもの)。
+	/// </summary>
+	public void SEPlay(string _name, float _volume, float _pitch) {
+		SEPlay(_name, _volume, false);
+	}
+
+	/// <summary>
 	/// ボイスを再生する。音量が 0 なら鳴らさない。
 	/// </summary>
 	public void VoicePlay(string _name, float _volume) {

@@ -14,7 +14,7 @@ public class CircleData
 	public string langId = string.Empty;
 
 	/// <summary>円の幅（直径）</summary>
-	public float width = 0f;
+	public int width = 0;
 
 	/// <summary>扇形の角度（度）。360で全周。</summary>
 	public int param = 360;

@@ -121,6 +121,9 @@ public class Map : MonoBehaviour
 		Enter9,
 		Enter10,
 
+		Road,
+		Item,
+
 		Count,
 	}
 

@@ -22,6 +22,8 @@ public class MissionInfo
 	public int stamina;
 	public int difficulty;
 	public List<uint> mapList = new List<uint>();
+	/// <summary>本編のマップ数。mapList のこれより後ろはボーナスマップ</summary>
+	public int mapCount;
 	public List<SubMission> subMission = new List<SubMission>();
 	public MissionDropCompleteInfo missionDropComplete;
 }

@@ -9,6 +9,12 @@ namespace GameBattle
 	/// </summary>
 	public static partial class GameUtility
 	{
+		/// <summary>大きい方を返す</summary>
+		public static T Max<T>(T a, T b) where T : IComparable<T>
+		{
+			return a.CompareTo(b) >= 0 ? a : b;
+		}
+
 		#region 位置
 
 		/// <summary>控えのユニットを置く、フィールドの手前外の位置</summary>

@@ -54,6 +54,14 @@ public class BetterList<T>
 		return buffer;
 	}
 
+	public bool Remove(T item)
+	{
+		int index = IndexOf(item);
+		if (index == -1) return false;
+		RemoveAt(index);
+		return true;
+	}
+
 	public void RemoveAt(int index)
 	{
 		if (buffer == null || index < 0 || index >= size) return;

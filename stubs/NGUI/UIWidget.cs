@@ -47,6 +47,8 @@ public abstract class UIRect : MonoBehaviour
 		get { return leftAnchor.target || rightAnchor.target || bottomAnchor.target || topAnchor.target; }
 	}
 
+	public void SetAnchor(GameObject go) { SetAnchor(go != null ? go.transform : null); }
+
 	/// <summary>Anchors all four edges to t's edges (left to left, top to top ...).</summary>
 	public void SetAnchor(Transform t)
 	{
