@@ -15,6 +15,9 @@ public class BootPageManager : ManagerPageBase
 
 	private IEnumerator Start()
 	{
+		// 端末に保存したユーザー情報を読む (無ければ新しく作る)
+		ed.userInfo = ed.userInfo.Load();
+
 		// 全許可 / プレバトル >>> コモン の順に立ち上げる (すでにあれば作らない)
 		ProjectManager pm = SingleObject<ProjectManager>.instance;
 		pm.CreateCommonManager();

@@ -77,13 +77,26 @@ public static class OnDemandManager
 		{
 			if (_isSuccess)
 			{
-				SingleObject<SceneManager>.instance.ReturnOnDemand();
+				GlobalCoroutine.Go(ReturnOnDemand());
 			}
 			else if (_failCallback != null)
 			{
 				_failCallback();
 			}
 		}));
+	}
+
+	/// <summary>
+	/// 元の遷移をやり直す。取り込みがオンデマンド画面への遷移より早く終わった時は、その遷移が終わってから
+	/// </summary>
+	static IEnumerator ReturnOnDemand()
+	{
+		SceneManager sm = SingleObject<SceneManager>.instance;
+		do
+		{
+			yield return null;
+		} while (sm.isMoveNext);
+		sm.ReturnOnDemand();
 	}
 
 	/// <summary>

@@ -34,6 +34,8 @@ public class RollListAdviser : MonoBehaviour
 		scrollViewScript = scrollView.GetComponent<UIScrollView>();
 		panel = scrollView.GetComponent<UIPanel>();
 		centerOnChild = contents.GetComponent<UICenterOnChild>();
+		// 項目の親の中央寄せを、スクロールビューに知らせる
+		scrollViewScript.centerOnChild = centerOnChild;
 	}
 
 	public virtual void Start()

@@ -46,8 +46,10 @@ public static class GameStart
 		HttpConnect.serverUrl = server.Url;
 		Debug.Log("[Start] server stand-in at " + server.Url);
 
-		// The player opens the first scene, the boot scene; its manager brings up the rest.
-		UnityEngine.SceneManagement.SceneManager.LoadScene(SceneList.SceneBoot.ToString());
+		// The player's first scene holds the resident scene manager (which brings up ProjectManager);
+		// it loads the boot scene on top, whose manager brings up the rest.
+		SingleObject<SceneManager>.SetInstance();
+		SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneBoot, TransitMode.Boot_Top);
 		Run(frames);
 	}
 
@@ -61,7 +63,7 @@ public static class GameStart
 		}
 	}
 
-	static int FreePort()
+	public static int FreePort()
 	{
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
