@@ -138,6 +138,7 @@ namespace BattleCompute {
 		//スクリプト情報の確認
 		private void ScriptCheck() {
 			chain = false;
+			isDamage = false;
 			share = false;
 			pSensor = false;
 			exCounter = 0;
@@ -145,6 +146,7 @@ namespace BattleCompute {
 			foreach(DetailScript ds in detail) {
 				// Any damage script that does not target the user makes this skill a chain base.
 				chain |= ds.isDamage && !ds.current;	//連鎖判定
+				isDamage |= ds.isDamage;				//通常被ダメ判定
 				share |= ds.isShare;					//共有判定
 				pSensor |= ds.isProtectSensor;			//連鎖守護感知判定
 				// Keeps the highest counter flag across scripts: 0 none, 1 executes, -1 ignored.

@@ -234,4 +234,43 @@ public class CombatTests : System.IDisposable
 		Assert.True(protect.computeResult.damage.isProtect);
 		Assert.False(protect.buff.isProtect());
 	}
+
+	[Fact]
+	public void GimmickSkillScriptPlacesAPoisonFieldForTheSkillsTurns()
+	{
+		var owner = new Fighter { attr = 1, hpValue = 1000 }.UpdatePassive();
+		var compute = new CharacterUnitCompute();
+		compute.SetOwner(owner);
+		// Poison of 30 on map gimmick 5 with a life of 3, placed by a skill of 2 turns.
+		compute.SetSkill(new Skill { script = "GimmickPoison(30,5,3)", turn = 2 }, CharacterBase.UseAttackType.Skill);
+
+		Gimmick.Data poison = Assert.Single(compute.gimmickList);
+		Assert.Equal(Gimmick.Type.Poison, poison.type);
+		Assert.Equal(30, poison.param1);
+		Assert.Equal(5, poison.mapGimmickId);
+		Assert.Equal(3, poison.life);
+		Assert.Equal(2, poison.turn.Value);
+		Assert.False(compute.isDamageScript());
+	}
+
+	[Fact]
+	public void OnlyDamageScriptsReachGimmicks()
+	{
+		// A gimmick in range takes part in the computation only for a damaging skill; this is also
+		// what lets the touch manager offer gimmicks as targets.
+		var enemy = new Fighter { attr = 1, powerValue = 1000, hpValue = 5000, enemy = true }.UpdatePassive();
+		var player = new Fighter { attr = 2, defValue = 100, hpValue = 5000 }.UpdatePassive();
+		var gimmick = new Fighter { attr = 2, hpValue = 5000 }.UpdatePassive();
+
+		CharacterUnitCompute attack = Compute(enemy, "AtkDownKiller(2.0,1.0)");
+		Assert.True(attack.isDamageScript());
+		Assert.Equal(2, attack.DamageComputes(new[] { player }, new[] { gimmick }, false, null, Vector2.zero));
+		Assert.Equal(1500, gimmick.computeResult.damage.mainE);
+
+		var healed = new Fighter { attr = 2, hpValue = 5000 }.UpdatePassive();
+		CharacterUnitCompute heal = Compute(enemy, "Heal(300)");
+		Assert.False(heal.isDamageScript());
+		heal.DamageComputes(new[] { player }, new[] { healed }, false, null, Vector2.zero);
+		Assert.Equal(0, healed.computeResult.heal);
+	}
 }
