@@ -908,7 +908,16 @@ public partial class NetworkManager : SingleObject<NetworkManager>
     public void StartUp(Action<CommonData> _callback, Action<Exception> _error = null)
     {
         Connect<ResStartUp>("StartUp", new StartUpRequestBodyData(this, UnityEngine.Random.Range(0, int.MaxValue)),
-            res => { startUpData = res; },
+            res =>
+            {
+                startUpData = res;
+                // 開催期間とキャンペーンは ExternalData が持つ
+                ed.m_rtpvp_open = res.m_rtpvp_open;
+                ed.SetMissionCampaignListData(res.m_camp_mission);
+                ed.SetGrowthCampaignListData(res.m_camp_growth);
+                ed.SetPvPCampaignListData(res.m_camp_pvp);
+                ed.SetRtPvPCampaignListData(res.m_camp_rtpvp);
+            },
             _callback, _error == null ? (Action<string>)null : text => _error(new Exception(text)));
     }
     #endregion StartUp

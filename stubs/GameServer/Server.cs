@@ -571,15 +571,15 @@ namespace GameServer
 			JObject list = new JObject();
 			foreach (JObject season in EndedSeasons())
 			{
-				JObject record = (JObject)P("u_rtpvp")[(string)season["season_id"]];
-				if (record != null) { list[(string)season["season_id"]] = record; }
+				JObject record = (JObject)P("u_rtpvp")[(string)season["rtpvp_id"]];
+				if (record != null) { list[(string)season["rtpvp_id"]] = record; }
 			}
 			return new JObject { ["log_list"] = list };
 		}
 
 		JObject RtPvPRankingLogList()
 		{
-			return new JObject { ["log_list"] = new JObject(EndedSeasons().Select(s => new JProperty((string)s["season_id"], s))) };
+			return new JObject { ["log_list"] = new JObject(EndedSeasons().Select(s => new JProperty((string)s["rtpvp_id"], s))) };
 		}
 
 		// The stand-in knows one player with a standing, so the ranking holds that player alone.

@@ -120,7 +120,11 @@ namespace UnityEngine
 		Component PlaceholderAdd(Type type)
 		{
 			if (!m_placeholder || m_destroyed || type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type)) return null;
-			return AddComponent(type);
+			Component c = AddComponent(type);
+			// The prefab or scene saved this component with its references; it woke when its object was
+			// made active, even if a parent is off by now.
+			if (c is MonoBehaviour mb && !mb.m_awoken) { if (m_active) EngineHost.Activate(mb); else Placeholders.Fill(mb); }
+			return c;
 		}
 
 		public Component GetComponent(Type type) { return FindComponent(type) ?? PlaceholderAdd(type); }

@@ -40,7 +40,9 @@ namespace UnityEngine
 				{
 					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
 					Type ft = f.FieldType;
-					if (f.GetValue(target) != null) continue;
+					object current = f.GetValue(target);
+					// A [Serializable] class the script already made is still overwritten by the saved data: fill its fields too.
+					if (current != null) { if (IsSerializableClass(ft) && !chain.Contains(ft)) FillFields(current, typeof(object), go, new List<Type>(chain) { ft }); continue; }
 					if (ft.IsArray && ft.GetArrayRank() == 1 && (IsReference(ft.GetElementType()) || IsSerializableClass(ft.GetElementType())))
 						f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && (IsReference(ft.GetGenericArguments()[0]) || IsSerializableClass(ft.GetGenericArguments()[0])))

@@ -12,7 +12,7 @@ public class CombatTests : System.IDisposable
 	/// </summary>
 	class Fighter : ICalculateObject
 	{
-		public int attr, attr2, hpValue, powerValue, defValue;
+		public int attr, hpValue, powerValue, defValue;
 		public bool enemy;
 		public List<AIPattern.AIReactiveType.Flag> reactions = new List<AIPattern.AIReactiveType.Flag>();
 		readonly ComputeResult result = new ComputeResult();
@@ -38,7 +38,7 @@ public class CombatTests : System.IDisposable
 		public PassiveStatus passive { get { return passiveStatus; } }
 		public BossBoostData bossBoost { get { return boost; } }
 		public int attribute { get { return attr; } }
-		public int attribute2 { get { return attr2; } }
+		public int attribute2 { get { return 0; } }
 		public uint[] charaTypes { get { return new uint[0]; } }
 		public float chainRate { get { return 1f; } }
 		public int getCurrentExId { get { return -1; } }
@@ -185,6 +185,13 @@ public class CombatTests : System.IDisposable
 		Assert.Equal(300, ally.computeResult.heal);
 		Assert.Equal(0, healer.computeResult.heal);
 		Assert.Null(ally.computeResult.damage);
+
+		// '@' turns the same script on its user.
+		var self = new Fighter { attr = 1, hpValue = 1000 }.UpdatePassive();
+		var other = new Fighter { attr = 3, hpValue = 1000 }.UpdatePassive();
+		Compute(self, "@Heal(300)").DamageComputes(new[] { other }, null, false, null, Vector2.zero);
+		Assert.Equal(300, self.computeResult.heal);
+		Assert.Equal(0, other.computeResult.heal);
 	}
 
 	[Fact]
@@ -272,5 +279,21 @@ public class CombatTests : System.IDisposable
 		Assert.False(heal.isDamageScript());
 		heal.DamageComputes(new[] { player }, new[] { healed }, false, null, Vector2.zero);
 		Assert.Equal(0, healed.computeResult.heal);
+	}
+
+	[Fact]
+	public void OneShotBoostsFireOnceAndImmunityFollowsItsMask()
+	{
+		var data = new BossBoostData();
+		data.SetBoost(new BossBoost { boostType = BossBoost.BoostType.FullHeal });
+		data.SetBoost(new BossBoost { boostType = BossBoost.BoostType.ImmuneDebuff, boostTurn = 2,
+			boostParam1 = BossBoost.GetImmuneMask(BossBoost.ImmuneType.NotAction, BossBoost.ImmuneType.SlipDamage) });
+
+		Assert.True(data.IsFullHeal());
+		Assert.False(data.IsFullHeal());
+		Assert.True(data.IsImmuneDebuff(BossBoost.ImmuneType.NotAction));
+		Assert.True(data.IsImmuneDebuff(BossBoost.ImmuneType.SlipDamage));
+		Assert.False(data.IsImmuneDebuff(BossBoost.ImmuneType.DownAtk));
+		Assert.True(data.isBoost);
 	}
 }

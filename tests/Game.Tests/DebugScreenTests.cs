@@ -1,0 +1,51 @@
+using UnityEngine;
+using Xunit;
+
+public class DebugScreenTests
+{
+	[Fact]
+	public void DebugItemChangeSetsTheJewelsOnTheServerAndTheInputShowsThem()
+	{
+		EngineHost.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneDebugAPI, TransitMode.Debug_APITop);
+			GameStart.Run(300);
+			DebugAPIPageManager page = Object.FindObjectOfType<DebugAPIPageManager>();
+			Assert.NotNull(page);
+			Assert.True(page.isReady);
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			uint jewel = ed.getPlayerJewel + 123;
+
+			// Player API → item change → jewel: the input window opens holding the current count.
+			page.OnClickPlayerAPI();
+			GameStart.Run(30);
+			page.OnClickModItem();
+			GameStart.Run(30);
+			page.OnClickModItemSelectJewel();
+			GameStart.Run(30);
+			UIInput input = page.dataPageModItemInputWindow.itemNumInput;
+			Assert.Equal((jewel - 123).ToString(), input.label.text);
+
+			input.value = jewel.ToString();
+			page.OnClickModItemInputOK();
+			GameStart.Run(120);
+			Assert.Equal(jewel, ed.getPlayerJewel);
+
+			// The result dialog's OK goes back to the item select; choosing jewel again shows the new count.
+			CommonDialogBase dialog = SingleObject<CommonManager>.instance.pageManager.dataPageConfirmFrameWindow.window;
+			Assert.True(NGUIHost.Tap(dialog.buttons[0].gameObject));
+			GameStart.Run(30);
+			Assert.Equal(TransitMode.Debug_ModItemSelect, (TransitMode)(int)ed.transitParam.to);
+			page.OnClickModItemSelectJewel();
+			GameStart.Run(30);
+			Assert.Equal(jewel.ToString(), input.label.text);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
+}

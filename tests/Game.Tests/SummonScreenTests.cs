@@ -1,0 +1,85 @@
+using System;
+using System.Linq;
+using Net;
+using UnityEngine;
+using Xunit;
+
+// Issue 8: the summon screen, from the program's start to the result of one summon.
+public class SummonScreenTests
+{
+	// Runs frames until the condition holds (or a limit passes).
+	static void RunUntil(Func<bool> _done, int _limit = 2000)
+	{
+		for (int i = 0; i < _limit && !_done(); i++) { GameStart.Run(1); }
+		Assert.True(_done());
+	}
+
+	static bool OnScene(SceneList _scene)
+	{
+		return SingleObject<SceneManager>.instance.nowScene.scene == _scene.ToString();
+	}
+
+	// Makes a call and runs frames until its answer is in.
+	static void Call(Action<Action<CommonData>> _call)
+	{
+		CommonData res = null;
+		_call(r => res = r);
+		RunUntil(() => res != null);
+		Assert.Equal((int)StatusCode.OK, res.status_code);
+	}
+
+	// Boots; the debug page's call takes the player past the tutorial (whose screen lists only the
+	// tutorial summon) and loads the player's data as the server holds it. Then opens the summon
+	// screen as a home button does and returns the buttons of the rare summon.
+	static GashaButton[] OpenRareSummon()
+	{
+		GameStart.Boot(600);
+		Call(cb => SingleObject<NetworkManager>.instance.ModTutorial(ExternalData.TutorialEndProgress, cb));
+
+		SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneGacha, TransitMode.Gasha_Top);
+		GashaPageManager gpm = null;
+		RunUntil(() => (gpm = UnityEngine.Object.FindObjectOfType<GashaPageManager>()) != null && gpm.isReady);
+		// Touches are taken once the page's transition has ended.
+		RunUntil(() => UICamera.FirstEnabled() != null);
+		GashaListItem rare = gpm.dataPageGashaTop.gashaListItem.Single(item => item.titleLabel.text == "Rare summon");
+		return rare.JewelButton.GetComponentsInChildren<GashaButton>();
+	}
+
+	[Fact]
+	public void OneSummonPaysJewelsAndBringsTheUnitToTheResult()
+	{
+		EngineHost.Reset();
+		try
+		{
+			GashaButton single = OpenRareSummon().Single(b => b.countLabel.text == "1");
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			uint jewel = ed.getPlayerJewel;
+			int units = ed.userInfo.playerData.u_chara.Count;
+
+			// The button picks the summon and opens its confirm page; its OK starts the summon.
+			Assert.True(NGUIHost.Tap(single.gameObject));
+			GashaPageManager gpm = UnityEngine.Object.FindObjectOfType<GashaPageManager>();
+			RunUntil(() => gpm.transitMode == TransitMode.Gasha_RareGashaConfirm);
+			Assert.Equal(SelectGashaData.GashaType.Rare, ed.selectGashaData.gasha_type);
+			Assert.True(gpm.dataRareGashaConfirmData.gashaOK.activeSelf);
+			gpm.OnClickGashaStart();
+
+			// The summon's show plays, then the result screen comes up.
+			RunUntil(() => OnScene(SceneList.SceneGashaView));
+			RunUntil(() => OnScene(SceneList.SceneGachaResult));
+			GashaResultPageManager result = null;
+			RunUntil(() => (result = UnityEngine.Object.FindObjectOfType<GashaResultPageManager>()) != null && result.isReady);
+			Assert.Equal(TransitMode.GashaResult_Result, result.transitMode);
+
+			Net.GashaRareData rare = SingleObject<NetworkManager>.instance.startUpData.m_gasha_rare["1"];
+			Assert.Equal(jewel - rare.once_consume_num, ed.getPlayerJewel);
+			Assert.Equal(units + 1, ed.userInfo.playerData.u_chara.Count);
+			Assert.Equal(units + 1, new UserInfo().Load().playerData.u_chara.Count);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
+}
