@@ -82,6 +82,7 @@ namespace UnityEngine.SceneManagement
 				{
 					var g = new GameObject(t.Name);
 					g.m_scene = name;
+					g.m_placeholder = true; // the scene itself is not written
 					g.AddComponent(t);
 				}
 			EngineHost.SendToAll("OnLevelWasLoaded", EngineHost.SceneIndex(name));

@@ -56,7 +56,8 @@ public class SummonScreenTests
 			uint jewel = ed.getPlayerJewel;
 			int units = ed.userInfo.playerData.u_chara.Count;
 
-			// The button picks the summon and opens its confirm page; its OK starts the summon.
+			// The button picks the summon and opens its confirm page; the page's OK handler starts the
+			// summon (the scene's OK button, not written, would call it).
 			Assert.True(NGUIHost.Tap(single.gameObject));
 			GashaPageManager gpm = UnityEngine.Object.FindObjectOfType<GashaPageManager>();
 			RunUntil(() => gpm.transitMode == TransitMode.Gasha_RareGashaConfirm);
@@ -71,7 +72,7 @@ public class SummonScreenTests
 			RunUntil(() => (result = UnityEngine.Object.FindObjectOfType<GashaResultPageManager>()) != null && result.isReady);
 			Assert.Equal(TransitMode.GashaResult_Result, result.transitMode);
 
-			Net.GashaRareData rare = SingleObject<NetworkManager>.instance.startUpData.m_gasha_rare["1"];
+			GashaRareData rare = SingleObject<NetworkManager>.instance.startUpData.m_gasha_rare["1"];
 			Assert.Equal(jewel - rare.once_consume_num, ed.getPlayerJewel);
 			Assert.Equal(units + 1, ed.userInfo.playerData.u_chara.Count);
 			Assert.Equal(units + 1, new UserInfo().Load().playerData.u_chara.Count);
