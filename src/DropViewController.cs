@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// 手に入れたキャラ (ExternalData.userInfo.newCharas) をアイコンで1体ずつ並べて見せるビュー (ガチャ・戦闘の結果)。
+/// この回に手に入れたキャラ (直前のガシャの応答 NetworkManager.gashaData の所持品変化) をアイコンで1体ずつ並べて見せるビュー (ガチャの結果)。
 /// 並べ終わるとタップの案内を出し、タップで終わりの処理 (SetExitCallback) を呼ぶ。
 /// 並べている途中のタップは、SetFirstExit(true) ならそのまま終わり、そうでなければ残りを一度に並べる。
 /// </summary>
@@ -55,15 +55,11 @@ public class DropViewController : MonoBehaviour
 		}
 		icons.Clear();
 
-		if (ed.userInfo.newCharas != null)
+		NetworkManager.ResGasha gashaData = ed.nm.gashaData;
+		if (gashaData != null && gashaData.item_save_info != null && gashaData.item_save_info.u_chara != null)
 		{
-			foreach (ulong charaNo in ed.userInfo.newCharas)
+			foreach (Net.CharaData charaData in gashaData.item_save_info.u_chara.Values)
 			{
-				Net.CharaData charaData = ed.GetPlayerCharaData(charaNo);
-				if (charaData == null)
-				{
-					continue;
-				}
 				UnitIconBase icon = ResourceManager.CreateObject<UnitIconBase>(unitIconBasePrefab, grid.transform);
 				icon.iconTexture = ResourceManager.CreateObject<UITexture>(unitIconTexturePrefab, icon.transform);
 				icon.EditUnitData(charaData);

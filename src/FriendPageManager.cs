@@ -77,7 +77,24 @@ public class FriendPageManager : ManagerPageBase
 				friendDialogClose();
 				ed.nm.Accept(_isOK, new ulong[] { friendData.player_id }, (CommonData res) =>
 				{
-					OpenResultDialog(this, _isOK ? CommonManager.ConfirmDialogType.FriendAcceptOk : CommonManager.ConfirmDialogType.FriendAcceptCancel, friendData);
+					switch ((StatusCode)res.status_code)
+					{
+						case StatusCode.OK:
+							OpenResultDialog(this, _isOK ? CommonManager.ConfirmDialogType.FriendAcceptOk : CommonManager.ConfirmDialogType.FriendAcceptCancel, friendData);
+							break;
+						case StatusCode.AlreadyFriend:
+							OpenResultDialog(this, CommonManager.ConfirmDialogType.FriendAlready, friendData);
+							break;
+						case StatusCode.FullMyFriendList:
+							OpenResultDialog(this, CommonManager.ConfirmDialogType.FullMyFriendList, friendData);
+							break;
+						case StatusCode.FullPartnerFriendList:
+							OpenResultDialog(this, CommonManager.ConfirmDialogType.FullPartnerFriendList, friendData);
+							break;
+						default:
+							OpenResultDialog(this, CommonManager.ConfirmDialogType.NetworkConflict, friendData);
+							break;
+					}
 				});
 			},
 			(Action friendDialogClose) =>

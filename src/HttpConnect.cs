@@ -24,7 +24,7 @@ public class HttpConnect
 	/// </summary>
 	public IEnumerator HttpRequest(string _api, object _body, Action<string, Dictionary<string, object>> _onResponse, Action<string> _onError)
 	{
-		string json = JsonConvert.SerializeObject(_body);
+		string json = JsonFx.Json.JsonWriter.Serialize(_body);
 		HttpContent content = new StringContent(json, Encoding.UTF8, "application/json");
 		Task<HttpResponseMessage> task = client.PostAsync(serverUrl.TrimEnd('/') + "/" + _api, content);
 		while (!task.IsCompleted)

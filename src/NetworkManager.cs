@@ -812,6 +812,8 @@ public partial class NetworkManager : SingleObject<NetworkManager>
     public ResMailList mailListData;
     public ushort mail_new_count;
     public ResDetail detailData;
+    /// <summary>直前のガシャの応答 (結果画面がこの回のキャラを並べる)</summary>
+    public ResGasha gashaData;
 
     private ExternalData ed { get { return SingleObject<ExternalData>.instance; } }
     private int mainRevision;
@@ -1073,6 +1075,7 @@ public partial class NetworkManager : SingleObject<NetworkManager>
     // ガシャ結果をプレイヤーデータへ反映する
     private void SetResGasha(ResGasha _res)
     {
+        gashaData = _res;
         SetItemSaveInfo(_res.item_save_info);
         if (ed.userInfo.playerData == null) { return; }
         if (_res.u_gasha_stepup != null) { ed.userInfo.playerData.u_gasha_stepup = _res.u_gasha_stepup; }
@@ -1653,7 +1656,15 @@ public partial class NetworkManager : SingleObject<NetworkManager>
     public void CharaGrowth(ulong _base_chara_no, ulong[] _material_chara_no_list, Dictionary<string, CharaMaterialData> _material_list, uint _cost, uint[] _camp_growth_id_list, Action<CommonData> _callback)
     {
         Connect<ResItemSaveInfo>("CharaGrowth", new CharaGrowthRequestBodyData(this, _base_chara_no, _material_chara_no_list, _material_list, _cost, _camp_growth_id_list),
-            res => { SetItemSaveInfo(res.item_save_info); },
+            res =>
+            {
+                // 合成前と合成後のベースキャラを結果画面用に残す
+                CharaData before = ed.GetPlayerCharaData(_base_chara_no);
+                SetItemSaveInfo(res.item_save_info);
+                ExternalData.MixResultData mixResult = new ExternalData.MixResultData();
+                mixResult.SetCharaData(before, ed.GetPlayerCharaData(_base_chara_no));
+                ed.mixResultData = mixResult;
+            },
             _callback);
     }
 

@@ -47,10 +47,10 @@ namespace GameServer
 				{ "BoxList", BoxList },
 				{ "BoxGet", BoxGet },
 				{ "AddBox", AddBox },
-				{ "RareGasha", () => RareGasha(null) },
-				{ "EventGasha", () => RareGasha(null) },
-				{ "TutorialGasha", () => RareGasha(null) },
-				{ "StepUpGasha", () => RareGasha(U("gasha_stepup_id").ToString()) },
+				{ "RareGasha", () => RareGasha(null, 1) },
+				{ "EventGasha", () => RareGasha(null, 2, 4, 6, 7) },
+				{ "TutorialGasha", () => RareGasha(null, 3) },
+				{ "StepUpGasha", () => RareGasha(U("gasha_stepup_id").ToString(), 5) },
 				{ "FriendGasha", FriendGasha },
 				{ "TicketGasha", TicketGasha },
 				{ "FriendList", () => new JObject { ["friend_list"] = P("friend_list"), ["request_list"] = P("request_list"), ["accept_list"] = P("accept_list") } },
@@ -98,7 +98,7 @@ namespace GameServer
 				{ "AddSupportPassive", () => Mod(() => player["support_passive_friend_point"] = ((uint?)player["support_passive_friend_point"] ?? 0) + Values().Aggregate(0u, (sum, v) => sum + (uint)v)) },
 				{ "ModGashaStepUpCount", ModGashaStepUpCount },
 				{ "ResetGasha", () => Mod(() => { player["u_gasha_stepup"] = new JObject(); player["u_gasha_rare_counter_each"] = new JObject(); }) },
-				{ "AddChara", () => Mod(() => { foreach (JObject item in Data().Values()) { AddChara((uint)item["chara_id"], new JObject()); } }) },
+				{ "AddChara", () => Mod(() => { foreach (JObject item in Data().Values()) { for (uint i = 0; i < ((uint?)item["num"] ?? 1); i++) { AddChara((uint)item["chara_id"], new JObject(), item); } } }) },
 				{ "ModChara", () => Mod(() => { foreach (JObject chara in Data().Values()) { FindPlayer(P("u_chara"), (uint)chara["chara_no"]); P("u_chara")[(string)chara["chara_no"]] = chara; } }) },
 				{ "ModCharaMaterial", () => Mod(() => Merge("u_chara_material", "chara_id")) },
 				{ "ModCharaBook", () => Mod(() => Merge("u_chara_book", "chara_id")) },
@@ -245,6 +245,9 @@ namespace GameServer
 			{ 2, "jewel" }, { 3, "jewel_normal" }, { 4, "jewel_rare" }, { 5, "jewel_special" }, { 6, "coin" }, { 7, "friend_point" },
 		};
 
+		// The item each jewel_shop_type of m_jewel_shop is paid with, as the client's shop pages show it.
+		static readonly Dictionary<uint, uint> shopPrices = new Dictionary<uint, uint> { { 1, 5 }, { 2, 3 }, { 3, 4 } };
+
 		void SetItem(uint _type, uint _num)
 		{
 			string field;
@@ -259,7 +262,7 @@ namespace GameServer
 			string field;
 			if (type == 1)
 			{
-				for (int i = 0; i < num; i++) { AddChara((uint)_item["id"], _save); }
+				for (int i = 0; i < num; i++) { AddChara((uint)_item["chara_id"], _save, _item); }
 			}
 			else if (type == 8)
 			{
@@ -294,13 +297,20 @@ namespace GameServer
 			return _save;
 		}
 
-		void AddChara(uint _charaId, JObject _save)
+		// Stats of the new unit: level 1 unless _stats (a present, a package or a debug entry) gives them.
+		static readonly string[] charaStats = { "chara_level", "skill_level", "ability_count", "luck", "plus_s", "plus_a", "plus_d", "plus_sp", "exlimit_count" };
+
+		void AddChara(uint _charaId, JObject _save, JObject _stats = null)
 		{
 			uint no = P("u_chara").Properties().Select(p => uint.Parse(p.Name)).DefaultIfEmpty(0u).Max() + 1;
 			JObject chara = new JObject
 			{
 				["chara_no"] = no, ["chara_id"] = _charaId, ["chara_level"] = 1, ["skill_level"] = 1, ["ability_count"] = 0, ["luck"] = 1, ["chara_exp"] = 0,
 			};
+			foreach (string stat in charaStats.Where(f => _stats != null && _stats[f] != null && _stats[f].Type != JTokenType.Null))
+			{
+				chara[stat] = Math.Max((uint)_stats[stat], (uint?)chara[stat] ?? 0);
+			}
 			P("u_chara")[no.ToString()] = chara;
 			if (_save["u_chara"] != null) { ((JObject)_save["u_chara"])[no.ToString()] = chara; }
 			if (P("u_chara_book")[_charaId.ToString()] == null)
@@ -344,6 +354,7 @@ namespace GameServer
 			present["box_no"] = no;
 			present["message_title"] = _title;
 			present["in_date"] = DateTime.Now;
+			present["limit_date"] = DateTime.Now.AddDays((int)master["box_limit_days"]);
 			P("u_box")[no.ToString()] = present;
 		}
 
@@ -360,19 +371,22 @@ namespace GameServer
 		JObject BoxGet()
 		{
 			JObject save = NewSave();
+			JArray expired = new JArray();
 			foreach (JToken no in (JArray)body["box_no_list"] ?? throw new Error(BadRequest, "missing box_no_list"))
 			{
 				JObject present = (JObject)P("u_box")[(string)no];
 				if (present == null) { throw new Error(BadRequest, "no present " + no); }
-				GiveItem(present, save);
+				// A present past its limit date is taken out of the box unreceived.
+				if (present["limit_date"] != null && (DateTime)present["limit_date"] < DateTime.Now) { expired.Add(no); }
+				else { GiveItem(present, save); }
 				P("u_box").Remove((string)no);
 			}
-			return new JObject { ["item_save_info"] = EndSave(save), ["expired_box_no_list"] = new JArray() };
+			return new JObject { ["item_save_info"] = EndSave(save), ["expired_box_no_list"] = expired };
 		}
 
 		JObject AddBox()
 		{
-			foreach (JObject item in Data().Values()) { AddPresent(item, "Debug"); }
+			foreach (JObject item in ((JObject)body["item_list"] ?? throw new Error(BadRequest, "missing item_list")).Values()) { AddPresent(item, "Debug"); }
 			return BoxList();
 		}
 
@@ -385,19 +399,39 @@ namespace GameServer
 			return _reply;
 		}
 
-		JObject RareGasha(string _stepupId)
+		// A summon of the m_gasha_rare rows whose gasha_rare_type is one of _types: once, or the
+		// continuity count where the row offers it (continuity_flag). The first first_free_count
+		// summons of a row with first_free_flag cost nothing (counted in u_gasha_rare_counter_each).
+		JObject RareGasha(string _stepupId, params uint[] _types)
 		{
 			JObject gasha = (JObject)master["m_gasha_rare"][U("gasha_id").ToString()];
 			CheckOpen(gasha, NotOpenGasha, ClosedGasha);
+			if (!_types.Contains((uint)gasha["gasha_rare_type"])) { throw new Error(BadRequest, "gasha " + gasha["gasha_rare_id"] + " is not of this kind"); }
 			uint count = U("play_count");
-			if (count < 1) { throw new Error(BadRequest, "play_count"); }
-			uint cost = count == (uint)gasha["continuity_count"] ? (uint)gasha["continuity_consume_num"] : (uint)gasha["once_consume_num"] * count;
-			Pay(Status(), "jewel", cost);
-			JObject reply = new JObject();
+			bool continuity = count == (uint)gasha["continuity_count"] && ((uint?)gasha["continuity_flag"] ?? 0) > 0;
+			if (count != 1 && !continuity) { throw new Error(BadRequest, "play_count"); }
+			JObject step = null;
 			if (_stepupId != null)
 			{
-				CheckOpen((JObject)master["m_gasha_stepup"][_stepupId], NotOpenGasha, ClosedGasha);
-				JObject step = (JObject)P("u_gasha_stepup")[_stepupId] ?? new JObject { ["gasha_stepup_id"] = uint.Parse(_stepupId), ["stepup_count"] = 0 };
+				JObject stepup = (JObject)master["m_gasha_stepup"][_stepupId];
+				CheckOpen(stepup, NotOpenGasha, ClosedGasha);
+				string[] ids = ((string)stepup["gasha_rare_ids"]).Split(',');
+				step = (JObject)P("u_gasha_stepup")[_stepupId] ?? new JObject { ["gasha_stepup_id"] = uint.Parse(_stepupId), ["stepup_count"] = 0 };
+				uint done = (uint)step["stepup_count"], loops = (uint?)stepup["loop_count_limit"] ?? 0;
+				if (loops > 0 && done >= loops * ids.Length) { throw new Error(ClosedGasha, "step-up finished"); }
+				if (ids[done % ids.Length].Trim() != (string)gasha["gasha_rare_id"]) { throw new Error(BadRequest, "not the current step"); }
+			}
+			string id = (string)gasha["gasha_rare_id"];
+			JObject counter = (JObject)P("u_gasha_rare_counter_each")[id] ?? new JObject { ["gasha_rare_id"] = gasha["gasha_rare_id"], ["counter_all"] = 0, ["counter_daily"] = 0, ["up_date"] = DateTime.Now };
+			bool free = ((uint?)gasha["first_free_flag"] ?? 0) != 0 && (uint)counter["counter_all"] < ((uint?)gasha["first_free_count"] ?? 0);
+			Pay(Status(), "jewel", free ? 0 : continuity ? (uint)gasha["continuity_consume_num"] : (uint)gasha["once_consume_num"]);
+			counter["counter_daily"] = ((DateTime)counter["up_date"]).Date == DateTime.Now.Date ? (uint)counter["counter_daily"] + 1 : 1;
+			counter["counter_all"] = (uint)counter["counter_all"] + 1;
+			counter["up_date"] = DateTime.Now;
+			P("u_gasha_rare_counter_each")[id] = counter;
+			JObject reply = new JObject { ["u_gasha_rare_counter_each"] = P("u_gasha_rare_counter_each") };
+			if (step != null)
+			{
 				step["stepup_count"] = (uint)step["stepup_count"] + 1;
 				P("u_gasha_stepup")[_stepupId] = step;
 				reply["u_gasha_stepup"] = P("u_gasha_stepup");
@@ -416,10 +450,16 @@ namespace GameServer
 
 		JObject TicketGasha()
 		{
-			CheckOpen((JObject)master["m_gasha_g_ticket"][U("gasha_id").ToString()], NotOpenGasha, ClosedGasha);
+			JObject gasha = (JObject)master["m_gasha_g_ticket"][U("gasha_id").ToString()];
+			CheckOpen(gasha, NotOpenGasha, ClosedGasha);
+			// The summon's rows name the tickets it takes and how many of each (type1_…, type2_…).
+			string sheet = new[] { "type1", "type2" }.FirstOrDefault(t => (uint?)gasha[t + "_g_ticket_id"] == U("g_ticket_id"));
+			if (sheet == null) { throw new Error(BadRequest, "ticket " + U("g_ticket_id") + " is not taken by this summon"); }
+			uint consume = (uint)gasha[sheet + "_once_consume_num"];
+			if (U("used") != consume) { throw new Error(BadRequest, "used " + U("used") + ", the summon takes " + consume); }
 			JObject ticket = (JObject)P("u_g_ticket")[U("g_ticket_id").ToString()];
 			if (ticket == null) { throw new Error(Conflict, "no ticket"); }
-			Pay(ticket, "g_ticket_num", 1);
+			Pay(ticket, "g_ticket_num", consume);
 			JObject reply = Draw(1, new JObject());
 			((JObject)reply["item_save_info"]["u_g_ticket"])[(string)ticket["g_ticket_id"]] = ticket;
 			return reply;
@@ -479,7 +519,8 @@ namespace GameServer
 
 		JObject AddFriendRequest()
 		{
-			uint id = 1000 + (uint)P("accept_list").Count;
+			// A new id: past every player the stand-in knows.
+			uint id = new[] { "friend_list", "request_list", "accept_list", "others" }.SelectMany(l => P(l).Properties()).Select(p => uint.Parse(p.Name)).Append(999u).Max() + 1;
 			P("accept_list")[id.ToString()] = new JObject { ["player_id"] = id, ["player_name"] = "Player " + id, ["player_rank"] = 1, ["chara_id"] = 1001, ["chara_level"] = 1 };
 			return new JObject();
 		}
@@ -623,7 +664,7 @@ namespace GameServer
 			if (limit > 0 && (uint)bought["get_count"] >= limit) { throw new Error(ExceedPurchaseLimit, "sold out"); }
 			if (_master == "m_jewel_shop")
 			{
-				Pay(Status(), "jewel", (uint)item["price"]);
+				Pay(Status(), itemFields[shopPrices[(uint)item["jewel_shop_type"]]], (uint)item["price"]);
 			}
 			else
 			{
@@ -634,46 +675,87 @@ namespace GameServer
 			JObject save = NewSave();
 			foreach (JObject package in JArray.Parse((string)item["get_item_package"]))
 			{
-				foreach (JToken charaId in (JArray)package["chara_id"] ?? new JArray()) { AddChara((uint)charaId, save); }
+				if ((uint)package["type"] != 1) { GiveItem(package, save); continue; }
+				// A unit package lists its units in chara_id and their stats in arrays beside it.
+				JArray charaIds = (JArray)package["chara_id"];
+				for (int i = 0; i < charaIds.Count; i++)
+				{
+					JObject stats = new JObject(charaStats.Where(f => package[f] is JArray values && i < values.Count).Select(f => new JProperty(f, package[f][i])));
+					AddChara((uint)charaIds[i], save, stats);
+				}
 			}
 			JObject reply = JewelShopList();
 			reply["item_save_info"] = EndSave(save);
 			return reply;
 		}
 
+		// Widens a list by list_extend_num for list_extend_consume_num jewels, up to the master's <cap>_max_cap.
 		JObject Extend(string _cap)
 		{
-			Pay(Status(), "jewel", 1);
-			Status()[_cap] = (uint)Status()[_cap] + 5;
+			uint cap = (uint)Status()[_cap], max = (uint)master[_cap.Replace("_cap", "_max_cap")];
+			if (cap >= max) { throw new Error(Conflict, _cap + " is at its maximum"); }
+			Pay(Status(), "jewel", (uint)master["list_extend_consume_num"]);
+			Status()[_cap] = Math.Min(max, cap + (uint)master["list_extend_num"]);
 			return new JObject { ["u_status"] = Status() };
 		}
 
+		// Fusion: the base takes the materials' experience (each material unit its level's value in
+		// chara_level_exps, each material item the level-1 value), levels up through the table and
+		// gains a skill level per material of its own kind. It costs mix_ring_per_level coin per
+		// material and level of the base.
 		JObject CharaGrowth()
 		{
-			JObject baseChara = FindChara(U("base_chara_no"));
+			ulong baseNo = U("base_chara_no");
+			JObject baseChara = FindChara(baseNo);
 			JArray materials = (JArray)body["material_chara_no_list"] ?? new JArray();
-			foreach (JToken no in materials) { FindChara((ulong)no); }
-			Pay(Status(), "coin", U("cost"));
+			JObject items = (JObject)body["material_list"] ?? new JObject();
+			JObject[] charas = materials.Select(no => (ulong)no == baseNo ? throw new Error(BadRequest, "the base is a material") : SellableChara((ulong)no)).ToArray();
+			uint count = (uint)charas.Length + items.Values().Aggregate(0u, (sum, item) => sum + (uint)item["num"]);
+			if (count == 0) { throw new Error(BadRequest, "no material"); }
+			JArray exps = (JArray)master["chara_level_exps"];
+			Pay(Status(), "coin", (uint)baseChara["chara_level"] * (uint)master["mix_ring_per_level"] * count);
 			JObject save = NewSave();
 			foreach (JToken no in materials) { P("u_chara").Remove((string)no); ((JArray)save["delete_chara_no_list"]).Add(no); }
 			UseMaterials(save);
-			baseChara["chara_level"] = Math.Min(99u, (uint)baseChara["chara_level"] + (uint)materials.Count);
+			uint level = (uint)baseChara["chara_level"], exp = ((uint?)baseChara["chara_exp"] ?? 0) + (uint)exps[0] * (count - (uint)charas.Length);
+			foreach (JObject chara in charas) { exp += (uint)exps[(int)Math.Min((uint)chara["chara_level"], (uint)exps.Count) - 1]; }
+			for (; level <= exps.Count && exp >= (uint)exps[(int)level - 1]; level++) { exp -= (uint)exps[(int)level - 1]; }
+			baseChara["chara_level"] = level;
+			baseChara["chara_exp"] = level > exps.Count ? 0 : exp;
+			uint same = (uint)charas.Count(c => (uint)c["chara_id"] == (uint)baseChara["chara_id"]);
+			baseChara["skill_level"] = Math.Min((uint)master["skill_level_max"], (uint)baseChara["skill_level"] + same);
 			((JObject)save["u_chara"])[(string)baseChara["chara_no"]] = baseChara;
 			return new JObject { ["item_save_info"] = EndSave(save) };
 		}
 
+		// Sells units for mix_ring_per_level coin per level.
 		JObject Sale()
 		{
 			JObject save = NewSave();
+			uint coin = 0;
 			foreach (JToken no in (JArray)body["chara_no_list"] ?? new JArray())
 			{
-				FindChara((ulong)no);
+				coin += (uint)SellableChara((ulong)no)["chara_level"] * (uint)master["mix_ring_per_level"];
 				P("u_chara").Remove((string)no);
 				((JArray)save["delete_chara_no_list"]).Add(no);
 			}
 			UseMaterials(save);
-			Status()["coin"] = (uint)Status()["coin"] + U("coin");
+			Status()["coin"] = (uint)Status()["coin"] + coin;
 			return new JObject { ["item_save_info"] = EndSave(save) };
+		}
+
+		// A unit that may be given up: the player's, and in none of the teams.
+		JObject SellableChara(ulong _no)
+		{
+			JObject chara = FindChara(_no);
+			foreach (string teams in new[] { "u_chara_team_mission", "u_chara_team_pvp", "u_chara_team_rtpvp" })
+			{
+				if (P(teams).Descendants().OfType<JProperty>().Any(p => p.Name.StartsWith("member") && p.Value.Type == JTokenType.Integer && (ulong)p.Value == _no))
+				{
+					throw new Error(BadRequest, "chara " + _no + " is in a team");
+				}
+			}
+			return chara;
 		}
 
 		JObject FindChara(ulong _no)
