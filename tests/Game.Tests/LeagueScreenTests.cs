@@ -18,6 +18,35 @@ public class LeagueScreenTests
 		return res;
 	}
 
+	// Opens the friend screen and fetches the list; returns the one request received.
+	static FriendData OpenFriendScreenWithARequest()
+	{
+		SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneFriend, TransitMode.Friend_Top);
+		GameStart.Run(300);
+		FriendPageManager fpm = Object.FindObjectOfType<FriendPageManager>();
+		Assert.NotNull(fpm);
+		Assert.True(fpm.isReady);
+
+		NetworkManager nm = SingleObject<NetworkManager>.instance;
+		Assert.Equal((int)StatusCode.OK, Call(cb => nm.FriendList(cb)).status_code);
+		return nm.requestListData.accept_list.Values.Single();
+	}
+
+	// The request's row, as the list makes it from its item prefab, and its accept button; then the
+	// confirm's OK. Ends on the result dialog.
+	static void AcceptThroughTheRow(FriendData _requester)
+	{
+		CommonManager cm = SingleObject<CommonManager>.instance;
+		FriendListItem row = new GameObject("row").AddComponent<FriendListItem>();
+		row.SetFriendState(_requester);
+		row.OnClickAcceptOK();
+		GameStart.Run(5);
+		Assert.Equal(TransitMode.Common_FriendDialogWindow, cm.pageManager.transitMode);
+		Assert.True(NGUIHost.Tap(cm.pageManager.dataPageFriendDialogWindow.window.buttons[0].gameObject));
+		GameStart.Run(120);
+		Assert.Equal(TransitMode.Common_ConfirmDialogWindow, cm.pageManager.transitMode);
+	}
+
 	[Fact]
 	public void FriendScreenAcceptsARequestAndFetchesTheListAgain()
 	{
@@ -30,32 +59,58 @@ public class LeagueScreenTests
 			// Another player asks to be friends (the server's debug call that the debug screen makes).
 			Assert.Equal((int)StatusCode.OK, Call(cb => nm.AddFriendRequest(cb)).status_code);
 
-			SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneFriend, TransitMode.Friend_Top);
-			GameStart.Run(300);
-			FriendPageManager fpm = Object.FindObjectOfType<FriendPageManager>();
-			Assert.NotNull(fpm);
-			Assert.True(fpm.isReady);
-
-			Assert.Equal((int)StatusCode.OK, Call(cb => nm.FriendList(cb)).status_code);
-			FriendData requester = nm.requestListData.accept_list.Values.Single();
+			FriendData requester = OpenFriendScreenWithARequest();
 			int friends = nm.friendListData.friend_list.Count;
 
-			// The request's row, as the list makes it from its item prefab, and its accept button.
-			FriendListItem row = new GameObject("row").AddComponent<FriendListItem>();
-			row.SetFriendState(requester);
-			row.OnClickAcceptOK();
-			GameStart.Run(5);
-			Assert.Equal(TransitMode.Common_FriendDialogWindow, cm.pageManager.transitMode);
-			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageFriendDialogWindow.window.buttons[0].gameObject));
-			GameStart.Run(120);
+			AcceptThroughTheRow(requester);
 
 			// The result dialog; closing it fetches the list again, now with the new friend.
-			Assert.Equal(TransitMode.Common_ConfirmDialogWindow, cm.pageManager.transitMode);
 			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageConfirmDialogWindow.window.buttons[0].gameObject));
 			GameStart.Run(120);
 			Assert.Empty(nm.requestListData.accept_list);
 			Assert.Equal(friends + 1, nm.friendListData.friend_list.Count);
 			Assert.True(nm.friendListData.friend_list.ContainsKey(requester.player_id.ToString()));
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
+
+	[Fact]
+	public void AcceptingWithAFullListShowsTheFullListDialog()
+	{
+		EngineHost.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			NetworkManager nm = SingleObject<NetworkManager>.instance;
+			CommonManager cm = SingleObject<CommonManager>.instance;
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			// The player's data as the server holds it (a debug page call loads it); the friend list
+			// filled to the player's cap with requests received and accepted.
+			Assert.Equal((int)StatusCode.OK, Call(cb => nm.ModTutorial(ExternalData.TutorialEndProgress, cb)).status_code);
+			uint cap = ed.userInfo.playerData.u_status.friend_list_cap;
+			Assert.Equal((int)StatusCode.OK, Call(cb => nm.FriendList(cb)).status_code);
+			for (int n = nm.friendListData.friend_list.Count; n < cap; n++)
+			{
+				Assert.Equal((int)StatusCode.OK, Call(cb => nm.AddFriendRequest(cb)).status_code);
+				Assert.Equal((int)StatusCode.OK, Call(cb => nm.FriendList(cb)).status_code);
+				ulong[] ids = nm.requestListData.accept_list.Values.Select(f => f.player_id).ToArray();
+				Assert.Equal((int)StatusCode.OK, Call(cb => nm.Accept(true, ids, cb)).status_code);
+			}
+			Assert.Equal((int)StatusCode.OK, Call(cb => nm.AddFriendRequest(cb)).status_code);
+
+			FriendData requester = OpenFriendScreenWithARequest();
+			AcceptThroughTheRow(requester);
+			Assert.Equal(ed.GetLanguageData("system_512"), cm.pageManager.dataPageConfirmDialogWindow.bodyText);
+
+			// Closing it fetches the list again: the request is still there, the list still full.
+			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageConfirmDialogWindow.window.buttons[0].gameObject));
+			GameStart.Run(120);
+			Assert.Equal((int)cap, nm.friendListData.friend_list.Count);
+			Assert.True(nm.requestListData.accept_list.ContainsKey(requester.player_id.ToString()));
 		}
 		finally
 		{

@@ -4,7 +4,7 @@ using Net;
 using UnityEngine;
 using Xunit;
 
-// Issue 8: the summon screen, from the program's start to the result of one summon.
+// Issue 8: the summon screen, from the program's start to the results of one summon and a ten-draw.
 public class SummonScreenTests
 {
 	// Runs frames until the condition holds (or a limit passes).
@@ -28,14 +28,20 @@ public class SummonScreenTests
 		Assert.Equal((int)StatusCode.OK, res.status_code);
 	}
 
-	// Boots; the debug page's call takes the player past the tutorial (whose screen lists only the
+	// Boots; the debug page's calls take the player past the tutorial (whose screen lists only the
 	// tutorial summon) and loads the player's data as the server holds it. Then opens the summon
 	// screen as a home button does and returns the buttons of the rare summon.
 	static GashaButton[] OpenRareSummon()
 	{
 		GameStart.Boot(600);
 		Call(cb => SingleObject<NetworkManager>.instance.ModTutorial(ExternalData.TutorialEndProgress, cb));
+		// Jewels enough for one summon and a ten-draw (the debug page's item change).
+		Call(cb => SingleObject<NetworkManager>.instance.ModItem(2, 100, cb));
+		return RareSummonButtons();
+	}
 
+	static GashaButton[] RareSummonButtons()
+	{
 		SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneGacha, TransitMode.Gasha_Top);
 		GashaPageManager gpm = null;
 		RunUntil(() => (gpm = UnityEngine.Object.FindObjectOfType<GashaPageManager>()) != null && gpm.isReady);
@@ -45,8 +51,32 @@ public class SummonScreenTests
 		return rare.JewelButton.GetComponentsInChildren<GashaButton>();
 	}
 
+	// The button picks the summon and opens its confirm page; the page's OK handler starts the
+	// summon (the scene's OK button, not written, would call it). The show plays, then the result
+	// screen lists the drawn units one by one: _units icons, each a unit the player now holds.
+	static void Summon(GashaButton _button, int _units)
+	{
+		ExternalData ed = SingleObject<ExternalData>.instance;
+		Assert.True(NGUIHost.Tap(_button.gameObject));
+		GashaPageManager gpm = UnityEngine.Object.FindObjectOfType<GashaPageManager>();
+		RunUntil(() => gpm.transitMode == TransitMode.Gasha_RareGashaConfirm);
+		Assert.Equal(SelectGashaData.GashaType.Rare, ed.selectGashaData.gasha_type);
+		Assert.True(gpm.dataRareGashaConfirmData.gashaOK.activeSelf);
+		gpm.OnClickGashaStart();
+
+		RunUntil(() => OnScene(SceneList.SceneGashaView));
+		RunUntil(() => OnScene(SceneList.SceneGachaResult));
+		GashaResultPageManager result = null;
+		RunUntil(() => (result = UnityEngine.Object.FindObjectOfType<GashaResultPageManager>()) != null && result.isReady);
+		Assert.Equal(TransitMode.GashaResult_Result, result.transitMode);
+		RunUntil(() => result.dropView.tapLabelObject.activeSelf);
+		UnitIconBase[] icons = result.dropView.grid.GetComponentsInChildren<UnitIconBase>();
+		Assert.Equal(_units, icons.Length);
+		Assert.All(icons, icon => Assert.True(icon.gameObject.activeSelf));
+	}
+
 	[Fact]
-	public void OneSummonPaysJewelsAndBringsTheUnitToTheResult()
+	public void OneSummonThenATenDrawPayJewelsAndBringEachDrawsUnitsToTheResult()
 	{
 		EngineHost.Reset();
 		try
@@ -56,26 +86,19 @@ public class SummonScreenTests
 			uint jewel = ed.getPlayerJewel;
 			int units = ed.userInfo.playerData.u_chara.Count;
 
-			// The button picks the summon and opens its confirm page; the page's OK handler starts the
-			// summon (the scene's OK button, not written, would call it).
-			Assert.True(NGUIHost.Tap(single.gameObject));
-			GashaPageManager gpm = UnityEngine.Object.FindObjectOfType<GashaPageManager>();
-			RunUntil(() => gpm.transitMode == TransitMode.Gasha_RareGashaConfirm);
-			Assert.Equal(SelectGashaData.GashaType.Rare, ed.selectGashaData.gasha_type);
-			Assert.True(gpm.dataRareGashaConfirmData.gashaOK.activeSelf);
-			gpm.OnClickGashaStart();
-
-			// The summon's show plays, then the result screen comes up.
-			RunUntil(() => OnScene(SceneList.SceneGashaView));
-			RunUntil(() => OnScene(SceneList.SceneGachaResult));
-			GashaResultPageManager result = null;
-			RunUntil(() => (result = UnityEngine.Object.FindObjectOfType<GashaResultPageManager>()) != null && result.isReady);
-			Assert.Equal(TransitMode.GashaResult_Result, result.transitMode);
+			Summon(single, 1);
 
 			GashaRareData rare = SingleObject<NetworkManager>.instance.startUpData.m_gasha_rare["1"];
 			Assert.Equal(jewel - rare.once_consume_num, ed.getPlayerJewel);
 			Assert.Equal(units + 1, ed.userInfo.playerData.u_chara.Count);
 			Assert.Equal(units + 1, new UserInfo().Load().playerData.u_chara.Count);
+
+			// Back on the summon screen, the rare summon now offers ten at once: its result lists the
+			// ten units of this draw alone.
+			GashaButton ten = RareSummonButtons().Single(b => b.countLabel.text == rare.continuity_count.ToString());
+			Summon(ten, 10);
+			Assert.Equal(jewel - rare.once_consume_num - rare.continuity_consume_num, ed.getPlayerJewel);
+			Assert.Equal(units + 11, ed.userInfo.playerData.u_chara.Count);
 		}
 		finally
 		{
@@ -83,4 +106,5 @@ public class SummonScreenTests
 			EngineHost.Reset();
 		}
 	}
+
 }
