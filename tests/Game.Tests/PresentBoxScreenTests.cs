@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Net;
+using UnityEngine;
+using Xunit;
+
+// Issue 20: the present box's job from the program's start: a present received from its row, an
+// expired one, then all the rest at once.
+public class PresentBoxScreenTests
+{
+	static void RunUntil(Func<bool> _done, int _limit = 2000)
+	{
+		for (int i = 0; i < _limit && !_done(); i++) { GameStart.Run(1); }
+		Assert.True(_done());
+	}
+
+	static void Call(Action<Action<CommonData>> _call)
+	{
+		CommonData res = null;
+		_call(r => res = r);
+		RunUntil(() => res != null);
+		Assert.Equal((int)StatusCode.OK, res.status_code);
+	}
+
+	// Taps the list's row of present _no and runs until the box's page has answered.
+	static void TapRow(PresentBoxPageManager _pbpm, ulong _no, TransitMode _page)
+	{
+		InfiniteScrollPresentBoxListItem row = null;
+		RunUntil(() => (row = _pbpm.presentBoxList.GetComponentsInChildren<InfiniteScrollPresentBoxListItem>(true)
+			.SingleOrDefault(r => r.itemData != null && ((InfiniteScrollPresentBoxListItem.PresentBox)r.itemData).boxData.box_no == _no)) != null);
+		// Touches are taken once the page's transition has ended.
+		RunUntil(() => UICamera.FirstEnabled() != null);
+		Assert.True(NGUIHost.Tap(row.gameObject));
+		RunUntil(() => _pbpm.transitMode == _page);
+	}
+
+	[Fact]
+	public void PresentBoxReceivesOneReportsAnExpiredOneAndReceivesTheRest()
+	{
+		EngineHost.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			NetworkManager nm = SingleObject<NetworkManager>.instance;
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			// The player's data as the server holds it (a debug page call loads it), and a level-3
+			// unit present added as the debug page's box add sends it.
+			Call(cb => nm.ModTutorial(ExternalData.TutorialEndProgress, cb));
+			EventInfoData unit = new EventInfoData(1, 1, (uint)GameConfig.PresentItemType.Charactor) { chara_id = 1002, chara_level = 3 };
+			Call(cb => nm.AddBox(new Dictionary<string, EventInfoData> { { "1", unit } }, cb));
+
+			SingleObject<SceneManager>.instance.LoadScene(SceneList.ScenePresentBox, TransitMode.PresentBox_Top);
+			PresentBoxPageManager pbpm = null;
+			RunUntil(() => (pbpm = UnityEngine.Object.FindObjectOfType<PresentBoxPageManager>()) != null && pbpm.isReady);
+
+			// The coin present, received from its row.
+			uint coin = ed.getPlayerCoin;
+			TapRow(pbpm, 1, TransitMode.PresentBox_Confirm);
+			Assert.Equal(coin + 500, ed.getPlayerCoin);
+			pbpm.OnClickPresentBoxConfirmOk();
+			RunUntil(() => ed.userInfo.boxListData.u_box.Count == 2);
+
+			// The present past its limit date: nothing is given, the confirm says it expired, and it
+			// leaves the box.
+			uint friendPoint = ed.getFriendPoint;
+			BoxData expired = ed.userInfo.boxListData.u_box["2"];
+			TapRow(pbpm, 2, TransitMode.PresentBox_Confirm);
+			Assert.Equal(friendPoint, ed.getFriendPoint);
+			Assert.Contains(ed.GetItemExpireLanguage(new[] { expired }), pbpm.dataPagePresentBoxConfirm.bodyText);
+			pbpm.OnClickPresentBoxConfirmOk();
+			RunUntil(() => ed.userInfo.boxListData.u_box.Count == 1);
+
+			// All the rest at once: the unit comes with its level.
+			int units = ed.userInfo.playerData.u_chara.Count;
+			pbpm.OnClickAllGetButton();
+			RunUntil(() => pbpm.transitMode == TransitMode.PresentBox_AllConfirm);
+			Assert.Equal(units + 1, ed.userInfo.playerData.u_chara.Count);
+			CharaData got = ed.userInfo.playerData.u_chara.Values.OrderBy(c => c.chara_no).Last();
+			Assert.Equal(1002u, got.chara_id);
+			Assert.Equal(3u, got.chara_level);
+			Call(cb => nm.BoxList(cb));
+			Assert.Empty(ed.userInfo.boxListData.u_box);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
+}
