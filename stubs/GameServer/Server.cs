@@ -732,10 +732,10 @@ namespace GameServer
 		JObject Sale()
 		{
 			JObject save = NewSave();
-			uint coin = 0;
-			foreach (JToken no in (JArray)body["chara_no_list"] ?? new JArray())
+			JArray sold = (JArray)body["chara_no_list"] ?? new JArray();
+			uint coin = sold.Select(no => SellableChara((ulong)no)).Aggregate(0u, (sum, chara) => sum + (uint)chara["chara_level"] * (uint)master["mix_ring_per_level"]);
+			foreach (JToken no in sold)
 			{
-				coin += (uint)SellableChara((ulong)no)["chara_level"] * (uint)master["mix_ring_per_level"];
 				P("u_chara").Remove((string)no);
 				((JArray)save["delete_chara_no_list"]).Add(no);
 			}
