@@ -32,12 +32,50 @@ public class BootPageManager : ManagerPageBase
 			yield return null;
 		}
 
-		nm.StartUp(res => {
-			// 失敗時はエラーダイアログからブートをやり直す
-			if (NetworkManager.IsStartUpConflictResponseOk((StatusCode)res.status_code))
-			{
-				sm.LoadScene(SceneList.SceneHome, TransitMode.Home_Home);
-			}
+		Connect();
+	}
+
+	/// <summary>
+	/// 認証 (プレイヤー ID と ssid) >>> スタートアップ >>> プレイヤー >>> 日付 の順に通信してホームへ進む。
+	/// 失敗時はエラーダイアログからブートをやり直す
+	/// </summary>
+	private void Connect()
+	{
+		nm.Auth(auth => {
+			if (!NetworkManager.IsStartUpConflictResponseOk((StatusCode)auth.status_code)) { return; }
+			nm.StartUp(res => {
+				if (!NetworkManager.IsStartUpConflictResponseOk((StatusCode)res.status_code)) { return; }
+				nm.Player(player => {
+					if (!NetworkManager.IsStartUpConflictResponseOk((StatusCode)player.status_code)) { return; }
+					nm.Date(date => {
+						if (NetworkManager.IsStartUpConflictResponseOk((StatusCode)date.status_code))
+						{
+							sm.LoadScene(SceneList.SceneHome, TransitMode.Home_Home);
+						}
+					});
+				});
+			});
 		});
+	}
+
+	/// <summary>
+	/// エラーダイアログからのやり直しは同じシーン・同じ遷移なのでページが開き直されるだけ: 通信からやり直す
+	/// </summary>
+	public override void TransitPage(TransitMode _transitMode)
+	{
+		base.TransitPage(_transitMode);
+		if (_transitMode == TransitMode.Boot_Top)
+		{
+			Connect();
+		}
+	}
+
+	/// <summary>他の画面からブートへ戻った時 (キャッシュから開き直す) も通信からやり直す</summary>
+	private void OnEnable()
+	{
+		if (SceneManager.isInitializeCommon)
+		{
+			Connect();
+		}
 	}
 }

@@ -96,6 +96,7 @@ public class CommonHeader : MonoBehaviour
 		if (rankLabel != null) rankLabel.text = ed.getPlayerRank.ToString();
 		if (jewelLabel != null) jewelLabel.text = ed.getPlayerJewel.ToString();
 		if (coinLabel != null) coinLabel.text = ed.getPlayerCoin.ToString();
+		if (!staminaInfo.isAnime) staminaInfo.SetStamina((int)ed.getStamina);
 	}
 
 	void Update()

@@ -33,6 +33,9 @@ public class HomeManager : ManagerPageBase
 	/// <summary>達成項目の進み: 報酬を受け取れる</summary>
 	const int ACHIEVEMENT_STATE_RECEIVABLE = 3;
 
+	/// <summary>バナー画像を読めなかった時に取り直すまでの秒数</summary>
+	const float BANNER_RETRY_WAIT = 1f;
+
 	public override void Awake()
 	{
 		base.Awake();
@@ -46,6 +49,15 @@ public class HomeManager : ManagerPageBase
 			yield return null;
 		}
 
+		// お知らせバナーの画像を読み込んでから並べる (読めなかったものは少し待って取り直す)
+		bool isBannerLoaded = false;
+		BannerDownloader downloader = SingleObject<BannerDownloader>.instance;
+		downloader.LoadAllHomeBanners(() => { isBannerLoaded = true; }, () => { downloader.RetryDownload(BANNER_RETRY_WAIT); });
+		while (!isBannerLoaded)
+		{
+			yield return null;
+		}
+
 		foreach (HomeListItem item in homeRollListAdviser.homeListItems)
 		{
 			item.Initialize(homeRollListAdviser, this);
@@ -54,13 +66,34 @@ public class HomeManager : ManagerPageBase
 
 		CreateHomeBanners();
 		CreateEventBanners();
-		UpdateHomePresentBoxButton();
 
 		cm.SceneFadeOut(() =>
 		{
-			TransitPage(CheckStartTransitMode(TransitMode.Home_Home, ed.transitParam));
+			EnterHome();
 			isReady = true;
 		});
+	}
+
+	/// <summary>
+	/// 他の画面から戻り、キャッシュから開き直した時 (初回は Start が開く)
+	/// </summary>
+	private void OnEnable()
+	{
+		if (isReady)
+		{
+			cm.SceneFadeOut(EnterHome);
+		}
+	}
+
+	/// <summary>
+	/// ホームに入る: ページを開き、ヘッダーとプレゼントボックスの件数を出し直し、ポップアップを順に出す
+	/// </summary>
+	private void EnterHome()
+	{
+		TransitPage(CheckStartTransitMode(TransitMode.Home_Home, ed.transitParam));
+		cm.HeaderInfoUpdate();
+		UpdateHomePresentBoxButton();
+		um.POPUP_StartHomeQueues();
 	}
 
 	protected override void Update()

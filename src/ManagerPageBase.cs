@@ -123,7 +123,7 @@ public partial class ManagerPageBase : MonoBehaviour
 	/// <summary>
 	/// ページを遷移する
 	/// </summary>
-	public void TransitPage(TransitMode _transitMode) {
+	public virtual void TransitPage(TransitMode _transitMode) {
 		transitMode = _transitMode;
 		transitStacks.Push(_transitMode);
 		pages.TransitPage(_transitMode);

@@ -922,6 +922,50 @@ public partial class NetworkManager : SingleObject<NetworkManager>
     }
     #endregion StartUp
 
+    #region Auth / Player / Date
+    // プレゼントボックスの件数を受け取る
+    private void SetBoxCount(string _box_hash, uint _box_count)
+    {
+        if (ed.userInfo.boxListData == null) { ed.userInfo.boxListData = new ResBoxList(); }
+        ed.userInfo.boxListData.box_hash = _box_hash;
+        ed.userInfo.boxListData.box_count = _box_count;
+    }
+
+    /// <summary>認証。プレイヤー ID と ssid は以後の全リクエストに載る</summary>
+    public void Auth(Action<CommonData> _callback)
+    {
+        Connect<ResAuth>("Auth", new AuthRequestBodyData(this),
+            res =>
+            {
+                ed.userInfo.playerId = res.player_id;
+                SetBoxCount(res.box_hash, res.box_count);
+                ed.userInfo.SetAuthData(res);
+            },
+            _callback);
+    }
+
+    /// <summary>プレイヤーデータ一式</summary>
+    public void Player(Action<CommonData> _callback)
+    {
+        Connect<ResPlayer>("Player", new PlayerRequestBodyData(this),
+            res => { ed.userInfo.SetPlayerData(res); },
+            _callback);
+    }
+
+    /// <summary>日付 (ログイン日数・プレゼント件数)</summary>
+    public void Date(Action<CommonData> _callback)
+    {
+        Connect<ResDate>("Date", new DateRequestBodyData(this),
+            res =>
+            {
+                SetBoxCount(res.box_hash, res.box_count);
+                if (res.u_status != null) { ed.userInfo.SetPlayerStatusData(res.u_status); }
+                ed.userInfo.SetPlayerData(res);
+            },
+            _callback);
+    }
+    #endregion Auth / Player / Date
+
     #region Achievement
     public void AchievementList(Action<CommonData> _callback)
     {

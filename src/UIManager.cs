@@ -83,6 +83,12 @@ public class UIManager : SingleObject<UIManager>
 		isEndHomePopupAction = false;
 	}
 
+	/// <summary>ホームに入った時のポップアップ(説明、お知らせ)を順に出す</summary>
+	public void POPUP_StartHomeQueues()
+	{
+		StartPopupQueues();
+	}
+
 	/// <summary>戦果の画面に入った時のポップアップ(説明、お知らせ)を順に出す</summary>
 	public void POPUP_StartAchievementQueues()
 	{

@@ -1,6 +1,6 @@
 // The program's start: does the part the Unity player does, and no more. It registers the root
 // component of each scene whose manager is in src/, starts the game's server stand-in on a loopback
-// port and points the game's server setting at it, creates the game's first object and runs frames.
+// port and points the game's server setting at it, loads the player's first scene and runs frames.
 using System;
 using System.Net;
 using System.Net.Sockets;
@@ -35,6 +35,8 @@ public static class GameStart
 	/// <summary>Registers the scenes, starts the server stand-in and the game, and runs the frames.</summary>
 	public static void Boot(int frames)
 	{
+		// The player's first scene (build index 0) holds the resident scene manager.
+		EngineHost.RegisterScene(SceneList.SceneLauncher.ToString(), typeof(SceneManager));
 		for (int i = 0; i < sceneRoots.GetLength(0); i++)
 		{
 			Type root = typeof(ProjectManager).Assembly.GetType(sceneRoots[i, 1]);
@@ -46,9 +48,12 @@ public static class GameStart
 		HttpConnect.serverUrl = server.Url;
 		Debug.Log("[Start] server stand-in at " + server.Url);
 
-		// The player's first scene holds the resident scene manager (which brings up ProjectManager);
-		// it loads the boot scene on top, whose manager brings up the rest.
-		SingleObject<SceneManager>.SetInstance();
+		// The game is a phone app: the player runs on Android.
+		Application.SetPlatform(RuntimePlatform.Android);
+
+		// The first scene's resident scene manager (which brings up ProjectManager) stays in the active
+		// scene; it loads the boot scene on top, whose manager brings up the rest.
+		UnityEngine.SceneManagement.SceneManager.LoadScene(SceneList.SceneLauncher.ToString());
 		SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneBoot, TransitMode.Boot_Top);
 		Run(frames);
 	}

@@ -25,6 +25,9 @@ namespace GameServer
 			public Error(int _code, string _message) : base(_message) { code = _code; }
 		}
 
+		// A 1x1 transparent PNG.
+		static readonly byte[] blankImage = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");
+
 		HttpListener listener;
 		Thread thread;
 		JObject master;
@@ -41,7 +44,10 @@ namespace GameServer
 		{
 			apis = new Dictionary<string, Func<JObject>>
 			{
+				{ "Auth", Auth },
 				{ "StartUp", StartUp },
+				{ "Player", () => (JObject)player.DeepClone() },
+				{ "Date", Date },
 				{ "AchievementList", () => new JObject { ["u_achievement"] = P("u_achievement") } },
 				{ "AchievementGet", AchievementGet },
 				{ "BoxList", BoxList },
@@ -154,6 +160,15 @@ namespace GameServer
 		void Answer(HttpListenerContext _context)
 		{
 			string api = _context.Request.Url.AbsolutePath.Trim('/');
+			if (api.StartsWith("img/"))
+			{
+				// Art is not here: each image the server would hold is a blank one.
+				Console.WriteLine("[Server] " + api + " -> " + OK);
+				_context.Response.ContentType = "image/png";
+				_context.Response.OutputStream.Write(blankImage, 0, blankImage.Length);
+				_context.Response.Close();
+				return;
+			}
 			JObject reply;
 			int code = OK;
 			string message = string.Empty;
@@ -313,10 +328,47 @@ namespace GameServer
 
 		// ---- the APIs ----
 
+		// The stand-in holds one player: a device signs in as it and gets a new session id.
+		JObject Auth()
+		{
+			player["ssid"] = Guid.NewGuid().ToString("N");
+			return new JObject
+			{
+				["player_id"] = player["player_id"], ["ssid"] = player["ssid"], ["box_hash"] = BoxHash(), ["box_count"] = P("u_box").Count,
+				["friend_accept_count"] = P("accept_list").Count,
+			};
+		}
+
+		// The first call of a day counts a login: the total always, the run of days unless a day was missed.
+		JObject Date()
+		{
+			DateTime today = DateTime.Now.Date;
+			DateTime? last = (DateTime?)player["login_date"];
+			int first = last == today ? 0 : 1;
+			if (first == 1)
+			{
+				player["login_total_count"] = ((uint?)player["login_total_count"] ?? 0) + 1;
+				player["login_continuity_count"] = last == today.AddDays(-1) ? ((uint?)player["login_continuity_count"] ?? 0) + 1 : 1;
+				player["login_date"] = today;
+			}
+			return new JObject
+			{
+				["login_total_count"] = player["login_total_count"], ["login_total_flag"] = first,
+				["login_continuity_count"] = player["login_continuity_count"], ["login_continuity_flag"] = first,
+				["box_hash"] = BoxHash(), ["box_count"] = P("u_box").Count,
+				["support_passive_friend_point"] = (uint?)player["support_passive_friend_point"] ?? 0, ["u_status"] = Status(),
+			};
+		}
+
 		JObject StartUp()
 		{
 			JObject reply = (JObject)master.DeepClone();
 			reply.Remove("gasha_chara_ids");
+			// Image addresses are under the server's own.
+			foreach (JObject banner in reply["m_banner"].Values().Where(b => b["banner_img_url"] != null))
+			{
+				banner["banner_img_url"] = Url + (string)banner["banner_img_url"];
+			}
 			reply.Remove("m_achievement_reward");
 			return reply;
 		}

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Application: answers as a desktop player.
+// Stand-in for the Unity engine's Application: answers as a desktop player unless the host gives the platform.
 using System.IO;
 
 namespace UnityEngine
@@ -26,7 +26,13 @@ namespace UnityEngine
 		static string s_dataPath;
 		static string s_persistentDataPath;
 
-		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
+		internal static RuntimePlatform s_platform = RuntimePlatform.WindowsPlayer;
+
+		public static RuntimePlatform platform { get { return s_platform; } }
+
+		/// The host (start/ or a test) gives the platform the player runs on.
+		public static void SetPlatform(RuntimePlatform value) { s_platform = value; }
+
 		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
 

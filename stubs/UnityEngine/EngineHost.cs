@@ -73,6 +73,20 @@ namespace UnityEngine
 			SceneManagement.SceneManager.ResetState();
 			Time.Reset();
 			PlayerPrefs.DeleteAll();
+			Application.s_platform = RuntimePlatform.WindowsPlayer;
+			ResetStatics();
+		}
+
+		// As in a fresh process, the static fields of the classes outside the engine that start at their
+		// defaults (a class with no static initializer) go back to them.
+		static void ResetStatics()
+		{
+			foreach (Type t in typeof(EngineHost).Assembly.GetTypes())
+			{
+				if (t.IsGenericTypeDefinition || t.TypeInitializer != null || (t.Namespace != null && t.Namespace.StartsWith("UnityEngine"))) continue;
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+			}
 		}
 
 		static void RunFrame()

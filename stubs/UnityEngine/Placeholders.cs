@@ -19,6 +19,9 @@ namespace UnityEngine
 
 		static bool IsReference(Type t) { return t == typeof(GameObject) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && (t == typeof(Transform) || !Object.EngineBase(t))); }
 
+		// An array or list may also be of an abstract script type: the scene's objects are of its subclasses.
+		static bool IsElement(Type t) { return IsReference(t) || (t.IsAbstract && typeof(MonoBehaviour).IsAssignableFrom(t)); }
+
 		// A plain [Serializable] class that the editor would have saved inside the script.
 		static bool IsSerializableClass(Type t) { return t.IsClass && !t.IsAbstract && t != typeof(string) && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null; }
 
@@ -43,9 +46,9 @@ namespace UnityEngine
 					object current = f.GetValue(target);
 					// A [Serializable] class the script already made is still overwritten by the saved data: fill its fields too.
 					if (current != null) { if (IsSerializableClass(ft) && !chain.Contains(ft)) FillFields(current, typeof(object), go, new List<Type>(chain) { ft }); continue; }
-					if (ft.IsArray && ft.GetArrayRank() == 1 && (IsReference(ft.GetElementType()) || IsSerializableClass(ft.GetElementType())))
+					if (ft.IsArray && ft.GetArrayRank() == 1 && (IsElement(ft.GetElementType()) || IsSerializableClass(ft.GetElementType())))
 						f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
-					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && (IsReference(ft.GetGenericArguments()[0]) || IsSerializableClass(ft.GetGenericArguments()[0])))
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && (IsElement(ft.GetGenericArguments()[0]) || IsSerializableClass(ft.GetGenericArguments()[0])))
 						f.SetValue(target, Activator.CreateInstance(ft));
 					else if (IsReference(ft) && !chain.Contains(ft))
 					{

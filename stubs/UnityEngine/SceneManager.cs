@@ -74,8 +74,8 @@ namespace UnityEngine.SceneManagement
 				s_loaded.Clear();
 				s_active = name;
 			}
+			// As in Unity, an additive load leaves the active scene (where new objects go) as it was.
 			if (!s_loaded.Contains(name)) s_loaded.Add(name);
-			if (s_active == null) s_active = name;
 			Type[] roots;
 			if (EngineHost.TryGetScene(name, out roots))
 				foreach (Type t in roots)

@@ -7,9 +7,16 @@ public class StartTests
 	public void StartBootsThroughTheStartUpCallToTheHomeScreen()
 	{
 		EngineHost.Reset();
-		GameStart.Boot(600);
+		GameStart.Boot(60);
 		try
 		{
+			// The shared managers the boot scene's manager made.
+			CommonManager cm = Object.FindObjectOfType<CommonManager>();
+			TutorialManager tm = Object.FindObjectOfType<TutorialManager>();
+			Assert.NotNull(cm);
+			Assert.NotNull(tm);
+			GameStart.Run(540);
+
 			NetworkManager nm = SingleObject<NetworkManager>.instance;
 			Assert.Equal((int)StatusCode.OK, nm.startUpData.status_code);
 			Assert.True(SceneManager.isInitializeCommon);
@@ -17,6 +24,49 @@ public class StartTests
 			Assert.NotNull(home);
 			Assert.True(home.isReady);
 			Assert.Equal(SceneList.SceneHome.ToString(), SingleObject<SceneManager>.instance.nowScene.scene);
+
+			// They live on past the boot scene: the home has the same ones.
+			Assert.True(cm);
+			Assert.Same(cm, SingleObject<CommonManager>.instance);
+			Assert.True(tm);
+			Assert.Same(tm, SingleObject<TutorialManager>.instance);
+
+			// The player's record came from the server: its player id, name and the day's first login,
+			// and the home's header shows it.
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			Assert.Equal(1ul, ed.getPlayerId);
+			Assert.Equal("Player", ed.getPlayerName);
+			Assert.Equal(1u, ed.userInfo.dateData.login_total_count);
+			Assert.Equal("Player", cm.pageManager.dataPageCommon.header.nameLabel.text);
+			Assert.Equal("1", home.presentBoxCountLabel.text);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
+
+	[Fact]
+	public void AFailedStartUpCallRetriedAfterTheServerComesBackReachesTheHome()
+	{
+		EngineHost.Reset();
+		GameStart.Boot(0);
+		int port = new System.Uri(GameStart.server.Url).Port;
+		GameStart.server.Stop();
+		try
+		{
+			GameStart.Run(120);
+			CommonManager cm = SingleObject<CommonManager>.instance;
+			Assert.Equal(SceneList.SceneBoot.ToString(), SingleObject<SceneManager>.instance.nowScene.scene);
+
+			// The server is back; the error dialog's OK boots again.
+			GameStart.server = new GameServer.Server();
+			GameStart.server.Start(port);
+			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageConfirmDialogWindow.window.buttons[0].gameObject));
+			GameStart.Run(600);
+			Assert.Equal(SceneList.SceneHome.ToString(), SingleObject<SceneManager>.instance.nowScene.scene);
+			Assert.True(Object.FindObjectOfType<HomeManager>().isReady);
 		}
 		finally
 		{
