@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -67,6 +69,58 @@ public class StartTests
 			GameStart.Run(600);
 			Assert.Equal(SceneList.SceneHome.ToString(), SingleObject<SceneManager>.instance.nowScene.scene);
 			Assert.True(Object.FindObjectOfType<HomeManager>().isReady);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
+
+	[Fact]
+	public void ANewsBannerOnTheHomeOpensTheNewsPageInTheWebView()
+	{
+		EngineHost.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			SingleObject<UIManager>.instance.OnClickHomeBanner(1u);
+			GameStart.Run(5);
+			Assert.Equal(WebviewPageManager.GetPageURL("news.html", "id=1"), SingleObject<WebViewManager>.instance.previousURL);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
+
+	[Fact]
+	public void TheHomeShowsItsBannerAndOnReturnTheNewPresentCount()
+	{
+		EngineHost.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			HomeManager home = Object.FindObjectOfType<HomeManager>();
+			SceneManager sm = SingleObject<SceneManager>.instance;
+			// The home banner's image came from the server, so the banner stays on the roll list; the
+			// entry's popups have run (none is due).
+			Assert.True(SingleObject<ExternalData>.instance.banners.ContainsKey(2));
+			Assert.True(home.homeBannerRollListAdviser.bannerHomes.Single());
+			Assert.True(SingleObject<UIManager>.instance.isEndHomePopupAction);
+
+			// An achievement's reward goes to the present box; back on the home from another screen the
+			// badge counts it.
+			SingleObject<NetworkManager>.instance.AchievementGet(new List<uint> { 1 }, null);
+			GameStart.Run(60);
+			sm.LoadScene(SceneList.SceneFriend, TransitMode.Friend_Top);
+			GameStart.Run(300);
+			sm.LoadScene(SceneList.SceneHome, TransitMode.Home_Home);
+			GameStart.Run(300);
+			Assert.True(home.isReady);
+			Assert.Equal(TransitMode.Home_Home, home.transitMode);
+			Assert.Equal("2", home.presentBoxCountLabel.text);
 		}
 		finally
 		{
