@@ -69,13 +69,4 @@ public class BootPageManager : ManagerPageBase
 			Connect();
 		}
 	}
-
-	/// <summary>他の画面からブートへ戻った時 (キャッシュから開き直す) も通信からやり直す</summary>
-	private void OnEnable()
-	{
-		if (SceneManager.isInitializeCommon)
-		{
-			Connect();
-		}
-	}
 }
