@@ -1,5 +1,6 @@
 // Stands in for the game's server: an HttpListener on 127.0.0.1 that answers the client's API calls
-// (POST /<ApiName>, JSON body) from the in-memory state of one player, loaded from player.json.
+// (POST /<ApiName>, JSON body) from the in-memory state of one player, loaded from player.json, and
+// serves a blank image for each image path (img/…).
 using System;
 using System.Collections.Generic;
 using System.IO;
