@@ -345,7 +345,7 @@ namespace GameServer
 			player["ssid"] = Guid.NewGuid().ToString("N");
 			return new JObject
 			{
-				["player_id"] = player["player_id"], ["ssid"] = player["ssid"], ["box_hash"] = BoxHash(), ["box_count"] = P("u_box").Count,
+				["player_id"] = player["player_id"], ["ssid"] = player["ssid"], ["box_hash"] = BoxHash(), ["box_count"] = BoxCount(),
 				["friend_accept_count"] = P("accept_list").Count,
 			};
 		}
@@ -366,7 +366,7 @@ namespace GameServer
 			{
 				["login_total_count"] = player["login_total_count"], ["login_total_flag"] = first,
 				["login_continuity_count"] = player["login_continuity_count"], ["login_continuity_flag"] = first,
-				["box_hash"] = BoxHash(), ["box_count"] = P("u_box").Count,
+				["box_hash"] = BoxHash(), ["box_count"] = BoxCount(),
 				["support_passive_friend_point"] = (uint?)player["support_passive_friend_point"] ?? 0, ["u_status"] = Status(),
 			};
 		}
@@ -397,7 +397,7 @@ namespace GameServer
 				JObject reward = (JObject)master["m_achievement_reward"][(string)id];
 				if (reward != null) { AddPresent(reward, "Achievement"); }
 			}
-			return new JObject { ["box_hash"] = BoxHash(), ["box_count"] = P("u_box").Count };
+			return new JObject { ["box_hash"] = BoxHash(), ["box_count"] = BoxCount() };
 		}
 
 		void AddPresent(JObject _item, string _title)
@@ -411,6 +411,12 @@ namespace GameServer
 			P("u_box")[no.ToString()] = present;
 		}
 
+		// The presents that can still be received: those not past their limit date.
+		int BoxCount()
+		{
+			return P("u_box").Values().Count(present => present["limit_date"] == null || (DateTime)present["limit_date"] >= DateTime.Now);
+		}
+
 		string BoxHash()
 		{
 			return P("u_box").ToString(Formatting.None).GetHashCode().ToString("x8");
@@ -418,7 +424,7 @@ namespace GameServer
 
 		JObject BoxList()
 		{
-			return new JObject { ["box_hash"] = BoxHash(), ["box_count"] = P("u_box").Count, ["u_box"] = P("u_box") };
+			return new JObject { ["box_hash"] = BoxHash(), ["box_count"] = BoxCount(), ["u_box"] = P("u_box") };
 		}
 
 		JObject BoxGet()
