@@ -17,6 +17,8 @@ public class BootPageManager : ManagerPageBase
 	{
 		// 端末に保存したユーザー情報を読む (無ければ新しく作る)
 		ed.userInfo = ed.userInfo.Load();
+		// ダウンローダーの代わりにマスターデータと翻訳文字列を読む
+		ed.LoadMasterData();
 
 		// 全許可 / プレバトル >>> コモン の順に立ち上げる (すでにあれば作らない)
 		ProjectManager pm = SingleObject<ProjectManager>.instance;

@@ -3,9 +3,55 @@ using System;
 using System.Collections.Generic;
 using Prime31;
 using Net;
+using AssetBundleResource;
 
 public partial class ExternalData : SingleObject<ExternalData>
 {
+	//=========================================
+	// マスターデータ
+
+	/// <summary>
+	/// ダウンローダーの代わりに、マスターデータの各アセットを Resources の同じパスから読んでそれぞれのローダーに渡す。
+	/// ホームを開く前に呼ぶ。スキルの解説はユニットを引くので、ユニットを先に読む。
+	/// </summary>
+	public void LoadMasterData()
+	{
+		string lang = LanguageStringAsset.language.ToString();
+		rm.LoadLanguageString( Resources.Load( LanguageStringAsset.GetDefaultLanguagePath( LanguageStringAsset.language ) ) );
+		SetUnitList( Resources.Load( ABRParams.unitListBinParams[0] + lang + ABRParams.unitListBinParams[1] ), true );
+		SetUnitTypeList( Resources.Load( ABRParams.unitTypeListBinParams[0] ), true );
+		SetBuddySkillList( Resources.Load( ABRParams.buddySkillListBinParams[0] ), true );
+		SetFieldSkillList( Resources.Load( ABRParams.fieldSkillListBinParams[0] ), true );
+		SetUnitLeagueDataList( Resources.Load( ABRParams.unitLeagueListBinParams[0] ), true, () => {} );
+		SetCircleData( Resources.Load( ABRParams.circleDataBinParams[0] ) );
+		SetAIData( Resources.Load( ABRParams.aiDataBinParams[0] ) );
+		SetRankTable( Resources.Load( ABRParams.rankTableBinParams[0] ) );
+		SetStageInfo( Resources.Load( ABRParams.stageDataBinParams[0] + "stageinfo" ) );
+		SetMissionInfos( Resources.Load( ABRParams.missionDataListBinParams[0] ) );
+		SetGimmickData( Resources.Load( ABRParams.gimmickDataBinParams[0] + "gimmickdata" ) );
+		SetHelperData( Resources.Load( ABRParams.helperDataBinParams[0] + "helperdata" ) );
+		SetAchievementsCategoryData( Resources.Load( ABRParams.achievementsCategoryRankParams[0] + "achievementscategoryrank" ) );
+		SetAchievementsData( Resources.Load( ABRParams.achievementsDataParams[0] + "achievements" ) );
+		SetTutorialData( Resources.Load( ABRParams.tutorialDataParams[0] + "tutorialdata" ) );
+		SetLeagueSeasonData( Resources.Load( ABRParams.leagueSeasonDataParams[0] ) );
+	}
+
+	/// <summary>
+	/// Sets the unit list (the unit master).
+	/// </summary>
+	/// <param name="asset">Asset.</param>
+	public void SetUnitList( UnityEngine.Object asset, bool _useBin = false )
+	{
+		units = new Dictionary<uint, Unit>();
+
+		foreach( Unit unit in rm.LoadUnitList( asset, _useBin ) )
+		{
+			if( !units.ContainsKey( unit.id ) ) {
+				units.Add( unit.id, unit );
+			}
+		}
+	}
+
 	/// <summary>
 	/// Sets the buddy skill list.
 	/// </summary>

@@ -14,8 +14,6 @@ public class MapManager
 	/// <summary>同時に場に出せる敵の数</summary>
 	public static readonly int maxTargetAttacker = 10;
 
-	private const string cEnemySetPath = "enemyset/";
-
 	public ExternalData ed { get; private set; }
 	public ResourceManager rm { get; private set; }
 	public ABRManager abrm { get; private set; }
@@ -160,9 +158,8 @@ public class MapManager
 	private IEnumerator LoadEnemySet(int enemySetId, Action<EnemySetData> callback)
 	{
 		if(enemySetId == 0) { callback(null); yield break; }
-		string name = EnemySetData.GetAssetName(enemySetId);
 		EnemySetData data = null;
-		yield return abrm.LoadAssetBundleCoroutine(cEnemySetPath + name, name, true, true, false, asset => {
+		yield return abrm.LoadAssetBundleCoroutine(EnemySetData.GetBinPath(enemySetId), EnemySetData.GetBinName(enemySetId), true, true, false, asset => {
 			var text = asset as TextAsset;
 			data = text != null ? text.text.JsonUtilityToObject<EnemySetData>() : null;
 		});

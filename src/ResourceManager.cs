@@ -154,6 +154,33 @@ public class ResourceManager : SingleObject<ResourceManager>
 	}
 
 	/// <summary>
+	/// 翻訳文字列のテキストを読み、ID ごとの文字列(複数行は改行で結合)を getLanguageString に入れる。
+	/// 形は LanguageStringAsset のソースの TSV(ID・行数・文字列、続きの行は ID が空)
+	/// </summary>
+	public void LoadLanguageString(Object _asset) {
+		TextAsset text = _asset as TextAsset;
+		if (text == null) {
+			return;
+		}
+		LanguageStringPrefix lsp = new LanguageStringPrefix();
+		foreach (string row in text.text.Replace("\r", string.Empty).Split('\n')) {
+			string[] columns = row.Split('\t');
+			if (columns.Length < 3) {
+				continue;
+			}
+			LanguageString ls = new LanguageString();
+			ls.id = columns[0];
+			int.TryParse(columns[1], out ls.lines);
+			ls.languageString = columns[2];
+			lsp.lss.Add(ls);
+		}
+		lsp.CreateDictionaryIndex();
+		foreach (string id in lsp.dicIndex.Keys) {
+			getLanguageString[id] = lsp.GetCombinedString(id);
+		}
+	}
+
+	/// <summary>
 	/// エディタのアセットのパス("Assets/SourceResources/…/名前.prefab")を Resources のパスにする
 	/// </summary>
 	static string GetResourcesPath(string _assetPath) {
@@ -214,12 +241,24 @@ public class ResourceManager : SingleObject<ResourceManager>
 
 	/// <summary>フィールドスキル: バイナリ(テキスト)か、スキル一覧のプレハブ</summary>
 	public List<PassiveSkill> LoadFieldSkillList(Object _asset, bool _useBin) {
-		return LoadPassiveSkills(_asset, _useBin);
+		return LoadPassiveSkills(_asset, _useBin, true);
 	}
 
-	List<PassiveSkill> LoadPassiveSkills(Object _asset, bool _useBin) {
+	/// <summary>ユニットの一覧(ユニットのマスター)</summary>
+	public List<Unit> LoadUnitList(Object _asset, bool _useBin) {
+		return LoadList<Unit>(_asset);
+	}
+
+	/// <summary>バイナリの形はスキルのシート(タブ区切り)のテキストで、PassiveSkillList.Import で読む(フィールドスキルは円の ID も)</summary>
+	List<PassiveSkill> LoadPassiveSkills(Object _asset, bool _useBin, bool _circleId = false) {
 		if (_useBin) {
-			return LoadList<PassiveSkill>(_asset);
+			TextAsset text = _asset as TextAsset;
+			List<string> errors = new List<string>();
+			List<PassiveSkill> skills = (text != null) ? PassiveSkillList.Import(text.text, ref errors, _circleId) : new List<PassiveSkill>();
+			foreach (string error in errors) {
+				Debug.LogWarning(error);
+			}
+			return skills;
 		}
 		PassiveSkillList asset = LoadComponent<PassiveSkillList>(_asset);
 		return (asset != null && asset.passiveSkills != null) ? new List<PassiveSkill>(asset.passiveSkills) : new List<PassiveSkill>();
@@ -335,7 +374,11 @@ public class ResourceManager : SingleObject<ResourceManager>
 		return asset != null ? asset.Clone() : new List<LeagueTitleData>();
 	}
 
+	/// <summary>リーグのシーズン: バイナリ(テキスト)か、一覧のプレハブ</summary>
 	public List<LeagueSeasonData> LoadLeagueSeasonData(Object _asset) {
+		if (_asset is TextAsset) {
+			return LoadList<LeagueSeasonData>(_asset);
+		}
 		LeagueSeasonDataAsset asset = LoadComponent<LeagueSeasonDataAsset>(_asset);
 		List<LeagueSeasonData> list = new List<LeagueSeasonData>();
 		if (asset != null) {

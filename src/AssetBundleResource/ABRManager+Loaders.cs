@@ -142,10 +142,10 @@ namespace AssetBundleResource
 		#endregion
 
 		#region マップ・リーグ
-		/// <summary>マップの情報(JSON のテキスト)。空なら空のマップ</summary>
+		/// <summary>マップの情報(MapInfo のバイナリのパスにある JSON のテキスト)。空なら空のマップ</summary>
 		public IEnumerator LoadMapInfo(uint _mapId, Action<MapInfo> _callback)
 		{
-			return LoadAssetCoroutine<TextAsset>("mapinfo/" + _mapId, false, (TextAsset _text) =>
+			return LoadAssetCoroutine<TextAsset>(GetResourcesPath(MapInfo.GetBinPath(_mapId), MapInfo.GetBinName(_mapId)), false, (TextAsset _text) =>
 			{
 				MapInfo info = (_text != null && !string.IsNullOrEmpty(_text.text)) ? _text.text.JsonUtilityToObject<MapInfo>() : null;
 				_callback(info ?? new MapInfo());

@@ -1,6 +1,8 @@
-// Stand-in for the Unity engine's Resources: the assets are not here, so each load gives a blank placeholder of the asked type.
+// Stand-in for the Unity engine's Resources: a text asset is read from the project's Assets/Resources/<path>.<ext>
+// when that file is there; anything else (prefabs, art, a path with no file) gives a blank placeholder of the asked type.
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 namespace UnityEngine
 {
@@ -23,9 +25,40 @@ namespace UnityEngine
 			string key = systemTypeInstance.FullName + ":" + path;
 			Object found;
 			if (s_cache.TryGetValue(key, out found) && found) return found;
-			found = Placeholder(path, systemTypeInstance);
+			found = (Object)ReadText(path, systemTypeInstance) ?? Placeholder(path, systemTypeInstance);
 			s_cache[key] = found;
 			return found;
+		}
+
+		static string s_root;
+
+		/// <summary>The project's Assets/Resources folder: the first one found upward from the working or program folder.</summary>
+		static string ResourcesRoot()
+		{
+			if (s_root != null) return s_root;
+			foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+				for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
+					if (Directory.Exists(Path.Combine(d.FullName, "Assets", "Resources")))
+						return s_root = Path.Combine(d.FullName, "Assets", "Resources");
+			return s_root = string.Empty;
+		}
+
+		// A text asset (asked as TextAsset, or as Object which the caller casts) is the file <path>.<any extension>.
+		static TextAsset ReadText(string path, Type type)
+		{
+			if (type != typeof(TextAsset) && type != typeof(Object)) return null;
+			string root = ResourcesRoot();
+			string full = Path.Combine(root, path);
+			string folder = Path.GetDirectoryName(full);
+			if (root.Length == 0 || !Directory.Exists(folder)) return null;
+			foreach (string file in Directory.GetFiles(folder, Path.GetFileName(full) + ".*"))
+			{
+				if (Path.GetFileNameWithoutExtension(file) != Path.GetFileName(full)) continue;
+				TextAsset text = new TextAsset(File.ReadAllText(file));
+				text.name = Path.GetFileName(full);
+				return text;
+			}
+			return null;
 		}
 
 		// A prefab for GameObject (and Object, which callers cast to GameObject) and components; otherwise a blank instance.
