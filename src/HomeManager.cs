@@ -60,6 +60,7 @@ public class HomeManager : ManagerPageBase
 		{
 			TransitPage(CheckStartTransitMode(TransitMode.Home_Home, ed.transitParam));
 			isReady = true;
+			StartTutorial();
 		});
 	}
 
@@ -70,6 +71,20 @@ public class HomeManager : ManagerPageBase
 			return;
 		}
 		base.Update();
+	}
+
+	/// <summary>
+	/// チュートリアルを終えていない (サーバーの記録の進行度が終わりに届かない) なら、今の進行度の手順をホームで始める。
+	/// 始まりの手順は PlayTutorialEvent(true) でだけ進む
+	/// </summary>
+	private void StartTutorial()
+	{
+		TutorialManager tm = SingleObject<TutorialManager>.instance;
+		if (ed.isTutorialOpen && tm.tutorialState != TutorialManager.TutorialState.Play)
+		{
+			ed.LoadCurrentTutorialList();
+			tm.PlayTutorialEvent(true);
+		}
 	}
 
 	/// <summary>

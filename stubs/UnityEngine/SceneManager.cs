@@ -75,7 +75,6 @@ namespace UnityEngine.SceneManagement
 				s_active = name;
 			}
 			if (!s_loaded.Contains(name)) s_loaded.Add(name);
-			if (s_active == null) s_active = name;
 			Type[] roots;
 			if (EngineHost.TryGetScene(name, out roots))
 				foreach (Type t in roots)
