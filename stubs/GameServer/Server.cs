@@ -317,6 +317,7 @@ namespace GameServer
 		{
 			JObject reply = (JObject)master.DeepClone();
 			reply.Remove("gasha_chara_ids");
+			reply.Remove("mission_stamina");
 			reply.Remove("m_achievement_reward");
 			return reply;
 		}
@@ -486,8 +487,8 @@ namespace GameServer
 
 		JObject StartSolo()
 		{
-			U("mission_id");
-			Pay(Status(), "stamina", 1);
+			JToken stamina = master["mission_stamina"][U("mission_id").ToString()] ?? throw new Error(BadRequest, "no such mission");
+			Pay(Status(), "stamina", (uint)stamina);
 			soloHash = Guid.NewGuid().ToString("N");
 			return new JObject { ["hash"] = soloHash, ["u_status"] = Status() };
 		}
