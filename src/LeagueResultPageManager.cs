@@ -160,6 +160,8 @@ public class LeagueResultPageManager : ManagerPageBase
 		SingleObject<AudioManager>.instance.SE_UI_play(AudioManager.SE_Type.SE_SELECT, SingleObject<ExternalData>.instance.getSEVolume, false);
 
 		uint seasonId = ed.getOpenLeagueSeasonId;
+		// Read now: the callback below runs after ClearLeagueExternalDataEveryTime.
+		GameConfig.LeagueResultType result = ed.leagueResultData.result;
 
 		if (seasonId != 0 && !ed.leagueResultData.isDisconect)
 		{
@@ -177,7 +179,7 @@ public class LeagueResultPageManager : ManagerPageBase
 						// After a tutorial-guided loss, the player is sent back into this scene at
 						// the advice step instead of the league top page. The pending description
 						// is cleared when already arriving from that step.
-						if(ed.leagueResultData.result == GameConfig.LeagueResultType.Lose
+						if(result == GameConfig.LeagueResultType.Lose
 							&& SingleObject<TutorialManager>.isInstance && SingleObject<TutorialManager>.instance.tpm && SingleObject<TutorialManager>.instance.tpm.IsOpenDescription(TransitMode.LeagueResult_ResultAdvice))
 						{
 							if(ed.transitParam.to == 3806)

@@ -162,10 +162,23 @@ public class UIManager : SingleObject<UIManager>
 		}
 	}
 
-	/// <summary>リーグへ</summary>
+	/// <summary>リーグへ。公開中のリーグを選び、そのシーズンの成績を取ってからトップを開く</summary>
 	public void OnClickLeague()
 	{
-		sm.LoadScene(SceneList.SceneLeague, TransitMode.League_Top);
+		ed.SelectOpenLeague();
+		uint seasonId = ed.selectedSeasonId;
+		if (seasonId == 0)
+		{
+			sm.LoadScene(SceneList.SceneLeague, TransitMode.League_Top);
+			return;
+		}
+		SingleObject<NetworkManager>.instance.RtPvPTop(seasonId, true, (res) =>
+		{
+			if (NetworkManager.IsLeagueResponseOk((StatusCode)res.status_code))
+			{
+				sm.LoadScene(SceneList.SceneLeague, TransitMode.League_Top);
+			}
+		});
 	}
 
 	/// <summary>フレンドガチャの確認へ</summary>

@@ -33,6 +33,7 @@ namespace GameServer
 		JObject body;
 		Random random = new Random(1);
 		string soloHash;
+		JObject hostedMatch;	// the last RtPvPStartHost, until its guest starts
 		readonly Dictionary<string, Func<JObject>> apis;
 
 		public string Url { get; private set; }
@@ -64,17 +65,17 @@ namespace GameServer
 				{ "TeamMission", () => Team("u_chara_team_mission") },
 				{ "TeamPvP", () => Team("u_chara_team_pvp") },
 				{ "TeamRtPvP", () => Team("u_chara_team_rtpvp") },
-				{ "RtPvPTop", () => { Season(); return new JObject { ["u_rtpvp"] = P("u_rtpvp") }; } },
+				{ "RtPvPTop", RtPvPTop },
 				{ "ModRtPvP", ModRtPvP },
-				{ "RtPvPLogCurrent", () => Logs("rtpvp_log", U("season_id")) },
+				{ "RtPvPLogCurrent", () => Logs("rtpvp_log", (uint)Season()["rtpvp_id"]) },
 				{ "RtPvPPracticeLogCurrent", () => Logs("rtpvp_practice_log", null) },
 				{ "RtPvPLogPast", RtPvPLogPast },
 				{ "RtPvPRankingLogList", RtPvPRankingLogList },
-				{ "RtPvPTRankingTotal", () => Ranking(Record(U("season_id"))) },
-				{ "RtPvPTRankingAround", () => Ranking(Record(U("season_id"))) },
-				{ "RtPvPRRankingTotal", () => Ranking(Record(U("season_id"))) },
-				{ "RtPvPStartHost", () => StartBattle("rtpvp_log", true) },
-				{ "RtPvPStartGuest", () => StartBattle("rtpvp_log", true) },
+				{ "RtPvPTRankingTotal", () => TitleRanking(false) },
+				{ "RtPvPTRankingAround", () => TitleRanking(true) },
+				{ "RtPvPRRankingTotal", () => RankingList(Ranked(Standings((uint)Season()["rtpvp_id"]), "ranking_pt").Take(RankingTop)) },
+				{ "RtPvPStartHost", RtPvPStartHost },
+				{ "RtPvPStartGuest", RtPvPStartGuest },
 				{ "RtPvPPracticeStartHost", () => StartBattle("rtpvp_practice_log", false) },
 				{ "RtPvPPracticeStartGuest", () => StartBattle("rtpvp_practice_log", false) },
 				{ "RankingSelf", RankingSelf },
@@ -525,7 +526,7 @@ namespace GameServer
 			JObject record = (JObject)P("u_rtpvp")[_season.ToString()];
 			if (record == null)
 			{
-				record = new JObject { ["season_id"] = _season, ["win_count"] = 0, ["lose_count"] = 0, ["draw_count"] = 0, ["wins_count"] = 0, ["title_pt"] = 0, ["title_id"] = 1, ["ranking_pt"] = 0, ["loses_count"] = 0 };
+				record = new JObject { ["rtpvp_id"] = _season, ["win_count"] = 0, ["lose_count"] = 0, ["draw_count"] = 0, ["wins_count"] = 0, ["title_pt"] = 0, ["title_id"] = 1, ["ranking_pt"] = 0, ["loses_count"] = 0 };
 				P("u_rtpvp")[_season.ToString()] = record;
 			}
 			return record;
@@ -541,13 +542,44 @@ namespace GameServer
 			return new JObject { ["u_rtpvp"] = P("u_rtpvp") };
 		}
 
-		JObject StartBattle(string _log, bool _season)
+		JObject RtPvPTop()
 		{
-			uint season = _season ? (uint)Season()["season_id"] : 0;
+			uint season = (uint)Season()["rtpvp_id"];
+			JObject record = Record(season);
+			if (U("ranking_flag") == 1)
+			{
+				string me = (string)player["player_id"];
+				record["ranking"] = Ranked(Standings(season), "ranking_pt").FindIndex(r => (string)r["player_id"] == me) + 1;
+			}
+			return new JObject { ["u_rtpvp"] = P("u_rtpvp") };
+		}
+
+		JObject StartBattle(string _log, bool _season, ulong? _opponent = null)
+		{
+			uint season = _season ? (uint)Season()["rtpvp_id"] : 0;
 			JArray log = (JArray)player[_log] ?? new JArray();
-			log.Add(new JObject { ["season_id"] = season, ["opponent_player_id"] = (ulong?)body["opponent_player_id"] ?? 0, ["hash"] = body["hash"], ["date"] = DateTime.Now });
+			log.Add(new JObject { ["season_id"] = season, ["player_id"] = _opponent ?? (ulong?)body["opponent_player_id"] ?? 0, ["hash"] = body["hash"], ["in_date"] = DateTime.Now });
 			player[_log] = log;
 			return new JObject();
+		}
+
+		// The host names its opponent; that player's RtPvPStartGuest then finds the match.
+		JObject RtPvPStartHost()
+		{
+			JObject reply = StartBattle("rtpvp_log", true);
+			hostedMatch = new JObject { ["season_id"] = U("season_id"), ["host"] = player["player_id"], ["guest"] = (ulong)body["opponent_player_id"] };
+			return reply;
+		}
+
+		JObject RtPvPStartGuest()
+		{
+			if (hostedMatch == null || (uint)hostedMatch["season_id"] != U("season_id") || (ulong)hostedMatch["guest"] != (ulong)player["player_id"])
+			{
+				throw new Error(BadRequest, "no match hosted for this player");
+			}
+			ulong host = (ulong)hostedMatch["host"];
+			hostedMatch = null;
+			return StartBattle("rtpvp_log", true, host);
 		}
 
 		JObject Logs(string _log, uint? _season)
@@ -563,16 +595,23 @@ namespace GameServer
 
 		IEnumerable<JObject> EndedSeasons()
 		{
-			return master["m_rtpvp_open"].Values<JObject>().Where(s => (DateTime)s["ed_date"] < DateTime.Now);
+			return ((JObject)master["m_rtpvp_open"]).Properties().Select(p => (JObject)p.Value).Where(s => (DateTime)s["ed_date"] < DateTime.Now);
 		}
 
+		// The player's standing in each ended season: the record with its final rank and the season's dates.
 		JObject RtPvPLogPast()
 		{
 			JObject list = new JObject();
 			foreach (JObject season in EndedSeasons())
 			{
-				JObject record = (JObject)P("u_rtpvp")[(string)season["rtpvp_id"]];
-				if (record != null) { list[(string)season["rtpvp_id"]] = record; }
+				uint id = (uint)season["rtpvp_id"];
+				if (P("u_rtpvp")[id.ToString()] == null) { continue; }
+				JObject past = (JObject)Record(id).DeepClone();
+				string me = (string)player["player_id"];
+				past["ranking"] = Ranked(Standings(id), "ranking_pt").FindIndex(r => (string)r["player_id"] == me) + 1;
+				past["op_date"] = season["op_date"];
+				past["ed_date"] = season["ed_date"];
+				list[id.ToString()] = past;
 			}
 			return new JObject { ["log_list"] = list };
 		}
@@ -582,15 +621,45 @@ namespace GameServer
 			return new JObject { ["log_list"] = new JObject(EndedSeasons().Select(s => new JProperty((string)s["rtpvp_id"], s))) };
 		}
 
-		// The stand-in knows one player with a standing, so the ranking holds that player alone.
-		JObject Ranking(JObject _record)
+		const int RankingTop = 100, RankingAround = 5;
+
+		// A season's standings as ranking rows: the player's record and the other players' (rtpvp_others).
+		List<JObject> Standings(uint _season)
 		{
-			JObject entry = new JObject
+			JObject record = Record(_season);
+			List<JObject> rows = new List<JObject>
 			{
-				["player_id"] = player["player_id"], ["player_name"] = player["player_name"], ["ranking"] = 1,
-				["ranking_pt"] = _record["ranking_pt"], ["title_id"] = _record["title_id"], ["title_pt"] = _record["title_pt"],
+				new JObject
+				{
+					["player_id"] = player["player_id"], ["player_name"] = player["player_name"], ["player_rank"] = Status()["player_rank"],
+					["frame_id"] = (uint?)player["rtpvp_frame_id"] ?? 0, ["ranking_pt"] = record["ranking_pt"], ["title_id"] = record["title_id"], ["title_pt"] = record["title_pt"],
+				},
 			};
-			return new JObject { ["ranking_list"] = new JObject { [(string)player["player_id"]] = entry } };
+			foreach (JObject other in (JArray)P("rtpvp_others")[_season.ToString()] ?? new JArray()) { rows.Add((JObject)other.DeepClone()); }
+			return rows;
+		}
+
+		// Orders the rows by _points, highest first, and numbers their ranking from 1.
+		List<JObject> Ranked(IEnumerable<JObject> _rows, string _points)
+		{
+			List<JObject> list = _rows.OrderByDescending(r => (uint)r[_points]).ToList();
+			for (int i = 0; i < list.Count; i++) { list[i]["ranking"] = i + 1; }
+			return list;
+		}
+
+		JObject RankingList(IEnumerable<JObject> _rows)
+		{
+			return new JObject { ["ranking_list"] = new JObject(_rows.Select(r => new JProperty((string)r["player_id"], r))) };
+		}
+
+		// The ranking of one title by title points: its top, or the rows around the player (none when the player holds another title).
+		JObject TitleRanking(bool _around)
+		{
+			uint title = U("title_id");
+			List<JObject> list = Ranked(Standings((uint)Season()["rtpvp_id"]).Where(r => (uint)r["title_id"] == title), "title_pt");
+			if (!_around) { return RankingList(list.Take(RankingTop)); }
+			int me = list.FindIndex(r => (string)r["player_id"] == (string)player["player_id"]);
+			return RankingList(me < 0 ? new List<JObject>() : list.Skip(Math.Max(0, me - RankingAround)).Take(RankingAround * 2 + 1));
 		}
 
 		JObject PvP()

@@ -32,6 +32,8 @@ namespace ExitGames.Client.MultiplayCode
 
 		/// <summary>イベント受信 (コード, 送信者の入室番号, 内容)</summary>
 		public Action<byte, int, object> onEvent;
+		/// <summary>自分の入室</summary>
+		public Action onJoinedRoom;
 		/// <summary>他プレイヤーの入室</summary>
 		public Action<MultiplayPlayer> onPlayerEntered;
 		/// <summary>他プレイヤーの退室</summary>
@@ -224,6 +226,7 @@ namespace ExitGames.Client.MultiplayCode
 			}
 			LastLeaveCause = LeaveCause.None;
 			State = MultiplayPlayer.ActionStateCode.Entered;
+			if (onJoinedRoom != null) onJoinedRoom();
 		}
 
 		public void OnJoinRoomFailed()

@@ -61,6 +61,11 @@ namespace ExitGames.Client.MultiplayCode
 
 		/// <summary>バトル開始の準備ができた (バトル側から送る)</summary>
 		public const byte EventBattleReady = 199;
+		/// <summary>リーグのチーム (入室した時と相手が入室した時に相手へ送る)</summary>
+		public const byte EventLeagueTeam = 198;
+
+		/// <summary>ConnectLeague の時の自分のリーグのチーム (JSON、リーグでなければ null)</summary>
+		private string leagueTeam;
 
 		public MultiplayClient Client { get; private set; }
 
@@ -70,6 +75,7 @@ namespace ExitGames.Client.MultiplayCode
 			DontDestroyOnLoad(gameObject);
 			originalRegionCode = regionCode;
 			Client = new MultiplayClient();
+			Client.onJoinedRoom = SendLeagueTeam;
 			Client.onPlayerEntered = OnPlayerEntered;
 			Client.onPlayerLeft = OnPlayerLeft;
 			Client.onEvent += OnEvent;
@@ -89,6 +95,7 @@ namespace ExitGames.Client.MultiplayCode
 		public void Connect(string userId, string playerName, string lobbyId, string region = null)
 		{
 			if (!string.IsNullOrEmpty(region)) regionCode = region;
+			leagueTeam = null;
 			Client.Connect(regionCode, userId, playerName, lobbyId);
 		}
 
@@ -100,6 +107,7 @@ namespace ExitGames.Client.MultiplayCode
 		{
 			ExternalData ed = SingleObject<ExternalData>.instance;
 			Connect(ed.getPlayerId.ToString(), ed.getPlayerName, lobbyName);
+			if (ed.myLeagueTeam != null) leagueTeam = StringUtil.Serialize(ed.myLeagueTeam);
 			if (isHost)
 			{
 				CreateRoom(password, LeaguePlayerCount);
@@ -324,8 +332,15 @@ namespace ExitGames.Client.MultiplayCode
 
 		#region 受信
 
+		/// <summary>自分のリーグのチームをルームの他のプレイヤーに送る</summary>
+		private void SendLeagueTeam()
+		{
+			if (leagueTeam != null) Client.RaiseEvent(EventLeagueTeam, leagueTeam, false);
+		}
+
 		private void OnPlayerEntered(MultiplayPlayer player)
 		{
+			SendLeagueTeam();
 			// ルームが埋まったらホストが全員に知らせる
 			if (IsHost && CurrentRoom.Players.Count >= CurrentRoom.MaxPlayers)
 			{
@@ -341,6 +356,8 @@ namespace ExitGames.Client.MultiplayCode
 		private void OnEvent(byte code, int senderActorNumber, object content)
 		{
 			if (code == EventBattleReady) battleReadyActors.Add(senderActorNumber);
+			// 相手のリーグのチーム
+			if (code == EventLeagueTeam) SingleObject<ExternalData>.instance.otherLeagueTeam = StringUtil.Deserialize<ExternalData.LeagueTeam>((string)content);
 		}
 
 		#endregion
