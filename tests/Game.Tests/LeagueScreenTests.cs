@@ -3,9 +3,8 @@ using Net;
 using UnityEngine;
 using Xunit;
 
-// Issue 9: a screen's job from the program's start. The league top cannot open here: it needs the
-// league season assets and the banner effects that the scene authors. So this is the friend screen's
-// job: the friend list fetched and a received request accepted through FriendPageManager.
+// Screens' jobs from the program's start: the league entered from the home and left from its
+// result; the friend list fetched and a received request accepted through FriendPageManager.
 public class LeagueScreenTests
 {
 	// Runs frames until the call's callback arrives.
@@ -16,6 +15,66 @@ public class LeagueScreenTests
 		for (int i = 0; i < 2000 && res == null; i++) { GameStart.Run(1); }
 		Assert.NotNull(res);
 		return res;
+	}
+
+	// Runs frames until the scene's manager is there, supplies the league top's banner effects
+	// (scene-authored, one per season type), then runs frames until the top is shown.
+	static LeaguePageManager OpenLeagueTop()
+	{
+		LeaguePageManager lpm = null;
+		for (int i = 0; i < 2000 && lpm == null; i++) { GameStart.Run(1); lpm = Object.FindObjectOfType<LeaguePageManager>(); }
+		Assert.NotNull(lpm);
+		lpm.dataPageLeagueTop.bannerEffects = new[] { new LeaguePageManager.BannerEffect { seasonType = LeagueSeasonData.SeasonType.On, bannerEffectPrefabs = new GameObject[0] } };
+		GameStart.Run(120);
+		Assert.True(lpm.isReady);
+		Assert.Equal(TransitMode.League_Top, lpm.transitMode);
+		return lpm;
+	}
+
+	[Fact]
+	public void LeagueOpensItsTopForTheOpenSeasonAndTheResultsNextReturnsToIt()
+	{
+		EngineHost.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			SceneManager sm = SingleObject<SceneManager>.instance;
+			uint season = ed.getOpenLeagueSeasonId;
+			Assert.NotEqual(0u, season);
+
+			// The home's league button: the open season is selected and its record fetched first.
+			SingleObject<UIManager>.instance.OnClickLeague();
+			OpenLeagueTop();
+			Assert.Equal(season, ed.selectedSeasonId);
+			Assert.Equal(season, ed.selectedLeaguePlayerLeagueData.rtpvp_id);
+			// Ranked by the server behind the other player of the season.
+			Assert.Equal(2u, ed.selectedLeagueRank);
+
+			// The battle's end leaves a result; the result screen's Next goes back to the top.
+			ed.leagueResultData = ed.GetLeagueResultData(GameConfig.LeagueResultType.Lose);
+			sm.LoadScene(SceneList.SceneLeagueResult, TransitMode.LeagueResult_Reward);
+			LeagueResultPageManager lrpm = null;
+			for (int i = 0; i < 2000 && lrpm == null; i++) { GameStart.Run(1); lrpm = (LeagueResultPageManager)sm.GetSceneCache(SceneList.SceneLeagueResult.ToString()); }
+			// Each campaign label sits in its badge, which the page hides when there is no campaign.
+			foreach (UILabel label in new[] { lrpm.dataPageLeagueResultReward.rankPointCampaignLabel, lrpm.dataPageLeagueResultReward.coinCampaignLabel, lrpm.dataPageLeagueResultReward.titlePointCampaignLabel })
+			{
+				label.transform.parent = new GameObject("badge").transform;
+			}
+			GameStart.Run(120);
+			Assert.True(lrpm.isReady);
+			Assert.Equal(TransitMode.LeagueResult_Reward, lrpm.transitMode);
+
+			lrpm.OnClickRewardNextButton();
+			Assert.Null(ed.leagueResultData);
+			OpenLeagueTop();
+			Assert.Equal(SceneList.SceneLeague.ToString(), sm.nowScene.scene);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
 	}
 
 	[Fact]
