@@ -45,11 +45,16 @@ public class LeagueScreenTests
 
 			// The home's league button: the open season is selected and its record fetched first.
 			SingleObject<UIManager>.instance.OnClickLeague();
-			OpenLeagueTop();
+			LeaguePageManager lpm = OpenLeagueTop();
 			Assert.Equal(season, ed.selectedSeasonId);
 			Assert.Equal(season, ed.selectedLeaguePlayerLeagueData.rtpvp_id);
-			// Ranked by the server behind the other player of the season.
+			// Ranked by the server behind the other player of the season (3; the player is 1 there), as the
+			// world ranking lists them.
 			Assert.Equal(2u, ed.selectedLeagueRank);
+			lpm.OpenLeagueRankingWorldTotal();
+			GameStart.Run(120);
+			Assert.Equal(TransitMode.League_RankingWorldTotal, lpm.transitMode);
+			Assert.Equal(new[] { 3ul, 1ul }, ed.GetLeagueRankingInfos(ExternalData.LeagueRankingType.WorldTotal).Select(r => r.playerId));
 
 			// The battle's end leaves a result; the result screen's Next goes back to the top.
 			ed.leagueResultData = ed.GetLeagueResultData(GameConfig.LeagueResultType.Lose);
