@@ -6,7 +6,7 @@ namespace ExitGames.Client.MultiplayCode
 {
 	/// <summary>
 	/// マルチプレイ (協力・リーグ・フレンドバトル) の接続とルームを管理する
-	/// [担当範囲] 接続・ルームの作成と入室・プレイヤーの状態・退出者の管理・リーグマッチングの時間
+	/// [担当範囲] 接続・ルームの作成と入室・プレイヤーの状態・退出者の管理・リーグマッチングの時間・リーグのチームの受け渡し
 	/// </summary>
 	public class MultiplayManager : SingleObject<MultiplayManager>
 	{
