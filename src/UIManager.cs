@@ -356,10 +356,10 @@ public class UIManager : SingleObject<UIManager>
 	/// <summary>CPU と当たる時は探すのを打ち切る</summary>
 	public bool isMatchingFinished { get { return isMatchingCpu; } }
 
-	/// <summary>マルチのルームに居るか</summary>
+	/// <summary>マルチのルームに相手と居るか (ルームで一人で待っている間は false)</summary>
 	public bool isInRoom
 	{
-		get { return SingleObject<MultiplayManager>.isInstance && mm.CurrentRoom != null; }
+		get { return SingleObject<MultiplayManager>.isInstance && mm.PlayerCountInRoom > 1; }
 	}
 
 	/// <summary>

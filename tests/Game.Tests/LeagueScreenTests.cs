@@ -1,10 +1,12 @@
 using System.Linq;
+using ExitGames.Client.MultiplayCode;
+using ExitGames.Client.Photon;
 using Net;
 using UnityEngine;
 using Xunit;
 
 // Screens' jobs from the program's start: the league entered from the home and left from its
-// result; the friend list fetched and a received request accepted through FriendPageManager.
+// result, its matching against a second client of the run; the friend list fetched and a received request accepted through FriendPageManager.
 public class LeagueScreenTests
 {
 	// Runs frames until the call's callback arrives.
@@ -108,6 +110,63 @@ public class LeagueScreenTests
 		{
 			GameStart.server.Stop();
 			EngineHost.Reset();
+		}
+	}
+
+	// The program's league page matches from its top; the other player is a second client of the room
+	// service in this run, with its own team. Both clients share this run's ExternalData, so the other
+	// side's inbox is served by hand and looked at last.
+	[Fact]
+	public void TwoClientsMatchInARoomAndEachSeesTheOthersTeam()
+	{
+		EngineHost.Reset();
+		RoomService.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			MultiplayManager mm = SingleObject<MultiplayManager>.instance;
+			SingleObject<UIManager>.instance.OnClickLeague();
+			LeaguePageManager lpm = OpenLeagueTop();
+
+			// The matching screen's player prefab (scene-authored) with its six unit slots.
+			LeagueMatchingPlayer prefab = new GameObject("matchingPlayerPrefab").AddComponent<LeagueMatchingPlayer>();
+			prefab.unitAnchors = Enumerable.Range(0, 6).Select(i => new GameObject("unit" + i) { transform = { parent = prefab.transform } }.transform).ToArray();
+			SingleObject<CommonManager>.instance.pageManager.dataPageCommonLeagueMatching.matchingPlayerPrefab = prefab.gameObject;
+
+			// The top's matching button: the player waits alone in a room of the season's matching lobby.
+			lpm.OnClickMatching_MatchingButton(new GameObject("effectAnchor").transform);
+			GameStart.Run(120);
+			Assert.Equal(TransitMode.League_Matching, lpm.transitMode);
+			Assert.Equal(1, mm.PlayerCountInRoom);
+			ExternalData.LeagueTeam mine = ed.myLeagueTeam;
+
+			// The season's other player (3 on the server) enters the same lobby with its own team.
+			MultiplayManager other = new GameObject("Other").AddComponent<MultiplayManager>();
+			other.enabled = false;
+			ed.myLeagueTeam = new ExternalData.LeagueTeam { seasonId = mine.seasonId, playerID = 3, playerName = "Other", teamCharacters = new[] { new CharaData(1003), null, null, null, null, null } };
+			other.ConnectLeague(mm.LobbyId, string.Empty, false);
+			ed.myLeagueTeam = mine;
+			other.Client.Service();
+			Assert.Equal(2, other.PlayerCountInRoom);
+
+			// The program's side: the other's team arrives, the host starts the match against it.
+			for (int i = 0; i < 2000 && mm.LocalPlayer.SyncKey != "Rpg"; i++) { GameStart.Run(1); }
+			Assert.Equal(3ul, ed.otherLeagueTeam.playerID);
+			Assert.Equal(3ul, ed.opponentPlayerData.opponentId);
+			Assert.Equal(1003u, ed.otherLeagueTeam.teamCharacters[0].chara_id);
+
+			// The other side receives the program's team and the host's "Rpg".
+			other.Client.Service();
+			Assert.Equal("Rpg", other.LocalPlayer.SyncKey);
+			Assert.Equal(ed.getPlayerId, ed.otherLeagueTeam.playerID);
+			Assert.Equal(mine.teamCharacters.Select(c => c?.chara_id), ed.otherLeagueTeam.teamCharacters.Select(c => c?.chara_id));
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+			RoomService.Reset();
 		}
 	}
 
