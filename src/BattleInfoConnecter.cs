@@ -195,6 +195,18 @@ public class BattleInfoConnecter : SingleObject<BattleInfoConnecter>
 		Send(EventStamp, true, currentIndex, stampId);
 	}
 
+	/// <summary>コンティニューを決めたことを送る (自分にも届き、全員を立て直して続ける)</summary>
+	public void SendContinue()
+	{
+		Send(EventContinue, true);
+	}
+
+	/// <summary>コンティニューしないことを送る (自分にも届き、バトルを終える)</summary>
+	public void SendGameOver()
+	{
+		Send(EventGameOver, true);
+	}
+
 	/// <summary>降参を他のプレイヤーに知らせてから、自分のバトルを降参で終える</summary>
 	public void SendGiveUp()
 	{

@@ -74,17 +74,46 @@ public class BattlePageManager : ManagerPageBase
 	public void ContinueBattle()
 	{
 		TransitPage(TransitMode.Battle_ContinueConfirm);
+		cm.OpenCommonDialog(CommonManager.CommonDialogType.BattleContinue,
+			close => { close(); OnClickContinueYes(); },
+			close => { close(); OnClickContinueNo(); });
+	}
+
+	/// <summary>コンティニュー確認の「はい」: 全員を立て直してバトルに戻る</summary>
+	public void OnClickContinueYes()
+	{
+		SingleObject<BattleInfoConnecter>.instance.SendContinue();
+		TransitPage(TransitMode.Battle_Main);
+	}
+
+	/// <summary>コンティニュー確認の「いいえ」: バトルを終えて抜ける</summary>
+	public void OnClickContinueNo()
+	{
+		SingleObject<BattleInfoConnecter>.instance.SendGameOver();
 	}
 
 	public void ClearBattleExit() { ExitBattle(); }
-	public void GiveUpBattleExit() { ExitBattle(); }
-	public void FailedBattleExit() { ExitBattle(); }
+	public void GiveUpBattleExit() { ExitBattle(false); }
+	public void FailedBattleExit() { ExitBattle(false); }
 	public void DrawBattleExit() { ExitBattle(); }
 
-	/// <summary>結果画面へ（リーグ戦はリーグの結果画面）</summary>
-	private void ExitBattle()
+	/// <summary>結果画面へ（リーグ戦はリーグの結果画面）。ソロで負けた時は報酬が無いのでホームへ</summary>
+	private void ExitBattle(bool _isResult = true)
 	{
 		ed.isBattleCharaDetail = false;
+		if (ed.battleMode == GameConfig.BattleMode.Normal)
+		{
+			// 終わったバトルを次のバトルが中断データとして再開しないように消す (リーグ戦の開始と同じ書き方)
+			Net.BattleInterruptedData interruptedData = Net.BattleInterruptedData.Load();
+			interruptedData.useInterruption = false;
+			interruptedData.startUnits = new Net.CharaData[0];
+			interruptedData.Save();
+			if (!_isResult)
+			{
+				sm.LoadScene(SceneList.SceneHome, TransitMode.Home_Home);
+				return;
+			}
+		}
 		SceneList next = ed.battleMode == GameConfig.BattleMode.League ? SceneList.SceneLeagueResult : SceneList.SceneBattleResult;
 		sm.LoadScene(next, TransitMode.Transit_NONE);
 	}

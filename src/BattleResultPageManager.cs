@@ -10,6 +10,44 @@ public class BattleResultPageManager : ManagerPageBase
 	/// <summary>数え上げにかけるフレーム数</summary>
 	const int COUNT_UP_FRAMES = 30;
 
+	public Transform rootPageMainReward;
+	public Transform rootPageFirstMeeting;
+	public Transform rootPageGuestReward;
+
+	/// <summary>報酬ページ: 獲得した経験値とコインを数え上げ、プレイヤーの合計も同じだけ増やして見せる</summary>
+	[Serializable]
+	public class DataPageMainReward
+	{
+		public UILabel expLabel;
+		public UILabel totalExpLabel;
+		public UILabel coinLabel;
+		public UILabel totalCoinLabel;
+	}
+	public DataPageMainReward dataPageMainReward = new DataPageMainReward();
+
+	/// <summary>初めて会ったユニットのページ: その名前を並べる</summary>
+	[Serializable]
+	public class DataPageFirstMeeting
+	{
+		public UILabel unitNameLabel;
+	}
+	public DataPageFirstMeeting dataPageFirstMeeting = new DataPageFirstMeeting();
+
+	/// <summary>助っ人の報酬ページ: 得たフレンドポイントを数え上げる</summary>
+	[Serializable]
+	public class DataPageGuestReward
+	{
+		public UILabel friendPointLabel;
+		public UILabel totalFriendPointLabel;
+	}
+	public DataPageGuestReward dataPageGuestReward = new DataPageGuestReward();
+
+	/// <summary>数え上げの途中の値(経験値・コイン・フレンドポイントの順)と合計</summary>
+	int[] countNow = new int[3];
+	int[] countTotal = new int[3];
+	bool isSkip = false;
+	bool isCountEnd = false;
+
 	public override void Awake()
 	{
 		base.Awake();
@@ -22,9 +60,12 @@ public class BattleResultPageManager : ManagerPageBase
 		{
 			yield return null;
 		}
+		pages.AddPage(new PageResult(this, rootPageMainReward, TransitMode.BattleResult_MainReward));
+		pages.AddPage(new PageResult(this, rootPageFirstMeeting, TransitMode.BattleResult_FirstMeeting));
+		pages.AddPage(new PageResult(this, rootPageGuestReward, TransitMode.BattleResult_GuestReward));
 		cm.SceneFadeOut(() =>
 		{
-			TransitPage(CheckStartTransitMode(TransitMode.Transit_NONE, ed.transitParam));
+			OpenPage(CheckStartTransitMode(TransitMode.BattleResult_MainReward, ed.transitParam));
 			isReady = true;
 		});
 	}
@@ -36,6 +77,97 @@ public class BattleResultPageManager : ManagerPageBase
 			return;
 		}
 		base.Update();
+		if (!isCountEnd)
+		{
+			UpdateCountUp();
+		}
+	}
+
+	/// <summary>ページを開き、そのページの数え上げを最初から始める</summary>
+	void OpenPage(TransitMode _mode)
+	{
+		ExternalData.MissionResultData result = ed.missionResultData ?? new ExternalData.MissionResultData();
+		Net.PlayerStatusData status = ed.userInfo.playerData.u_status;
+		// 合計は報酬を受け取る前の値から数える
+		countTotal[0] = (int)status.player_exp - (int)result.getExp;
+		countTotal[1] = (int)status.coin - (int)result.getCoin;
+		countTotal[2] = (int)status.friend_point - (int)result.getFriendPoint;
+		countNow = new int[3];
+		isSkip = false;
+		isCountEnd = _mode == TransitMode.BattleResult_FirstMeeting;
+		if (_mode == TransitMode.BattleResult_FirstMeeting)
+		{
+			var names = new System.Collections.Generic.List<string>();
+			foreach (ExternalData.DropResultData drop in ed.dropResultDataList)
+			{
+				if (drop.isNew) { names.Add(ed.GetLanguageData(drop.unit.langId)); }
+			}
+			dataPageFirstMeeting.unitNameLabel.text = string.Join("\n", names.ToArray());
+		}
+		TransitPage(_mode);
+	}
+
+	/// <summary>開いているページの報酬を 1 フレーム分数え上げる</summary>
+	void UpdateCountUp()
+	{
+		ExternalData.MissionResultData result = ed.missionResultData ?? new ExternalData.MissionResultData();
+		if (transitMode == TransitMode.BattleResult_MainReward)
+		{
+			bool exp = countUpRewardLabel(isSkip, 0, ref countNow[0], (int)result.getExp, ref countTotal[0], null, dataPageMainReward.expLabel, dataPageMainReward.totalExpLabel, true, null, null);
+			bool coin = countUpRewardLabel(isSkip, 0, ref countNow[1], (int)result.getCoin, ref countTotal[1], null, dataPageMainReward.coinLabel, dataPageMainReward.totalCoinLabel, true, null, null);
+			isCountEnd = exp && coin;
+		}
+		else if (transitMode == TransitMode.BattleResult_GuestReward)
+		{
+			isCountEnd = countUpRewardLabel(isSkip, 0, ref countNow[2], (int)result.getFriendPoint, ref countTotal[2], null, dataPageGuestReward.friendPointLabel, dataPageGuestReward.totalFriendPointLabel, true, null, null);
+		}
+	}
+
+	/// <summary>
+	/// 画面のタップ: 数え上げの途中なら最後まで飛ばし、終わっていれば次のページ
+	/// (報酬 → 初めて会ったユニット → 助っ人の報酬、無いページは飛ばす)、最後はホームへ
+	/// </summary>
+	public void OnClickNext()
+	{
+		if (!isReady)
+		{
+			return;
+		}
+		if (!isCountEnd)
+		{
+			isSkip = true;
+			return;
+		}
+		ExternalData.MissionResultData result = ed.missionResultData ?? new ExternalData.MissionResultData();
+		if (transitMode == TransitMode.BattleResult_MainReward && ed.dropResultDataList.Exists(drop => drop.isNew))
+		{
+			OpenPage(TransitMode.BattleResult_FirstMeeting);
+		}
+		else if (transitMode != TransitMode.BattleResult_GuestReward && result.getFriendPoint != 0)
+		{
+			OpenPage(TransitMode.BattleResult_GuestReward);
+		}
+		else
+		{
+			isReady = false;
+			sm.LoadScene(SceneList.SceneHome, TransitMode.Home_Home);
+		}
+	}
+
+	/// <summary>結果画面のページ: 自分のモードの間だけ開く</summary>
+	class PageResult : PageBase
+	{
+		readonly TransitMode mode;
+
+		public PageResult(ManagerPageBase _mpb, Transform _root, TransitMode _mode) : base(_mpb, _root)
+		{
+			mode = _mode;
+		}
+
+		public override bool isOnTransitMode(TransitMode transitMode)
+		{
+			return mode == transitMode;
+		}
 	}
 
 	/// <summary>

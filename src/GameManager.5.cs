@@ -322,8 +322,36 @@ public partial class GameManager : MonoBehaviour
 
 	private	void ClearBattleExit()
 	{
+		// ソロはクリアをサーバーへ送り、返事(報酬)を結果画面に残してから抜ける
+		if( battleMode == GameConfig.BattleMode.Normal )
+		{
+			SendResultSolo();
+			return;
+		}
 		bpMng.ClearBattleExit();
 	}
+
+	/// <summary>
+	/// ソロのクリア報告: 達成したサブミッション(1 から、ミッション情報の並び順)、ターン数、拾わなかったドロップを送る
+	/// </summary>
+	private	void SendResultSolo()
+	{
+		if( isSendResult )		return;
+		isSendResult = true;
+		MissionInfo mission = ed.GetMissionInfo( ed.missionId );
+		var clears = new System.Collections.Generic.List<uint>();
+		for( int i = 0; mission != null && i < mission.subMission.Count; i++ )
+		{
+			MissionInfo.SubMission sub = mission.subMission[i];
+			int value = ed.subMissionAchievementInfo.GetAchievementValue( sub.type );
+			// 術での止めは達成したか、他は回数・量の上限以内か
+			if( sub.type == GameConfig.SubMissionConditionType.SkillLastAttack ? sub.value <= value : value <= sub.value )
+				clears.Add( (uint)( i + 1 ) );
+		}
+		SingleObject<NetworkManager>.instance.ResultSolo( ed.userInfo.hash, clears.ToArray(), (uint)getTurn, excludeDrops, excludeGems,
+			res => bpMng.ClearBattleExit() );
+	}
+	private	bool isSendResult = false;
 	private	void GiveUpBattleExit()
 	{
 		bpMng.GiveUpBattleExit();

@@ -1287,6 +1287,11 @@ public partial class NetworkManager : SingleObject<NetworkManager>
     public class ResResultSolo : CommonData
     {
         public ItemSaveInfoData item_save_info;
+        public uint get_exp;                // 獲得経験値
+        public uint get_coin;               // 獲得コイン
+        public uint get_friend_point;       // 助っ人の報酬(フレンドポイント)
+        public Dictionary<string, MissionData> u_mission;                           // クリアしたミッション
+        public Dictionary<string, Dictionary<string, MissionSubData>> u_mission_sub; // 達成したサブミッション
     }
 
     public void StartSolo(uint _mission_id, ushort[] _item_id_list, ulong _support_player_id, uint _support_chara_id, uint _support_chara_level, uint _support_skill_level, uint _support_ability_count, uint _support_luck, uint _continue_count, Action<CommonData> _callback)
@@ -1309,8 +1314,44 @@ public partial class NetworkManager : SingleObject<NetworkManager>
             {
                 SetItemSaveInfo(res.item_save_info);
                 ed.userInfo.ClearMissionHash();
+                SetMissionResult(res);
             },
             _callback);
+    }
+    // 結果画面に渡す報酬(経験値・コイン・助っ人の報酬、拾ったユニットと初めて会ったユニット)と、クリア状況
+    private void SetMissionResult(ResResultSolo _res)
+    {
+        ResPlayer player = ed.userInfo.playerData;
+        if (_res.u_mission != null && player != null)
+        {
+            if (player.u_mission == null) { player.u_mission = new Dictionary<string, MissionData>(); }
+            foreach (KeyValuePair<string, MissionData> pair in _res.u_mission) { player.u_mission[pair.Key] = pair.Value; }
+        }
+        if (_res.u_mission_sub != null && player != null)
+        {
+            if (player.u_mission_sub == null) { player.u_mission_sub = new Dictionary<string, Dictionary<string, MissionSubData>>(); }
+            foreach (KeyValuePair<string, Dictionary<string, MissionSubData>> pair in _res.u_mission_sub) { player.u_mission_sub[pair.Key] = pair.Value; }
+        }
+        ed.missionResultData = new ExternalData.MissionResultData
+        {
+            missionId = ed.missionId,
+            getExp = _res.get_exp,
+            getCoin = _res.get_coin,
+            getFriendPoint = _res.get_friend_point,
+            isClear = ed.IsMissionClear(ed.missionId),
+        };
+        ed.dropResultDataList = new List<ExternalData.DropResultData>();
+        ItemSaveInfoData save = _res.item_save_info;
+        if (save == null || save.u_chara == null) { return; }
+        foreach (CharaData chara in save.u_chara.Values)
+        {
+            ed.dropResultDataList.Add(new ExternalData.DropResultData
+            {
+                charaData = chara,
+                unit = ed.GetUnit(chara.chara_id),
+                isNew = save.u_chara_book != null && save.u_chara_book.ContainsKey(chara.chara_id.ToString()),
+            });
+        }
     }
     #endregion Mission
 

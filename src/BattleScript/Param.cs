@@ -6,7 +6,8 @@ namespace BattleScript
 {
 	/// <summary>
 	/// 効果スクリプトの解析結果。
-	/// スクリプトは「名前(値,値,…)」を '&amp;' でつないだもの（例 "Heal(300)&amp;AtkDownKiller(2.0,1.0)"）。
+	/// スクリプトは「名前(値,値,…)」か「名前:値,値,…」を '&amp;' でつないだもの（例 "Heal(300)&amp;AtkDownKiller(2.0,1.0)"、
+	/// 通常攻撃の "attack:x1"）。名前の大文字小文字は問わず、値の先頭の 'x' は倍率の印。
 	/// 名前は ScriptType の名前で、先頭に '@' を付けると使用者自身への効果になる。
 	/// 値に "100~300" と書くとレベルで補間する値になる。知らない名前は読み飛ばす。
 	/// </summary>
@@ -40,7 +41,14 @@ namespace BattleScript
 			string name = command;
 			string[] values = new string[0];
 			int open = command.IndexOf('(');
-			if (0 <= open)
+			int colon = command.IndexOf(':');
+			if (0 <= colon && (open < 0 || colon < open))
+			{
+				name = command.Substring(0, colon);
+				values = command.Substring(colon + 1).Split(',');
+				for (int i = 0; i < values.Length; i++) values[i] = values[i].Trim().TrimStart('x', 'X');
+			}
+			else if (0 <= open)
 			{
 				int close = command.LastIndexOf(')');
 				if (close < open) close = command.Length;
@@ -54,7 +62,7 @@ namespace BattleScript
 			}
 
 			ScriptType type;
-			if (!Enum.TryParse(name.Trim(), out type) || type == ScriptType.None) return null;
+			if (!Enum.TryParse(name.Trim(), true, out type) || type == ScriptType.None) return null;
 
 			Type cls = typeof(DetailScript).Assembly.GetType("BattleScript.Script_" + type);
 			if (cls == null || cls.IsAbstract || !typeof(DetailScript).IsAssignableFrom(cls)) return null;

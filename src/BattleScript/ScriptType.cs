@@ -43,5 +43,8 @@ namespace BattleScript
 		GimmickChangeBind,
 		GimmickBind,
 		GimmickInvalid,
+
+		// 攻撃
+		Attack,
 	}
 }
