@@ -102,7 +102,11 @@ public class BattleWaveManager
 
 	private void AddEffect(SpriteEffectController effect)
 	{
-		if(effect) { effects.Add(effect); }
+		if(!effect) { return; }
+		// 出現の演出は再生し終わると消え、全部消えるまでウェーブが続く
+		effect.SetPlayEndDestroy(true);
+		effect.PlayEffect();
+		effects.Add(effect);
 	}
 
 	public void Destroy()

@@ -19,6 +19,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 		string lang = LanguageStringAsset.language.ToString();
 		rm.LoadLanguageString( Resources.Load( LanguageStringAsset.GetDefaultLanguagePath( LanguageStringAsset.language ) ) );
 		SetUnitList( Resources.Load( ABRParams.unitListBinParams[0] + lang + ABRParams.unitListBinParams[1] ), true );
+		SetSkillList( Resources.Load( ABRParams.skillListBinParams[0] ), true );
 		SetUnitTypeList( Resources.Load( ABRParams.unitTypeListBinParams[0] ), true );
 		SetBuddySkillList( Resources.Load( ABRParams.buddySkillListBinParams[0] ), true );
 		SetFieldSkillList( Resources.Load( ABRParams.fieldSkillListBinParams[0] ), true );
@@ -48,6 +49,22 @@ public partial class ExternalData : SingleObject<ExternalData>
 		{
 			if( !units.ContainsKey( unit.id ) ) {
 				units.Add( unit.id, unit );
+			}
+		}
+	}
+
+	/// <summary>
+	/// Sets the skill list (the units' skills and secrets).
+	/// </summary>
+	/// <param name="asset">Asset.</param>
+	public void SetSkillList( UnityEngine.Object asset, bool _useBin = false )
+	{
+		skills = new Dictionary<uint, Skill>();
+
+		foreach( Skill skill in rm.LoadSkillList( asset, _useBin ) )
+		{
+			if( !skills.ContainsKey( skill.id ) ) {
+				skills.Add( skill.id, skill );
 			}
 		}
 	}

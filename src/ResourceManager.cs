@@ -249,6 +249,11 @@ public class ResourceManager : SingleObject<ResourceManager>
 		return LoadList<Unit>(_asset);
 	}
 
+	/// <summary>術・奥義の一覧</summary>
+	public List<Skill> LoadSkillList(Object _asset, bool _useBin) {
+		return LoadList<Skill>(_asset);
+	}
+
 	/// <summary>バイナリの形はスキルのシート(タブ区切り)のテキストで、PassiveSkillList.Import で読む(フィールドスキルは円の ID も)</summary>
 	List<PassiveSkill> LoadPassiveSkills(Object _asset, bool _useBin, bool _circleId = false) {
 		if (_useBin) {

@@ -7,7 +7,7 @@ using AssetBundleResource;
 public class UnitBattleGuage : MonoBehaviour
 {
 	public UITexture charaIcon;
-	/// <summary>プレートを覆う蓋（無いプレートもある）</summary>
+	/// <summary>ユニットのいないプレートを覆う蓋（ユニットを設定すると外す）</summary>
 	public GameObject cover;
 	public UISprite gauge;
 	public UISprite addition;
@@ -29,6 +29,7 @@ public class UnitBattleGuage : MonoBehaviour
 		ExternalData ed = SingleObject<ExternalData>.instance;
 		Unit unit = ed.GetUnit(data.chara_id, ed.battleMode);
 		maxChakra = Mathf.Max(1, unit.chakuraMax);
+		if(cover) { Destroy(cover); }
 		if(gauge) { gaugeWidth = gauge.width; }
 		if(charaIcon) {
 			StartCoroutine(ABRManager.instance.LoadUnitIconTextureCoroutine(unit.iconImageId, true, tex => {

@@ -97,6 +97,10 @@ namespace GameBattle
 
 			SearchCheck();
 
+			// 前の行動の結果を消してから、この行動の結果を計算する
+			unit.computeResult.Reset();
+			foreach(CharacterUnit t in targets) { t.computeResult.Reset(); }
+
 			targetGimmicks.Clear();
 			if(!paramInfo.isSingle || targets.Count == 0) {
 				var candidates = actionMng.gimmicks.Where(g => paramInfo.isTargetGimmick(g));

@@ -25,8 +25,8 @@ namespace GameBattle
 		public static readonly Vector2 cTopPositionOffset = new Vector2(0f, 40f);
 		/// <summary>画面座標からマップのマス座標へのずれ（画面の縦の余りの半分）</summary>
 		public static readonly Vector2 cMapGridOffset = new Vector2(0f, (GameManager.mapArea.height - 1136f) * 0.5f);
-		/// <summary>マス位置から配置位置へのずれ：マスの中心をフィールドの中央基準にする</summary>
-		public static readonly Vector2 cMapDeployOffset = new Vector2(Map.cGridX * 0.5f - GameManager.mapArea.width * 0.5f, Map.cGridY * 0.5f - GameManager.mapArea.height * 0.5f);
+		/// <summary>マス位置から配置位置へのずれ：マスの中心（画面の中央基準へは GameManager.MapToAreaCenter が直す）</summary>
+		public static readonly Vector2 cMapDeployOffset = new Vector2(Map.cGridX * 0.5f, Map.cGridY * 0.5f);
 		public static readonly Vector3 cHpBarViewOffset = new Vector3(0f, -20f, 0f);
 		/// <summary>メニューを出している間に上の表示をずらす幅</summary>
 		public static readonly Vector3 cMenuShiftSpace = new Vector3(0f, 60f, 0f);

@@ -484,19 +484,115 @@ namespace GameServer
 			return new JObject();
 		}
 
-		JObject StartSolo()
+		// ---- solo missions, from the client's master files (Assets/Resources) ----
+
+		const uint ExpPerEnemyLevel = 10, SupportFriendPoint = 10;
+		// Numbers as the client's enums give them: a map item holding coins (DropItemInfo.ItemType.Coin), a turn-count sub-mission.
+		const int CoinItem = 1, TurnCountSubMission = 1;
+		JObject soloMission;
+		JArray soloDrops;
+		bool soloSupport;
+
+		// A master file as the client ships it: Assets/Resources/<path>.<ext>, found upward from the working or program folder.
+		static JToken Asset(string _path)
 		{
-			U("mission_id");
-			Pay(Status(), "stamina", 1);
-			soloHash = Guid.NewGuid().ToString("N");
-			return new JObject { ["hash"] = soloHash, ["u_status"] = Status() };
+			foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+			{
+				for (DirectoryInfo dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
+				{
+					string full = Path.Combine(dir.FullName, "Assets", "Resources", _path);
+					if (!Directory.Exists(Path.GetDirectoryName(full))) { continue; }
+					string file = Directory.GetFiles(Path.GetDirectoryName(full), Path.GetFileName(full) + ".*").FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == Path.GetFileName(full));
+					if (file != null) { return JToken.Parse(File.ReadAllText(file)); }
+				}
+			}
+			return null;
 		}
 
+		JObject Mission(uint _id)
+		{
+			JArray missions = Asset("missiondatalistbin/missiondatalist") as JArray ?? new JArray();
+			return missions.Children<JObject>().FirstOrDefault(m => (uint)m["id"] == _id) ?? throw new Error(BadRequest, "no mission " + _id);
+		}
+
+		// Each map of the mission with its enemy set (the first of the map's sets), in the order the battle plays them.
+		IEnumerable<KeyValuePair<uint, JArray>> MissionMaps(JObject _mission)
+		{
+			foreach (uint mapId in ((JArray)_mission["mapList"]).Values<uint>())
+			{
+				JObject map = Asset("mapdatabin/map_" + mapId) as JObject ?? throw new Error(BadRequest, "no map " + mapId);
+				JObject set = ((JArray)map["enemySetList"]).Children<JObject>().Select(s => Asset("enemysetdatabin/enemyset_" + (int)s["enemySetId"]) as JObject).FirstOrDefault();
+				yield return new KeyValuePair<uint, JArray>(mapId, (JArray)set?["enemySet"] ?? new JArray());
+			}
+		}
+
+		// Charges the mission's stamina; the drops are the enemies (their index in the set, from 1) that can drop, map by map.
+		JObject StartSolo()
+		{
+			JObject mission = Mission(U("mission_id"));
+			Pay(Status(), "stamina", (uint)mission["stamina"]);
+			soloMission = mission;
+			soloSupport = (ulong?)body["support_player_id"] > 0;
+			soloDrops = new JArray();
+			foreach (KeyValuePair<uint, JArray> map in MissionMaps(mission))
+			{
+				JArray enemy = new JArray();
+				for (int i = 0; i < map.Value.Count; i++)
+				{
+					if ((int?)map.Value[i]["dropRate"] > 0) { enemy.Add(i + 1); }
+				}
+				soloDrops.Add(new JObject { ["map_id"] = map.Key, ["enemy"] = enemy });
+			}
+			soloHash = Guid.NewGuid().ToString("N");
+			return new JObject { ["hash"] = soloHash, ["u_status"] = Status(), ["drop_unit_list"] = soloDrops };
+		}
+
+		// Clears the mission: exp from the enemies' levels, the coins laid on the maps, the drops the client did not exclude,
+		// the helper's friend points, and the sub-missions reported (a turn-count one only within its turns).
 		JObject ResultSolo()
 		{
 			if (soloHash == null || (string)body["hash"] != soloHash) { throw new Error(BadRequest, "no mission started with this hash"); }
+			JObject mission = soloMission;
+			uint missionId = (uint)mission["id"], turns = U("turn_count"), exp = 0, coin = 0;
+			JObject save = NewSave();
+			int floor = 0;
+			foreach (KeyValuePair<uint, JArray> map in MissionMaps(mission))
+			{
+				JObject info = (JObject)Asset("mapdatabin/map_" + map.Key);
+				coin += (uint)((JArray)info["mapItemList"] ?? new JArray()).Where(item => (int?)item["item"] == CoinItem).Sum(item => (int?)item["coin"] ?? 0);
+				exp += (uint)map.Value.Sum(enemy => (int)((uint?)enemy["level"] ?? 1)) * ExpPerEnemyLevel;
+				JToken excluded = ((JArray)body["exclude_drop_unit_list"] ?? new JArray()).FirstOrDefault(e => (uint)e["map_id"] == map.Key);
+				foreach (int index in soloDrops[floor++]["enemy"].Values<int>())
+				{
+					if (excluded == null || !excluded["enemy"].Values<int>().Contains(index)) { AddChara((uint)map.Value[index - 1]["id"], save); }
+				}
+			}
 			soloHash = null;
-			return new JObject { ["item_save_info"] = EndSave(NewSave()) };
+			Status()["player_exp"] = (uint)Status()["player_exp"] + exp;
+			Status()["coin"] = (uint)Status()["coin"] + coin;
+			uint friendPoint = soloSupport ? Math.Min(SupportFriendPoint, (uint)master["friend_point_max_cap"] - (uint)Status()["friend_point"]) : 0;
+			Status()["friend_point"] = (uint)Status()["friend_point"] + friendPoint;
+
+			JObject cleared = (JObject)P("u_mission")[missionId.ToString()] ?? new JObject { ["mission_id"] = missionId, ["clear_count"] = 0 };
+			cleared["clear_flag"] = 1;
+			cleared["clear_count"] = (uint)cleared["clear_count"] + 1;
+			P("u_mission")[missionId.ToString()] = cleared;
+			JObject subs = (JObject)(player["u_mission_sub"] ?? (player["u_mission_sub"] = new JObject()))[missionId.ToString()] ?? new JObject();
+			JArray subMissions = (JArray)mission["subMission"] ?? new JArray();
+			foreach (uint id in ((JArray)body["clear_sub_mission_id_list"] ?? new JArray()).Values<uint>())
+			{
+				if (id < 1 || id > subMissions.Count) { throw new Error(BadRequest, "no sub-mission " + id); }
+				JToken sub = subMissions[(int)id - 1];
+				if ((int)sub["type"] == TurnCountSubMission && turns > (uint)sub["value"]) { continue; }
+				subs[id.ToString()] = new JObject { ["mission_id"] = missionId, ["sub_mission_id"] = id, ["clear_flag"] = 1 };
+			}
+			((JObject)player["u_mission_sub"])[missionId.ToString()] = subs;
+
+			return new JObject
+			{
+				["item_save_info"] = EndSave(save), ["get_exp"] = exp, ["get_coin"] = coin, ["get_friend_point"] = friendPoint,
+				["u_mission"] = new JObject { [missionId.ToString()] = cleared }, ["u_mission_sub"] = new JObject { [missionId.ToString()] = subs },
+			};
 		}
 
 		JObject Team(string _list)

@@ -32,7 +32,8 @@ namespace SpriteStudioForUnity
 		float from, to;
 		int played;
 
-		public SSTRData animeData { get { return data; } }
+		/// <summary>The animation played; a player of a blank placeholder (no data given) holds a blank one of length 0.</summary>
+		public SSTRData animeData { get { return data ? data : (data = ScriptableObject.CreateInstance<SSTRData>()); } }
 		public bool stop { get { return stopped; } }
 		/// <summary>Play position in seconds of the data.</summary>
 		public float getTime { get { return time; } }

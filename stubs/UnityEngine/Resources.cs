@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's Resources: a text asset is read from the project's Assets/Resources/<path>.<ext>
 // when that file is there; anything else (prefabs, art, a path with no file) gives a blank placeholder of the asked type.
+// LoadAll gives one asset for each file of the folder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -77,9 +78,24 @@ namespace UnityEngine
 			return o;
 		}
 
-		public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
-		public static Object[] LoadAll(string path) { return new Object[0]; }
-		public static Object[] LoadAll(string path, Type systemTypeInstance) { return (Object[])Array.CreateInstance(systemTypeInstance, 0); }
+		public static T[] LoadAll<T>(string path) where T : Object { return (T[])LoadAll(path, typeof(T)); }
+		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
+		// Each file directly in Assets/Resources/<path>/, loaded as Load(<path>/<file name>) does (a blank file is a placeholder of art).
+		public static Object[] LoadAll(string path, Type systemTypeInstance)
+		{
+			string root = ResourcesRoot(), folder = Path.Combine(root, path);
+			var found = new List<Object>();
+			if (root.Length != 0 && Directory.Exists(folder))
+			{
+				foreach (string file in Directory.GetFiles(folder))
+				{
+					found.Add(Load(path.TrimEnd('/') + "/" + Path.GetFileNameWithoutExtension(file), systemTypeInstance));
+				}
+			}
+			Array all = Array.CreateInstance(systemTypeInstance, found.Count);
+			for (int i = 0; i < found.Count; i++) all.SetValue(found[i], i);
+			return (Object[])all;
+		}
 
 		public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
 		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }

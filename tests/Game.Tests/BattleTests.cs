@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Net;
 using UnityEngine;
 using Xunit;
 
-// Issue 6: the battle scene, from the program's start into a solo battle.
+// Issues 6 and 18: a solo battle from the program's start, played through the touch input to its end.
 public class BattleTests
 {
 	// Runs frames until the condition holds (or a limit passes).
@@ -23,51 +24,171 @@ public class BattleTests
 		Assert.Equal((int)StatusCode.OK, res.status_code);
 	}
 
-	// Boots, puts the player's unit in the quest team and sends it as the team page does, starts the
-	// mission on the server and loads the battle as the mission page does. The battle's scene sets up
-	// GameManager, its page manager and the solo process, then its start-up load stops where the
-	// scene's authored objects are needed: BattleProcessSolo.Initialize hangs each buddy's unit frame
-	// on container.unitFrameParents, which the unwritten scene leaves empty (and after it the map
-	// load needs the mission's map list from the master data asset, also not here).
+	static IEnumerable<CharacterUnit> Units(bool _enemy)
+	{
+		return UnityEngine.Object.FindObjectsOfType<CharacterUnit>().Where(u => u.isEnemy == _enemy && u.isAlive && u.isMounted);
+	}
+
+	// Boots, puts the player's unit in the quest team, starts the mission on the server and loads the
+	// battle as the mission page does. The scene's three unit frames (GameReferenceContainer.unitFrameParents,
+	// one per buddy) are not written, so the test supplies them before the start-up load hangs the units on them.
+	static GameManager StartBattle(uint _missionId)
+	{
+		GameStart.Boot(600);
+		NetworkManager nm = SingleObject<NetworkManager>.instance;
+		ExternalData ed = SingleObject<ExternalData>.instance;
+		Call(cb => nm.ModTutorial(ExternalData.TutorialEndProgress, cb));
+		ed.userInfo.playerData.u_chara_team_mission = new Dictionary<string, CharaTeamMissionData>
+		{
+			{ "1", new CharaTeamMissionData { team_no = 1, main_team_flag = 1, member1_chara_no = 1 } },
+		};
+		Call(cb => nm.TeamMission(ed.userInfo.playerData.u_chara_team_mission, cb));
+		ed.CacheCharaTeamMissionData();
+
+		uint stamina = ed.getStamina;
+		ed.missionId = _missionId;
+		ed.battleMode = GameConfig.BattleMode.Normal;
+		ed.subMissionAchievementInfo = new ExternalData.SubMissionAchievementInfo(ed.GetMissionInfo(_missionId).subMission);
+		Call(cb => nm.StartSolo(ed.missionId, new ushort[0], 0, 0, 0, 0, 0, 0, 0, cb));
+		Assert.Equal(stamina - (uint)ed.GetMissionInfo(_missionId).stamina, ed.getStamina);
+
+		SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneBattle, TransitMode.Battle_Main);
+		GameManager gm = null;
+		RunUntil(() => (gm = GameManager.instance) != null && gm.container != null);
+		gm.container.unitFrameParents = Enumerable.Range(0, 3).Select(i => new GameObject("UnitFrameParent" + i).transform).ToArray();
+		RunUntil(() => gm.GetPhase == GameManager.Phase.Touch);
+		return gm;
+	}
+
+	// Presses the pointer at a point of the battle's view (the space of the units' viewPosition), holds it
+	// and releases it, as a finger on the screen would: the battle's touch manager reads it through InputManager.
+	static void Drag(GameManager _gm, Vector2 _view)
+	{
+		_gm.SafePointConvertToFollow(ref _view, true);
+		float scale = _gm.container.vrRoot.screenToVirtualScale;
+		Input.SetMousePosition(new Vector3(_view.x / scale + Screen.width * 0.5f, _view.y / scale + Screen.height * 0.5f));
+		Input.SetMouseButton(0, true);
+		GameStart.Run(5);
+		Input.SetMouseButton(0, false);
+		GameStart.Run(1);
+	}
+
+	// Plays the player's turns until the condition holds: on each touch turn the front unit is dragged to
+	// the point _aim gives (from the front unit and the nearest enemy), and the enemies' turns run.
+	static void PlayTurns(GameManager _gm, Func<bool> _done, Func<CharacterUnit, CharacterUnit, Vector2> _aim)
+	{
+		for (int i = 0; i < 6000 && !_done(); i++)
+		{
+			if (i % 300 == 0) Console.WriteLine("TRACE " + i + " " + _gm.GetPhase + " " + SingleObject<CommonManager>.instance.pageManager.transitMode + " " + string.Join(",", UnityEngine.Object.FindObjectsOfType<CharacterUnit>().Where(u => u.isMounted).Select(u => (u.isEnemy ? "E" : "P") + u.hp + "@" + u.viewPosition)));
+			if (_gm.GetPhase == GameManager.Phase.Touch)
+			{
+				CharacterUnit me = Units(false).First();
+				CharacterUnit enemy = Units(true).OrderBy(u => (u.viewPosition - me.viewPosition).sqrMagnitude).FirstOrDefault();
+				if (enemy != null) { Drag(_gm, _aim(me, enemy)); }
+			}
+			GameStart.Run(1);
+		}
+		Assert.True(_done());
+	}
+
+	// Next to the enemy (kept inside the field's touch area), on the side farthest from the front unit.
+	static Vector2 NextTo(CharacterUnit _me, CharacterUnit _enemy)
+	{
+		Rect area = GameManager.touchArea;
+		Vector2 half = GameManager.halfScreen;
+		return new[] { Vector2.up, Vector2.right, Vector2.left, Vector2.down }
+			.Select(d => _enemy.viewPosition + d * 80f + half)
+			.Select(p => new Vector2(Mathf.Clamp(p.x, area.xMin + 1f, area.xMax - 1f), Mathf.Clamp(p.y, area.yMin + 1f, area.yMax - 1f)) - half)
+			.OrderByDescending(p => (p - _me.viewPosition).sqrMagnitude).First();
+	}
+
+	// The corner of the field's touch area farthest from the enemy.
+	static Vector2 AwayFrom(CharacterUnit _me, CharacterUnit _enemy)
+	{
+		Rect area = GameManager.touchArea;
+		return new[] { new Vector2(area.xMin + 40f, area.yMin + 40f), new Vector2(area.xMax - 40f, area.yMin + 40f), new Vector2(area.xMin + 40f, area.yMax - 40f), new Vector2(area.xMax - 40f, area.yMax - 40f) }
+			.Select(p => p - GameManager.halfScreen)
+			.OrderByDescending(p => (p - _enemy.viewPosition).sqrMagnitude).First();
+	}
+
+	// A solo battle from the start: the normal attacks take the enemy's HP by the battle's rules until it
+	// falls, the clear sends ResultSolo with the turn count and the result page shows the server's rewards,
+	// then leaves for the home.
 	[Fact]
-	public void SoloBattleStartsOnTheServerAndSetsUpTheBattleScene()
+	public void SoloBattleIsWonThroughTouchesAndShowsTheServersRewards()
 	{
 		EngineHost.Reset();
 		try
 		{
-			GameStart.Boot(600);
-			NetworkManager nm = SingleObject<NetworkManager>.instance;
+			GameManager gm = StartBattle(100001u);
 			ExternalData ed = SingleObject<ExternalData>.instance;
-			Call(cb => nm.ModTutorial(ExternalData.TutorialEndProgress, cb));
+			CharacterUnit enemy = Units(true).Single();
+			int hp = enemy.hp;
+			PlayTurns(gm, () => enemy.hp < hp, NextTo);
+			// A normal attack ("attack:x1") took off HP, not all of it in one blow.
+			Assert.True(enemy.isAlive);
+			PlayTurns(gm, () => gm.GetPhase == GameManager.Phase.GameClear, NextTo);
+			Assert.False(enemy.isAlive);
 
-			ed.userInfo.playerData.u_chara_team_mission = new Dictionary<string, CharaTeamMissionData>
-			{
-				{ "1", new CharaTeamMissionData { team_no = 1, main_team_flag = 1, member1_chara_no = 1 } },
-			};
-			Call(cb => nm.TeamMission(ed.userInfo.playerData.u_chara_team_mission, cb));
-			ed.CacheCharaTeamMissionData();
-			Assert.Equal(1ul, ed.getCurrentTeamAddFriendCharaDatas[0].chara_no);
+			// After the clear effect the battle waits for a tap, then reports the clear and opens the result.
+			uint exp = ed.userInfo.playerData.u_status.player_exp;
+			int turns = gm.getTurn;
+			GameStart.Run(300);
+			Input.SetMouseButton(0, true);
+			GameStart.Run(2);
+			Input.SetMouseButton(0, false);
+			BattleResultPageManager result = null;
+			RunUntil(() => (result = UnityEngine.Object.FindObjectOfType<BattleResultPageManager>()) != null && result.isReady);
 
-			uint stamina = ed.getStamina;
-			ed.missionId = 100001u;
-			ed.battleMode = GameConfig.BattleMode.Normal;
-			Call(cb => nm.StartSolo(ed.missionId, new ushort[0], 0, 0, 0, 0, 0, 0, 0, cb));
-			Assert.False(string.IsNullOrEmpty(ed.userInfo.hash));
-			Assert.Equal(stamina - 1, ed.getStamina);
+			// The server's rewards: 10 exp for each enemy level, the enemy that dropped a card (met for the
+			// first time), and the mission recorded as cleared.
+			Assert.Equal(10u, ed.missionResultData.getExp);
+			Assert.Equal(exp + 10u, ed.userInfo.playerData.u_status.player_exp);
+			Assert.True(ed.missionResultData.isClear);
+			Assert.True(ed.IsMissionClear(100001u));
+			Assert.Equal(1002u, ed.dropResultDataList.Single().charaData.chara_id);
+			Assert.True(ed.dropResultDataList.Single().isNew);
+			Assert.Equal(1u, ed.userInfo.playerData.u_mission["100001"].clear_count);
+			Assert.True(turns >= 2);
+			Assert.False(BattleInterruptedData.Load().useInterruption);
 
-			SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneBattle, TransitMode.Battle_Main);
-			GameManager gm = null;
-			RunUntil(() => (gm = GameManager.instance) != null && gm.bpMng != null && gm.bpMng.isReady);
-			GameStart.Run(120);
+			// The reward page counts the exp up to the reply's value; a tap moves on to the unit met first.
+			Assert.Equal(TransitMode.BattleResult_MainReward, result.transitMode);
+			RunUntil(() => result.dataPageMainReward.expLabel.text == "10");
+			Assert.Equal((exp + 10u).ToString(), result.dataPageMainReward.totalExpLabel.text);
+			result.OnClickNext();
+			Assert.Equal(TransitMode.BattleResult_FirstMeeting, result.transitMode);
+			Assert.Equal(ed.GetLanguageData(ed.GetUnit(1002).langId), result.dataPageFirstMeeting.unitNameLabel.text);
+			result.OnClickNext();
+			RunUntil(() => UnityEngine.Object.FindObjectOfType<HomeManager>() != null);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
 
-			Assert.Equal(SceneList.SceneBattle.ToString(), SingleObject<SceneManager>.instance.nowScene.scene);
-			Assert.NotNull(gm.container);
-			Assert.Equal(GameConfig.BattleMode.Normal, gm.battleMode);
-			Assert.Equal(TransitMode.Battle_Main, gm.bpMng.transitMode);
-			// The start-up load runs behind the connect display, which shows its progress: it has
-			// passed the sync and reached the setting step (2 of 19) where the solo process is set up.
-			Assert.True(SingleObject<SceneManager>.instance.isConnectOpen);
-			Assert.Equal("10%", SingleObject<CommonManager>.instance.pageManager.dataPageConnecting.progressLabel.text);
+	// A loss: the team's HP runs out, the battle asks whether to continue, and the confirm's no ends the
+	// battle and leaves for the home without a result and with the interruption save cleared.
+	[Fact]
+	public void LostSoloBattleLeavesThroughTheContinueConfirmsNo()
+	{
+		EngineHost.Reset();
+		try
+		{
+			GameManager gm = StartBattle(100002u);
+			CommonManager cm = SingleObject<CommonManager>.instance;
+			// The front unit keeps away from the enemy (it never attacks), so the enemy's attacks win.
+			PlayTurns(gm, () => gm.GetPhase == GameManager.Phase.GameOver && cm.pageManager.transitMode == TransitMode.Common_DialogWindow,
+				AwayFrom);
+			Assert.Equal(TransitMode.Battle_ContinueConfirm, gm.bpMng.transitMode);
+			Assert.True(gm.IsGameOver());
+
+			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageDialogWindow.window.buttons[1].gameObject));
+			RunUntil(() => UnityEngine.Object.FindObjectOfType<HomeManager>() != null && GameManager.instance == null);
+			Assert.False(SingleObject<ExternalData>.instance.IsMissionClear(100002u));
+			Assert.False(BattleInterruptedData.Load().useInterruption);
 		}
 		finally
 		{
