@@ -79,7 +79,6 @@ public class BattleTests
 	{
 		for (int i = 0; i < 6000 && !_done(); i++)
 		{
-			if (i % 300 == 0) Console.WriteLine("TRACE " + i + " " + _gm.GetPhase + " " + SingleObject<CommonManager>.instance.pageManager.transitMode + " " + string.Join(",", UnityEngine.Object.FindObjectsOfType<CharacterUnit>().Where(u => u.isMounted).Select(u => (u.isEnemy ? "E" : "P") + u.hp + "@" + u.viewPosition)));
 			if (_gm.GetPhase == GameManager.Phase.Touch)
 			{
 				CharacterUnit me = Units(false).First();
