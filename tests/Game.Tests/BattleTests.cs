@@ -168,25 +168,36 @@ public class BattleTests
 		}
 	}
 
-	// A loss: the team's HP runs out, the battle asks whether to continue, and the confirm's no ends the
-	// battle and leaves for the home without a result and with the interruption save cleared.
+	// A loss: the team's HP runs out and the battle asks whether to continue. The confirm's yes brings the
+	// team back at full HP (counted against the continue sub-mission); at the next loss its no ends the
+	// battle and leaves for the home, with no clear sent and the interruption save cleared.
 	[Fact]
-	public void LostSoloBattleLeavesThroughTheContinueConfirmsNo()
+	public void LostSoloBattleContinuesOnYesAndLeavesOnTheContinueConfirmsNo()
 	{
 		EngineHost.Reset();
 		try
 		{
 			GameManager gm = StartBattle(100002u);
 			CommonManager cm = SingleObject<CommonManager>.instance;
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			CharacterUnit me = Units(false).Single();
+			int maxHp = me.hp;
 			// The front unit keeps away from the enemy (it never attacks), so the enemy's attacks win.
-			PlayTurns(gm, () => gm.GetPhase == GameManager.Phase.GameOver && cm.pageManager.transitMode == TransitMode.Common_DialogWindow,
-				AwayFrom);
+			Func<bool> asked = () => gm.IsGameOver() && cm.pageManager.transitMode == TransitMode.Common_DialogWindow;
+			PlayTurns(gm, asked, AwayFrom);
 			Assert.Equal(TransitMode.Battle_ContinueConfirm, gm.bpMng.transitMode);
-			Assert.True(gm.IsGameOver());
+			Assert.False(me.isAlive);
 
+			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageDialogWindow.window.buttons[0].gameObject));
+			RunUntil(() => gm.GetPhase == GameManager.Phase.Touch);
+			Assert.Equal(maxHp, me.hp);
+			Assert.Equal(TransitMode.Battle_Main, gm.bpMng.transitMode);
+			Assert.Equal(1, ed.subMissionAchievementInfo.GetAchievementValue(GameConfig.SubMissionConditionType.Continue));
+
+			PlayTurns(gm, asked, AwayFrom);
 			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageDialogWindow.window.buttons[1].gameObject));
 			RunUntil(() => UnityEngine.Object.FindObjectOfType<HomeManager>() != null && GameManager.instance == null);
-			Assert.False(SingleObject<ExternalData>.instance.IsMissionClear(100002u));
+			Assert.False(ed.IsMissionClear(100002u));
 			Assert.False(BattleInterruptedData.Load().useInterruption);
 		}
 		finally
