@@ -317,6 +317,7 @@ namespace GameServer
 		{
 			JObject reply = (JObject)master.DeepClone();
 			reply.Remove("gasha_chara_ids");
+			reply.Remove("mission_stamina");
 			reply.Remove("m_achievement_reward");
 			return reply;
 		}
@@ -526,11 +527,12 @@ namespace GameServer
 			}
 		}
 
-		// Charges the mission's stamina; the drops are the enemies (their index in the set, from 1) that can drop, map by map.
+		// Charges the mission's stamina (the master agrees with the mission file); the drops are the enemies (their index in the set, from 1) that can drop, map by map.
 		JObject StartSolo()
 		{
-			JObject mission = Mission(U("mission_id"));
-			Pay(Status(), "stamina", (uint)mission["stamina"]);
+			uint missionId = U("mission_id");
+			JObject mission = Mission(missionId);
+			Pay(Status(), "stamina", (uint)(master["mission_stamina"][missionId.ToString()] ?? throw new Error(BadRequest, "no such mission")));
 			soloMission = mission;
 			soloSupport = (ulong?)body["support_player_id"] > 0;
 			soloDrops = new JArray();

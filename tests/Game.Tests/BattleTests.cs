@@ -148,7 +148,9 @@ public class BattleTests
 			Assert.Equal(1002u, ed.dropResultDataList.Single().charaData.chara_id);
 			Assert.True(ed.dropResultDataList.Single().isNew);
 			Assert.Equal(1u, ed.userInfo.playerData.u_mission["100001"].clear_count);
-			Assert.True(turns >= 2);
+			// The mission's one sub-mission (clear within 10 turns) was reported and recorded.
+			Assert.InRange(turns, 2, 10);
+			Assert.Equal(new[] { true }, ed.GetSubMissionProgress(100001u));
 			Assert.False(BattleInterruptedData.Load().useInterruption);
 
 			// The reward page counts the exp up to the reply's value; a tap moves on to the unit met first.
