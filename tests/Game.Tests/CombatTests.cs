@@ -143,6 +143,21 @@ public class CombatTests : System.IDisposable
 	}
 
 	[Fact]
+	public void AttackScriptInNameColonFormDealsItsMultiplier()
+	{
+		// The normal attack's form "attack:x<rate>" (as CharacterUnit sets "attack:x1"): the same hit
+		// as above at twice the rate, 1000 attack x2.0 (x1.5) - 100 defence.
+		var enemy = new Fighter { attr = 1, powerValue = 1000, hpValue = 5000, enemy = true }.UpdatePassive();
+		var player = new Fighter { attr = 2, defValue = 100, hpValue = 5000 }.UpdatePassive();
+
+		CharacterUnitCompute compute = Compute(enemy, "attack:x2");
+		Assert.True(compute.isDamageScript());
+		Assert.Equal(1, compute.DamageComputes(new[] { player }, null, false, null, Vector2.zero));
+		Assert.Equal(1900, player.computeResult.damage.mainS);
+		Assert.Equal(2900, player.computeResult.damage.mainE);
+	}
+
+	[Fact]
 	public void AtkUpRaisesRankAndRunsOutAfterItsTurns()
 	{
 		var buff = new BuffStatus();
