@@ -139,9 +139,10 @@ public class BattleTests
 			BattleResultPageManager result = null;
 			RunUntil(() => (result = UnityEngine.Object.FindObjectOfType<BattleResultPageManager>()) != null && result.isReady);
 
-			// The server's rewards: 10 exp for each enemy level, the enemy that dropped a card (met for the
-			// first time), and the mission recorded as cleared.
+			// The server's rewards: 10 exp for each enemy level, the coins laid on the map, the enemy that
+			// dropped a card (met for the first time), and the mission recorded as cleared.
 			Assert.Equal(10u, ed.missionResultData.getExp);
+			Assert.Equal(100u, ed.missionResultData.getCoin);
 			Assert.Equal(exp + 10u, ed.userInfo.playerData.u_status.player_exp);
 			Assert.True(ed.missionResultData.isClear);
 			Assert.True(ed.IsMissionClear(100001u));
@@ -153,10 +154,17 @@ public class BattleTests
 			Assert.Equal(new[] { true }, ed.GetSubMissionProgress(100001u));
 			Assert.False(BattleInterruptedData.Load().useInterruption);
 
-			// The reward page counts the exp up to the reply's value; a tap moves on to the unit met first.
+			// The reward page counts the exp and coins up to the reply's values (a tap while it counts skips
+			// to them); the next tap moves on to the unit met first.
 			Assert.Equal(TransitMode.BattleResult_MainReward, result.transitMode);
 			RunUntil(() => result.dataPageMainReward.expLabel.text == "10");
+			Assert.NotEqual("100", result.dataPageMainReward.coinLabel.text);
+			result.OnClickNext();
+			GameStart.Run(1);
+			Assert.Equal(TransitMode.BattleResult_MainReward, result.transitMode);
+			Assert.Equal("100", result.dataPageMainReward.coinLabel.text);
 			Assert.Equal((exp + 10u).ToString(), result.dataPageMainReward.totalExpLabel.text);
+			Assert.Equal(ed.userInfo.playerData.u_status.coin.ToString(), result.dataPageMainReward.totalCoinLabel.text);
 			result.OnClickNext();
 			Assert.Equal(TransitMode.BattleResult_FirstMeeting, result.transitMode);
 			Assert.Equal(ed.GetLanguageData(ed.GetUnit(1002).langId), result.dataPageFirstMeeting.unitNameLabel.text);
