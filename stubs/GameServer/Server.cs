@@ -556,6 +556,15 @@ namespace GameServer
 			if (soloHash == null || (string)body["hash"] != soloHash) { throw new Error(BadRequest, "no mission started with this hash"); }
 			JObject mission = soloMission;
 			uint missionId = (uint)mission["id"], turns = U("turn_count"), exp = 0, coin = 0;
+			JObject subs = (JObject)(player["u_mission_sub"] ?? (player["u_mission_sub"] = new JObject()))[missionId.ToString()]?.DeepClone() ?? new JObject();
+			JArray subMissions = (JArray)mission["subMission"] ?? new JArray();
+			foreach (uint id in ((JArray)body["clear_sub_mission_id_list"] ?? new JArray()).Values<uint>())
+			{
+				if (id < 1 || id > subMissions.Count) { throw new Error(BadRequest, "no sub-mission " + id); }
+				JToken sub = subMissions[(int)id - 1];
+				if ((int)sub["type"] == TurnCountSubMission && turns > (uint)sub["value"]) { continue; }
+				subs[id.ToString()] = new JObject { ["mission_id"] = missionId, ["sub_mission_id"] = id, ["clear_flag"] = 1 };
+			}
 			JObject save = NewSave();
 			int floor = 0;
 			foreach (KeyValuePair<uint, JArray> map in MissionMaps(mission))
@@ -572,22 +581,13 @@ namespace GameServer
 			soloHash = null;
 			Status()["player_exp"] = (uint)Status()["player_exp"] + exp;
 			Status()["coin"] = (uint)Status()["coin"] + coin;
-			uint friendPoint = soloSupport ? Math.Min(SupportFriendPoint, (uint)master["friend_point_max_cap"] - (uint)Status()["friend_point"]) : 0;
+			uint friendPoint = soloSupport ? (uint)Math.Max(0, Math.Min((int)SupportFriendPoint, (int)master["friend_point_max_cap"] - (int)Status()["friend_point"])) : 0;
 			Status()["friend_point"] = (uint)Status()["friend_point"] + friendPoint;
 
 			JObject cleared = (JObject)P("u_mission")[missionId.ToString()] ?? new JObject { ["mission_id"] = missionId, ["clear_count"] = 0 };
 			cleared["clear_flag"] = 1;
 			cleared["clear_count"] = (uint)cleared["clear_count"] + 1;
 			P("u_mission")[missionId.ToString()] = cleared;
-			JObject subs = (JObject)(player["u_mission_sub"] ?? (player["u_mission_sub"] = new JObject()))[missionId.ToString()] ?? new JObject();
-			JArray subMissions = (JArray)mission["subMission"] ?? new JArray();
-			foreach (uint id in ((JArray)body["clear_sub_mission_id_list"] ?? new JArray()).Values<uint>())
-			{
-				if (id < 1 || id > subMissions.Count) { throw new Error(BadRequest, "no sub-mission " + id); }
-				JToken sub = subMissions[(int)id - 1];
-				if ((int)sub["type"] == TurnCountSubMission && turns > (uint)sub["value"]) { continue; }
-				subs[id.ToString()] = new JObject { ["mission_id"] = missionId, ["sub_mission_id"] = id, ["clear_flag"] = 1 };
-			}
 			((JObject)player["u_mission_sub"])[missionId.ToString()] = subs;
 
 			return new JObject
