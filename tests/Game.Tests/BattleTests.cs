@@ -32,7 +32,7 @@ public class BattleTests
 	// Boots, puts the player's unit in the quest team, starts the mission on the server and loads the
 	// battle as the mission page does. The scene's three unit frames (GameReferenceContainer.unitFrameParents,
 	// one per buddy) are not written, so the test supplies them before the start-up load hangs the units on them.
-	static GameManager StartBattle(uint _missionId)
+	static GameManager StartBattle(uint _missionId, ulong _helperId)
 	{
 		GameStart.Boot(600);
 		NetworkManager nm = SingleObject<NetworkManager>.instance;
@@ -49,7 +49,7 @@ public class BattleTests
 		ed.missionId = _missionId;
 		ed.battleMode = GameConfig.BattleMode.Normal;
 		ed.subMissionAchievementInfo = new ExternalData.SubMissionAchievementInfo(ed.GetMissionInfo(_missionId).subMission);
-		Call(cb => nm.StartSolo(ed.missionId, new ushort[0], 0, 0, 0, 0, 0, 0, 0, cb));
+		Call(cb => nm.StartSolo(ed.missionId, new ushort[0], _helperId, 0, 0, 0, 0, 0, 0, cb));
 		Assert.Equal(stamina - (uint)ed.GetMissionInfo(_missionId).stamina, ed.getStamina);
 
 		SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneBattle, TransitMode.Battle_Main);
@@ -111,15 +111,16 @@ public class BattleTests
 	}
 
 	// A solo battle from the start: the normal attacks take the enemy's HP by the battle's rules until it
-	// falls, the clear sends ResultSolo with the turn count and the result page shows the server's rewards,
-	// then leaves for the home.
+	// falls, the clear sends ResultSolo with the turn count and the result page shows the server's rewards
+	// (the reward, the unit met for the first time, the helper's reward), then leaves for the home.
 	[Fact]
 	public void SoloBattleIsWonThroughTouchesAndShowsTheServersRewards()
 	{
 		EngineHost.Reset();
 		try
 		{
-			GameManager gm = StartBattle(100001u);
+			// The friend of player.json helps (a helper's reward goes to the player).
+			GameManager gm = StartBattle(100001u, 2);
 			ExternalData ed = SingleObject<ExternalData>.instance;
 			CharacterUnit enemy = Units(true).Single();
 			int hp = enemy.hp;
@@ -143,6 +144,7 @@ public class BattleTests
 			// dropped a card (met for the first time), and the mission recorded as cleared.
 			Assert.Equal(10u, ed.missionResultData.getExp);
 			Assert.Equal(100u, ed.missionResultData.getCoin);
+			Assert.Equal(10u, ed.missionResultData.getFriendPoint);
 			Assert.Equal(exp + 10u, ed.userInfo.playerData.u_status.player_exp);
 			Assert.True(ed.missionResultData.isClear);
 			Assert.True(ed.IsMissionClear(100001u));
@@ -169,6 +171,10 @@ public class BattleTests
 			Assert.Equal(TransitMode.BattleResult_FirstMeeting, result.transitMode);
 			Assert.Equal(ed.GetLanguageData(ed.GetUnit(1002).langId), result.dataPageFirstMeeting.unitNameLabel.text);
 			result.OnClickNext();
+			Assert.Equal(TransitMode.BattleResult_GuestReward, result.transitMode);
+			RunUntil(() => result.dataPageGuestReward.friendPointLabel.text == "10");
+			Assert.Equal(ed.userInfo.playerData.u_status.friend_point.ToString(), result.dataPageGuestReward.totalFriendPointLabel.text);
+			result.OnClickNext();
 			RunUntil(() => UnityEngine.Object.FindObjectOfType<HomeManager>() != null);
 		}
 		finally
@@ -187,7 +193,7 @@ public class BattleTests
 		EngineHost.Reset();
 		try
 		{
-			GameManager gm = StartBattle(100002u);
+			GameManager gm = StartBattle(100002u, 0);
 			CommonManager cm = SingleObject<CommonManager>.instance;
 			ExternalData ed = SingleObject<ExternalData>.instance;
 			CharacterUnit me = Units(false).Single();
