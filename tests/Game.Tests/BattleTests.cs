@@ -203,6 +203,9 @@ public class BattleTests
 			PlayTurns(gm, asked, AwayFrom);
 			Assert.Equal(TransitMode.Battle_ContinueConfirm, gm.bpMng.transitMode);
 			Assert.False(me.isAlive);
+			// The confirm shows its language texts, not their keys.
+			Assert.Equal("コンティニュー", cm.pageManager.dataPageDialogWindow.headerText);
+			Assert.Equal("コンティニューしますか？", cm.pageManager.dataPageDialogWindow.bodyText);
 
 			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageDialogWindow.window.buttons[0].gameObject));
 			RunUntil(() => gm.GetPhase == GameManager.Phase.Touch);
