@@ -374,7 +374,11 @@ public class ResourceManager : SingleObject<ResourceManager>
 		return asset != null ? asset.Clone() : new List<LeagueLeagueData>();
 	}
 
+	/// <summary>リーグの称号: バイナリ(テキスト)か、一覧のプレハブ</summary>
 	public List<LeagueTitleData> LoadLeagueTitleData(Object _asset) {
+		if (_asset is TextAsset) {
+			return LoadList<LeagueTitleData>(_asset);
+		}
 		LeagueTitleAsset asset = LoadComponent<LeagueTitleAsset>(_asset);
 		return asset != null ? asset.Clone() : new List<LeagueTitleData>();
 	}

@@ -168,7 +168,7 @@ public class UIManager : SingleObject<UIManager>
 		}
 	}
 
-	/// <summary>リーグへ。公開中のリーグを選び、そのシーズンの成績を取ってからトップを開く</summary>
+	/// <summary>リーグへ。公開中のリーグを選び、そのシーズンのリソースを読んで成績を取ってからトップを開く</summary>
 	public void OnClickLeague()
 	{
 		ed.SelectOpenLeague();
@@ -178,13 +178,13 @@ public class UIManager : SingleObject<UIManager>
 			sm.LoadScene(SceneList.SceneLeague, TransitMode.League_Top);
 			return;
 		}
-		SingleObject<NetworkManager>.instance.RtPvPTop(seasonId, true, (res) =>
+		StartCoroutine(ed.LoadLeagueSeasonResources(seasonId, () => SingleObject<NetworkManager>.instance.RtPvPTop(seasonId, true, (res) =>
 		{
 			if (NetworkManager.IsLeagueResponseOk((StatusCode)res.status_code))
 			{
 				sm.LoadScene(SceneList.SceneLeague, TransitMode.League_Top);
 			}
-		});
+		}), null));
 	}
 
 	/// <summary>フレンドガチャの確認へ</summary>

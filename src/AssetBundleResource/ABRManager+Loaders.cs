@@ -176,7 +176,7 @@ namespace AssetBundleResource
 		public IEnumerator LoadLeagueTitleDatas(Action<List<LeagueTitleData>> _callback, Action<string> _failCallback)
 		{
 			string path = ABRParams.leagueTitleParams[0];
-			return LoadDataCoroutine(path.Substring(0, path.LastIndexOf('.')), rm.LoadLeagueTitleData, _callback, _failCallback);
+			return LoadAssetCoroutine<UnityEngine.Object>(path.Substring(0, path.LastIndexOf('.')), false, (UnityEngine.Object _asset) => _callback(rm.LoadLeagueTitleData(_asset)));
 		}
 
 		/// <summary>シーズンのランキング</summary>
