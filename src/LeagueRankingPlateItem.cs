@@ -26,6 +26,11 @@ public class LeagueRankingPlateItem : LanguageUtil {
 	/// </summary>
 	private LeagueLeaguePlate leaguePlate;
 
+	/// <summary>
+	/// 設置したリーグプレート情報.
+	/// </summary>
+	private InfiniteScrollLeagueRankingPlateListItem.LeagueRankingPlate rankingPlate;
+
 	public void Awake() {
 		// リーグプレートのプレハブ.
 		this.leaguePlate = ResourceManager.CreateObject<LeagueLeaguePlate>(this.leaguePlatePrefab, this.leaguePlateAnchor);
@@ -52,5 +57,21 @@ public class LeagueRankingPlateItem : LanguageUtil {
 
 		// 選択枠の設置.
 		this.selectSprite.SetActive(rankingPlate.isSelected);
+		this.rankingPlate = rankingPlate;
+	}
+
+	/// <summary>
+	/// プレートのタップ: リーグならその称号の一覧へ、称号ならその称号のランキングへ.
+	/// </summary>
+	public void OnClickRankingPlate() {
+		SE();
+		LeaguePageManager leaguePageManager = this.sm.GetNowSceneCache().leaguePageManager;
+		if (this.ed.selectedRankingPlateType == ExternalData.LeagueRankingPlateType.League) {
+			this.ed.selectedTitleRankingLeagueId = this.rankingPlate.leagueId;
+			leaguePageManager.OpenLeagueRankingTitleSelectTitle();
+		} else {
+			this.ed.selectedTitleRankingTitleId = this.rankingPlate.titleId;
+			leaguePageManager.OpenLeagueRankingTitleTotal();
+		}
 	}
 }

@@ -82,6 +82,18 @@ public class LeagueScreenTests
 			// Ranked by the server behind the other player of the season (3; the player is 1 there), as the
 			// world ranking lists them.
 			Assert.Equal(2u, ed.selectedLeagueRank);
+			// The title ranking: the season's league plate, then the plate of the player's own title (the
+			// selected one) asks for that title and lists its holders.
+			lpm.OnClickLeagueSelectRanking_RankingTitle();
+			GameStart.Run(120);
+			Object.FindObjectOfType<LeagueRankingPlateItem>().OnClickRankingPlate();
+			GameStart.Run(120);
+			Assert.Equal(TransitMode.League_RankingTitleSelectTitle, lpm.transitMode);
+			Object.FindObjectsOfType<LeagueRankingPlateItem>().Single(p => p.selectSprite.activeSelf).OnClickRankingPlate();
+			GameStart.Run(120);
+			Assert.Equal(TransitMode.League_RankingTitleTotal, lpm.transitMode);
+			Assert.Equal(ed.selectedLeagueTitleId, ed.selectedTitleRankingTitleId);
+			Assert.Equal(new[] { 3ul, 1ul }, ed.GetLeagueRankingInfos(ExternalData.LeagueRankingType.TitleTotal).Select(r => r.playerId));
 			lpm.OpenLeagueRankingWorldTotal();
 			GameStart.Run(120);
 			Assert.Equal(TransitMode.League_RankingWorldTotal, lpm.transitMode);
