@@ -1049,7 +1049,7 @@ public partial class TutorialPageManager : ManagerPageBase
 						cm.OpenCommonExDialog(CommonManager.CommonDialogType.BeginnerAchievementComplete, delegate(Action closeDialogYes)
 						{
 							closeDialogYes();
-							sm.LoadScene(SceneList.SceneLeague, TransitMode.League_Top, false, false, null);
+							SingleObject<UIManager>.instance.OnClickLeague();
 						}, delegate(Action closeDialogNo)
 						{
 							closeDialogNo();
