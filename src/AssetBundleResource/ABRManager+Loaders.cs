@@ -176,7 +176,17 @@ namespace AssetBundleResource
 		public IEnumerator LoadLeagueTitleDatas(Action<List<LeagueTitleData>> _callback, Action<string> _failCallback)
 		{
 			string path = ABRParams.leagueTitleParams[0];
-			return LoadAssetCoroutine<UnityEngine.Object>(path.Substring(0, path.LastIndexOf('.')), false, (UnityEngine.Object _asset) => _callback(rm.LoadLeagueTitleData(_asset)));
+			path = path.Substring(0, path.LastIndexOf('.'));
+			// 称号はバイナリ(テキスト)でも一覧のプレハブでもよいので、型を決めずに読む
+			return LoadAssetCoroutine<UnityEngine.Object>(path, false, (UnityEngine.Object _asset) =>
+			{
+				if (_asset == null)
+				{
+					_failCallback(path);
+					return;
+				}
+				_callback(rm.LoadLeagueTitleData(_asset));
+			});
 		}
 
 		/// <summary>シーズンのランキング</summary>
