@@ -349,7 +349,7 @@ public partial class GameManager : MonoBehaviour
 				clears.Add( (uint)( i + 1 ) );
 		}
 		SingleObject<NetworkManager>.instance.ResultSolo( ed.userInfo.hash, clears.ToArray(), (uint)getTurn, excludeDrops, excludeGems,
-			res => bpMng.ClearBattleExit() );
+			res => { if( NetworkManager.IsMissionResponseOk( (StatusCode)res.status_code ) )	bpMng.ClearBattleExit(); } );
 	}
 	private	bool isSendResult = false;
 	private	void GiveUpBattleExit()

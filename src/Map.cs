@@ -160,9 +160,9 @@ public class Map : MonoBehaviour
 	// キャラ配置位置からマス位置に変換
 	public static IVector2 ToIntPosition(Vector2 p)
 	{
-		// No offset is subtracted, so this only inverts ToPosition when
-		// GameUtility.cMapDeployOffset is zero. Floor keeps negative positions on negative
-		// squares.
+		// No offset is subtracted: Floor maps any point inside a square (ToPosition's
+		// GameUtility.cMapDeployOffset of half a square included) back to that square, and keeps
+		// negative positions on negative squares.
 		return new IVector2(Mathf.FloorToInt(p.x / cGridX), Mathf.FloorToInt(p.y / cGridY));
 	}
 	/// <summary>

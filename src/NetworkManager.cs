@@ -982,9 +982,7 @@ public partial class NetworkManager : SingleObject<NetworkManager>
             res =>
             {
                 // 報酬はプレゼントボックスに入る
-                if (ed.userInfo.boxListData == null) { ed.userInfo.boxListData = new ResBoxList(); }
-                ed.userInfo.boxListData.box_hash = res.box_hash;
-                ed.userInfo.boxListData.box_count = res.box_count;
+                SetBoxCount(res.box_hash, res.box_count);
             },
             _callback);
     }

@@ -128,7 +128,7 @@ public class ResourceManager : SingleObject<ResourceManager>
 	#endregion
 
 	#region 言語
-	/// <summary>翻訳文字列(ID → 文字列)。言語データを読んだ側が入れる</summary>
+	/// <summary>翻訳文字列(ID → 文字列)。LoadLanguageString が言語データから入れる</summary>
 	public Dictionary<string, string> getLanguageString = new Dictionary<string, string>();
 
 	Dictionary<int, LanguageListAsset.LanguageAssetData> languageList;

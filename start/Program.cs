@@ -48,7 +48,7 @@ public static class GameStart
 		HttpConnect.serverUrl = server.Url;
 		Debug.Log("[Start] server stand-in at " + server.Url);
 
-		// The game is a phone app: the player runs on Android.
+		// The game is a phone app: the player runs on a phone.
 		Application.SetPlatform(RuntimePlatform.Android);
 
 		// The first scene's resident scene manager (which brings up ProjectManager) stays in the active

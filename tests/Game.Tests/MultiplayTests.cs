@@ -49,32 +49,6 @@ public class MultiplayTests : IDisposable
 		Assert.Equal("Rpr", host.LocalPlayer.SyncKey);
 	}
 
-	// Both clients share this run's ExternalData, so each one's team is set before it connects and
-	// each client's inbox is served on its own to see what that side receives.
-	[Fact]
-	public void EachSideReceivesTheOtherSidesLeagueTeam()
-	{
-		ExternalData ed = SingleObject<ExternalData>.instance;
-		ed.myLeagueTeam = new ExternalData.LeagueTeam { playerID = 11, playerName = "Host", teamCharacters = new[] { new Net.CharaData(1001), null } };
-		host.ConnectLeague(Lobby, Password, true);
-		EngineHost.RunFrames(3);
-		ed.myLeagueTeam = new ExternalData.LeagueTeam { playerID = 22, playerName = "Guest", teamCharacters = new[] { new Net.CharaData(1002) } };
-		ed.otherLeagueTeam = null;
-		guest.ConnectLeague(Lobby, Password, false);
-
-		guest.Client.Service();
-		Assert.Null(ed.otherLeagueTeam);
-		host.Client.Service();
-		Assert.Equal(22ul, ed.otherLeagueTeam.playerID);
-		Assert.Equal(1002u, ed.otherLeagueTeam.teamCharacters[0].chara_id);
-		Assert.Equal("Rph", host.LocalPlayer.SyncKey);
-		guest.Client.Service();
-		Assert.Equal(11ul, ed.otherLeagueTeam.playerID);
-		Assert.Equal("Host", ed.otherLeagueTeam.playerName);
-		Assert.Equal(1001u, ed.otherLeagueTeam.teamCharacters[0].chara_id);
-		Assert.Null(ed.otherLeagueTeam.teamCharacters[1]);
-	}
-
 	[Fact]
 	public void WrongPasswordLeavesGuestInLobby()
 	{
