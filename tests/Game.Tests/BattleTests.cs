@@ -4,26 +4,11 @@ using System.Linq;
 using Net;
 using UnityEngine;
 using Xunit;
+using static Frames;
 
 // Issues 6 and 18: a solo battle from the program's start, played through the touch input to its end.
 public class BattleTests
 {
-	// Runs frames until the condition holds (or a limit passes).
-	static void RunUntil(Func<bool> _done, int _limit = 2000)
-	{
-		for (int i = 0; i < _limit && !_done(); i++) { GameStart.Run(1); }
-		Assert.True(_done());
-	}
-
-	// Makes a call and runs frames until its answer is in.
-	static void Call(Action<Action<CommonData>> _call)
-	{
-		CommonData res = null;
-		_call(r => res = r);
-		RunUntil(() => res != null);
-		Assert.Equal((int)StatusCode.OK, res.status_code);
-	}
-
 	static IEnumerable<CharacterUnit> Units(bool _enemy)
 	{
 		return UnityEngine.Object.FindObjectsOfType<CharacterUnit>().Where(u => u.isEnemy == _enemy && u.isAlive && u.isMounted);

@@ -4,25 +4,12 @@ using System.Linq;
 using Net;
 using UnityEngine;
 using Xunit;
+using static Frames;
 
 // Issue 20: the present box's job from the program's start: a present received from its row, an
 // expired one, then all the rest at once.
 public class PresentBoxScreenTests
 {
-	static void RunUntil(Func<bool> _done, int _limit = 2000)
-	{
-		for (int i = 0; i < _limit && !_done(); i++) { GameStart.Run(1); }
-		Assert.True(_done());
-	}
-
-	static void Call(Action<Action<CommonData>> _call)
-	{
-		CommonData res = null;
-		_call(r => res = r);
-		RunUntil(() => res != null);
-		Assert.Equal((int)StatusCode.OK, res.status_code);
-	}
-
 	// Taps the list's row of present _no and runs until the box's page has answered.
 	static void TapRow(PresentBoxPageManager _pbpm, ulong _no, TransitMode _page)
 	{

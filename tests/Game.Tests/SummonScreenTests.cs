@@ -3,29 +3,14 @@ using System.Linq;
 using Net;
 using UnityEngine;
 using Xunit;
+using static Frames;
 
 // Issue 8: the summon screen, from the program's start to the results of one summon and a ten-draw.
 public class SummonScreenTests
 {
-	// Runs frames until the condition holds (or a limit passes).
-	static void RunUntil(Func<bool> _done, int _limit = 2000)
-	{
-		for (int i = 0; i < _limit && !_done(); i++) { GameStart.Run(1); }
-		Assert.True(_done());
-	}
-
 	static bool OnScene(SceneList _scene)
 	{
 		return SingleObject<SceneManager>.instance.nowScene.scene == _scene.ToString();
-	}
-
-	// Makes a call and runs frames until its answer is in.
-	static void Call(Action<Action<CommonData>> _call)
-	{
-		CommonData res = null;
-		_call(r => res = r);
-		RunUntil(() => res != null);
-		Assert.Equal((int)StatusCode.OK, res.status_code);
 	}
 
 	// Boots; the debug page's calls take the player past the tutorial (whose screen lists only the
