@@ -150,7 +150,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 	}
 
 	/// <summary>
-	/// 一括で受け取るプレゼントの番号と、その中身を 1 行ずつ並べた文言
+	/// 一括で受け取るプレゼントの番号と、その中身を 1 行ずつ並べた文言 (直前の受け取りで期限切れだった物は並べない)
 	/// </summary>
 	public GetAllPresentBoxData getAllPresentBoxList
 	{
@@ -159,10 +159,11 @@ public partial class ExternalData : SingleObject<ExternalData>
 			GetAllPresentBoxData ret = new GetAllPresentBoxData();
 			if (userInfo == null || userInfo.boxListData == null || userInfo.boxListData.u_box == null) { return ret; }
 			List<string> lines = new List<string>();
+			ulong[] expired = nm.GetBoxExpired() ?? new ulong[0];
 			foreach (Net.BoxData data in userInfo.boxListData.u_box.Values.OrderBy(box => box.box_no))
 			{
 				ret.getList.Add(data.box_no);
-				lines.Add(GetItemNumText(data));
+				if (!expired.Contains(data.box_no)) { lines.Add(GetItemNumText(data)); }
 			}
 			ret.message = string.Join("\n", lines.ToArray());
 			return ret;

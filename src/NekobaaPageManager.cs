@@ -193,7 +193,13 @@ public class NekobaaPageManager : ManagerPageBase
 	public void OnClickBuyConfirmOk()
 	{
 		SingleObject<AudioManager>.instance.SE_UI_play(AudioManager.SE_Type.SE_SELECT, SingleObject<ExternalData>.instance.getSEVolume, false);
-		if (dataNowNekobaaContents.pageInfoData.shopType != GameConfig.JewelShopType.Limited)
+		// 払うポイントが値段に足りなければ送らずに知らせる
+		InfiniteScrollNekobaaListItem.Product product = dataNowNekobaaContents.pageContents.scrollList.products.Find(p => p.shopId == selectShopItemId);
+		if (product != null && ed.getPlayerConsumePointMaxCap((GameConfig.PresentItemType)product.consumeItemData.type, product.consumeItemData.id) < product.practicalNum)
+		{
+			cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.NekobaaPointShortage, closeDialog => closeDialog());
+		}
+		else if (dataNowNekobaaContents.pageInfoData.shopType != GameConfig.JewelShopType.Limited)
 		{
 			ed.nm.JewelShop(selectShopItemId, (res) =>
 			{

@@ -983,6 +983,12 @@ public partial class NetworkManager : SingleObject<NetworkManager>
             {
                 // 報酬はプレゼントボックスに入る
                 SetBoxCount(res.box_hash, res.box_count);
+                // 受け取った実績は受取済みにする
+                foreach (uint id in _achievement_id_list)
+                {
+                    AchievementData achievement;
+                    if (ed.userInfo.achievementData.u_achievement != null && ed.userInfo.achievementData.u_achievement.TryGetValue(id.ToString(), out achievement)) { achievement.send_flag = 1; }
+                }
             },
             _callback);
     }

@@ -505,6 +505,9 @@ public class PresentBoxPageManager : ManagerPageBase
 			nm.BoxGet(ed.allPresentBoxListData.getList, (Net.CommonData res) => {
 				if (NetworkManager.IsConflictResponseOk ((StatusCode)res.status_code))
 				{
+					// The message is made again without the presents that the reply says had expired.
+					ed.allPresentBoxListData = ed.getAllPresentBoxList;
+					ed.nm.ClearBoxExpired();
 					sm.TransitTo (TransitMode.PresentBox_AllConfirm);
 				}
 			});

@@ -521,7 +521,11 @@ namespace GameServer
 			JObject ticket = (JObject)P("u_g_ticket")[U("g_ticket_id").ToString()];
 			if (ticket == null) { throw new Error(Conflict, "no ticket"); }
 			Pay(ticket, "g_ticket_num", consume);
-			JObject reply = Draw(1, new JObject());
+			// The draws of the ticket's button as the summon list lays the rows out: of two, the one
+			// taking more tickets (after the ticket id) draws once and the other ten; a lone row draws ten.
+			string[] sheets = new[] { "type1", "type2" }.Where(t => (uint?)gasha[t + "_g_ticket_id"] > 0 && (uint?)gasha[t + "_once_consume_num"] > 0)
+				.OrderBy(t => (uint)gasha[t + "_once_consume_num"]).ThenBy(t => (uint)gasha[t + "_g_ticket_id"]).ToArray();
+			JObject reply = Draw(sheets.Length > 1 && sheets[1] == sheet ? 1u : 10u, new JObject());
 			((JObject)reply["item_save_info"]["u_g_ticket"])[(string)ticket["g_ticket_id"]] = ticket;
 			return reply;
 		}

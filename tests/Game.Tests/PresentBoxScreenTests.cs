@@ -7,7 +7,7 @@ using Xunit;
 using static Frames;
 
 // Issue 20: the present box's job from the program's start: a present received from its row, an
-// expired one, then all the rest at once.
+// expired one, then all the rest at once (issue 25: one of them expired, left out of the list received).
 public class PresentBoxScreenTests
 {
 	// Taps the list's row of present _no and runs until the box's page has answered.
@@ -46,7 +46,7 @@ public class PresentBoxScreenTests
 			TapRow(pbpm, 1, TransitMode.PresentBox_Confirm);
 			Assert.Equal(coin + 500, ed.getPlayerCoin);
 			pbpm.OnClickPresentBoxConfirmOk();
-			RunUntil(() => ed.userInfo.boxListData.u_box.Count == 2);
+			RunUntil(() => ed.userInfo.boxListData.u_box.Count == 3);
 
 			// The present past its limit date: nothing is given, the confirm says it expired, and it
 			// leaves the box.
@@ -56,12 +56,17 @@ public class PresentBoxScreenTests
 			Assert.Equal(friendPoint, ed.getFriendPoint);
 			Assert.Contains(ed.GetItemExpireLanguage(new[] { expired }), pbpm.dataPagePresentBoxConfirm.bodyText);
 			pbpm.OnClickPresentBoxConfirmOk();
-			RunUntil(() => ed.userInfo.boxListData.u_box.Count == 1);
+			RunUntil(() => ed.userInfo.boxListData.u_box.Count == 2);
 
-			// All the rest at once: the unit comes with its level.
+			// All the rest at once: the unit comes with its level; the expired present is not listed.
 			int units = ed.userInfo.playerData.u_chara.Count;
+			string expiredName = ed.GetItemLanguage(ed.userInfo.boxListData.u_box["3"]);
 			pbpm.OnClickAllGetButton();
 			RunUntil(() => pbpm.transitMode == TransitMode.PresentBox_AllConfirm);
+			string received = pbpm.dataPagePresentBoxAllConfirm.detailValue.text;
+			Assert.Single(received.Split('\n'));
+			Assert.DoesNotContain(expiredName, received);
+			Assert.Equal(friendPoint, ed.getFriendPoint);
 			Assert.Equal(units + 1, ed.userInfo.playerData.u_chara.Count);
 			CharaData got = ed.userInfo.playerData.u_chara.Values.OrderBy(c => c.chara_no).Last();
 			Assert.Equal(1002u, got.chara_id);

@@ -112,8 +112,11 @@ public class StartTests
 
 			// An achievement's reward goes to the present box; back on the home from another screen the
 			// badge counts it.
+			Frames.Call(cb => SingleObject<NetworkManager>.instance.AchievementList(cb));
 			SingleObject<NetworkManager>.instance.AchievementGet(new List<uint> { 1 }, null);
 			GameStart.Run(60);
+			// The client's record shows it received, so the rebuilt list no longer offers it.
+			Assert.True(SingleObject<ExternalData>.instance.IsReceiveAchievement(1));
 			sm.LoadScene(SceneList.SceneFriend, TransitMode.Friend_Top);
 			GameStart.Run(300);
 			sm.LoadScene(SceneList.SceneHome, TransitMode.Home_Home);

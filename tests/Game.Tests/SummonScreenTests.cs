@@ -5,7 +5,8 @@ using UnityEngine;
 using Xunit;
 using static Frames;
 
-// Issue 8: the summon screen, from the program's start to the results of one summon and a ten-draw.
+// Issue 8: the summon screen, from the program's start to the results of one summon and a ten-draw
+// (issue 25: and of a ticket summon, which draws as many as its button says).
 public class SummonScreenTests
 {
 	static bool OnScene(SceneList _scene)
@@ -27,13 +28,17 @@ public class SummonScreenTests
 
 	static GashaButton[] RareSummonButtons()
 	{
+		return SummonItem("Rare summon").JewelButton.GetComponentsInChildren<GashaButton>();
+	}
+
+	static GashaListItem SummonItem(string _title)
+	{
 		SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneGacha, TransitMode.Gasha_Top);
 		GashaPageManager gpm = null;
 		RunUntil(() => (gpm = UnityEngine.Object.FindObjectOfType<GashaPageManager>()) != null && gpm.isReady);
 		// Touches are taken once the page's transition has ended.
 		RunUntil(() => UICamera.FirstEnabled() != null);
-		GashaListItem rare = gpm.dataPageGashaTop.gashaListItem.Single(item => item.titleLabel.text == "Rare summon");
-		return rare.JewelButton.GetComponentsInChildren<GashaButton>();
+		return gpm.dataPageGashaTop.gashaListItem.Single(item => item.titleLabel.text == _title);
 	}
 
 	// The button picks the summon and opens its confirm page; the page's OK handler starts the
@@ -44,10 +49,21 @@ public class SummonScreenTests
 		ExternalData ed = SingleObject<ExternalData>.instance;
 		Assert.True(NGUIHost.Tap(_button.gameObject));
 		GashaPageManager gpm = UnityEngine.Object.FindObjectOfType<GashaPageManager>();
-		RunUntil(() => gpm.transitMode == TransitMode.Gasha_RareGashaConfirm);
-		Assert.Equal(SelectGashaData.GashaType.Rare, ed.selectGashaData.gasha_type);
-		Assert.True(gpm.dataRareGashaConfirmData.gashaOK.activeSelf);
-		gpm.OnClickGashaStart();
+		if (ed.selectGashaData.gasha_type == SelectGashaData.GashaType.Ticket)
+		{
+			// The ticket confirm shows the button's draws; its OK sends the ticket draw.
+			RunUntil(() => gpm.transitMode == TransitMode.Gasha_TicketGashaConfirm);
+			Assert.Equal((uint)_units, ed.selectGashaData.play_count);
+			Assert.True(gpm.dataPageTicketGashaConfirmData.gashaOK.activeSelf);
+			gpm.OnClickTicketGashaStart();
+		}
+		else
+		{
+			RunUntil(() => gpm.transitMode == TransitMode.Gasha_RareGashaConfirm);
+			Assert.Equal(SelectGashaData.GashaType.Rare, ed.selectGashaData.gasha_type);
+			Assert.True(gpm.dataRareGashaConfirmData.gashaOK.activeSelf);
+			gpm.OnClickGashaStart();
+		}
 
 		RunUntil(() => OnScene(SceneList.SceneGashaView));
 		RunUntil(() => OnScene(SceneList.SceneGachaResult));
@@ -84,6 +100,14 @@ public class SummonScreenTests
 			Summon(ten, 10);
 			Assert.Equal(jewel - rare.once_consume_num - rare.continuity_consume_num, ed.getPlayerJewel);
 			Assert.Equal(units + 11, ed.userInfo.playerData.u_chara.Count);
+
+			// The ticket summon's one row of tickets: its button says ten draws, and ten units come
+			// for the ticket it takes.
+			GashaButton ticket = SummonItem("Ticket summon").TicketButton.GetComponentsInChildren<GashaButton>().Single();
+			Assert.Equal("10", ticket.countLabel.text);
+			Summon(ticket, 10);
+			Assert.Equal(units + 21, ed.userInfo.playerData.u_chara.Count);
+			Assert.Equal(0u, ed.GetGashaTicketPossess(1));
 		}
 		finally
 		{
