@@ -18,8 +18,10 @@ public partial class ExternalData : SingleObject<ExternalData>
 	{
 		string lang = LanguageStringAsset.language.ToString();
 		rm.LoadLanguageString( Resources.Load( LanguageStringAsset.GetDefaultLanguagePath( LanguageStringAsset.language ) ) );
+		playerParamInfo = rm.LoadPlayerParamInfo( Resources.Load( PlayerParam.GetBinName() ) );
 		SetUnitList( Resources.Load( ABRParams.unitListBinParams[0] + lang + ABRParams.unitListBinParams[1] ), true );
 		SetSkillList( Resources.Load( ABRParams.skillListBinParams[0] ), true );
+		connectSkillDataList = rm.LoadConnectSkillList( Resources.Load( ABRParams.connectSkillBinParams[0] ) );
 		SetUnitTypeList( Resources.Load( ABRParams.unitTypeListBinParams[0] ), true );
 		SetBuddySkillList( Resources.Load( ABRParams.buddySkillListBinParams[0] ), true );
 		SetFieldSkillList( Resources.Load( ABRParams.fieldSkillListBinParams[0] ), true );
@@ -44,11 +46,13 @@ public partial class ExternalData : SingleObject<ExternalData>
 	public void SetUnitList( UnityEngine.Object asset, bool _useBin = false )
 	{
 		units = new Dictionary<uint, Unit>();
+		gameUnits = new Dictionary<uint, Unit>();
 
 		foreach( Unit unit in rm.LoadUnitList( asset, _useBin ) )
 		{
 			if( !units.ContainsKey( unit.id ) ) {
 				units.Add( unit.id, unit );
+				gameUnits.Add( unit.id, unit );
 			}
 		}
 	}

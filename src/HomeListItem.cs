@@ -26,8 +26,8 @@ public class HomeListItem : MonoBehaviour
 	[System.NonSerialized] public int index;
 	/// <summary>この項目を持つ回転リスト</summary>
 	[System.NonSerialized] public HomeRollListAdviser rollListAdviser;
-	/// <summary>チュートリアルで案内している項目か (チュートリアル中はこの項目だけ押せる)</summary>
-	[System.NonSerialized] public bool isOn;
+	/// <summary>チュートリアルで案内している項目か (シーンで案内先の項目に付ける。チュートリアル中はこの項目だけ押せる)</summary>
+	public bool isOn;
 
 	/// <summary>ホームのマネージャー</summary>
 	protected HomeManager hm;

@@ -305,6 +305,16 @@ public class ResourceManager : SingleObject<ResourceManager>
 		_callback(LoadAIData(_asset));
 	}
 
+	/// <summary>プレイヤー全体の設定(PlayerParam の playerParamInfo)</summary>
+	public PlayerParamInfo LoadPlayerParamInfo(Object _asset) {
+		return LoadObject<PlayerParamInfo>(_asset);
+	}
+
+	/// <summary>連携スキルの一覧</summary>
+	public List<ConnectSkill> LoadConnectSkillList(Object _asset) {
+		return LoadList<ConnectSkill>(_asset);
+	}
+
 	public List<RankTableData> LoadRankTable(Object _asset) {
 		return LoadList<RankTableData>(_asset);
 	}

@@ -25,8 +25,9 @@ public class TutorialEventButton : MonoBehaviour
 			return;
 		}
 
+		// A tap while the message window is still opening is refused by the step and is not counted.
 		int index = SingleObject<ExternalData>.instance.tutorialIndex;
-		if( index == playedIndex ) {
+		if( index == playedIndex || tm.tpm == null || !tm.tpm.isTouchEvent() ) {
 			return;
 		}
 		playedIndex = index;

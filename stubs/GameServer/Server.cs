@@ -925,10 +925,11 @@ namespace GameServer
 			return new JObject { ["u_status"] = Status() };
 		}
 
-		// Fusion: the base takes the materials' experience (each material unit its level's value in
-		// chara_level_exps, each material item the level-1 value), levels up through the table and
-		// gains a skill level per material of its own kind. It costs mix_ring_per_level coin per
-		// material and level of the base.
+		// Fusion: the base takes the materials' experience as the client's fusion board counts it from the
+		// unit master (each material unit its unit's levelExps value at its level, each material item its
+		// unit's level-1 value), levels up through the base unit's levelExps up to its maximum level and
+		// gains a skill level per material of its own kind. It costs mix_ring_per_level coin per material
+		// and level of the base.
 		JObject CharaGrowth()
 		{
 			ulong baseNo = U("base_chara_no");
@@ -938,20 +939,34 @@ namespace GameServer
 			JObject[] charas = materials.Select(no => (ulong)no == baseNo ? throw new Error(BadRequest, "the base is a material") : SellableChara((ulong)no)).ToArray();
 			uint count = (uint)charas.Length + items.Values().Aggregate(0u, (sum, item) => sum + (uint)item["num"]);
 			if (count == 0) { throw new Error(BadRequest, "no material"); }
-			JArray exps = (JArray)master["chara_level_exps"];
 			Pay(Status(), "coin", (uint)baseChara["chara_level"] * (uint)master["mix_ring_per_level"] * count);
 			JObject save = NewSave();
 			foreach (JToken no in materials) { P("u_chara").Remove((string)no); ((JArray)save["delete_chara_no_list"]).Add(no); }
 			UseMaterials(save);
-			uint level = (uint)baseChara["chara_level"], exp = ((uint?)baseChara["chara_exp"] ?? 0) + (uint)exps[0] * (count - (uint)charas.Length);
-			foreach (JObject chara in charas) { exp += (uint)exps[(int)Math.Min((uint)chara["chara_level"], (uint)exps.Count) - 1]; }
-			for (; level <= exps.Count && exp >= (uint)exps[(int)level - 1]; level++) { exp -= (uint)exps[(int)level - 1]; }
+			JObject unit = UnitMaster((uint)baseChara["chara_id"]);
+			uint level = (uint)baseChara["chara_level"], exp = ((uint?)baseChara["chara_exp"] ?? 0) + items.Values().Aggregate(0u, (sum, item) => sum + LevelExp(UnitMaster((uint)item["chara_id"]), 1) * (uint)item["num"]);
+			foreach (JObject chara in charas) { exp += LevelExp(UnitMaster((uint)chara["chara_id"]), (uint)chara["chara_level"]); }
+			uint max = (uint)unit["levelMax"] + ((uint?)unit["exLimitLevel"] ?? 0) * Math.Min((uint?)baseChara["exlimit_count"] ?? 0, (uint?)unit["exLimitMax"] ?? 0);
+			for (; level < max && LevelExp(unit, level) > 0 && exp >= LevelExp(unit, level); level++) { exp -= LevelExp(unit, level); }
 			baseChara["chara_level"] = level;
-			baseChara["chara_exp"] = level > exps.Count ? 0 : exp;
+			baseChara["chara_exp"] = level >= max ? 0 : exp;
 			uint same = (uint)charas.Count(c => (uint)c["chara_id"] == (uint)baseChara["chara_id"]);
 			baseChara["skill_level"] = Math.Min((uint)master["skill_level_max"], (uint)baseChara["skill_level"] + same);
 			((JObject)save["u_chara"])[(string)baseChara["chara_no"]] = baseChara;
 			return new JObject { ["item_save_info"] = EndSave(save) };
+		}
+
+		// A unit's row of the client's unit master.
+		JObject UnitMaster(uint _id)
+		{
+			return (Asset("language/ja/unitdata/unitlist") as JArray ?? new JArray()).Children<JObject>().FirstOrDefault(u => (uint)u["id"] == _id) ?? throw new Error(BadRequest, "no unit " + _id);
+		}
+
+		// The experience from a level to the next, as Unit.GetExp gives it (0 past the unit's table).
+		static uint LevelExp(JObject _unit, uint _level)
+		{
+			JArray exps = (JArray)_unit["levelExps"] ?? new JArray();
+			return _level >= 1 && _level <= exps.Count ? (uint)exps[(int)_level - 1] : 0;
 		}
 
 		// Sells units for mix_ring_per_level coin per level.
