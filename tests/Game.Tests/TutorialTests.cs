@@ -25,14 +25,26 @@ public class TutorialTests
 			Assert.Equal("ようこそ！\nまずは遊び方を説明します。", tm.tpm.dataTutorialCommon.naviMessageWindowLeft.naviMessageLabel.text);
 			Assert.True(tm.tpm.touchEventCollider.enabled);
 
+			// A tap while the window is still opening is refused and does not use up the step.
 			Tween open = tm.tpm.rootPageNaviCharaMessageLeft.GetComponent<Tween>();
 			open.SetStartIn(open.type);
 			tm.tpm.touchEventCollider.gameObject.AddComponent<TutorialEventButton>();
+			Assert.True(NGUIHost.Tap(tm.tpm.touchEventCollider.gameObject));
 			GameStart.Run(30);
+			Assert.Equal((int)TutorialDataAsset.Categorys.FocusEvent, sm.getNowPlayTutorialData.category);
 			Assert.True(NGUIHost.Tap(tm.tpm.touchEventCollider.gameObject));
 			GameStart.Run(120);
 			Assert.Equal((int)TutorialDataAsset.Categorys.TouchEvent, sm.getNowPlayTutorialData.category);
 			Assert.Equal("ストーリーをタップして、最初のミッションに挑戦しましょう。", tm.tpm.dataTutorialCommon.naviMessageWindowLeft.naviMessageLabel.text);
+
+			// The Story item of the home's carousel (HomeRollListAdviser.homeListItems), marked in the scene as
+			// the one the tutorial guides to, answers; the team's cost is within the rank's, so it moves on.
+			HomeListItemStory story = new GameObject("Story").AddComponent<HomeListItemStory>();
+			story.isOn = true;
+			story.OnClickStoryMission();
+			GameStart.Run(120);
+			Assert.Equal(SceneList.SceneMission.ToString(), sm.nowScene.scene);
+			Assert.Equal(TransitMode.Mission_Story_Stage_Normal, (TransitMode)(int)ed.transitParam.to);
 		}
 		finally
 		{
