@@ -79,6 +79,7 @@ public class AchievementsPageManager : ManagerPageBase {
     // The reload page is also kept in a field so ReloadPage can hand it the mode to return to.
     pages.AddPage(pageReload = new PageReload(this, rootPageReloadPage));
 
+    cm.ConnectClose();
     cm.SceneFadeOut(delegate {
       // The start mode is Achievements_PageTopMenu unless CheckStartTransitMode picks another one
       // from ed.transitParam; isReady is set only after the fade-out ends.

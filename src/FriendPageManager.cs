@@ -23,6 +23,7 @@ public class FriendPageManager : ManagerPageBase
 		{
 			yield return null;
 		}
+		cm.ConnectClose();
 		cm.SceneFadeOut(() =>
 		{
 			TransitPage(CheckStartTransitMode(TransitMode.Friend_Top, ed.transitParam));

@@ -91,6 +91,7 @@ public class HomeManager : ManagerPageBase
 	/// </summary>
 	private void EnterHome()
 	{
+		cm.ConnectClose();
 		TransitPage(CheckStartTransitMode(TransitMode.Home_Home, ed.transitParam));
 		cm.HeaderInfoUpdate();
 		UpdateHomePresentBoxButton();

@@ -227,6 +227,7 @@ public class LeaguePageManager : ManagerPageBase
 
     private void StartPage()
     {
+        cm.ConnectClose();
         cm.SceneFadeOut(() =>
         {
             // The start mode defaults to League_Top unless transitParam asks for another league

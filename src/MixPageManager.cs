@@ -41,6 +41,7 @@ public class MixPageManager : ManagerPageBase
 		this.pages.AddPage(this.pageMixTop = new MixPageManager.PageMixTop(this, this.rootPageMixTop));
 		this.pages.AddPage(this.pageMixRareConfirm = new MixPageManager.PageMixRareConfirm(this, this.rootPagePageMixRareConfirm));
 		this.pages.AddPage(this.pageMixFavoriteConfirm = new MixPageManager.PageMixFavoriteConfirm(this, this.rootPagePageMixFavoriteConfirm));
+		this.cm.ConnectClose();
 		this.cm.SceneFadeOut(delegate
 		{
 			// The start page comes from CheckStartTransitMode, so a transit parameter passed in on
@@ -60,6 +61,7 @@ public class MixPageManager : ManagerPageBase
 		this.ed.isDisableTelop = false;
 		if (SceneManager.isInitializeCommon)
 		{
+			this.cm.ConnectClose();
 			this.cm.SceneFadeOut(delegate
 			{
 				this.TransitPage(base.CheckStartTransitMode(TransitMode.Mix_Top, this.ed.transitParam));

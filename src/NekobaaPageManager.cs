@@ -157,6 +157,7 @@ public class NekobaaPageManager : ManagerPageBase
 		}
 
 		isUpdatingList = false;
+		cm.ConnectClose();
 		// Transition only after the fade-out finishes. isReady is set afterwards, so Update does
 		// nothing until the first page is chosen.
 		cm.SceneFadeOut(() =>
@@ -170,6 +171,7 @@ public class NekobaaPageManager : ManagerPageBase
 	{
 		if (SceneManager.isInitializeCommon)
 		{
+			cm.ConnectClose();
 			cm.SceneFadeOut(() =>
 			{
 				TransitPage(CheckStartTransitMode(TransitMode.Shop_NekobaaTop, ed.transitParam));

@@ -453,6 +453,7 @@ public class PresentBoxPageManager : ManagerPageBase
 		pages.AddPage(new PagePresentBoxAllConfirm(this, rootPagePresentBoxAllConfirm));
 		pages.AddPage(new PagePresentBoxError(this, rootPagePresentBoxError));
 
+		cm.ConnectClose();
 		cm.SceneFadeOut(() => {
 			TransitPage(CheckStartTransitMode(TransitMode.PresentBox_Top, ed.transitParam));
 			isReady = true;
@@ -467,6 +468,7 @@ public class PresentBoxPageManager : ManagerPageBase
 	{
 		if(SceneManager.isInitializeCommon)
 		{
+			cm.ConnectClose();
 			cm.SceneFadeOut(() => {
 				TransitPage(CheckStartTransitMode(TransitMode.PresentBox_Top, ed.transitParam));
 				isReady = true;

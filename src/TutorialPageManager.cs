@@ -593,8 +593,8 @@ public partial class TutorialPageManager : ManagerPageBase
 	}
 
 	/// <summary>
-	/// Like OpenNewsWindow for the current destination. When nothing opens, the next queued popup
-	/// action is dequeued so the popup chain keeps moving.
+	/// Like OpenNewsWindow for the current destination. When nothing opens, or when the news opened
+	/// is closed, the next queued popup action is dequeued so the popup chain keeps moving.
 	/// </summary>
 	public void OpenNowNewsWindow()
 	{
@@ -615,7 +615,7 @@ public partial class TutorialPageManager : ManagerPageBase
 			um.DequeuePOPUP_Action();
 			return;
 		}
-		SingleObject<WebViewManager>.instance.wvpm.OpenNewsDetailWebview(newsDataParam.news_id);
+		SingleObject<WebViewManager>.instance.wvpm.OpenNewsDetailWebview(newsDataParam.news_id, () => um.DequeuePOPUP_Action());
 	}
 
 	/// <summary>

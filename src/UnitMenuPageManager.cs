@@ -112,6 +112,7 @@ public class UnitMenuPageManager : ManagerPageBase {
         }
 
         pages.AddPage(pageUnitMenuTop = new PageUnitMenuTop(this, rootPageUnitMenuTop));
+        cm.ConnectClose();
         cm.SceneFadeOut(() => {
             // The transit parameter may send the page somewhere other than the top page; isReady
             // is set only after the fade-out callback runs.
@@ -127,6 +128,7 @@ public class UnitMenuPageManager : ManagerPageBase {
         // Handles re-enabling after the first start; on the first enable initialization is not
         // done yet, so Start does the transition instead.
         if(SceneManager.isInitializeCommon){
+            cm.ConnectClose();
             cm.SceneFadeOut(() => {
                 TransitPage(CheckStartTransitMode(TransitMode.UnitMenu_Top, ed.transitParam));
                 isReady = true;

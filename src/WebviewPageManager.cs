@@ -28,6 +28,16 @@ public class WebviewPageManager : ManagerPageBase
 
 	WebViewManager wvm { get { return SingleObject<WebViewManager>.instance; } }
 
+	/// <summary>閉じた時に呼ぶ (ホームのお知らせのポップアップなら次のポップアップを出す)</summary>
+	System.Action closeCallback;
+
+	/// <summary>ページの閉じるリンクとシーン遷移のリンクをこの画面で受ける</summary>
+	void Start()
+	{
+		wvm.closeWebview = CloseWebview;
+		wvm.webviewSceneToClientScene = WebviewSceneToClientScene;
+	}
+
 	/// <summary>ウェブビューの画面を開いているか</summary>
 	public bool isOpenTransitWebview
 	{
@@ -46,9 +56,11 @@ public class WebviewPageManager : ManagerPageBase
 		return HttpConnect.serverUrl.TrimEnd('/') + "/webview/" + _page + "?" + _query;
 	}
 
-	public void OpenNewsDetailWebview(long _newsId)
+	/// <summary>お知らせを開き、見た回数を数える</summary>
+	public void OpenNewsDetailWebview(long _newsId, System.Action _closeCallback = null)
 	{
-		OpenWebview(GetPageURL("news.html", "id=" + _newsId), TransitMode.Webview_NewsWebview);
+		ed.userInfo.SetPlayNewsNo((int)_newsId);
+		OpenWebview(GetPageURL("news.html", "id=" + _newsId), TransitMode.Webview_NewsWebview, _closeCallback);
 	}
 
 	public void OpenFriendGashaDetailWebview(long _gashaId)
@@ -66,8 +78,9 @@ public class WebviewPageManager : ManagerPageBase
 		OpenWebview(GetPageURL("gasha.html", "type=ticket&id=" + _gashaId), TransitMode.Webview_GashaWebview);
 	}
 
-	void OpenWebview(string _url, TransitMode _mode)
+	void OpenWebview(string _url, TransitMode _mode, System.Action _closeCallback = null)
 	{
+		closeCallback = _closeCallback;
 		wvm.ClearBackWebPages();
 		wvm.previousURL = string.Empty;
 		isLoading = true;
@@ -115,11 +128,27 @@ public class WebviewPageManager : ManagerPageBase
 	/// </summary>
 	public void CloseWebview()
 	{
+		System.Action callback = closeCallback;
+		closeCallback = null;
 		isLoading = false;
 		wvm.Close();
 		wvm.ClearBackWebPages();
 		ResetWebviewType();
 		TransitPage(TransitMode.Transit_NONE);
+		if (callback != null)
+		{
+			callback();
+		}
+	}
+
+	/// <summary>
+	/// ページのシーン遷移のリンク: ウェブビューを閉じてそのシーンへ移る (閉じた時の続きは呼ばない)
+	/// </summary>
+	public void WebviewSceneToClientScene(TransitParam _param)
+	{
+		closeCallback = null;
+		CloseWebview();
+		sm.LoadScene(_param);
 	}
 
 	/// <summary>

@@ -116,11 +116,43 @@ public class StartTests
 			GameStart.Run(60);
 			sm.LoadScene(SceneList.SceneFriend, TransitMode.Friend_Top);
 			GameStart.Run(300);
+			// A league team change is uploaded on the move home, behind the connect display.
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			ed.SetCurrentLeagueTeamNo(2);
+			// A news for the home is open (the server's masters have none).
+			SingleObject<NetworkManager>.instance.startUpData.m_news = new Dictionary<string, Net.NewsData> { { "1", new Net.NewsData { news_id = 1,
+				url = "scene=SceneHome&to=" + (int)TransitMode.Home_Home, op_date = System.DateTime.Now.AddDays(-1), ed_date = System.DateTime.Now.AddDays(1) } } };
 			sm.LoadScene(SceneList.SceneHome, TransitMode.Home_Home);
 			GameStart.Run(300);
 			Assert.True(home.isReady);
 			Assert.Equal(TransitMode.Home_Home, home.transitMode);
 			Assert.Equal("2", home.presentBoxCountLabel.text);
+			Assert.False(ed.ModifiedCharaTeamLeagueData());
+			Assert.False(sm.isConnectOpen);
+			Assert.Equal(TransitMode.Common_In, SingleObject<CommonManager>.instance.pageManager.transitMode);
+
+			// The news opened as the home's popup and is counted as seen; its close link lets the next popup open.
+			WebViewManager wvm = SingleObject<WebViewManager>.instance;
+			Assert.Equal(TransitMode.Webview_NewsWebview, wvm.wvpm.transitMode);
+			Assert.Equal(1, ed.userInfo.GetPlayNewsCount(1));
+			Assert.False(SingleObject<UIManager>.instance.isEndHomePopupAction);
+			wvm.OpenCallbackWebview(WebviewPageManager.GetPageURL("news.html", "id=1&close"));
+			GameStart.Run(5);
+			Assert.Equal(TransitMode.Transit_NONE, wvm.wvpm.transitMode);
+			Assert.True(SingleObject<UIManager>.instance.isEndHomePopupAction);
+
+			// Seen once, it does not open again; a news page's scene link closes the view and moves there.
+			sm.LoadScene(SceneList.SceneFriend, TransitMode.Friend_Top);
+			GameStart.Run(300);
+			sm.LoadScene(SceneList.SceneHome, TransitMode.Home_Home);
+			GameStart.Run(300);
+			Assert.Equal(TransitMode.Transit_NONE, wvm.wvpm.transitMode);
+			SingleObject<UIManager>.instance.OnClickHomeBanner(1u);
+			GameStart.Run(5);
+			wvm.OpenCallbackWebview("scene=SceneFriend&to=" + (int)TransitMode.Friend_Top);
+			GameStart.Run(300);
+			Assert.Equal(TransitMode.Transit_NONE, wvm.wvpm.transitMode);
+			Assert.Equal(SceneList.SceneFriend.ToString(), sm.nowScene.scene);
 		}
 		finally
 		{
