@@ -499,6 +499,8 @@ public partial class GameManager
 
 				ed.leagueResultData = ed.GetLeagueResultData(GameConfig.LeagueResultType.Lose);
 			}
+			SendLeagueResult();
+			vsResultMng.SetEndCallBack(isWin ? (Action)gm.ClearBattleExit : gm.FailedBattleExit);
 
 			// While this flag is set, DisconnectCheck returns early, so the window cannot open
 			// twice. It is cleared only when the dialog's button closes it.
@@ -516,6 +518,15 @@ public partial class GameManager
 			// This clears _isNetwork, so later DisconnectCheck_Default calls return before
 			// checking the room again.
 			Disconnect();
+		}
+
+		/// <summary>ランクマッチの結果をサーバーに記録させる (フレンド対戦は成績を変えない)</summary>
+		private void SendLeagueResult()
+		{
+			if (!ed.isFriendBattle)
+			{
+				SingleObject<NetworkManager>.instance.RtPvPResult(null);
+			}
 		}
 
 		private void Disconnect()

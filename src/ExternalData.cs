@@ -1688,16 +1688,15 @@ public partial class ExternalData : SingleObject<ExternalData>
 	/// <summary>バトル中のキャラ詳細を開いている</summary>
 	public bool isBattleCharaDetail;
 
-	MissionPlayMode missionPlayMode = MissionPlayMode.None;
-
+	/// <summary>始めるバトルの種類 (フレンド対戦なら isFriendBattle)</summary>
 	public void SetMissionPlayMode(MissionPlayMode _mode)
 	{
-		missionPlayMode = _mode;
+		isFriendBattle = _mode == MissionPlayMode.FriendBattle;
 	}
 
 	public void ResetMissionPlayMode()
 	{
-		missionPlayMode = MissionPlayMode.None;
+		isFriendBattle = false;
 	}
 
 	/// <summary>選んでいたステージ・ミッションを忘れる</summary>

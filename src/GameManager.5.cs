@@ -323,7 +323,7 @@ public partial class GameManager : MonoBehaviour
 	private	void ClearBattleExit()
 	{
 		// ソロはクリアをサーバーへ送り、返事(報酬)を結果画面に残してから抜ける
-		if( battleMode == GameConfig.BattleMode.Normal )
+		if( ed.battleMode == GameConfig.BattleMode.Normal )
 		{
 			SendResultSolo();
 			return;

@@ -372,21 +372,25 @@ public partial class GameManager : MonoBehaviour
 			if (IsResultMatch(_resultCode, ResultCode.Victory))
 			{
 				ed.SetLeagueResultData(1, giveup, turn, combo);
+				ed.leagueResultData = ed.GetLeagueResultData(GameConfig.LeagueResultType.Win);
 
 				vsResultMng.SetEndCallBack(gm.ClearBattleExit);
 			}
 			else if (IsResultMatch(_resultCode, ResultCode.Defeat))
 			{
 				ed.SetLeagueResultData(2, giveup, turn, combo);
+				ed.leagueResultData = ed.GetLeagueResultData(GameConfig.LeagueResultType.Lose);
 
 				vsResultMng.SetEndCallBack(gm.FailedBattleExit);
 			}
 			else if (IsResultMatch(_resultCode, ResultCode.Draw))
 			{
 				ed.SetLeagueResultData(3, giveup, turn, combo);
+				ed.leagueResultData = ed.GetLeagueResultData(GameConfig.LeagueResultType.Draw);
 
 				vsResultMng.SetEndCallBack(gm.DrawBattleExit);
 			}
+			SendLeagueResult();
 		}
 		#endregion
 

@@ -734,8 +734,10 @@ public class LeaguePageManager : ManagerPageBase
             case UIManager.FrienfBattleMatchingMode.Guest:
                 if (um.SetupBattleOkFriendBattle(matchingMode))
                 {
-                    // A guest whose setup passed sees a searching dialog. Closing it stops the
-                    // connection and returns to room selection.
+                    // A guest whose setup passed sees a searching dialog, and the selection page
+                    // watches the join (isClickStandbyOk). Closing it stops the connection and
+                    // returns to room selection.
+                    um.isClickStandbyOk = true;
                     cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.LeagueFriendBattleSearchTargetRoom,
                         (System.Action closeDialog) =>
                         {
@@ -1171,7 +1173,7 @@ public class LeaguePageManager : ManagerPageBase
         {
             return;
         }
-        // The Friend and My views make no request and show data fetched earlier.
+        // The Friend view makes no request and shows data fetched earlier.
         pageLeagueRankingWorldHeader.SetLeagueRankingWorldHeader(TransitMode.League_RankingWorldFriend);
         sm.TransitTo(TransitMode.League_RankingWorldFriend);
     }
@@ -1182,8 +1184,15 @@ public class LeaguePageManager : ManagerPageBase
         {
             return;
         }
-        pageLeagueRankingWorldHeader.SetLeagueRankingWorldHeader(TransitMode.League_RankingWorldMy);
-        sm.TransitTo(TransitMode.League_RankingWorldMy);
+        ed.nm.RtPvPRRankingAround(ed.selectedSeasonId,
+            (Net.CommonData res) =>
+            {
+                if (NetworkManager.IsLeagueResponseOk((StatusCode)res.status_code))
+                {
+                    pageLeagueRankingWorldHeader.SetLeagueRankingWorldHeader(TransitMode.League_RankingWorldMy);
+                    sm.TransitTo(TransitMode.League_RankingWorldMy);
+                }
+            });
     }
 
     public void OpenLeagueRankingWorldRecordTotal()

@@ -1474,10 +1474,48 @@ public partial class NetworkManager : SingleObject<NetworkManager>
         }
     }
 
+    /// <summary>バトルの結果報告(結果・降参・ターン・コンボ・GetLeagueResultInfo の内訳)</summary>
+    public class RtPvPResultRequestBodyData : CommonRequestBodyData
+    {
+        public uint season_id;
+        public string hash;
+        public uint result;
+        public uint giveup;
+        public uint turn;
+        public uint combo;
+        public string result_info;
+        public RtPvPResultRequestBodyData(NetworkManager _nm, UserInfo.OpponentPlayerData _data, string _hash, string _result_info)
+        {
+            this.SetCommonRequestBodyData(_nm);
+            this.season_id = _data.seasonId;
+            this.hash = _hash;
+            this.result = _data.leagueResultType;
+            this.giveup = _data.giveupType;
+            this.turn = _data.turn;
+            this.combo = _data.combo;
+            this.result_info = _result_info;
+        }
+    }
+
     [Serializable]
     public class ResRtPvPTop : CommonData
     {
         public Dictionary<string, RtPvPData> u_rtpvp;
+    }
+
+    [Serializable]
+    public class ResRtPvPResult : ResRtPvPTop
+    {
+        public PlayerStatusData u_status;
+    }
+
+    /// <summary>バトル開始の応答: 勝ち・負け・引き分けそれぞれで得るもの</summary>
+    [Serializable]
+    public class ResRtPvPStart : CommonData
+    {
+        public WinResultInfoData win_result_info;
+        public LoseResultInfoData lose_result_info;
+        public DrawResultInfoData draw_result_info;
     }
 
     [Serializable]
@@ -1570,15 +1608,44 @@ public partial class NetworkManager : SingleObject<NetworkManager>
             _callback);
     }
 
+    /// <summary>全体ランキング（自分の周り）</summary>
+    public void RtPvPRRankingAround(uint _season_id, Action<CommonData> _callback)
+    {
+        Connect<ResRtPvPRanking>("RtPvPRRankingAround", new RtPvPRequestBodyData(this, _season_id),
+            res => { ed.rRankingAroundList = res.ranking_list ?? new Dictionary<string, RtPvPRankingData>(); },
+            _callback);
+    }
+
     public void RtPvPStartHost(uint _season_id, ulong _opponent_player_id, string _hash, Action<CommonData> _callback, Action _error = null)
     {
-        Connect<CommonData>("RtPvPStartHost", new RtPvPRequestBodyData(this, _season_id, 0, _opponent_player_id, _hash), null, _callback,
+        Connect<ResRtPvPStart>("RtPvPStartHost", new RtPvPRequestBodyData(this, _season_id, 0, _opponent_player_id, _hash), SetResultInfo, _callback,
             _error == null ? (Action<string>)null : text => _error());
     }
 
     public void RtPvPStartGuest(uint _season_id, Action<CommonData> _callback)
     {
-        Connect<CommonData>("RtPvPStartGuest", new RtPvPRequestBodyData(this, _season_id), null, _callback);
+        Connect<ResRtPvPStart>("RtPvPStartGuest", new RtPvPRequestBodyData(this, _season_id), SetResultInfo, _callback);
+    }
+
+    // 結果画面が結果に合わせて読む、勝ち・負け・引き分けの獲得内訳
+    private void SetResultInfo(ResRtPvPStart _res)
+    {
+        ed.win_result_info = _res.win_result_info ?? new WinResultInfoData();
+        ed.lose_result_info = _res.lose_result_info ?? new LoseResultInfoData();
+        ed.draw_result_info = _res.draw_result_info ?? new DrawResultInfoData();
+    }
+
+    /// <summary>残してあるバトルの結果(SetLeagueResultData)と内訳を報告し、届いたら消す</summary>
+    public void RtPvPResult(Action<CommonData> _callback)
+    {
+        Connect<ResRtPvPResult>("RtPvPResult", new RtPvPResultRequestBodyData(this, ed.userInfo.opponentPlayerData, ed.userInfo.hash, ed.GetLeagueResultInfo()),
+            res =>
+            {
+                if (res.u_rtpvp != null) { ed.u_rtpvp = res.u_rtpvp; }
+                if (res.u_status != null) { ed.userInfo.SetPlayerStatusData(res.u_status); }
+                ed.DeleteLeagueResultData();
+            },
+            _callback);
     }
 
     public void RtPvPPracticeStartHost(ulong _opponent_player_id, string _hash, Action<CommonData> _callback, Action _error = null)

@@ -168,14 +168,15 @@ public class UIManager : SingleObject<UIManager>
 		}
 	}
 
-	/// <summary>リーグへ。公開中のリーグを選び、そのシーズンのリソースを読んで成績を取ってからトップを開く</summary>
+	/// <summary>リーグへ。公開中のリーグを選び、そのシーズンのリソースを読んで成績を取ってからトップを開く。
+	/// 開いているシーズンが無ければ期間外のダイアログを出してホームに残る</summary>
 	public void OnClickLeague()
 	{
 		ed.SelectOpenLeague();
 		uint seasonId = ed.selectedSeasonId;
 		if (seasonId == 0)
 		{
-			sm.LoadScene(SceneList.SceneLeague, TransitMode.League_Top);
+			cm.OpenConfirmDialog(CommonManager.ConfirmDialogType.LeagueNonperiodic, closeDialog => closeDialog());
 			return;
 		}
 		StartCoroutine(ed.LoadLeagueSeasonResources(seasonId, () => SingleObject<NetworkManager>.instance.RtPvPTop(seasonId, true, (res) =>

@@ -38,6 +38,7 @@ namespace GameServer
 		Random random = new Random(1);
 		string soloHash;
 		JObject hostedMatch;	// the last RtPvPStartHost, until its guest starts
+		JObject leagueBattle;	// the last league start's season and the outcomes it offered, until its result
 		readonly Dictionary<string, Func<JObject>> apis;
 
 		public string Url { get; private set; }
@@ -81,6 +82,8 @@ namespace GameServer
 				{ "RtPvPTRankingTotal", () => TitleRanking(false) },
 				{ "RtPvPTRankingAround", () => TitleRanking(true) },
 				{ "RtPvPRRankingTotal", () => RankingList(Ranked(Standings((uint)Season()["rtpvp_id"]), "ranking_pt").Take(RankingTop)) },
+				{ "RtPvPRRankingAround", () => AroundPlayer(Ranked(Standings((uint)Season()["rtpvp_id"]), "ranking_pt")) },
+				{ "RtPvPResult", RtPvPResult },
 				{ "RtPvPStartHost", RtPvPStartHost },
 				{ "RtPvPStartGuest", RtPvPStartGuest },
 				{ "RtPvPPracticeStartHost", () => StartBattle("rtpvp_practice_log", false) },
@@ -758,7 +761,55 @@ namespace GameServer
 			JArray log = (JArray)player[_log] ?? new JArray();
 			log.Add(new JObject { ["season_id"] = season, ["player_id"] = _opponent ?? (ulong?)body["opponent_player_id"] ?? 0, ["hash"] = body["hash"], ["in_date"] = DateTime.Now });
 			player[_log] = log;
-			return new JObject();
+			if (!_season) { return new JObject(); }
+			leagueBattle = Outcomes(Season());
+			return (JObject)leagueBattle.DeepClone();
+		}
+
+		// What a win, a loss and a draw would give, from the season's rules and the player's record: each
+		// result's points and league coins, and on a win a bonus for each win of the current streak.
+		JObject Outcomes(JObject _season)
+		{
+			JObject rules = (JObject)_season["rules"];
+			uint streak = (uint)Record((uint)_season["rtpvp_id"])["wins_count"];
+			JObject outcomes = new JObject { ["season_id"] = _season["rtpvp_id"] };
+			foreach (string result in new[] { "win", "lose", "draw" })
+			{
+				JObject info = new JObject();
+				foreach (string kind in new[] { "ranking_pt", "title_pt", "jewel_special" })
+				{
+					uint basePt = (uint)rules[result][kind], wins = result == "win" ? (uint)rules["wins_b"] * streak : 0;
+					info[kind] = new JObject { ["base_pt"] = basePt, ["wins_b"] = wins, ["total_pt"] = basePt + wins };
+				}
+				outcomes[result + "_result_info"] = info;
+			}
+			return outcomes;
+		}
+
+		// The result of the last league start (1 win, 2 loss, 3 draw): the outcome offered for it goes to the
+		// season's record (points, counts, streaks) and the player's league coins, the result and its report
+		// to the battle's log entry.
+		JObject RtPvPResult()
+		{
+			uint result = U("result");
+			if (leagueBattle == null || (uint)leagueBattle["season_id"] != U("season_id") || result < 1 || result > 3)
+			{
+				throw new Error(BadRequest, "no league battle to end");
+			}
+			string name = new[] { "win", "lose", "draw" }[result - 1];
+			JObject outcome = (JObject)leagueBattle[name + "_result_info"];
+			leagueBattle = null;
+			JObject record = Record(U("season_id"));
+			record["ranking_pt"] = (uint)record["ranking_pt"] + (uint)outcome["ranking_pt"]["total_pt"];
+			record["title_pt"] = (uint)record["title_pt"] + (uint)outcome["title_pt"]["total_pt"];
+			record[name + "_count"] = (uint)record[name + "_count"] + 1;
+			record["wins_count"] = result == 1 ? (uint)record["wins_count"] + 1 : 0;
+			record["loses_count"] = result == 2 ? (uint)record["loses_count"] + 1 : 0;
+			Status()["jewel_special"] = (uint)Status()["jewel_special"] + (uint)outcome["jewel_special"]["total_pt"];
+			JObject entry = (JObject)((JArray)player["rtpvp_log"]).Last;
+			entry["result"] = result;
+			entry["result_info"] = body["result_info"];
+			return new JObject { ["u_rtpvp"] = P("u_rtpvp"), ["u_status"] = Status() };
 		}
 
 		// The host names its opponent; that player's RtPvPStartGuest then finds the match.
@@ -855,9 +906,14 @@ namespace GameServer
 		{
 			uint title = U("title_id");
 			List<JObject> list = Ranked(Standings((uint)Season()["rtpvp_id"]).Where(r => (uint)r["title_id"] == title), "title_pt");
-			if (!_around) { return RankingList(list.Take(RankingTop)); }
-			int me = list.FindIndex(r => (string)r["player_id"] == (string)player["player_id"]);
-			return RankingList(me < 0 ? new List<JObject>() : list.Skip(Math.Max(0, me - RankingAround)).Take(RankingAround * 2 + 1));
+			return _around ? AroundPlayer(list) : RankingList(list.Take(RankingTop));
+		}
+
+		// The rows of a ranked list around the player (none when the player is not in it).
+		JObject AroundPlayer(List<JObject> _list)
+		{
+			int me = _list.FindIndex(r => (string)r["player_id"] == (string)player["player_id"]);
+			return RankingList(me < 0 ? new List<JObject>() : _list.Skip(Math.Max(0, me - RankingAround)).Take(RankingAround * 2 + 1));
 		}
 
 		JObject PvP()

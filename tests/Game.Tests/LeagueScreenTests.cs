@@ -125,11 +125,68 @@ public class LeagueScreenTests
 		}
 	}
 
+	// The matching screen's player prefab (scene-authored) with its six unit slots.
+	static void SupplyTheMatchingPlayerPrefab()
+	{
+		LeagueMatchingPlayer prefab = new GameObject("matchingPlayerPrefab").AddComponent<LeagueMatchingPlayer>();
+		prefab.unitAnchors = Enumerable.Range(0, 6).Select(i => new GameObject("unit" + i) { transform = { parent = prefab.transform } }.transform).ToArray();
+		SingleObject<CommonManager>.instance.pageManager.dataPageCommonLeagueMatching.matchingPlayerPrefab = prefab.gameObject;
+	}
+
+	// A second client of the room service (the season's other player, 3 on the server) connects to the
+	// lobby with its own team; its frames are run by hand.
+	static MultiplayManager ConnectTheOtherClient(string _lobby, string _password, bool _isHost)
+	{
+		ExternalData ed = SingleObject<ExternalData>.instance;
+		ExternalData.LeagueTeam mine = ed.myLeagueTeam;
+		MultiplayManager other = new GameObject("Other").AddComponent<MultiplayManager>();
+		other.enabled = false;
+		ed.myLeagueTeam = new ExternalData.LeagueTeam { seasonId = ed.selectedSeasonId, playerID = 3, playerName = "Other", teamCharacters = new[] { new CharaData(1003), null, null, null, null, null } };
+		other.ConnectLeague(_lobby, _password, _isHost);
+		ed.myLeagueTeam = mine;
+		other.Client.Service();
+		return other;
+	}
+
+	// After the host's start ("Rpg", its start reply holds the outcomes) the other answers "Rpr" and the
+	// battle loads; the scene's unit frames (six, and the two sides' roots) are supplied before its set-up,
+	// the other is ready and the battle runs to its first turn.
+	static void StartTheBattle(MultiplayManager _other)
+	{
+		_other.Client.SetRequestSyncSingle("Rpr");
+		GameManager gm = null;
+		Frames.RunUntil(() => (gm = GameManager.instance) != null && gm.container != null);
+		gm.container.unitFrameParents = Enumerable.Range(0, 6).Select(i => new GameObject("UnitFrameParent" + i).transform).ToArray();
+		gm.container.unitFrameTopRoots = Enumerable.Range(0, 2).Select(i => new GameObject("UnitFrameTopRoot" + i).transform).ToArray();
+		gm.container.unitFrameRoots = Enumerable.Range(0, 2).Select(i => new GameObject("UnitFrameRoot" + i).transform).ToArray();
+		_other.SendBattleReady();
+		Frames.RunUntil(() => gm.GetPhase == GameManager.Phase.RefreshWait);
+	}
+
+	// The battle's disconnect dialog (its text named by key), whose OK plays the result and moves to the
+	// league result; its reward page counts the points up to the outcome's.
+	static LeagueResultPageManager EndOnTheResultScreen(string _text)
+	{
+		CommonManager cm = SingleObject<CommonManager>.instance;
+		Frames.RunUntil(() => cm.pageManager.transitMode == TransitMode.Common_ConfirmDialogWindow);
+		Assert.Equal(SingleObject<ExternalData>.instance.GetLanguageData(_text), cm.pageManager.dataPageConfirmDialogWindow.bodyText);
+		Assert.True(NGUIHost.Tap(cm.pageManager.dataPageConfirmDialogWindow.window.buttons[0].gameObject));
+		LeagueResultPageManager lrpm = null;
+		Frames.RunUntil(() => (lrpm = Object.FindObjectOfType<LeagueResultPageManager>()) != null);
+		foreach (UILabel label in new[] { lrpm.dataPageLeagueResultReward.rankPointCampaignLabel, lrpm.dataPageLeagueResultReward.coinCampaignLabel, lrpm.dataPageLeagueResultReward.titlePointCampaignLabel })
+		{
+			label.transform.parent = new GameObject("badge").transform;
+		}
+		Frames.RunUntil(() => lrpm.isReady && lrpm.transitMode == TransitMode.LeagueResult_Reward);
+		GameStart.Run(600);
+		return lrpm;
+	}
+
 	// The program's league page matches from its top; the other player is a second client of the room
 	// service in this run, with its own team. Both clients share this run's ExternalData, so the other
 	// side's inbox is served by hand and looked at last.
 	[Fact]
-	public void TwoClientsMatchInARoomAndEachSeesTheOthersTeam()
+	public void TwoClientsMatchInARoomSeeEachOthersTeamAndTheWinnerSeesAWinsPoints()
 	{
 		EngineHost.Reset();
 		RoomService.Reset();
@@ -140,11 +197,7 @@ public class LeagueScreenTests
 			MultiplayManager mm = SingleObject<MultiplayManager>.instance;
 			SingleObject<UIManager>.instance.OnClickLeague();
 			LeaguePageManager lpm = OpenLeagueTop();
-
-			// The matching screen's player prefab (scene-authored) with its six unit slots.
-			LeagueMatchingPlayer prefab = new GameObject("matchingPlayerPrefab").AddComponent<LeagueMatchingPlayer>();
-			prefab.unitAnchors = Enumerable.Range(0, 6).Select(i => new GameObject("unit" + i) { transform = { parent = prefab.transform } }.transform).ToArray();
-			SingleObject<CommonManager>.instance.pageManager.dataPageCommonLeagueMatching.matchingPlayerPrefab = prefab.gameObject;
+			SupplyTheMatchingPlayerPrefab();
 
 			// The top's matching button: the player waits alone in a room of the season's matching lobby.
 			lpm.OnClickMatching_MatchingButton(new GameObject("effectAnchor").transform);
@@ -154,12 +207,7 @@ public class LeagueScreenTests
 			ExternalData.LeagueTeam mine = ed.myLeagueTeam;
 
 			// The season's other player (3 on the server) enters the same lobby with its own team.
-			MultiplayManager other = new GameObject("Other").AddComponent<MultiplayManager>();
-			other.enabled = false;
-			ed.myLeagueTeam = new ExternalData.LeagueTeam { seasonId = mine.seasonId, playerID = 3, playerName = "Other", teamCharacters = new[] { new CharaData(1003), null, null, null, null, null } };
-			other.ConnectLeague(mm.LobbyId, string.Empty, false);
-			ed.myLeagueTeam = mine;
-			other.Client.Service();
+			MultiplayManager other = ConnectTheOtherClient(mm.LobbyId, string.Empty, false);
 			Assert.Equal(2, other.PlayerCountInRoom);
 
 			// The program's side: the other's team arrives, the host starts the match against it.
@@ -173,6 +221,57 @@ public class LeagueScreenTests
 			Assert.Equal("Rpg", other.LocalPlayer.SyncKey);
 			Assert.Equal(ed.getPlayerId, ed.otherLeagueTeam.playerID);
 			Assert.Equal(mine.teamCharacters.Select(c => c?.chara_id), ed.otherLeagueTeam.teamCharacters.Select(c => c?.chara_id));
+
+			// The ranked battle: the other leaves the room, so the program wins. The result screen shows a
+			// win's points from the start's outcomes (the season's rules on the server), and the reported
+			// result changed the server's record.
+			StartTheBattle(other);
+			Assert.False(ed.isFriendBattle);
+			other.ConnectStop();
+			LeagueResultPageManager lrpm = EndOnTheResultScreen("system_796");
+			Assert.Equal(GameConfig.LeagueResultType.Win, ed.leagueResultData.result);
+			Assert.Equal(string.Format(ed.GetLanguageData("system_664"), 30), lrpm.dataPageLeagueResultReward.getRankPointLabel.text);
+			Assert.Equal("3", lrpm.dataPageLeagueResultReward.getCoinLabel.text);
+			RtPvPData record = ed.selectedLeaguePlayerLeagueData;
+			Assert.Equal((30u, 1u, 1u, 0u), (record.ranking_pt, record.win_count, record.wins_count, record.lose_count));
+			Assert.False(ed.isLeagueResultData);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+			RoomService.Reset();
+		}
+	}
+
+	// The same match and battle, lost: the program's own connection drops. The result screen shows a
+	// loss's points, and the server's record counts the loss.
+	[Fact]
+	public void RankedBattleLostWhenTheConnectionDropsShowsALosssPoints()
+	{
+		EngineHost.Reset();
+		RoomService.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			MultiplayManager mm = SingleObject<MultiplayManager>.instance;
+			SingleObject<UIManager>.instance.OnClickLeague();
+			LeaguePageManager lpm = OpenLeagueTop();
+			SupplyTheMatchingPlayerPrefab();
+			lpm.OnClickMatching_MatchingButton(new GameObject("effectAnchor").transform);
+			GameStart.Run(120);
+			MultiplayManager other = ConnectTheOtherClient(mm.LobbyId, string.Empty, false);
+			Frames.RunUntil(() => mm.LocalPlayer.SyncKey == "Rpg");
+			StartTheBattle(other);
+			mm.Client.Disconnect();
+
+			LeagueResultPageManager lrpm = EndOnTheResultScreen("system_797");
+			Assert.Equal(GameConfig.LeagueResultType.Lose, ed.leagueResultData.result);
+			Assert.Equal(string.Format(ed.GetLanguageData("system_664"), 5), lrpm.dataPageLeagueResultReward.getRankPointLabel.text);
+			Assert.Equal("1", lrpm.dataPageLeagueResultReward.getCoinLabel.text);
+			RtPvPData record = ed.selectedLeaguePlayerLeagueData;
+			Assert.Equal((5u, 0u, 1u, 1u), (record.ranking_pt, record.win_count, record.lose_count, record.loses_count));
 		}
 		finally
 		{

@@ -34,6 +34,8 @@ namespace ExitGames.Client.MultiplayCode
 		public Action<byte, int, object> onEvent;
 		/// <summary>自分の入室</summary>
 		public Action onJoinedRoom;
+		/// <summary>名前を指定したルームに入れなかった (無い・満員・閉じている)</summary>
+		public Action onJoinRoomFailed;
 		/// <summary>他プレイヤーの入室</summary>
 		public Action<MultiplayPlayer> onPlayerEntered;
 		/// <summary>他プレイヤーの退室</summary>
@@ -240,6 +242,7 @@ namespace ExitGames.Client.MultiplayCode
 				return;
 			}
 			if (State == MultiplayPlayer.ActionStateCode.Entering) State = MultiplayPlayer.ActionStateCode.InLobby;
+			if (onJoinRoomFailed != null) onJoinRoomFailed();
 		}
 
 		public void OnPlayerEntered(RoomPlayer player)

@@ -76,6 +76,12 @@ namespace ExitGames.Client.MultiplayCode
 			originalRegionCode = regionCode;
 			Client = new MultiplayClient();
 			Client.onJoinedRoom = SendLeagueTeam;
+			// フレンド対戦のゲストが入力したルームが見つからない (PageLeagueSelectFriendBattle がダイアログを出す)
+			Client.onJoinRoomFailed = () =>
+			{
+				UIManager um = SingleObject<UIManager>.instance;
+				if (um.friendBattleMatchingMode == UIManager.FrienfBattleMatchingMode.Guest) um.notFountTargetRoom = true;
+			};
 			Client.onPlayerEntered = OnPlayerEntered;
 			Client.onPlayerLeft = OnPlayerLeft;
 			Client.onEvent += OnEvent;
