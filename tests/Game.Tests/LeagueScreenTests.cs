@@ -98,6 +98,11 @@ public class LeagueScreenTests
 			GameStart.Run(120);
 			Assert.Equal(TransitMode.League_RankingWorldTotal, lpm.transitMode);
 			Assert.Equal(new[] { 3ul, 1ul }, ed.GetLeagueRankingInfos(ExternalData.LeagueRankingType.WorldTotal).Select(r => r.playerId));
+			// Its "My" tab asks for the world ranking around the player.
+			lpm.OnClickLeagueRankingWorldHeader_MyButton();
+			GameStart.Run(120);
+			Assert.Equal(TransitMode.League_RankingWorldMy, lpm.transitMode);
+			Assert.Equal(new[] { 3ul, 1ul }, ed.GetLeagueRankingInfos(ExternalData.LeagueRankingType.WorldMy).Select(r => r.playerId));
 
 			// The battle's end leaves a result; the result screen's Next goes back to the top.
 			ed.leagueResultData = ed.GetLeagueResultData(GameConfig.LeagueResultType.Lose);
@@ -180,6 +185,37 @@ public class LeagueScreenTests
 		Frames.RunUntil(() => lrpm.isReady && lrpm.transitMode == TransitMode.LeagueResult_Reward);
 		GameStart.Run(600);
 		return lrpm;
+	}
+
+	// With no season open (the season ended after the boot), the league's tap shows the out-of-period
+	// dialog and the player stays on the home.
+	[Fact]
+	public void LeagueWithNoOpenSeasonShowsTheOutOfPeriodDialogAndStaysHome()
+	{
+		EngineHost.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			CommonManager cm = SingleObject<CommonManager>.instance;
+			SceneManager sm = SingleObject<SceneManager>.instance;
+			ed.m_rtpvp_open[ed.getOpenLeagueSeasonId.ToString()].ed_date = System.DateTime.Now.AddDays(-1);
+			Assert.Equal(0u, ed.getOpenLeagueSeasonId);
+
+			SingleObject<UIManager>.instance.OnClickLeague();
+			GameStart.Run(120);
+			Assert.Equal(TransitMode.Common_ConfirmDialogWindow, cm.pageManager.transitMode);
+			Assert.Equal(ed.GetLanguageData("common_name_732"), cm.pageManager.dataPageConfirmDialogWindow.bodyText);
+			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageConfirmDialogWindow.window.buttons[0].gameObject));
+			GameStart.Run(120);
+			Assert.Null(Object.FindObjectOfType<LeaguePageManager>());
+			Assert.Equal(SceneList.SceneHome.ToString(), sm.nowScene.scene);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
 	}
 
 	// The program's league page matches from its top; the other player is a second client of the room
@@ -272,6 +308,52 @@ public class LeagueScreenTests
 			Assert.Equal("1", lrpm.dataPageLeagueResultReward.getCoinLabel.text);
 			RtPvPData record = ed.selectedLeaguePlayerLeagueData;
 			Assert.Equal((5u, 0u, 1u, 1u), (record.ranking_pt, record.win_count, record.lose_count, record.loses_count));
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+			RoomService.Reset();
+		}
+	}
+
+	// The guest of a friend battle: the other client hosts the room of its ID. An ID with no room opens the
+	// "room not found" dialog, whose No asks for the ID again; the host's ID joins its room, and the guest
+	// moves from the friend-battle selection to the matching page with the host's team.
+	[Fact]
+	public void FriendBattleGuestFindsNoRoomThenJoinsTheHostsAndReachesTheMatchingPage()
+	{
+		EngineHost.Reset();
+		RoomService.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			CommonManager cm = SingleObject<CommonManager>.instance;
+			MultiplayManager mm = SingleObject<MultiplayManager>.instance;
+			SingleObject<UIManager>.instance.OnClickLeague();
+			LeaguePageManager lpm = OpenLeagueTop();
+			SupplyTheMatchingPlayerPrefab();
+			lpm.OnClickMatching_Common(null, true);
+			Frames.RunUntil(() => lpm.transitMode == TransitMode.League_SelectFriendBattle);
+			MultiplayManager host = ConnectTheOtherClient("_FB1234567", "1234567", true);
+
+			lpm.OnClickMatching_FriendBattleGuest();
+			cm.pageManager.dataPageRoomIDInputWindow.roomIdInput.value = "7654321";
+			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageRoomIDInputWindow.window.buttons[0].gameObject));
+			Frames.RunUntil(() => cm.pageManager.dataPageDialogWindow.bodyText == ed.GetLanguageData("system_902"));
+			Assert.Equal(TransitMode.League_SelectFriendBattle, lpm.transitMode);
+
+			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageDialogWindow.window.buttons[1].gameObject));
+			GameStart.Run(60);
+			cm.pageManager.dataPageRoomIDInputWindow.roomIdInput.value = "123-4567";
+			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageRoomIDInputWindow.window.buttons[0].gameObject));
+			Frames.RunUntil(() => lpm.transitMode == TransitMode.League_MatchingFriendBattle);
+			Assert.Equal(2, mm.PlayerCountInRoom);
+			Assert.False(mm.IsHost);
+			// The host, on the guest's entry, sends its team (both clients share ExternalData, so its inbox first).
+			host.Client.Service();
+			Frames.RunUntil(() => ed.otherLeagueTeam != null && ed.otherLeagueTeam.playerID == 3ul);
 		}
 		finally
 		{
