@@ -319,7 +319,8 @@ public class LeagueScreenTests
 
 	// The guest of a friend battle: the other client hosts the room of its ID. An ID with no room opens the
 	// "room not found" dialog, whose No asks for the ID again; the host's ID joins its room, and the guest
-	// moves from the friend-battle selection to the matching page with the host's team.
+	// moves from the friend-battle selection to the matching page with the host's team, and starts the
+	// host's friend battle.
 	[Fact]
 	public void FriendBattleGuestFindsNoRoomThenJoinsTheHostsAndReachesTheMatchingPage()
 	{
@@ -354,6 +355,12 @@ public class LeagueScreenTests
 			// The host, on the guest's entry, sends its team (both clients share ExternalData, so its inbox first).
 			host.Client.Service();
 			Frames.RunUntil(() => ed.otherLeagueTeam != null && ed.otherLeagueTeam.playerID == 3ul);
+
+			// The host's start ("Rpg"): the guest starts too and loads a friend battle, not a ranked one.
+			host.Client.SetRequestSyncSingle("Rpg");
+			Frames.RunUntil(() => GameManager.instance != null);
+			Assert.True(ed.isFriendBattle);
+			Assert.Equal(ExternalData.LeagueBattleKind.FriendBattle, ed.GetLeagueResultData(GameConfig.LeagueResultType.Win).battleKind);
 		}
 		finally
 		{
