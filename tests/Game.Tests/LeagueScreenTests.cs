@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 // Screens' jobs from the program's start: the league entered from the home and left from its
-// result, its matching against a second client of the run; the friend list fetched and a received request accepted through FriendPageManager.
+// result, its matching and battle against a second client of the run, a friend battle's guest; the friend list fetched and a received request accepted through FriendPageManager.
 public class LeagueScreenTests
 {
 	// Runs frames until the call's callback arrives.
@@ -283,7 +283,7 @@ public class LeagueScreenTests
 	// The same match and battle, lost: the program's own connection drops. The result screen shows a
 	// loss's points, and the server's record counts the loss.
 	[Fact]
-	public void RankedBattleLostWhenTheConnectionDropsShowsALosssPoints()
+	public void RankedBattleLostWhenTheConnectionDropsShowsTheLossPoints()
 	{
 		EngineHost.Reset();
 		RoomService.Reset();
