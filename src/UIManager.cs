@@ -395,6 +395,8 @@ public class UIManager : SingleObject<UIManager>
 	{
 		friendBattleMatchingMode = FrienfBattleMatchingMode.None;
 		isStartMatchingCpu = false;
+		// マッチングの表示から、ランクマッチとして扱う
+		ed.SetMissionPlayMode(ExternalData.MissionPlayMode.League);
 		if (!IsTeamReady())
 		{
 			return false;
@@ -411,6 +413,8 @@ public class UIManager : SingleObject<UIManager>
 	{
 		friendBattleMatchingMode = _matchingMode;
 		isStartMatchingCpu = false;
+		// マッチングの表示から、フレンド対戦として扱う
+		ed.SetMissionPlayMode(ExternalData.MissionPlayMode.FriendBattle);
 		if (!IsTeamReady())
 		{
 			return false;

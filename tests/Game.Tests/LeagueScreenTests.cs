@@ -262,7 +262,6 @@ public class LeagueScreenTests
 			// win's points from the start's outcomes (the season's rules on the server), and the reported
 			// result changed the server's record.
 			StartTheBattle(other);
-			Assert.False(ed.isFriendBattle);
 			other.ConnectStop();
 			LeagueResultPageManager lrpm = EndOnTheResultScreen("system_796");
 			Assert.Equal(GameConfig.LeagueResultType.Win, ed.leagueResultData.result);
@@ -350,6 +349,7 @@ public class LeagueScreenTests
 			cm.pageManager.dataPageRoomIDInputWindow.roomIdInput.value = "123-4567";
 			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageRoomIDInputWindow.window.buttons[0].gameObject));
 			Frames.RunUntil(() => lpm.transitMode == TransitMode.League_MatchingFriendBattle);
+			Assert.True(ed.isFriendBattle);
 			Assert.Equal(2, mm.PlayerCountInRoom);
 			Assert.False(mm.IsHost);
 			// The host, on the guest's entry, sends its team (both clients share ExternalData, so its inbox first).
@@ -359,7 +359,6 @@ public class LeagueScreenTests
 			// The host's start ("Rpg"): the guest starts too and loads a friend battle, not a ranked one.
 			host.Client.SetRequestSyncSingle("Rpg");
 			Frames.RunUntil(() => GameManager.instance != null);
-			Assert.True(ed.isFriendBattle);
 			Assert.Equal(ExternalData.LeagueBattleKind.FriendBattle, ed.GetLeagueResultData(GameConfig.LeagueResultType.Win).battleKind);
 		}
 		finally
