@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 // Screens' jobs from the program's start: the league entered from the home and left from its
-// result, its matching against a second client of the run; the friend list fetched and a received request accepted through FriendPageManager.
+// result, its matching and battle against a second client of the run, a friend battle's guest; the friend list fetched and a received request accepted through FriendPageManager.
 public class LeagueScreenTests
 {
 	// Runs frames until the call's callback arrives.
@@ -98,6 +98,11 @@ public class LeagueScreenTests
 			GameStart.Run(120);
 			Assert.Equal(TransitMode.League_RankingWorldTotal, lpm.transitMode);
 			Assert.Equal(new[] { 3ul, 1ul }, ed.GetLeagueRankingInfos(ExternalData.LeagueRankingType.WorldTotal).Select(r => r.playerId));
+			// Its "My" tab asks for the world ranking around the player.
+			lpm.OnClickLeagueRankingWorldHeader_MyButton();
+			GameStart.Run(120);
+			Assert.Equal(TransitMode.League_RankingWorldMy, lpm.transitMode);
+			Assert.Equal(new[] { 3ul, 1ul }, ed.GetLeagueRankingInfos(ExternalData.LeagueRankingType.WorldMy).Select(r => r.playerId));
 
 			// The battle's end leaves a result; the result screen's Next goes back to the top.
 			ed.leagueResultData = ed.GetLeagueResultData(GameConfig.LeagueResultType.Lose);
@@ -125,11 +130,99 @@ public class LeagueScreenTests
 		}
 	}
 
+	// The matching screen's player prefab (scene-authored) with its six unit slots.
+	static void SupplyTheMatchingPlayerPrefab()
+	{
+		LeagueMatchingPlayer prefab = new GameObject("matchingPlayerPrefab").AddComponent<LeagueMatchingPlayer>();
+		prefab.unitAnchors = Enumerable.Range(0, 6).Select(i => new GameObject("unit" + i) { transform = { parent = prefab.transform } }.transform).ToArray();
+		SingleObject<CommonManager>.instance.pageManager.dataPageCommonLeagueMatching.matchingPlayerPrefab = prefab.gameObject;
+	}
+
+	// A second client of the room service (the season's other player, 3 on the server) connects to the
+	// lobby with its own team; its frames are run by hand.
+	static MultiplayManager ConnectTheOtherClient(string _lobby, string _password, bool _isHost)
+	{
+		ExternalData ed = SingleObject<ExternalData>.instance;
+		ExternalData.LeagueTeam mine = ed.myLeagueTeam;
+		MultiplayManager other = new GameObject("Other").AddComponent<MultiplayManager>();
+		other.enabled = false;
+		ed.myLeagueTeam = new ExternalData.LeagueTeam { seasonId = ed.selectedSeasonId, playerID = 3, playerName = "Other", teamCharacters = new[] { new CharaData(1003), null, null, null, null, null } };
+		other.ConnectLeague(_lobby, _password, _isHost);
+		ed.myLeagueTeam = mine;
+		other.Client.Service();
+		return other;
+	}
+
+	// After the host's start ("Rpg", its start reply holds the outcomes) the other answers "Rpr" and the
+	// battle loads; the scene's unit frames (six, and the two sides' roots) are supplied before its set-up,
+	// the other is ready and the battle runs to its first turn.
+	static void StartTheBattle(MultiplayManager _other)
+	{
+		_other.Client.SetRequestSyncSingle("Rpr");
+		GameManager gm = null;
+		Frames.RunUntil(() => (gm = GameManager.instance) != null && gm.container != null);
+		gm.container.unitFrameParents = Enumerable.Range(0, 6).Select(i => new GameObject("UnitFrameParent" + i).transform).ToArray();
+		gm.container.unitFrameTopRoots = Enumerable.Range(0, 2).Select(i => new GameObject("UnitFrameTopRoot" + i).transform).ToArray();
+		gm.container.unitFrameRoots = Enumerable.Range(0, 2).Select(i => new GameObject("UnitFrameRoot" + i).transform).ToArray();
+		_other.SendBattleReady();
+		Frames.RunUntil(() => gm.GetPhase == GameManager.Phase.RefreshWait);
+	}
+
+	// The battle's disconnect dialog (its text named by key), whose OK plays the result and moves to the
+	// league result; its reward page counts the points up to the outcome's.
+	static LeagueResultPageManager EndOnTheResultScreen(string _text)
+	{
+		CommonManager cm = SingleObject<CommonManager>.instance;
+		Frames.RunUntil(() => cm.pageManager.transitMode == TransitMode.Common_ConfirmDialogWindow);
+		Assert.Equal(SingleObject<ExternalData>.instance.GetLanguageData(_text), cm.pageManager.dataPageConfirmDialogWindow.bodyText);
+		Assert.True(NGUIHost.Tap(cm.pageManager.dataPageConfirmDialogWindow.window.buttons[0].gameObject));
+		LeagueResultPageManager lrpm = null;
+		Frames.RunUntil(() => (lrpm = Object.FindObjectOfType<LeagueResultPageManager>()) != null);
+		foreach (UILabel label in new[] { lrpm.dataPageLeagueResultReward.rankPointCampaignLabel, lrpm.dataPageLeagueResultReward.coinCampaignLabel, lrpm.dataPageLeagueResultReward.titlePointCampaignLabel })
+		{
+			label.transform.parent = new GameObject("badge").transform;
+		}
+		Frames.RunUntil(() => lrpm.isReady && lrpm.transitMode == TransitMode.LeagueResult_Reward);
+		GameStart.Run(600);
+		return lrpm;
+	}
+
+	// With no season open (the season ended after the boot), the league's tap shows the out-of-period
+	// dialog and the player stays on the home.
+	[Fact]
+	public void LeagueWithNoOpenSeasonShowsTheOutOfPeriodDialogAndStaysHome()
+	{
+		EngineHost.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			CommonManager cm = SingleObject<CommonManager>.instance;
+			SceneManager sm = SingleObject<SceneManager>.instance;
+			ed.m_rtpvp_open[ed.getOpenLeagueSeasonId.ToString()].ed_date = System.DateTime.Now.AddDays(-1);
+			Assert.Equal(0u, ed.getOpenLeagueSeasonId);
+
+			SingleObject<UIManager>.instance.OnClickLeague();
+			GameStart.Run(120);
+			Assert.Equal(TransitMode.Common_ConfirmDialogWindow, cm.pageManager.transitMode);
+			Assert.Equal(ed.GetLanguageData("common_name_732"), cm.pageManager.dataPageConfirmDialogWindow.bodyText);
+			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageConfirmDialogWindow.window.buttons[0].gameObject));
+			GameStart.Run(120);
+			Assert.Null(Object.FindObjectOfType<LeaguePageManager>());
+			Assert.Equal(SceneList.SceneHome.ToString(), sm.nowScene.scene);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
+
 	// The program's league page matches from its top; the other player is a second client of the room
 	// service in this run, with its own team. Both clients share this run's ExternalData, so the other
 	// side's inbox is served by hand and looked at last.
 	[Fact]
-	public void TwoClientsMatchInARoomAndEachSeesTheOthersTeam()
+	public void TwoClientsMatchInARoomSeeEachOthersTeamAndTheWinnerSeesAWinsPoints()
 	{
 		EngineHost.Reset();
 		RoomService.Reset();
@@ -140,11 +233,7 @@ public class LeagueScreenTests
 			MultiplayManager mm = SingleObject<MultiplayManager>.instance;
 			SingleObject<UIManager>.instance.OnClickLeague();
 			LeaguePageManager lpm = OpenLeagueTop();
-
-			// The matching screen's player prefab (scene-authored) with its six unit slots.
-			LeagueMatchingPlayer prefab = new GameObject("matchingPlayerPrefab").AddComponent<LeagueMatchingPlayer>();
-			prefab.unitAnchors = Enumerable.Range(0, 6).Select(i => new GameObject("unit" + i) { transform = { parent = prefab.transform } }.transform).ToArray();
-			SingleObject<CommonManager>.instance.pageManager.dataPageCommonLeagueMatching.matchingPlayerPrefab = prefab.gameObject;
+			SupplyTheMatchingPlayerPrefab();
 
 			// The top's matching button: the player waits alone in a room of the season's matching lobby.
 			lpm.OnClickMatching_MatchingButton(new GameObject("effectAnchor").transform);
@@ -154,12 +243,7 @@ public class LeagueScreenTests
 			ExternalData.LeagueTeam mine = ed.myLeagueTeam;
 
 			// The season's other player (3 on the server) enters the same lobby with its own team.
-			MultiplayManager other = new GameObject("Other").AddComponent<MultiplayManager>();
-			other.enabled = false;
-			ed.myLeagueTeam = new ExternalData.LeagueTeam { seasonId = mine.seasonId, playerID = 3, playerName = "Other", teamCharacters = new[] { new CharaData(1003), null, null, null, null, null } };
-			other.ConnectLeague(mm.LobbyId, string.Empty, false);
-			ed.myLeagueTeam = mine;
-			other.Client.Service();
+			MultiplayManager other = ConnectTheOtherClient(mm.LobbyId, string.Empty, false);
 			Assert.Equal(2, other.PlayerCountInRoom);
 
 			// The program's side: the other's team arrives, the host starts the match against it.
@@ -173,6 +257,109 @@ public class LeagueScreenTests
 			Assert.Equal("Rpg", other.LocalPlayer.SyncKey);
 			Assert.Equal(ed.getPlayerId, ed.otherLeagueTeam.playerID);
 			Assert.Equal(mine.teamCharacters.Select(c => c?.chara_id), ed.otherLeagueTeam.teamCharacters.Select(c => c?.chara_id));
+
+			// The ranked battle: the other leaves the room, so the program wins. The result screen shows a
+			// win's points from the start's outcomes (the season's rules on the server), and the reported
+			// result changed the server's record.
+			StartTheBattle(other);
+			other.ConnectStop();
+			LeagueResultPageManager lrpm = EndOnTheResultScreen("system_796");
+			Assert.Equal(GameConfig.LeagueResultType.Win, ed.leagueResultData.result);
+			Assert.Equal(string.Format(ed.GetLanguageData("system_664"), 30), lrpm.dataPageLeagueResultReward.getRankPointLabel.text);
+			Assert.Equal("3", lrpm.dataPageLeagueResultReward.getCoinLabel.text);
+			RtPvPData record = ed.selectedLeaguePlayerLeagueData;
+			Assert.Equal((30u, 1u, 1u, 0u), (record.ranking_pt, record.win_count, record.wins_count, record.lose_count));
+			Assert.False(ed.isLeagueResultData);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+			RoomService.Reset();
+		}
+	}
+
+	// The same match and battle, lost: the program's own connection drops. The result screen shows a
+	// loss's points, and the server's record counts the loss.
+	[Fact]
+	public void RankedBattleLostWhenTheConnectionDropsShowsTheLossPoints()
+	{
+		EngineHost.Reset();
+		RoomService.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			MultiplayManager mm = SingleObject<MultiplayManager>.instance;
+			SingleObject<UIManager>.instance.OnClickLeague();
+			LeaguePageManager lpm = OpenLeagueTop();
+			SupplyTheMatchingPlayerPrefab();
+			lpm.OnClickMatching_MatchingButton(new GameObject("effectAnchor").transform);
+			GameStart.Run(120);
+			MultiplayManager other = ConnectTheOtherClient(mm.LobbyId, string.Empty, false);
+			Frames.RunUntil(() => mm.LocalPlayer.SyncKey == "Rpg");
+			StartTheBattle(other);
+			mm.Client.Disconnect();
+
+			LeagueResultPageManager lrpm = EndOnTheResultScreen("system_797");
+			Assert.Equal(GameConfig.LeagueResultType.Lose, ed.leagueResultData.result);
+			Assert.Equal(string.Format(ed.GetLanguageData("system_664"), 5), lrpm.dataPageLeagueResultReward.getRankPointLabel.text);
+			Assert.Equal("1", lrpm.dataPageLeagueResultReward.getCoinLabel.text);
+			RtPvPData record = ed.selectedLeaguePlayerLeagueData;
+			Assert.Equal((5u, 0u, 1u, 1u), (record.ranking_pt, record.win_count, record.lose_count, record.loses_count));
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+			RoomService.Reset();
+		}
+	}
+
+	// The guest of a friend battle: the other client hosts the room of its ID. An ID with no room opens the
+	// "room not found" dialog, whose No asks for the ID again; the host's ID joins its room, and the guest
+	// moves from the friend-battle selection to the matching page with the host's team, and starts the
+	// host's friend battle.
+	[Fact]
+	public void FriendBattleGuestFindsNoRoomThenJoinsTheHostsAndReachesTheMatchingPage()
+	{
+		EngineHost.Reset();
+		RoomService.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			CommonManager cm = SingleObject<CommonManager>.instance;
+			MultiplayManager mm = SingleObject<MultiplayManager>.instance;
+			SingleObject<UIManager>.instance.OnClickLeague();
+			LeaguePageManager lpm = OpenLeagueTop();
+			SupplyTheMatchingPlayerPrefab();
+			lpm.OnClickMatching_Common(null, true);
+			Frames.RunUntil(() => lpm.transitMode == TransitMode.League_SelectFriendBattle);
+			MultiplayManager host = ConnectTheOtherClient("_FB1234567", "1234567", true);
+
+			lpm.OnClickMatching_FriendBattleGuest();
+			cm.pageManager.dataPageRoomIDInputWindow.roomIdInput.value = "7654321";
+			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageRoomIDInputWindow.window.buttons[0].gameObject));
+			Frames.RunUntil(() => cm.pageManager.dataPageDialogWindow.bodyText == ed.GetLanguageData("system_902"));
+			Assert.Equal(TransitMode.League_SelectFriendBattle, lpm.transitMode);
+
+			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageDialogWindow.window.buttons[1].gameObject));
+			GameStart.Run(60);
+			cm.pageManager.dataPageRoomIDInputWindow.roomIdInput.value = "123-4567";
+			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageRoomIDInputWindow.window.buttons[0].gameObject));
+			Frames.RunUntil(() => lpm.transitMode == TransitMode.League_MatchingFriendBattle);
+			Assert.True(ed.isFriendBattle);
+			Assert.Equal(2, mm.PlayerCountInRoom);
+			Assert.False(mm.IsHost);
+			// The host, on the guest's entry, sends its team (both clients share ExternalData, so its inbox first).
+			host.Client.Service();
+			Frames.RunUntil(() => ed.otherLeagueTeam != null && ed.otherLeagueTeam.playerID == 3ul);
+
+			// The host's start ("Rpg"): the guest starts too and loads a friend battle, not a ranked one.
+			host.Client.SetRequestSyncSingle("Rpg");
+			Frames.RunUntil(() => GameManager.instance != null);
+			Assert.Equal(ExternalData.LeagueBattleKind.FriendBattle, ed.GetLeagueResultData(GameConfig.LeagueResultType.Win).battleKind);
 		}
 		finally
 		{
