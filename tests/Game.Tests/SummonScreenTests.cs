@@ -53,7 +53,7 @@ public class SummonScreenTests
 		{
 			// The ticket confirm shows the button's draws; its OK sends the ticket draw.
 			RunUntil(() => gpm.transitMode == TransitMode.Gasha_TicketGashaConfirm);
-			Assert.Equal((uint)_units, ed.selectGashaData.play_count);
+			Assert.Equal(_units + "回", gpm.dataPageTicketGashaConfirmData.NumberOfTimes.text);
 			Assert.True(gpm.dataPageTicketGashaConfirmData.gashaOK.activeSelf);
 			gpm.OnClickTicketGashaStart();
 		}
