@@ -153,6 +153,23 @@ public class LeagueScreenTests
 		return other;
 	}
 
+	// The top's matching button: the player waits alone in a room of the season's matching lobby; the
+	// season's other player (3 on the server) enters the same lobby with its own team.
+	static MultiplayManager MatchFromTheTop()
+	{
+		MultiplayManager mm = SingleObject<MultiplayManager>.instance;
+		SingleObject<UIManager>.instance.OnClickLeague();
+		LeaguePageManager lpm = OpenLeagueTop();
+		SupplyTheMatchingPlayerPrefab();
+		lpm.OnClickMatching_MatchingButton(new GameObject("effectAnchor").transform);
+		GameStart.Run(120);
+		Assert.Equal(TransitMode.League_Matching, lpm.transitMode);
+		Assert.Equal(1, mm.PlayerCountInRoom);
+		MultiplayManager other = ConnectTheOtherClient(mm.LobbyId, string.Empty, false);
+		Assert.Equal(2, other.PlayerCountInRoom);
+		return other;
+	}
+
 	// After the host's start ("Rpg", its start reply holds the outcomes) the other answers "Rpr" and the
 	// battle loads; the scene's unit frames (six, and the two sides' roots) are supplied before its set-up,
 	// the other is ready and the battle runs to its first turn.
@@ -231,20 +248,8 @@ public class LeagueScreenTests
 		{
 			ExternalData ed = SingleObject<ExternalData>.instance;
 			MultiplayManager mm = SingleObject<MultiplayManager>.instance;
-			SingleObject<UIManager>.instance.OnClickLeague();
-			LeaguePageManager lpm = OpenLeagueTop();
-			SupplyTheMatchingPlayerPrefab();
-
-			// The top's matching button: the player waits alone in a room of the season's matching lobby.
-			lpm.OnClickMatching_MatchingButton(new GameObject("effectAnchor").transform);
-			GameStart.Run(120);
-			Assert.Equal(TransitMode.League_Matching, lpm.transitMode);
-			Assert.Equal(1, mm.PlayerCountInRoom);
+			MultiplayManager other = MatchFromTheTop();
 			ExternalData.LeagueTeam mine = ed.myLeagueTeam;
-
-			// The season's other player (3 on the server) enters the same lobby with its own team.
-			MultiplayManager other = ConnectTheOtherClient(mm.LobbyId, string.Empty, false);
-			Assert.Equal(2, other.PlayerCountInRoom);
 
 			// The program's side: the other's team arrives, the host starts the match against it.
 			for (int i = 0; i < 2000 && mm.LocalPlayer.SyncKey != "Rpg"; i++) { GameStart.Run(1); }
@@ -291,12 +296,7 @@ public class LeagueScreenTests
 		{
 			ExternalData ed = SingleObject<ExternalData>.instance;
 			MultiplayManager mm = SingleObject<MultiplayManager>.instance;
-			SingleObject<UIManager>.instance.OnClickLeague();
-			LeaguePageManager lpm = OpenLeagueTop();
-			SupplyTheMatchingPlayerPrefab();
-			lpm.OnClickMatching_MatchingButton(new GameObject("effectAnchor").transform);
-			GameStart.Run(120);
-			MultiplayManager other = ConnectTheOtherClient(mm.LobbyId, string.Empty, false);
+			MultiplayManager other = MatchFromTheTop();
 			Frames.RunUntil(() => mm.LocalPlayer.SyncKey == "Rpg");
 			StartTheBattle(other);
 			mm.Client.Disconnect();
