@@ -69,13 +69,14 @@ public class BattleWaveManager
 	/// <summary>出すユニットか、登場の演出が残っているか</summary>
 	public bool IsWave()
 	{
-		effects.RemoveAll(e => !e);
 		return myDeck.Count != 0 || emDeck.Count != 0 || effects.Count != 0;
 	}
 
 	/// <summary>次のユニットを出す（飛ばしている時は全て一度に出す）</summary>
 	public void WaveUpdate()
 	{
+		// 消えた演出はここで外す（呼び出し元はこの後の IsWave でウェーブの終わりを知る）
+		effects.RemoveAll(e => !e);
 		if(!waveSkip && 0.0f < wait) {
 			wait -= Time.deltaTime;
 			return;

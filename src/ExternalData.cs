@@ -1775,14 +1775,16 @@ public partial class ExternalData : SingleObject<ExternalData>
 	}
 
 	/// <summary>
-	/// ミッションのストーリー(ID はミッション ID × 10 + 種類)を用意する。読めたら _succeeded、無ければ _failed
+	/// ミッションのストーリー(ID はミッション ID × 10 + 種類)を用意する。そのストーリー(同じ ID の StoryDataList)が
+	/// 読めたら _succeeded、無ければ(空の資産でも) _failed
 	/// </summary>
 	public void SetMissionStoryMode(uint _missionId, GameConfig.StoryMode _storyMode, Action _succeeded, Action _failed)
 	{
 		uint storyId = _missionId * 10 + (uint)_storyMode;
 		StartCoroutine(abrm.LoadAssetBundleCoroutine(StoryList.GetBundlePath(storyId), StoryList.GetBundleName(storyId), true, true, false, asset =>
 		{
-			if (asset != null)
+			StoryDataList story = (asset is GameObject) ? ((GameObject)asset).GetComponent<StoryDataList>() : null;
+			if (story != null && story.id == storyId)
 			{
 				missionStoryData.story_id = storyId;
 				if (_succeeded != null) { _succeeded(); }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Net;
 using UnityEngine;
 using Xunit;
@@ -172,13 +173,18 @@ public class BattleTests
 	// A loss: the team's HP runs out and the battle asks whether to continue. The confirm's yes brings the
 	// team back at full HP (counted against the continue sub-mission); at the next loss its no ends the
 	// battle and leaves for the home, with no clear sent and the interruption save cleared.
+	// The mission's boss (enemy set 2) arrives in the first wave: the wave's end starts the boss event, whose
+	// story is not here, so the event's failed path (GameManager.awi) runs and the battle goes on.
 	[Fact]
 	public void LostSoloBattleContinuesOnYesAndLeavesOnTheContinueConfirmsNo()
 	{
 		EngineHost.Reset();
 		try
 		{
+			bool storyFailed = false;
+			typeof(GameManager).GetField("awi", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, (Action)(() => storyFailed = true));
 			GameManager gm = StartBattle(100002u, 0);
+			RunUntil(() => storyFailed);
 			CommonManager cm = SingleObject<CommonManager>.instance;
 			ExternalData ed = SingleObject<ExternalData>.instance;
 			CharacterUnit me = Units(false).Single();
