@@ -26,6 +26,8 @@ public class BootPageManager : ManagerPageBase
 		pm.CreateSystemTextManager();
 		pm.CreatePurchaseManager();
 		pm.CreateTutorialManager();
+		// 常駐のチュートリアルマネージャーは前の状態を持ち越さず、プレイヤーの記録の進行度に従う
+		SingleObject<TutorialManager>.instance.tutorialState = TutorialManager.TutorialState.None;
 		pm.CreateCriAudioManager();
 		pm.CreateWebviewManager();
 

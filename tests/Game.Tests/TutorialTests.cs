@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Issue 17: a new player's boot goes into the tutorial.
+// Issue 17: a new player's boot goes into the tutorial. Issue 29: the debug page's tutorial end frees the home.
 public class TutorialTests
 {
 	// The server's player has not done the tutorial: the boot opens the home and starts the steps of
@@ -45,6 +45,18 @@ public class TutorialTests
 			GameStart.Run(120);
 			Assert.Equal(SceneList.SceneMission.ToString(), sm.nowScene.scene);
 			Assert.Equal(TransitMode.Mission_Story_Stage_Normal, (TransitMode)(int)ed.transitParam.to);
+
+			// The debug page's tutorial end sends 7 and reboots: the home's items then answer a tap, unmarked too.
+			sm.LoadScene(SceneList.SceneDebugAPI, TransitMode.Debug_APITop);
+			GameStart.Run(300);
+			Object.FindObjectOfType<DebugAPIPageManager>().OnClickTutoriaEnd();
+			GameStart.Run(120);
+			Assert.True(NGUIHost.Tap(SingleObject<CommonManager>.instance.pageManager.dataPageConfirmFrameWindow.window.buttons[0].gameObject));
+			Frames.RunUntil(() => sm.nowScene.scene == SceneList.SceneHome.ToString() && Object.FindObjectOfType<HomeManager>() != null);
+			Assert.False(ed.isTutorialOpen);
+			new GameObject("Story").AddComponent<HomeListItemStory>().OnClickStoryMission();
+			GameStart.Run(120);
+			Assert.Equal(SceneList.SceneMission.ToString(), sm.nowScene.scene);
 		}
 		finally
 		{
