@@ -557,10 +557,11 @@ public partial class DebugAPIPageManager : ManagerPageBase
 		// The last batch is only added here, after the loop, whether it is full or partly filled.
 		charaList.Add(tmpCharaList[count]);
 		
-		// Batches are sent one after another. The second request goes out only after the first
-		// returns OK, so if the second fails, the first batch stays applied on the server.
-		nm.AddChara(charaList[0], 
-			(Net.CommonData res) =>
+		// Batches are sent one after another. Each request goes out only after the one before it
+		// returns OK, so if a later one fails, the earlier batches stay applied on the server.
+		int sent = 0;
+		Action<Net.CommonData> onAdded = null;
+		onAdded = (Net.CommonData res) =>
 			{
 				StatusCode sc = (StatusCode) res.status_code;
 				
@@ -569,27 +570,16 @@ public partial class DebugAPIPageManager : ManagerPageBase
 					AddCharaResult(true, false);
 					return;
 				}
-                else
-                {
-					nm.AddChara(charaList[1],
-						(Net.CommonData res1) =>
-						{
-							StatusCode sc1 = (StatusCode) res1.status_code;
-
-							if( sc1 != StatusCode.OK )
-							{
-							AddCharaResult(true, false);
-							return;
-							}
-							else
-							{
-							AddCharaResult(true, true);
-							}
-						});
+				else if( ++sent < charaList.Count )
+				{
+					nm.AddChara(charaList[sent], onAdded);
 				}
-				
-			}
-			);
+				else
+				{
+					AddCharaResult(true, true);
+				}
+			};
+		nm.AddChara(charaList[0], onAdded);
 	}
 	
 	/// <summary>

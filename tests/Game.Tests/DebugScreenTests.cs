@@ -48,4 +48,35 @@ public class DebugScreenTests
 			EngineHost.Reset();
 		}
 	}
+
+	[Fact]
+	public void DebugAddAllUnitsSendsTheShippedUnitsAndShowsItsResult()
+	{
+		EngineHost.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneDebugAPI, TransitMode.Debug_APITop);
+			GameStart.Run(300);
+			DebugAPIPageManager page = Object.FindObjectOfType<DebugAPIPageManager>();
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			int owned = ed.userInfo.playerData.u_chara.Count;
+
+			// Unit API → add all units → yes: the units go out in their batch and the result dialog follows the reply.
+			page.OnClickCharaAPI();
+			GameStart.Run(30);
+			page.OnClickAddCharaAll();
+			GameStart.Run(30);
+			CommonManager cm = SingleObject<CommonManager>.instance;
+			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageFrameWindow.window.buttons[0].gameObject));
+			CommonDialogSetting result = cm.pageManager.dataPageConfirmFrameWindow;
+			Frames.RunUntil(() => result.window != null && result.window.bodyLabel.text == "キャラクターを一括で追加しました");
+			Assert.Equal(owned + ed.gameUnits.Count, ed.userInfo.playerData.u_chara.Count);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
 }
