@@ -50,7 +50,7 @@ public class DebugScreenTests
 	}
 
 	[Fact]
-	public void DebugAddAllUnitsSendsTheShippedUnitsAndShowsItsResult()
+	public void DebugAddAllUnitsShowsItsResultAndTheAddUnitPageShowsTheTypeAndTheCopies()
 	{
 		EngineHost.Reset();
 		GameStart.Boot(600);
@@ -61,6 +61,19 @@ public class DebugScreenTests
 			DebugAPIPageManager page = Object.FindObjectOfType<DebugAPIPageManager>();
 			ExternalData ed = SingleObject<ExternalData>.instance;
 			int owned = ed.userInfo.playerData.u_chara.Count;
+			// The add-unit page's type slots and connect-skill labels, which the scene holds.
+			DebugAPIPageManager.DataPageAddCharaParam param = page.dataPageAddCharaParam;
+			for (int i = 0; i < param.charaType.Length; i++)
+			{
+				param.attrMask[i] = new GameObject("attrMask");
+				param.charaType[i] = new GameObject("charaType");
+				param.charaTypeLabel[i] = param.charaType[i].AddComponent<UILabel>();
+			}
+			for (int i = 0; i < param.connectSkillLabel.Length; i++)
+			{
+				param.connectSkillLabel[i] = new GameObject("connectSkillLabel").AddComponent<UILabel>();
+				param.connectSkillConditionsLabel[i] = new GameObject("connectSkillConditionsLabel").AddComponent<UILabel>();
+			}
 
 			// Unit API → add all units → yes: the units go out in their batch and the result dialog follows the reply.
 			page.OnClickCharaAPI();
@@ -72,6 +85,14 @@ public class DebugScreenTests
 			CommonDialogSetting result = cm.pageManager.dataPageConfirmFrameWindow;
 			Frames.RunUntil(() => result.window != null && result.window.bodyLabel.text == "キャラクターを一括で追加しました");
 			Assert.Equal(owned + ed.gameUnits.Count, ed.userInfo.playerData.u_chara.Count);
+
+			// The add-unit page shows the first unit with its type and the copy just added.
+			Assert.True(NGUIHost.Tap(result.window.buttons[0].gameObject));
+			GameStart.Run(30);
+			page.OnClickAddChara();
+			GameStart.Run(30);
+			Assert.Equal("攻撃", param.charaTypeLabel[0].text);
+			Assert.Equal("所持数：2", param.theNumberOfPossessionLabel.text);
 		}
 		finally
 		{
