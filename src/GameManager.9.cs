@@ -197,7 +197,7 @@ public partial class GameManager : MonoBehaviour
 					phase = Phase.StepUpdate;
 					break;
 				case Phase.StepUpdate:
-					phase = isNextUnit ? Phase.Prepared : Phase.TurnChange;
+					phase = isNextUnit ? Phase.TurnChange : Phase.StepReady;
 					break;
 				case Phase.TurnChange:
 					CheckDestroyToNextPhase(Phase.Prepared, false);

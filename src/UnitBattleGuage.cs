@@ -29,7 +29,7 @@ public class UnitBattleGuage : MonoBehaviour
 		ExternalData ed = SingleObject<ExternalData>.instance;
 		Unit unit = ed.GetUnit(data.chara_id, ed.battleMode);
 		maxChakra = Mathf.Max(1, unit.chakuraMax);
-		if(cover) { Destroy(cover); }
+		if(cover) { Destroy(cover); cover = null; }
 		if(gauge) { gaugeWidth = gauge.width; }
 		if(charaIcon) {
 			StartCoroutine(ABRManager.instance.LoadUnitIconTextureCoroutine(unit.iconImageId, true, tex => {

@@ -791,8 +791,8 @@ namespace GameServer
 		}
 
 		// The result of the last league start (1 win, 2 loss, 3 draw): the outcome offered for it goes to the
-		// season's record (points, counts, streaks) and the player's league coins, the result and its report
-		// to the battle's log entry.
+		// season's record (points, counts, streaks; a loss's title points are taken off, not below 0) and the
+		// player's league coins, the result and its report to the battle's log entry.
 		JObject RtPvPResult()
 		{
 			uint result = U("result");
@@ -805,7 +805,8 @@ namespace GameServer
 			leagueBattle = null;
 			JObject record = Record(U("season_id"));
 			record["ranking_pt"] = (uint)record["ranking_pt"] + (uint)outcome["ranking_pt"]["total_pt"];
-			record["title_pt"] = (uint)record["title_pt"] + (uint)outcome["title_pt"]["total_pt"];
+			uint title = (uint)record["title_pt"], titlePt = (uint)outcome["title_pt"]["total_pt"];
+			record["title_pt"] = result == 2 ? title - Math.Min(title, titlePt) : title + titlePt;
 			record[name + "_count"] = (uint)record[name + "_count"] + 1;
 			record["wins_count"] = result == 1 ? (uint)record["wins_count"] + 1 : 0;
 			record["loses_count"] = result == 2 ? (uint)record["loses_count"] + 1 : 0;

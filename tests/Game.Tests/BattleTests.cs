@@ -47,7 +47,7 @@ public class BattleTests
 
 	// Presses the pointer at a point of the battle's view (the space of the units' viewPosition), holds it
 	// and releases it, as a finger on the screen would: the battle's touch manager reads it through InputManager.
-	static void Drag(GameManager _gm, Vector2 _view)
+	internal static void Drag(GameManager _gm, Vector2 _view)
 	{
 		_gm.SafePointConvertToFollow(ref _view, true);
 		float scale = _gm.container.vrRoot.screenToVirtualScale;
@@ -76,7 +76,7 @@ public class BattleTests
 	}
 
 	// Next to the enemy (kept inside the field's touch area), on the side farthest from the front unit.
-	static Vector2 NextTo(CharacterUnit _me, CharacterUnit _enemy)
+	internal static Vector2 NextTo(CharacterUnit _me, CharacterUnit _enemy)
 	{
 		Rect area = GameManager.touchArea;
 		Vector2 half = GameManager.halfScreen;
@@ -87,7 +87,7 @@ public class BattleTests
 	}
 
 	// The corner of the field's touch area farthest from the enemy.
-	static Vector2 AwayFrom(CharacterUnit _me, CharacterUnit _enemy)
+	internal static Vector2 AwayFrom(CharacterUnit _me, CharacterUnit _enemy)
 	{
 		Rect area = GameManager.touchArea;
 		return new[] { new Vector2(area.xMin + 40f, area.yMin + 40f), new Vector2(area.xMax - 40f, area.yMin + 40f), new Vector2(area.xMin + 40f, area.yMax - 40f), new Vector2(area.xMax - 40f, area.yMax - 40f) }

@@ -158,6 +158,8 @@ public class LeagueScreenTests
 	static MultiplayManager MatchFromTheTop()
 	{
 		MultiplayManager mm = SingleObject<MultiplayManager>.instance;
+		// A player in the league has done the tutorial, which masks the battle's touches until then.
+		Frames.Call(cb => SingleObject<NetworkManager>.instance.ModTutorial(ExternalData.TutorialEndProgress, cb));
 		SingleObject<UIManager>.instance.OnClickLeague();
 		LeaguePageManager lpm = OpenLeagueTop();
 		SupplyTheMatchingPlayerPrefab();
@@ -185,16 +187,33 @@ public class LeagueScreenTests
 		Frames.RunUntil(() => gm.GetPhase == GameManager.Phase.RefreshWait);
 	}
 
-	// The battle's disconnect dialog (its text named by key), whose OK plays the result and moves to the
-	// league result; its reward page counts the points up to the outcome's.
-	static LeagueResultPageManager EndOnTheResultScreen(string _text)
+	// Plays the battle by turns to its end. The other client does what its program would: it answers each
+	// turn-ready ("Next", the battle connecter's event 2) with its own, and while the program shows that the
+	// opponent is choosing, it sends its choice (event 1: the point its unit moves to, a normal attack, no
+	// buddy change) from _otherAim (its unit, the program's). On the program's turns its unit is dragged next
+	// to the other's. The result screen's reward page counts the points up to the outcome's.
+	static LeagueResultPageManager PlayToTheResultScreen(MultiplayManager _other, System.Func<CharacterUnit, CharacterUnit, Vector2> _otherAim)
 	{
-		CommonManager cm = SingleObject<CommonManager>.instance;
-		Frames.RunUntil(() => cm.pageManager.transitMode == TransitMode.Common_ConfirmDialogWindow);
-		Assert.Equal(SingleObject<ExternalData>.instance.GetLanguageData(_text), cm.pageManager.dataPageConfirmDialogWindow.bodyText);
-		Assert.True(NGUIHost.Tap(cm.pageManager.dataPageConfirmDialogWindow.window.buttons[0].gameObject));
+		GameManager gm = GameManager.instance;
+		_other.Client.onEvent += (code, sender, content) => { if (code == 2) { _other.Client.RaiseEvent(2, content, false); } };
 		LeagueResultPageManager lrpm = null;
-		Frames.RunUntil(() => (lrpm = Object.FindObjectOfType<LeagueResultPageManager>()) != null);
+		for (int i = 0; i < 60000 && (lrpm = Object.FindObjectOfType<LeagueResultPageManager>()) == null; i++)
+		{
+			_other.Client.Service();
+			if (gm && gm.GetPhase == GameManager.Phase.Touch)
+			{
+				CharacterUnit mine = Object.FindObjectsOfType<CharacterUnit>().Single(u => u.isMounted && u.isDefender), its = Object.FindObjectsOfType<CharacterUnit>().Single(u => u.isMounted && u.isAttacker);
+				if (gm.container.helpMessage.messageType != BattleHelpMessage.MessageType.FriendTime) { BattleTests.Drag(gm, BattleTests.NextTo(mine, its)); }
+				else
+				{
+					Vector2 aim = _otherAim(its, mine);
+					_other.Client.RaiseEvent(1, new object[] { aim.x, aim.y, (byte)0, false }, false);
+					Frames.RunUntil(() => gm.GetPhase != GameManager.Phase.Touch);
+				}
+			}
+			GameStart.Run(1);
+		}
+		// Each campaign label sits in its badge, which the page hides when there is no campaign.
 		foreach (UILabel label in new[] { lrpm.dataPageLeagueResultReward.rankPointCampaignLabel, lrpm.dataPageLeagueResultReward.coinCampaignLabel, lrpm.dataPageLeagueResultReward.titlePointCampaignLabel })
 		{
 			label.transform.parent = new GameObject("badge").transform;
@@ -263,17 +282,17 @@ public class LeagueScreenTests
 			Assert.Equal(ed.getPlayerId, ed.otherLeagueTeam.playerID);
 			Assert.Equal(mine.teamCharacters.Select(c => c?.chara_id), ed.otherLeagueTeam.teamCharacters.Select(c => c?.chara_id));
 
-			// The ranked battle: the other leaves the room, so the program wins. The result screen shows a
+			// The ranked battle by turns: the other's unit moves away on each of its turns, the program's
+			// follows and attacks until the other's HP is gone, so the program wins. The result screen shows a
 			// win's points from the start's outcomes (the season's rules on the server), and the reported
 			// result changed the server's record.
 			StartTheBattle(other);
-			other.ConnectStop();
-			LeagueResultPageManager lrpm = EndOnTheResultScreen("system_796");
+			LeagueResultPageManager lrpm = PlayToTheResultScreen(other, BattleTests.AwayFrom);
 			Assert.Equal(GameConfig.LeagueResultType.Win, ed.leagueResultData.result);
 			Assert.Equal(string.Format(ed.GetLanguageData("system_664"), 30), lrpm.dataPageLeagueResultReward.getRankPointLabel.text);
 			Assert.Equal("3", lrpm.dataPageLeagueResultReward.getCoinLabel.text);
 			RtPvPData record = ed.selectedLeaguePlayerLeagueData;
-			Assert.Equal((30u, 1u, 1u, 0u), (record.ranking_pt, record.win_count, record.wins_count, record.lose_count));
+			Assert.Equal((30u, 20u, 1u, 1u, 0u), (record.ranking_pt, record.title_pt, record.win_count, record.wins_count, record.lose_count));
 			Assert.False(ed.isLeagueResultData);
 		}
 		finally
@@ -284,10 +303,11 @@ public class LeagueScreenTests
 		}
 	}
 
-	// The same match and battle, lost: the program's own connection drops. The result screen shows a
-	// loss's points, and the server's record counts the loss.
+	// The same match and battle, lost: the other's unit attacks next to the program's on each of its turns
+	// and, stronger, takes the program's HP first. The result screen shows a loss's points, and the server's
+	// record counts the loss; its title points are taken off, not below 0.
 	[Fact]
-	public void RankedBattleLostWhenTheConnectionDropsShowsTheLossPoints()
+	public void RankedBattleLostByHPShowsTheLossPoints()
 	{
 		EngineHost.Reset();
 		RoomService.Reset();
@@ -299,14 +319,12 @@ public class LeagueScreenTests
 			MultiplayManager other = MatchFromTheTop();
 			Frames.RunUntil(() => mm.LocalPlayer.SyncKey == "Rpg");
 			StartTheBattle(other);
-			mm.Client.Disconnect();
-
-			LeagueResultPageManager lrpm = EndOnTheResultScreen("system_797");
+			LeagueResultPageManager lrpm = PlayToTheResultScreen(other, BattleTests.NextTo);
 			Assert.Equal(GameConfig.LeagueResultType.Lose, ed.leagueResultData.result);
 			Assert.Equal(string.Format(ed.GetLanguageData("system_664"), 5), lrpm.dataPageLeagueResultReward.getRankPointLabel.text);
 			Assert.Equal("1", lrpm.dataPageLeagueResultReward.getCoinLabel.text);
 			RtPvPData record = ed.selectedLeaguePlayerLeagueData;
-			Assert.Equal((5u, 0u, 1u, 1u), (record.ranking_pt, record.win_count, record.lose_count, record.loses_count));
+			Assert.Equal((5u, 0u, 0u, 1u, 1u), (record.ranking_pt, record.title_pt, record.win_count, record.lose_count, record.loses_count));
 		}
 		finally
 		{
