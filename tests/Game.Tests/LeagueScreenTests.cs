@@ -334,6 +334,36 @@ public class LeagueScreenTests
 		}
 	}
 
+	// The same match, left by the other at the battle's first turn: the disconnect dialog (its text named by
+	// key) opens, and its OK ends the battle as a win on the league result screen.
+	[Fact]
+	public void RankedBattleLeftByTheOtherEndsOnTheDisconnectDialogAsAWin()
+	{
+		EngineHost.Reset();
+		RoomService.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			CommonManager cm = SingleObject<CommonManager>.instance;
+			MultiplayManager other = MatchFromTheTop();
+			Frames.RunUntil(() => SingleObject<MultiplayManager>.instance.LocalPlayer.SyncKey == "Rpg");
+			StartTheBattle(other);
+			other.ConnectStop();
+			Frames.RunUntil(() => cm.pageManager.transitMode == TransitMode.Common_ConfirmDialogWindow);
+			Assert.Equal(ed.GetLanguageData("system_796"), cm.pageManager.dataPageConfirmDialogWindow.bodyText);
+			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageConfirmDialogWindow.window.buttons[0].gameObject));
+			Frames.RunUntil(() => Object.FindObjectOfType<LeagueResultPageManager>() != null);
+			Assert.Equal(GameConfig.LeagueResultType.Win, ed.leagueResultData.result);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+			RoomService.Reset();
+		}
+	}
+
 	// The guest of a friend battle: the other client hosts the room of its ID. An ID with no room opens the
 	// "room not found" dialog, whose No asks for the ID again; the host's ID joins its room, and the guest
 	// moves from the friend-battle selection to the matching page with the host's team, and starts the
