@@ -49,10 +49,12 @@ public class AchievementsScreenTests
 			rewards.rewardIconParents = new[] { rewardLabel.transform.parent };
 			dialog.rewardPrefab = rewards.gameObject;
 
-			// Achievement 1, reached: the receive button and the reward the server pays for it.
-			// (The rows' buttons, the scene's, select them.)
-			Row<InfiniteScrollAchievementsRewardListItem>(apm.dataPageListNotAchieved.achievementsRewardList,
-				r => r.achievementsReward != null && r.achievementsReward.achievementsData.id == 1).OnClickSelectAchievementsReward();
+			// Achievement 1, reached: its row's progress is full, the receive button and the reward the server
+			// pays for it. (The rows' buttons, the scene's, select them.)
+			InfiniteScrollAchievementsRewardListItem reached = Row<InfiniteScrollAchievementsRewardListItem>(apm.dataPageListNotAchieved.achievementsRewardList,
+				r => r.achievementsReward != null && r.achievementsReward.achievementsData.id == 1);
+			Assert.Equal(SingleObject<ExternalData>.instance.GetLanguageData("system_576"), reached.item.progressLabel.text);
+			reached.OnClickSelectAchievementsReward();
 			RunUntil(() => tpm.transitMode == TransitMode.Tutorial_BeginnerAchievement);
 			GameStart.Run(60);
 			Assert.True(dialog.receiveButton.activeInHierarchy);
@@ -60,9 +62,11 @@ public class AchievementsScreenTests
 			tpm.OnClickBeginnerAchievementCancel();
 			GameStart.Run(60);
 
-			// Achievement 2, not reached: the close button alone.
-			Row<InfiniteScrollAchievementsRewardListItem>(apm.dataPageListNotAchieved.achievementsRewardList,
-				r => r.achievementsReward != null && r.achievementsReward.achievementsData.id == 2).OnClickSelectAchievementsReward();
+			// Achievement 2, not reached: no progress, the close button alone.
+			InfiniteScrollAchievementsRewardListItem notReached = Row<InfiniteScrollAchievementsRewardListItem>(apm.dataPageListNotAchieved.achievementsRewardList,
+				r => r.achievementsReward != null && r.achievementsReward.achievementsData.id == 2);
+			Assert.Equal("0%", notReached.item.progressLabel.text);
+			notReached.OnClickSelectAchievementsReward();
 			RunUntil(() => tpm.transitMode == TransitMode.Tutorial_BeginnerAchievement);
 			GameStart.Run(60);
 			Assert.True(dialog.ButtonOneParent.activeSelf);
