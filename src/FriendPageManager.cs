@@ -24,10 +24,14 @@ public class FriendPageManager : ManagerPageBase
 			yield return null;
 		}
 		cm.ConnectClose();
-		cm.SceneFadeOut(() =>
+		// 一覧の行はフレンド一覧 (フレンド・送った申請・届いた申請) から作るので、取ってから開く
+		ed.nm.FriendList((CommonData res) =>
 		{
-			TransitPage(CheckStartTransitMode(TransitMode.Friend_Top, ed.transitParam));
-			isReady = true;
+			cm.SceneFadeOut(() =>
+			{
+				TransitPage(CheckStartTransitMode(TransitMode.Friend_Top, ed.transitParam));
+				isReady = true;
+			});
 		});
 	}
 

@@ -587,9 +587,9 @@ namespace GameServer
 
 		JObject AddFriendRequest()
 		{
-			// A new id: past every player the stand-in knows.
+			// A new id: past every player the stand-in knows; the requester has just been on (its last access is now).
 			uint id = new[] { "friend_list", "request_list", "accept_list", "others" }.SelectMany(l => P(l).Properties()).Select(p => uint.Parse(p.Name)).Append(999u).Max() + 1;
-			P("accept_list")[id.ToString()] = new JObject { ["player_id"] = id, ["player_name"] = "Player " + id, ["player_rank"] = 1, ["chara_id"] = 1001, ["chara_level"] = 1 };
+			P("accept_list")[id.ToString()] = new JObject { ["player_id"] = id, ["player_name"] = "Player " + id, ["player_rank"] = 1, ["chara_id"] = 1001, ["chara_level"] = 1, ["last_access_date"] = DateTime.Now };
 			return new JObject();
 		}
 
