@@ -277,6 +277,8 @@ public partial class NetworkManager : SingleObject<NetworkManager>
             case StatusCode.OK:
                 return true;
             case StatusCode.ExceedCharaTeamMissionCostLimit:
+                // The team stays as it is: the connecting display of its upload closes before the dialog.
+                SingleObject<CommonManager>.instance.ConnectClose();
                 // A deck index above 0 is passed to the dialog as an extra argument. For 0 or
                 // below, the dialog opens without an index.
                 int teamCostOverDeckIndex = SingleObject<ExternalData>.instance.GetTeamCostOverDeckIndex();

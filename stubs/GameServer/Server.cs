@@ -18,7 +18,8 @@ namespace GameServer
 		// Status codes as the client's StatusCode enum numbers them.
 		const int OK = 200, BadRequest = 400, Conflict = 409, NotOpenGasha = 461, NotOpenJewelShopItem = 462,
 			NotOpenRtpvp = 464, ClosedGasha = 471, ClosedJewelShopItem = 472, ClosedRtpvp = 474, NoDataPlayerId = 480,
-			AlreadyFriendRequest = 481, FullMyFriendList = 482, AlreadyFriend = 486, ExceedPurchaseLimit = 488;
+			AlreadyFriendRequest = 481, FullMyFriendList = 482, AlreadyFriend = 486, ExceedPurchaseLimit = 488,
+			ExceedCharaTeamMissionCostLimit = 490;
 
 		class Error : Exception
 		{
@@ -714,9 +715,22 @@ namespace GameServer
 				{
 					if (P("u_chara")[(string)member.Value] == null) { throw new Error(BadRequest, "no chara " + member.Value); }
 				}
+				// A quest team's units' costs (the client's unit master) stay within the player's rank's team cost.
+				if (_list != "u_chara_team_mission") { continue; }
+				int cost = team.Properties().Where(p => p.Name.StartsWith("member") && (ulong)p.Value != 0).Sum(p => (int)UnitMaster((uint)P("u_chara")[(string)p.Value]["chara_id"])["cost"]);
+				if (cost > TeamCost((uint)Status()["player_rank"])) { throw new Error(ExceedCharaTeamMissionCostLimit, "team cost " + cost); }
 			}
 			player[_list] = teams;
 			return new JObject();
+		}
+
+		// The team cost of a rank, as the client's player settings (PlayerDataBin/playerParam) give it: its range's
+		// baseValue plus rate * (steps into the range)^exponent, rounded down.
+		static int TeamCost(uint _rank)
+		{
+			JObject range = ((JArray)Asset("PlayerDataBin/playerParam")["rankRanges"]).Children<JObject>().First(r => _rank <= (uint)r["endRank"]);
+			JObject param = (JObject)range["costParam"];
+			return (int)param["baseValue"] + (int)Math.Floor((float)param["rate"] * Math.Pow(_rank - (int)range["startRank"], (float?)param["exponent"] ?? 1f));
 		}
 
 		JObject Season()
