@@ -1,0 +1,73 @@
+using System.Collections.Generic;
+using System.Linq;
+using Net;
+using UnityEngine;
+using Xunit;
+using static Frames;
+
+// The unit menu's job from the program's start: its rows, and the team row's team setting (whose
+// scene's manager is not here, so the test edits the team as its page would) left back to the menu:
+// the server refuses the team while it is over its cost, and takes it once it is not.
+public class UnitMenuScreenTests
+{
+	[Fact]
+	public void TheMenusTeamRowsTeamOverItsCostIsKeptThereAndOnceWithinItIsUploadedOnTheWayBack()
+	{
+		EngineHost.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			NetworkManager nm = SingleObject<NetworkManager>.instance;
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			SceneManager sm = SingleObject<SceneManager>.instance;
+			CommonManager cm = SingleObject<CommonManager>.instance;
+			// Past the tutorial, with units 1002-1005 added (chara_no 2-5) as the debug page adds them.
+			Call(cb => nm.ModTutorial(ExternalData.TutorialEndProgress, cb));
+			SingleObject<TutorialManager>.instance.tutorialState = TutorialManager.TutorialState.None;
+			Dictionary<string, EventInfoData> units = new Dictionary<string, EventInfoData>();
+			for (uint i = 1; i <= 4; i++) { units.Add(i.ToString(), new EventInfoData(i, 1, (uint)GameConfig.PresentItemType.Charactor) { chara_id = 1001 + i, chara_level = 1 }); }
+			Call(cb => nm.AddChara(units, cb));
+
+			// The footer's unit button: the menu's rows in their order, each with its text.
+			sm.LoadScene(SceneList.SceneUnitMenu, TransitMode.UnitMenu_Top);
+			UnitMenuPageManager umpm = null;
+			RunUntil(() => (umpm = Object.FindObjectOfType<UnitMenuPageManager>()) != null && umpm.isReady);
+			RunUntil(() => UICamera.FirstEnabled() != null);
+			InfiniteScrollUnitMenuListItem[] rows = umpm.dataPageUnitMenu.list.GetComponentsInChildren<InfiniteScrollUnitMenuListItem>(true);
+			Assert.Equal(new[] { "common_name_10", "common_name_11", "common_name_13", "common_name_539", "common_name_14", "common_name_15", "system_771" }.Select(ed.GetLanguageData),
+				rows.Select(r => r.label.text));
+
+			// The team row leads to the team setting.
+			Assert.True(NGUIHost.Tap(rows[0].gameObject));
+			RunUntil(() => sm.nowScene.scene == SceneList.SceneLocation.ToString());
+			GameStart.Run(60);
+
+			// Units 2-5 put into the main team's slots: cost 35, over the rank's 30. On the back (the scene's fade
+			// sprite clear) the server refuses the team: a dialog, the team setting stays, the team is still unsent.
+			CharaTeamMissionData team = ed.userInfo.playerData.u_chara_team_mission["1"];
+			team.member2_chara_no = 2; team.member3_chara_no = 3; team.member4_chara_no = 4; team.member5_chara_no = 5;
+			cm.systemFadeSprite.color = Color.clear;
+			sm.BackAction();
+			GameStart.Run(120);
+			Assert.Equal(SceneList.SceneLocation.ToString(), sm.nowScene.scene);
+			Assert.Equal(TransitMode.Common_ConfirmDialogWindow, cm.pageManager.transitMode);
+			Assert.True(ed.ModifiedCharaTeamMissionData());
+			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageConfirmDialogWindow.window.buttons[0].gameObject));
+			GameStart.Run(60);
+
+			// Unit 5 taken out (cost 26): the back reaches the menu, and the server holds the team.
+			team.member5_chara_no = 0;
+			sm.BackAction();
+			RunUntil(() => sm.nowScene.scene == SceneList.SceneUnitMenu.ToString() && umpm.transitMode == TransitMode.UnitMenu_Top);
+			Assert.False(ed.ModifiedCharaTeamMissionData());
+			Call(cb => nm.Player(cb));
+			team = ed.userInfo.playerData.u_chara_team_mission["1"];
+			Assert.Equal(new ulong[] { 1, 2, 3, 4, 0 }, new[] { team.member1_chara_no, team.member2_chara_no, team.member3_chara_no, team.member4_chara_no, team.member5_chara_no });
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
+}
