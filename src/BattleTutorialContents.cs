@@ -44,16 +44,16 @@ public static class BattleTutorialContents
 
 		events.Clear();
 		// 1: 攻撃の仕方
-		Add(BattleTutorialManager.CheckPoint.TurnChangeEnd, HelpMessageType._1_0, BattleTutorialManager.FocusType.Target, BattleTutorialManager.CursorType.ToTarget, BattleTutorialManager.ControlMask.Attack);
+		Add(BattleTutorialManager.CheckPoint.TurnChangeEnd, HelpMessageType._1_0, BattleTutorialManager.FocusType.Target, BattleTutorialManager.CursorType.ToTarget, BattleTutorialManager.ControlMask.Attack | BattleTutorialManager.ControlMask.FieldTouch);
 		Add(BattleTutorialManager.CheckPoint.ActionEnd, HelpMessageType._1_1, BattleTutorialManager.FocusType.HpBar, BattleTutorialManager.CursorType.None, BattleTutorialManager.ControlMask.None);
-		Add(BattleTutorialManager.CheckPoint.TurnChangeEnd, HelpMessageType._1_2, BattleTutorialManager.FocusType.IconAttribute, BattleTutorialManager.CursorType.ToTarget, BattleTutorialManager.ControlMask.Attack);
-		Add(BattleTutorialManager.CheckPoint.TurnChangeEnd, HelpMessageType._1_3, BattleTutorialManager.FocusType.None, BattleTutorialManager.CursorType.ToFriend, BattleTutorialManager.ControlMask.Attack);
+		Add(BattleTutorialManager.CheckPoint.TurnChangeEnd, HelpMessageType._1_2, BattleTutorialManager.FocusType.IconAttribute, BattleTutorialManager.CursorType.ToTarget, BattleTutorialManager.ControlMask.Attack | BattleTutorialManager.ControlMask.FieldTouch);
+		Add(BattleTutorialManager.CheckPoint.TurnChangeEnd, HelpMessageType._1_3, BattleTutorialManager.FocusType.None, BattleTutorialManager.CursorType.ToFriend, BattleTutorialManager.ControlMask.Attack | BattleTutorialManager.ControlMask.FieldTouch);
 		Add(BattleTutorialManager.CheckPoint.EnemyWaveEnd, HelpMessageType._1_4, BattleTutorialManager.FocusType.CurrentIcon, BattleTutorialManager.CursorType.IconTouch, BattleTutorialManager.ControlMask.SkillChange | BattleTutorialManager.ControlMask.ChakraMax);
-		Add(BattleTutorialManager.CheckPoint.ChangeSkill, HelpMessageType._1_5, BattleTutorialManager.FocusType.None, BattleTutorialManager.CursorType.ToSkill, BattleTutorialManager.ControlMask.Attack);
+		Add(BattleTutorialManager.CheckPoint.ChangeSkill, HelpMessageType._1_5, BattleTutorialManager.FocusType.None, BattleTutorialManager.CursorType.ToSkill, BattleTutorialManager.ControlMask.Attack | BattleTutorialManager.ControlMask.FieldTouch);
 		// 2: 入れ替えと属性
 		Add(BattleTutorialManager.CheckPoint.NextFloorStart, HelpMessageType._2_0, BattleTutorialManager.FocusType.Attribute, BattleTutorialManager.CursorType.None, BattleTutorialManager.ControlMask.None);
 		Add(BattleTutorialManager.CheckPoint.TurnChangeEnd, HelpMessageType._2_1, BattleTutorialManager.FocusType.CurrentIcon, BattleTutorialManager.CursorType.IconSlide, BattleTutorialManager.ControlMask.BuddyChange);
-		Add(BattleTutorialManager.CheckPoint.ChangeBuddy, HelpMessageType._2_2, BattleTutorialManager.FocusType.Target, BattleTutorialManager.CursorType.ToTarget, BattleTutorialManager.ControlMask.Attack);
+		Add(BattleTutorialManager.CheckPoint.ChangeBuddy, HelpMessageType._2_2, BattleTutorialManager.FocusType.Target, BattleTutorialManager.CursorType.ToTarget, BattleTutorialManager.ControlMask.Attack | BattleTutorialManager.ControlMask.FieldTouch);
 		Add(BattleTutorialManager.CheckPoint.EnemyWaveBossEnd, HelpMessageType._2_3, BattleTutorialManager.FocusType.None, BattleTutorialManager.CursorType.None, BattleTutorialManager.ControlMask.All);
 	}
 

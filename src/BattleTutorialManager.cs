@@ -89,10 +89,12 @@ public class BattleTutorialManager : SingleObject<BattleTutorialManager>
 
 	public void CheckPointPass(CheckPoint point)
 	{
-		if(!isTutorial || current != null) { return; }
+		if(!isTutorial || isTutorialUpdate()) { return; }
 		var events = BattleTutorialContents.events;
 		if(events.Count <= eventIndex || events[eventIndex].checkPoint != point) { return; }
 
+		// 操作を案内していた手順は、次の手順のチェックポイントで閉じる
+		ViewClose();
 		current = events[eventIndex++];
 		ctrlMask = current.mask;
 		GameManager.instance.TutorialOpen(current);

@@ -58,6 +58,8 @@ public class CharacterEnemy : CharacterUnit, IAIPatternChara {
 	public override void WaveTurn() {
 		SetAITurn(pattern.GetFirstTurn());
 		acted = false;
+		// 出てきたターンに攻撃されても受けられるよう、パッシブを計算しておく
+		UpdatePassiveStatus();
 	}
 
 	public override bool IsAITurn() { return isAlive && _Turn <= 0; }

@@ -18,12 +18,13 @@ public class BattleTests
 	// Boots, puts the player's unit in the quest team, starts the mission on the server and loads the
 	// battle as the mission page does. The scene's three unit frames (GameReferenceContainer.unitFrameParents,
 	// one per buddy) are not written, so the test supplies them before the start-up load hangs the units on them.
-	static GameManager StartBattle(uint _missionId, ulong _helperId)
+	// A new player (_tutorial) keeps the server's tutorial progress, so the battle plays its tutorial.
+	static GameManager StartBattle(uint _missionId, ulong _helperId, bool _tutorial = false)
 	{
 		GameStart.Boot(600);
 		NetworkManager nm = SingleObject<NetworkManager>.instance;
 		ExternalData ed = SingleObject<ExternalData>.instance;
-		Call(cb => nm.ModTutorial(ExternalData.TutorialEndProgress, cb));
+		if (!_tutorial) { Call(cb => nm.ModTutorial(ExternalData.TutorialEndProgress, cb)); }
 		ed.userInfo.playerData.u_chara_team_mission = new Dictionary<string, CharaTeamMissionData>
 		{
 			{ "1", new CharaTeamMissionData { team_no = 1, main_team_flag = 1, member1_chara_no = 1 } },
@@ -209,6 +210,52 @@ public class BattleTests
 			RunUntil(() => UnityEngine.Object.FindObjectOfType<HomeManager>() != null && GameManager.instance == null);
 			Assert.False(ed.IsMissionClear(100002u));
 			Assert.False(BattleInterruptedData.Load().useInterruption);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
+
+	// A new player's first battle plays the battle tutorial: the first step shows its help and lets only
+	// an attack on the target through (a move away from it is refused); the attack on the first turn
+	// opens the next step, which halts the battle until a tap, and the next turn opens the step after it.
+	[Fact]
+	public void NewPlayersFirstBattleStepsThroughTheTutorialAtItsCheckPoints()
+	{
+		EngineHost.Reset();
+		try
+		{
+			GameManager gm = StartBattle(100001u, 2, true);
+			BattleHelpMessage help = gm.container.helpMessage;
+			UILabel text = help.GetComponentInChildren<UILabel>(true);
+			BattleTutorialManager btm = SingleObject<BattleTutorialManager>.instance;
+			Assert.Equal("敵ユニットの近くへ自分のユニットをドラッグして攻撃しよう！", text.text);
+			CharacterUnit me = Units(false).First();
+			CharacterUnit enemy = Units(true).Single();
+			Vector2 start = me.viewPosition;
+			int hp = enemy.hp;
+
+			Drag(gm, AwayFrom(me, enemy));
+			GameStart.Run(60);
+			Assert.Equal(GameManager.Phase.Touch, gm.GetPhase);
+			Assert.Equal(start, me.viewPosition);
+
+			Drag(gm, NextTo(me, enemy));
+			RunUntil(() => btm.isTutorialUpdate());
+			Assert.True(enemy.hp < hp);
+			Assert.Equal("攻撃すると敵のHPが減ります。HPが0になると倒せます。", text.text);
+			GameManager.Phase halted = gm.GetPhase;
+			GameStart.Run(120);
+			Assert.Equal(halted, gm.GetPhase);
+
+			Input.SetMouseButton(0, true);
+			GameStart.Run(1);
+			Input.SetMouseButton(0, false);
+			RunUntil(() => gm.GetPhase == GameManager.Phase.Touch);
+			Assert.Equal(2, gm.getTurn);
+			Assert.Equal("属性には相性があります。有利な属性の敵を狙おう！", text.text);
 		}
 		finally
 		{
