@@ -995,6 +995,7 @@ public class SceneManager : SingleObject<SceneManager> {
 				// This throws if nowScene was never cached, because GetSceneCache returns null for
 				// a missing key.
 				nowManager.TransitPage(_nextTransit);
+				if (SystemTextManager.isInstance) { stm.stpm.OpenHeader(); }
 
 				nowScene = ed.transitParam;
 				SmartBeat.SmartBeatBehaviour.instance.SetExtraDataTransitId();
@@ -1203,6 +1204,7 @@ public class SceneManager : SingleObject<SceneManager> {
 					}
 					InputManager.getInstance.SetVR(_mpb.mainCamera.GetComponent<VirtualResolution>());
 				}
+				if (SystemTextManager.isInstance) { stm.stpm.OpenHeader(); }
 				
 				isMoveNext = false;
 				_callback();

@@ -36,6 +36,10 @@ public class UnitMenuScreenTests
 			InfiniteScrollUnitMenuListItem[] rows = umpm.dataPageUnitMenu.list.GetComponentsInChildren<InfiniteScrollUnitMenuListItem>(true);
 			Assert.Equal(new[] { "common_name_10", "common_name_11", "common_name_13", "common_name_539", "common_name_14", "common_name_15", "system_771" }.Select(ed.GetLanguageData),
 				rows.Select(r => r.label.text));
+			// The header over the screen shows the menu's title.
+			SystemTextPageManager stpm = SingleObject<SystemTextManager>.instance.stpm;
+			Assert.True(stpm.pageHeader.isOn);
+			Assert.Equal("ユニット", stpm.labelContents.sceneLabel.text);
 
 			// The team row leads to the team setting.
 			Assert.True(NGUIHost.Tap(rows[0].gameObject));
@@ -60,6 +64,7 @@ public class UnitMenuScreenTests
 			sm.BackAction();
 			RunUntil(() => sm.nowScene.scene == SceneList.SceneUnitMenu.ToString() && umpm.transitMode == TransitMode.UnitMenu_Top);
 			Assert.False(ed.ModifiedCharaTeamMissionData());
+			Assert.Equal("ユニット", stpm.labelContents.sceneLabel.text);
 			Call(cb => nm.Player(cb));
 			team = ed.userInfo.playerData.u_chara_team_mission["1"];
 			Assert.Equal(new ulong[] { 1, 2, 3, 4, 0 }, new[] { team.member1_chara_no, team.member2_chara_no, team.member3_chara_no, team.member4_chara_no, team.member5_chara_no });
