@@ -1839,6 +1839,8 @@ public partial class CommonManager : SingleObject<CommonManager>
 			case ConfirmDialogType.ShopFriendListLimit :
 				pageManager.pageConfirmDialogWindow.Open( string.Empty , ed.GetLanguageData("system_261"), ed.GetLanguageData("common_name_372"), _callback, false, CommonButtonSetting.ButtonType.orange );
 				break;
+            case ConfirmDialogType.TeamCostOverLocationClose:
+            case ConfirmDialogType.Team_Mission_Cost:
             case ConfirmDialogType.TeamCostOver:
                 string message = ed.GetLanguageData("system_462");
                 // The limit is added only when at least one value is given; the [ff0000]...[-]

@@ -43,7 +43,8 @@ public class UnitMenuScreenTests
 			GameStart.Run(60);
 
 			// Units 2-5 put into the main team's slots: cost 35, over the rank's 30. On the back (the scene's fade
-			// sprite clear) the server refuses the team: a dialog, the team setting stays, the team is still unsent.
+			// sprite clear) the server refuses the team: the team cost dialog naming team 1, the team setting stays,
+			// the team is still unsent.
 			CharaTeamMissionData team = ed.userInfo.playerData.u_chara_team_mission["1"];
 			team.member2_chara_no = 2; team.member3_chara_no = 3; team.member4_chara_no = 4; team.member5_chara_no = 5;
 			cm.systemFadeSprite.color = Color.clear;
@@ -51,8 +52,11 @@ public class UnitMenuScreenTests
 			GameStart.Run(120);
 			Assert.Equal(SceneList.SceneLocation.ToString(), sm.nowScene.scene);
 			Assert.Equal(TransitMode.Common_ConfirmDialogWindow, cm.pageManager.transitMode);
+			CommonDialogBase window = cm.pageManager.dataPageConfirmDialogWindow.window;
+			Assert.Equal("チームコスト超過", window.headerLabel.text);
+			Assert.Equal("選択しているユニットたちのCostが、選択チームの最大Costを超えています。\n(#チーム [ff0000]1[-])", window.bodyLabel.text);
 			Assert.True(ed.ModifiedCharaTeamMissionData());
-			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageConfirmDialogWindow.window.buttons[0].gameObject));
+			Assert.True(NGUIHost.Tap(window.buttons[0].gameObject));
 			GameStart.Run(60);
 
 			// Unit 5 taken out (cost 26): the back reaches the menu, and the server holds the team.
