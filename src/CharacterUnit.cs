@@ -3358,7 +3358,7 @@ public class CharacterUnit : CharacterBase, MarkerManager.IMarkerPoint, ICalcula
 				SingleObject<ExternalData>.instance.damageFrom = -value;
 			}
 		}
-		hp += value;
+		hp = Mathf.Min(hp + value, maxHp);
 		if(isPlayer) {
 			//hpがバグるとチュートリアルができない。応急処置。
 			if(btm.isTutorial) hp = Mathf.Max(hp, 1);
