@@ -101,14 +101,14 @@ public class BattlePageManager : ManagerPageBase
 	private void ExitBattle(bool _isResult = true)
 	{
 		ed.isBattleCharaDetail = false;
-		if (ed.battleMode == GameConfig.BattleMode.Normal)
+		if (ed.battleMode == GameConfig.BattleMode.Normal || ed.battleMode == GameConfig.BattleMode.Tower)
 		{
 			// 終わったバトルを次のバトルが中断データとして再開しないように消す (リーグ戦の開始と同じ書き方)
 			Net.BattleInterruptedData interruptedData = Net.BattleInterruptedData.Load();
 			interruptedData.useInterruption = false;
 			interruptedData.startUnits = new Net.CharaData[0];
 			interruptedData.Save();
-			if (!_isResult)
+			if (!_isResult && ed.battleMode == GameConfig.BattleMode.Normal)
 			{
 				sm.LoadScene(SceneList.SceneHome, TransitMode.Home_Home);
 				return;

@@ -125,7 +125,7 @@ public class BattleResultPageManager : ManagerPageBase
 
 	/// <summary>
 	/// 画面のタップ: 数え上げの途中なら最後まで飛ばし、終わっていれば次のページ
-	/// (報酬 → 初めて会ったユニット → 助っ人の報酬、無いページは飛ばす)、最後はホームへ
+	/// (報酬 → 初めて会ったユニット → 助っ人の報酬、無いページは飛ばす)、最後はホーム(修練場のバトルなら修練場)へ
 	/// </summary>
 	public void OnClickNext()
 	{
@@ -146,6 +146,12 @@ public class BattleResultPageManager : ManagerPageBase
 		else if (transitMode != TransitMode.BattleResult_GuestReward && result.getFriendPoint != 0)
 		{
 			OpenPage(TransitMode.BattleResult_GuestReward);
+		}
+		else if (ed.battleMode == GameConfig.BattleMode.Tower)
+		{
+			// 修練場のバトルは修練場の画面へ戻る
+			isReady = false;
+			sm.LoadScene(SceneList.SceneTower, ed.towerReturnTransitMode == TowerReturnTransitMode.BrigadeTeamTop ? TransitMode.Tower_BrigadeTeamTop : TransitMode.Tower_Top);
 		}
 		else
 		{

@@ -448,6 +448,9 @@ public partial class ExternalData : SingleObject<ExternalData>
 
 	private TowerReturnTransitMode _towerReturnTransitMode;
 
+	/// <summary>修練場のバトルから戻った時に開く画面(修練場の画面がバトルの前に決める)</summary>
+	public TowerReturnTransitMode towerReturnTransitMode { get { return _towerReturnTransitMode; } set { _towerReturnTransitMode = value; } }
+
 	public bool isDefeatTowerTeam;
 
 	/// <summary>

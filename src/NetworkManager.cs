@@ -1345,6 +1345,7 @@ public partial class NetworkManager : SingleObject<NetworkManager>
         public uint get_friend_point;       // 助っ人の報酬(フレンドポイント)
         public Dictionary<string, MissionData> u_mission;                           // クリアしたミッション
         public Dictionary<string, Dictionary<string, MissionSubData>> u_mission_sub; // 達成したサブミッション
+        public Dictionary<string, SRoadData> u_sroad;                               // 修練場で踏破した階層
     }
 
     public void StartSolo(uint _mission_id, ushort[] _item_id_list, ulong _support_player_id, uint _support_chara_id, uint _support_chara_level, uint _support_skill_level, uint _support_ability_count, uint _support_luck, uint _continue_count, Action<CommonData> _callback)
@@ -1384,6 +1385,11 @@ public partial class NetworkManager : SingleObject<NetworkManager>
         {
             if (player.u_mission_sub == null) { player.u_mission_sub = new Dictionary<string, Dictionary<string, MissionSubData>>(); }
             foreach (KeyValuePair<string, Dictionary<string, MissionSubData>> pair in _res.u_mission_sub) { player.u_mission_sub[pair.Key] = pair.Value; }
+        }
+        if (_res.u_sroad != null && player != null)
+        {
+            if (player.u_sroad == null) { player.u_sroad = new Dictionary<string, SRoadData>(); }
+            foreach (KeyValuePair<string, SRoadData> pair in _res.u_sroad) { player.u_sroad[pair.Key] = pair.Value; }
         }
         ed.missionResultData = new ExternalData.MissionResultData
         {

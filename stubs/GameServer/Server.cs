@@ -597,8 +597,8 @@ namespace GameServer
 		// ---- solo missions, from the client's master files (Assets/Resources) ----
 
 		const uint ExpPerEnemyLevel = 10, SupportFriendPoint = 10;
-		// Numbers as the client's enums give them: a map item holding coins (DropItemInfo.ItemType.Coin), a turn-count sub-mission.
-		const int CoinItem = 1, TurnCountSubMission = 1;
+		// Numbers as the client's enums give them: a map item holding coins (DropItemInfo.ItemType.Coin), a turn-count sub-mission, the tower's stage category (StageCategory.SRoad).
+		const int CoinItem = 1, TurnCountSubMission = 1, SRoadStageCategory = 5;
 		JObject soloMission;
 		JArray soloDrops;
 		bool soloSupport;
@@ -698,11 +698,22 @@ namespace GameServer
 			cleared["clear_count"] = (uint)cleared["clear_count"] + 1;
 			P("u_mission")[missionId.ToString()] = cleared;
 			((JObject)player["u_mission_sub"])[missionId.ToString()] = subs;
+			// A tower stage's mission (category SRoad in the client's stage list) records each of its floors (maps) as cleared.
+			JObject sroad = new JObject();
+			bool tower = ((JArray)Asset("stagedatabin/stageinfo")?["stages"] ?? new JArray()).SelectMany(s => ((JArray)s["stageList"]).Children<JObject>())
+				.Any(s => (int)s["category"] == SRoadStageCategory && ((JArray)s["missionList"]).Values<uint>().Contains(missionId));
+			foreach (uint mapId in tower ? ((JArray)mission["mapList"]).Values<uint>() : Enumerable.Empty<uint>())
+			{
+				sroad[missionId + "_" + mapId] = new JObject { ["sroad_id"] = missionId, ["map_id"] = mapId, ["clear_flag"] = 1 };
+			}
+			JObject records = (JObject)player["u_sroad"] ?? (JObject)(player["u_sroad"] = new JObject());
+			foreach (JProperty record in sroad.Properties()) { records[record.Name] = record.Value.DeepClone(); }
 
 			return new JObject
 			{
 				["item_save_info"] = EndSave(save), ["get_exp"] = exp, ["get_coin"] = coin, ["get_friend_point"] = friendPoint,
 				["u_mission"] = new JObject { [missionId.ToString()] = cleared }, ["u_mission_sub"] = new JObject { [missionId.ToString()] = subs },
+				["u_sroad"] = sroad,
 			};
 		}
 

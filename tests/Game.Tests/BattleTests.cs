@@ -19,7 +19,8 @@ public class BattleTests
 	// battle as the mission page does. The scene's three unit frames (GameReferenceContainer.unitFrameParents,
 	// one per buddy) are not written, so the test supplies them before the start-up load hangs the units on them.
 	// A new player (_tutorial) keeps the server's tutorial progress, so the battle plays its tutorial.
-	static GameManager StartBattle(uint _missionId, ulong _helperId, bool _tutorial = false)
+	// A tower floor (_tower) is started as the tower page does, with the tower's nine frames and three team roots.
+	static GameManager StartBattle(uint _missionId, ulong _helperId, bool _tutorial = false, bool _tower = false)
 	{
 		GameStart.Boot(600);
 		NetworkManager nm = SingleObject<NetworkManager>.instance;
@@ -35,6 +36,23 @@ public class BattleTests
 		uint stamina = ed.getStamina;
 		ed.missionId = _missionId;
 		ed.battleMode = GameConfig.BattleMode.Normal;
+		if (_tower)
+		{
+			// The tower page: units 1001-1003 (chara_no 1-3, the last two added as the debug page adds them)
+			// as the fronts of the first team's three buddies, the open tower's floor chosen, from the team's page.
+			SingleObject<TutorialManager>.instance.tutorialState = TutorialManager.TutorialState.None;
+			Call(cb => nm.AddChara(new Dictionary<string, EventInfoData> {
+				{ "1", new EventInfoData { chara_id = 1002, num = 1 } },
+				{ "2", new EventInfoData { chara_id = 1003, num = 1 } } }, cb));
+			for (int i = 0; i < 3; i++) { ed.userInfo.towerTeams[i].teamNo = (uint)(i + 1); }
+			ed.userInfo.towerTeams[0].member1CharaNo = 1;
+			ed.userInfo.towerTeams[0].member3CharaNo = 2;
+			ed.userInfo.towerTeams[0].member5CharaNo = 3;
+			Assert.True(ed.SetTowerMissionData());
+			Assert.Equal(_missionId, ed.missionId);
+			ed.battleMode = GameConfig.BattleMode.Tower;
+			ed.towerReturnTransitMode = TowerReturnTransitMode.BrigadeTeamTop;
+		}
 		ed.subMissionAchievementInfo = new ExternalData.SubMissionAchievementInfo(ed.GetMissionInfo(_missionId).subMission);
 		Call(cb => nm.StartSolo(ed.missionId, new ushort[0], _helperId, 0, 0, 0, 0, 0, 0, cb));
 		Assert.Equal(stamina - (uint)ed.GetMissionInfo(_missionId).stamina, ed.getStamina);
@@ -42,7 +60,9 @@ public class BattleTests
 		SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneBattle, TransitMode.Battle_Main);
 		GameManager gm = null;
 		RunUntil(() => (gm = GameManager.instance) != null && gm.container != null);
-		gm.container.unitFrameParents = Enumerable.Range(0, 3).Select(i => new GameObject("UnitFrameParent" + i).transform).ToArray();
+		// The tower's three teams of three buddies hang on nine frames under the teams' three roots.
+		gm.container.unitFrameParents = Enumerable.Range(0, _tower ? 9 : 3).Select(i => new GameObject("UnitFrameParent" + i).transform).ToArray();
+		if (_tower) { gm.container.unitFrameRoots = Enumerable.Range(0, 3).Select(i => new GameObject("UnitFrameRoot" + i).transform).ToArray(); }
 		RunUntil(() => gm.GetPhase == GameManager.Phase.Touch);
 		return gm;
 	}
@@ -68,13 +88,20 @@ public class BattleTests
 		{
 			if (_gm.GetPhase == GameManager.Phase.Touch)
 			{
-				CharacterUnit me = Units(false).First();
+				CharacterUnit me = Acting(_gm);
 				CharacterUnit enemy = Units(true).OrderBy(u => (u.viewPosition - me.viewPosition).sqrMagnitude).FirstOrDefault();
 				if (enemy != null) { Drag(_gm, _aim(me, enemy)); }
 			}
 			GameStart.Run(1);
 		}
 		Assert.True(_done());
+	}
+
+	// The front unit of the buddy whose turn it is (the one a drag moves).
+	static CharacterUnit Acting(GameManager _gm)
+	{
+		object process = typeof(GameManager).GetField("process", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_gm);
+		return ((GameManager.BuddyUnit)process.GetType().GetProperty("selectBuddy").GetValue(process)).front;
 	}
 
 	// Next to the enemy (kept inside the field's touch area), on the side farthest from the front unit.
@@ -210,6 +237,52 @@ public class BattleTests
 			RunUntil(() => UnityEngine.Object.FindObjectOfType<HomeManager>() != null && GameManager.instance == null);
 			Assert.False(ed.IsMissionClear(100002u));
 			Assert.False(BattleInterruptedData.Load().useInterruption);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
+
+	// A tower floor from the tower page: the first team's three buddies take turns against the floor's boss
+	// until it falls; the clear is reported (ResultSolo) and the server records the floor, the result page
+	// shows the floor's rewards and its last tap returns to the tower's page the tower page chose.
+	[Fact]
+	public void TowerFloorIsClearedThroughTouchesAndReturnsToTheTower()
+	{
+		EngineHost.Reset();
+		try
+		{
+			GameManager gm = StartBattle(100002u, 0, false, true);
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			Assert.Equal(0, ed.GetSRoadProgressMax(100002u));
+			CharacterUnit boss = Units(true).Single();
+			PlayTurns(gm, () => gm.GetPhase == GameManager.Phase.GameClear, NextTo);
+			Assert.False(boss.isAlive);
+			// Each of the three buddies had its turn; their field skill's heals on touching each other kept the
+			// team's shared HP within its maximum.
+			Assert.True(gm.getTurn > 3);
+			Assert.All(Units(false), u => Assert.InRange(u.hp, 1, u.maxHp));
+
+			GameStart.Run(300);
+			Input.SetMouseButton(0, true);
+			GameStart.Run(2);
+			Input.SetMouseButton(0, false);
+			BattleResultPageManager result = null;
+			RunUntil(() => (result = UnityEngine.Object.FindObjectOfType<BattleResultPageManager>()) != null && result.isReady);
+			// The floor's rewards (10 exp for the boss's level 2) and the floor recorded as cleared.
+			Assert.Equal(20u, ed.missionResultData.getExp);
+			Assert.True(ed.IsMissionClear(100002u));
+			Assert.Equal(1, ed.GetSRoadProgressMax(100002u));
+			Assert.True(ed.isGetSelectedTowerCompleteRewards);
+			Assert.False(BattleInterruptedData.Load().useInterruption);
+
+			RunUntil(() => result.dataPageMainReward.expLabel.text == "20");
+			result.OnClickNext();
+			SceneManager sm = SingleObject<SceneManager>.instance;
+			RunUntil(() => sm.nowScene.scene == SceneList.SceneTower.ToString() && !sm.isTransiting);
+			Assert.Equal((uint)TransitMode.Tower_BrigadeTeamTop, sm.nowScene.to);
 		}
 		finally
 		{
