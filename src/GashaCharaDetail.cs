@@ -21,7 +21,10 @@ public class GashaCharaDetail : LanguageUtil
 		rareSprite.spriteName = string.Format("icon_rare_{0}", _unit.rare);
 
 		cardTexture.enabled = false;
-		StartCoroutine(ed.abrm.LoadUnitCardTextureCoroutine(_unit.cardImageId, (tex) => {
+		// 一覧の項目は作った後で閉じているページの下へ移されて止まるので、読み込みは常駐のコルーチンで行い、
+		// 読み終わる前にページが消えていれば何もしない
+		GlobalCoroutine.Go(ed.abrm.LoadUnitCardTextureCoroutine(_unit.cardImageId, (tex) => {
+			if (this == null) return;
 			cardTexture.mainTexture = tex;
 			cardTexture.material = ResourceManager.CreateMaterial(tex);
 			cardTexture.MakePixelPerfect();

@@ -6,7 +6,8 @@ using Xunit;
 using static Frames;
 
 // Issue 8: the summon screen, from the program's start to the results of one summon and a ten-draw
-// (issue 25: and of a ticket summon, which draws as many as its button says).
+// (issue 25: and of a ticket summon, which draws as many as its button says); a summon's line-up
+// pages and rates page, and the friend summon.
 public class SummonScreenTests
 {
 	static bool OnScene(SceneList _scene)
@@ -116,4 +117,62 @@ public class SummonScreenTests
 		}
 	}
 
+	[Fact]
+	public void RareSummonShowsItsLineUpAndRatesAndTheFriendSummonPaysFriendPoints()
+	{
+		EngineHost.Reset();
+		try
+		{
+			GameStart.Boot(600);
+			NetworkManager nm = SingleObject<NetworkManager>.instance;
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			Call(cb => nm.ModTutorial(ExternalData.TutorialEndProgress, cb));
+			// Friend points for one friend summon (the debug page's item change).
+			Call(cb => nm.ModItem((uint)GameConfig.PresentItemType.FriendPoint, 300, cb));
+
+			// The rare summon's pages: its banner, then a card page for each unit of its line-up, the
+			// card loaded; the arrows step through them and wrap round.
+			GashaListItem rare = SummonItem("Rare summon");
+			GashaDetailRollListAdviser pages = rare.GetComponentInChildren<GashaDetailRollListAdviser>();
+			Assert.Equal(3, pages.max);
+			Assert.True(rare.rightArrow.activeSelf);
+			GashaCharaDetail[] lineUp = pages.contents.GetComponentsInChildren<GashaCharaDetail>();
+			Assert.Equal(new[] { "icon_rare_3", "icon_rare_4" }, lineUp.Select(p => p.rareSprite.spriteName).ToArray());
+			RunUntil(() => lineUp.All(p => p.cardTexture.enabled && p.cardTexture.mainTexture != null));
+			rare.OnClickRightArrow();
+			rare.OnClickRightArrow();
+			Assert.Equal(2, pages.target);
+			rare.OnClickRightArrow();
+			Assert.Equal(0, pages.target);
+
+			// Its detail button opens the summon's rates page in the web view; the page's close link
+			// closes it.
+			WebViewManager wvm = SingleObject<WebViewManager>.instance;
+			rare.OnClickRareGashaDetail();
+			RunUntil(() => wvm.wvpm.wcd.webviewType == WebviewType.GashaDetail);
+			Assert.Equal(WebviewPageManager.GetPageURL("gasha.html", "type=rare&id=1"), wvm.previousURL);
+			wvm.OpenCallbackWebview(WebviewPageManager.GetPageURL("gasha.html", "type=rare&id=1&close"));
+			RunUntil(() => wvm.wvpm.transitMode == TransitMode.Transit_NONE);
+
+			// The friend summon's confirm shows the points held; its OK draws one unit for its points.
+			GashaListItem friend = SummonItem("Friend summon");
+			GashaFriendData friendSummon = nm.startUpData.m_gasha_friend["1"];
+			int units = ed.userInfo.playerData.u_chara.Count;
+			friend.OnClickFriendGasha();
+			GashaPageManager gpm = UnityEngine.Object.FindObjectOfType<GashaPageManager>();
+			RunUntil(() => gpm.transitMode == TransitMode.Gasha_FriendGashaConfirm);
+			Assert.StartsWith("300 ", gpm.dataPageFriendGashaConfirmData.totalJewelNum.text);
+			Assert.True(gpm.dataPageFriendGashaConfirmData.gashaOK.activeSelf);
+			gpm.OnClickFriendGashaStart();
+			RunUntil(() => OnScene(SceneList.SceneGachaResult));
+			Call(cb => nm.Player(cb));
+			Assert.Equal(300u - (uint)friendSummon.once_consume_num, ed.getFriendPoint);
+			Assert.Equal(units + 1, ed.userInfo.playerData.u_chara.Count);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
 }
