@@ -7,7 +7,7 @@ using static Frames;
 
 // Issue 8: the summon screen, from the program's start to the results of one summon and a ten-draw
 // (issue 25: and of a ticket summon, which draws as many as its button says); a summon's line-up
-// pages and rates page, and the friend summon.
+// pages and rates page, the tutorial summon and the friend summon.
 public class SummonScreenTests
 {
 	static bool OnScene(SceneList _scene)
@@ -34,12 +34,17 @@ public class SummonScreenTests
 
 	static GashaListItem SummonItem(string _title)
 	{
+		return SummonItems().Single(item => item.titleLabel.text == _title);
+	}
+
+	static System.Collections.Generic.List<GashaListItem> SummonItems()
+	{
 		SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneGacha, TransitMode.Gasha_Top);
 		GashaPageManager gpm = null;
 		RunUntil(() => (gpm = UnityEngine.Object.FindObjectOfType<GashaPageManager>()) != null && gpm.isReady);
 		// Touches are taken once the page's transition has ended.
 		RunUntil(() => UICamera.FirstEnabled() != null);
-		return gpm.dataPageGashaTop.gashaListItem.Single(item => item.titleLabel.text == _title);
+		return gpm.dataPageGashaTop.gashaListItem;
 	}
 
 	// The button picks the summon and opens its confirm page; the page's OK handler starts the
@@ -57,6 +62,12 @@ public class SummonScreenTests
 			Assert.Equal(_units + "回", gpm.dataPageTicketGashaConfirmData.NumberOfTimes.text);
 			Assert.True(gpm.dataPageTicketGashaConfirmData.gashaOK.activeSelf);
 			gpm.OnClickTicketGashaStart();
+		}
+		else if (ed.selectGashaData.gasha_type == SelectGashaData.GashaType.Tutorial)
+		{
+			RunUntil(() => gpm.transitMode == TransitMode.Gasha_TutorialGashaConfirm);
+			Assert.True(gpm.dataTutorialGashaConfirmData.gashaOK.activeSelf);
+			gpm.OnClickGashaStart();
 		}
 		else
 		{
@@ -118,7 +129,7 @@ public class SummonScreenTests
 	}
 
 	[Fact]
-	public void RareSummonShowsItsLineUpAndRatesAndTheFriendSummonPaysFriendPoints()
+	public void TutorialSummonIsFreeThenASummonShowsItsLineUpAndRatesAndTheFriendSummonPaysFriendPoints()
 	{
 		EngineHost.Reset();
 		try
@@ -126,6 +137,14 @@ public class SummonScreenTests
 			GameStart.Boot(600);
 			NetworkManager nm = SingleObject<NetworkManager>.instance;
 			ExternalData ed = SingleObject<ExternalData>.instance;
+			// In the tutorial the screen offers the tutorial summon alone; its first draw is free.
+			GashaListItem tutorial = Assert.Single(SummonItems());
+			Assert.Equal("Tutorial summon", tutorial.titleLabel.text);
+			uint jewel = ed.getPlayerJewel;
+			Summon(tutorial.JewelButton.GetComponentsInChildren<GashaButton>().Single(), 1);
+			Assert.Equal(SelectGashaData.GashaType.Tutorial, ed.selectGashaData.gasha_type);
+			Assert.Equal(jewel, ed.getPlayerJewel);
+
 			Call(cb => nm.ModTutorial(ExternalData.TutorialEndProgress, cb));
 			// Friend points for one friend summon (the debug page's item change).
 			Call(cb => nm.ModItem((uint)GameConfig.PresentItemType.FriendPoint, 300, cb));
