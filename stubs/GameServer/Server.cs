@@ -159,7 +159,9 @@ namespace GameServer
 				{
 					return;
 				}
-				Answer(context);
+				// A request still being answered when the server stops is dropped, as a stopped server would.
+				try { Answer(context); }
+				catch (Exception ex) when (ex is HttpListenerException || ex is ObjectDisposedException) { return; }
 			}
 		}
 
