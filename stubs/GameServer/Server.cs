@@ -37,6 +37,7 @@ namespace GameServer
 		JObject player;
 		JObject body;
 		Random random = new Random(1);
+		public TimeSpan clockOffset;	// how far a test has moved the server's clock past the machine's (the day Date counts)
 		string soloHash;
 		JObject hostedMatch;	// the last RtPvPStartHost, until its guest starts
 		JObject leagueBattle;	// the last league start's season and the outcomes it offered, until its result
@@ -360,7 +361,7 @@ namespace GameServer
 		// The first call of a day counts a login: the total always, the run of days unless a day was missed.
 		JObject Date()
 		{
-			DateTime today = DateTime.Now.Date;
+			DateTime today = (DateTime.Now + clockOffset).Date;
 			DateTime? last = (DateTime?)player["login_date"];
 			int first = last == today ? 0 : 1;
 			if (first == 1)
