@@ -322,8 +322,8 @@ public partial class GameManager : MonoBehaviour
 
 	private	void ClearBattleExit()
 	{
-		// ソロと修練場はクリアをサーバーへ送り、返事(報酬)を結果画面に残してから抜ける
-		if( ed.battleMode == GameConfig.BattleMode.Normal || ed.battleMode == GameConfig.BattleMode.Tower )
+		// ソロ・修練場・協力はクリアをサーバーへ送り、返事(報酬)を結果画面に残してから抜ける
+		if( ed.battleMode == GameConfig.BattleMode.Normal || ed.battleMode == GameConfig.BattleMode.Tower || ed.battleMode == GameConfig.BattleMode.Multi )
 		{
 			SendResultSolo();
 			return;

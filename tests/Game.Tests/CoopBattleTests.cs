@@ -1,0 +1,112 @@
+using System.Collections.Generic;
+using System.Linq;
+using ExitGames.Client.MultiplayCode;
+using ExitGames.Client.Photon;
+using Net;
+using UnityEngine;
+using Xunit;
+using static Frames;
+
+// The co-op battle (BattleMode.Multi). Its start (the room, the members' units, the mission's start request) is the
+// location scene's, which is not here, so the test does it as that scene would: the program's player hosts a room of
+// the realtime room service, a second client of the run joins it, each member brings one unit (the room's order is the
+// buddies' order), the mission starts on the server and the battle loads. Both play it by turns to its end.
+public class CoopBattleTests
+{
+	[Fact]
+	public void CoopBattlePlayedByBothReachesTheResult()
+	{
+		EngineHost.Reset();
+		RoomService.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			NetworkManager nm = SingleObject<NetworkManager>.instance;
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			MultiplayManager mm = SingleObject<MultiplayManager>.instance;
+			Call(cb => nm.ModTutorial(ExternalData.TutorialEndProgress, cb));
+
+			mm.Connect(ed.getPlayerId.ToString(), ed.getPlayerName, "_MP");
+			mm.CreateRoom("coop", 2);
+			GameStart.Run(3);
+			MultiplayManager other = new GameObject("Other").AddComponent<MultiplayManager>();
+			other.enabled = false;
+			other.Connect("3", "Other", "_MP");
+			other.Client.Service();
+			other.JoinRoom("coop");
+			other.Client.Service();
+			GameStart.Run(3);
+			Assert.Equal(2, mm.PlayerCountInRoom);
+			Assert.True(mm.IsHost);
+
+			ed.multi_player_list.player_list = new Dictionary<string, MultiJoinPlayerData>
+			{
+				{ ed.getPlayerId.ToString(), new MultiJoinPlayerData { player_id = ed.getPlayerId, player_name = ed.getPlayerName, u_chara_multi = new[] { new CharaData(1001), null } } },
+				{ "3", new MultiJoinPlayerData { player_id = 3, player_name = "Other", u_chara_multi = new[] { new CharaData(1003), null } } },
+			};
+			ed.missionId = 100001u;
+			ed.battleMode = GameConfig.BattleMode.Multi;
+			ed.subMissionAchievementInfo = new ExternalData.SubMissionAchievementInfo(ed.GetMissionInfo(100001u).subMission);
+			Call(cb => nm.StartSolo(ed.missionId, new ushort[0], 0, 0, 0, 0, 0, 0, 0, cb));
+			SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneBattle, TransitMode.Battle_Multi);
+			GameManager gm = null;
+			RunUntil(() => (gm = GameManager.instance) != null && gm.container != null);
+			gm.container.unitFrameParents = Enumerable.Range(0, 3).Select(i => new GameObject("UnitFrameParent" + i).transform).ToArray();
+			// The other is ready and answers each turn-ready ("Next", the connecter's event 2) with its own.
+			other.SendBattleReady();
+			other.Client.onEvent += (code, sender, content) => { if (code == 2) { other.Client.RaiseEvent(2, content, false); } };
+			// Each turn's acting unit goes next to the enemy on the side away from the other units: the program's by a
+			// drag on its turns, the other's by its choice (event 1) while the program shows it is the other's turn.
+			System.Func<CharacterUnit, Vector2> aim = enemy =>
+			{
+				CharacterUnit[] team = Object.FindObjectsOfType<CharacterUnit>().Where(u => !u.isEnemy && u.isMounted).ToArray();
+				Rect area = GameManager.touchArea;
+				Vector2 half = GameManager.halfScreen;
+				return new[] { Vector2.up, Vector2.right, Vector2.left, Vector2.down }.Select(d => enemy.viewPosition + d * 80f + half)
+					.Select(p => new Vector2(Mathf.Clamp(p.x, area.xMin + 1f, area.xMax - 1f), Mathf.Clamp(p.y, area.yMin + 1f, area.yMax - 1f)) - half)
+					.OrderByDescending(p => team.Min(u => (u.viewPosition - p).sqrMagnitude)).First();
+			};
+			uint exp = ed.userInfo.playerData.u_status.player_exp;
+			BattleResultPageManager result = null;
+			int otherTurns = 0;
+			UILabel help = gm.container.helpMessage.GetComponentInChildren<UILabel>(true);
+			for (int i = 0; i < 20000 && (result = Object.FindObjectOfType<BattleResultPageManager>()) == null; i++)
+			{
+				other.Client.Service();
+				if (gm && gm.GetPhase == GameManager.Phase.Touch)
+				{
+					CharacterUnit enemy = Object.FindObjectsOfType<CharacterUnit>().First(u => u.isEnemy && u.isAlive && u.isMounted);
+					if (gm.container.helpMessage.messageType != BattleHelpMessage.MessageType.MultiPlayer) { BattleTests.Drag(gm, aim(enemy)); }
+					else
+					{
+						Assert.Equal(GameBattle.GameUtility.HelpMultiPlayer, help.text);
+						Vector2 p = aim(enemy);
+						other.Client.RaiseEvent(1, new object[] { p.x, p.y, (byte)0, false }, false);
+						otherTurns++;
+						RunUntil(() => gm.GetPhase != GameManager.Phase.Touch);
+					}
+				}
+				if (gm && gm.GetPhase == GameManager.Phase.GameClear) { Input.SetMouseButton(0, true); GameStart.Run(2); Input.SetMouseButton(0, false); }
+				GameStart.Run(1);
+			}
+			// The other chose on its turns; the program's clear was reported and the result page shows the server's
+			// rewards for the mission (10 exp for the enemy's level, the coins laid on the map), recorded as cleared.
+			Assert.True(otherTurns > 0);
+			Assert.Equal(exp + 10u, ed.userInfo.playerData.u_status.player_exp);
+			Assert.True(ed.IsMissionClear(100001u));
+			Assert.Equal(1u, ed.userInfo.playerData.u_mission["100001"].clear_count);
+			RunUntil(() => result.isReady && result.dataPageMainReward.expLabel.text == "10");
+			RunUntil(() => result.dataPageMainReward.coinLabel.text == "100");
+			// The battle's end left the room; the other is sent out of it.
+			Assert.Null(mm.CurrentRoom);
+			other.Client.Service();
+			Assert.Null(other.CurrentRoom);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+			RoomService.Reset();
+		}
+	}
+}
