@@ -1244,7 +1244,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 
 	public bool ModifiedCharaTeamPvPData()
 	{
-		if (charaTeamPvPTemp == null) { return isMemberChange; }
+		if (charaTeamPvPTemp == null) { return false; }
 		Dictionary<string, Net.CharaTeamPvPData> teams = userInfo.playerData.u_chara_team_pvp ?? new Dictionary<string, Net.CharaTeamPvPData>();
 		if (teams.Count != charaTeamPvPTemp.Count) { return true; }
 		foreach (KeyValuePair<string, Net.CharaTeamPvPData> pair in teams)
@@ -1284,7 +1284,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 
 	public bool ModifiedCharaTeamLeagueData()
 	{
-		if (charaTeamLeagueTemp == null) { return isMemberChange; }
+		if (charaTeamLeagueTemp == null) { return false; }
 		Dictionary<string, Net.CharaTeamLeagueData> teams = userInfo.playerData.u_chara_team_rtpvp ?? new Dictionary<string, Net.CharaTeamLeagueData>();
 		if (teams.Count != charaTeamLeagueTemp.Count) { return true; }
 		foreach (KeyValuePair<string, Net.CharaTeamLeagueData> pair in teams)

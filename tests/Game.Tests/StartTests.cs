@@ -119,8 +119,10 @@ public class StartTests
 			Assert.True(SingleObject<ExternalData>.instance.IsReceiveAchievement(1));
 			sm.LoadScene(SceneList.SceneFriend, TransitMode.Friend_Top);
 			GameStart.Run(300);
-			// A league team change is uploaded on the move home, behind the connect display.
+			// A league team change (its team kept as the league scene keeps it on entry) is uploaded on the
+			// move home, behind the connect display.
 			ExternalData ed = SingleObject<ExternalData>.instance;
+			ed.CacheCharaTeamLeagueData();
 			ed.SetCurrentLeagueTeamNo(2);
 			// A news for the home is open (the server's masters have none).
 			SingleObject<NetworkManager>.instance.startUpData.m_news = new Dictionary<string, Net.NewsData> { { "1", new Net.NewsData { news_id = 1,

@@ -7,26 +7,21 @@ using static Frames;
 
 // The unit menu's job from the program's start: its rows, and the team row's team setting (whose
 // scene's manager is not here, so the test edits the team as its page would) left back to the menu:
-// the server refuses the team while it is over its cost, and takes it once it is not.
+// the server refuses the team while it is over its cost, and takes it once it is not; a refusal as the
+// session's first upload is not followed by the other teams' uploads.
 public class UnitMenuScreenTests
 {
 	[Fact]
 	public void TheMenusTeamRowsTeamOverItsCostIsKeptThereAndOnceWithinItIsUploadedOnTheWayBack()
 	{
 		EngineHost.Reset();
-		GameStart.Boot(600);
+		Boot();
 		try
 		{
 			NetworkManager nm = SingleObject<NetworkManager>.instance;
 			ExternalData ed = SingleObject<ExternalData>.instance;
 			SceneManager sm = SingleObject<SceneManager>.instance;
 			CommonManager cm = SingleObject<CommonManager>.instance;
-			// Past the tutorial, with units 1002-1005 added (chara_no 2-5) as the debug page adds them.
-			Call(cb => nm.ModTutorial(ExternalData.TutorialEndProgress, cb));
-			SingleObject<TutorialManager>.instance.tutorialState = TutorialManager.TutorialState.None;
-			Dictionary<string, EventInfoData> units = new Dictionary<string, EventInfoData>();
-			for (uint i = 1; i <= 4; i++) { units.Add(i.ToString(), new EventInfoData(i, 1, (uint)GameConfig.PresentItemType.Charactor) { chara_id = 1001 + i, chara_level = 1 }); }
-			Call(cb => nm.AddChara(units, cb));
 
 			// The footer's unit button: the menu's rows in their order, each with its text.
 			sm.LoadScene(SceneList.SceneUnitMenu, TransitMode.UnitMenu_Top);
@@ -56,9 +51,7 @@ public class UnitMenuScreenTests
 			GameStart.Run(120);
 			Assert.Equal(SceneList.SceneLocation.ToString(), sm.nowScene.scene);
 			Assert.Equal(TransitMode.Common_ConfirmDialogWindow, cm.pageManager.transitMode);
-			CommonDialogBase window = cm.pageManager.dataPageConfirmDialogWindow.window;
-			Assert.Equal("チームコスト超過", window.headerLabel.text);
-			Assert.Equal("選択しているユニットたちのCostが、選択チームの最大Costを超えています。\n(#チーム [ff0000]1[-])", window.bodyLabel.text);
+			CommonDialogBase window = CostDialog(cm);
 			Assert.True(ed.ModifiedCharaTeamMissionData());
 			Assert.True(NGUIHost.Tap(window.buttons[0].gameObject));
 			GameStart.Run(60);
@@ -78,5 +71,66 @@ public class UnitMenuScreenTests
 			GameStart.server.Stop();
 			EngineHost.Reset();
 		}
+	}
+
+	// The session's first upload: the team setting's edit (its commit raises the member change flag) left
+	// for the home. The server refuses the quest team; its dialog stays up with the connecting display
+	// closed, and the arena and league teams, never opened, are not uploaded after it.
+	[Fact]
+	public void AnOverCostTeamAsTheFirstUploadShowsItsDialogAndNoOtherTeamIsSent()
+	{
+		EngineHost.Reset();
+		Boot();
+		try
+		{
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			SceneManager sm = SingleObject<SceneManager>.instance;
+			CommonManager cm = SingleObject<CommonManager>.instance;
+			sm.LoadScene(SceneList.SceneUnitMenu, TransitMode.UnitMenu_Top);
+			UnitMenuPageManager umpm = null;
+			RunUntil(() => (umpm = Object.FindObjectOfType<UnitMenuPageManager>()) != null && umpm.isReady && UICamera.FirstEnabled() != null);
+			sm.LoadScene(SceneList.SceneLocation, TransitMode.Location_Top);
+			RunUntil(() => sm.nowScene.scene == SceneList.SceneLocation.ToString());
+			GameStart.Run(60);
+
+			CharaTeamMissionData team = ed.userInfo.playerData.u_chara_team_mission["1"];
+			team.member2_chara_no = 2; team.member3_chara_no = 3; team.member4_chara_no = 4; team.member5_chara_no = 5;
+			ed.isMemberChange = true;
+			cm.systemFadeSprite.color = Color.clear;
+			sm.LoadScene(SceneList.SceneHome, TransitMode.Home_Home);
+			GameStart.Run(120);
+			Assert.Equal(SceneList.SceneLocation.ToString(), sm.nowScene.scene);
+			Assert.Equal(TransitMode.Common_ConfirmDialogWindow, cm.pageManager.transitMode);
+			CostDialog(cm);
+			Assert.False(sm.isConnectOpen);
+			// No other team was taken after the refusal: the member change flag still stands.
+			Assert.True(ed.isMemberChange);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
+
+	// Past the tutorial, with units 1002-1005 added (chara_no 2-5) as the debug page adds them.
+	static void Boot()
+	{
+		GameStart.Boot(600);
+		NetworkManager nm = SingleObject<NetworkManager>.instance;
+		Call(cb => nm.ModTutorial(ExternalData.TutorialEndProgress, cb));
+		SingleObject<TutorialManager>.instance.tutorialState = TutorialManager.TutorialState.None;
+		Dictionary<string, EventInfoData> units = new Dictionary<string, EventInfoData>();
+		for (uint i = 1; i <= 4; i++) { units.Add(i.ToString(), new EventInfoData(i, 1, (uint)GameConfig.PresentItemType.Charactor) { chara_id = 1001 + i, chara_level = 1 }); }
+		Call(cb => nm.AddChara(units, cb));
+	}
+
+	// The team cost dialog naming team 1.
+	static CommonDialogBase CostDialog(CommonManager _cm)
+	{
+		CommonDialogBase window = _cm.pageManager.dataPageConfirmDialogWindow.window;
+		Assert.Equal("チームコスト超過", window.headerLabel.text);
+		Assert.Equal("選択しているユニットたちのCostが、選択チームの最大Costを超えています。\n(#チーム [ff0000]1[-])", window.bodyLabel.text);
+		return window;
 	}
 }
