@@ -108,6 +108,12 @@ public class BattlePageManager : ManagerPageBase
 			interruptedData.useInterruption = false;
 			interruptedData.startUnits = new Net.CharaData[0];
 			interruptedData.Save();
+			// 負けたバトルは何も得ていないので、前のクリアの報酬を結果画面に残さない
+			if (!_isResult)
+			{
+				ed.missionResultData = new ExternalData.MissionResultData();
+				ed.dropResultDataList.Clear();
+			}
 			if (!_isResult && ed.battleMode == GameConfig.BattleMode.Normal)
 			{
 				sm.LoadScene(SceneList.SceneHome, TransitMode.Home_Home);

@@ -1325,6 +1325,7 @@ public partial class NetworkManager : SingleObject<NetworkManager>
         public uint turn_count;
         public ExcludeDropUnitData[] exclude_drop_unit_list;
         public ExcludeDropGemData[] exclude_drop_gem_list;
+        public byte sroad_flag;             // 修練場のバトルのクリア(同じミッションの試練のクリアと分ける)
         public ResultSoloRequestBodyData(NetworkManager _nm, string _hash, uint[] _clear_sub_mission_id_list, uint _turn_count, ExcludeDropUnitData[] _exclude_drop_unit_list, ExcludeDropGemData[] _exclude_drop_gem_list)
         {
             this.SetCommonRequestBodyData(_nm);
@@ -1333,6 +1334,7 @@ public partial class NetworkManager : SingleObject<NetworkManager>
             this.turn_count = _turn_count;
             this.exclude_drop_unit_list = _exclude_drop_unit_list;
             this.exclude_drop_gem_list = _exclude_drop_gem_list;
+            this.sroad_flag = (byte)(_nm.ed.battleMode == GameConfig.BattleMode.Tower ? 1 : 0);
         }
     }
 

@@ -701,9 +701,10 @@ namespace GameServer
 			cleared["clear_count"] = (uint)cleared["clear_count"] + 1;
 			P("u_mission")[missionId.ToString()] = cleared;
 			((JObject)player["u_mission_sub"])[missionId.ToString()] = subs;
-			// A tower stage's mission (category SRoad in the client's stage list) records each of its floors (maps) as cleared.
+			// A tower clear (the client's sroad_flag) of a tower stage's mission (category SRoad in the client's stage list) records each
+			// of its floors (maps) as cleared; a trial stage may list the same mission, and its clear records none.
 			JObject sroad = new JObject();
-			bool tower = ((JArray)Asset("stagedatabin/stageinfo")?["stages"] ?? new JArray()).SelectMany(s => ((JArray)s["stageList"]).Children<JObject>())
+			bool tower = (byte?)body["sroad_flag"] == 1 && ((JArray)Asset("stagedatabin/stageinfo")?["stages"] ?? new JArray()).SelectMany(s => ((JArray)s["stageList"]).Children<JObject>())
 				.Any(s => (int)s["category"] == SRoadStageCategory && ((JArray)s["missionList"]).Values<uint>().Contains(missionId));
 			foreach (uint mapId in tower ? ((JArray)mission["mapList"]).Values<uint>() : Enumerable.Empty<uint>())
 			{

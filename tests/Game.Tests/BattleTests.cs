@@ -115,12 +115,13 @@ public class BattleTests
 			.OrderByDescending(p => (p - _me.viewPosition).sqrMagnitude).First();
 	}
 
-	// The corner of the field's touch area farthest from the enemy.
+	// The corner of the field's touch area farthest from the enemy that no unit of the player's holds (a drag moves).
 	internal static Vector2 AwayFrom(CharacterUnit _me, CharacterUnit _enemy)
 	{
 		Rect area = GameManager.touchArea;
 		return new[] { new Vector2(area.xMin + 40f, area.yMin + 40f), new Vector2(area.xMax - 40f, area.yMin + 40f), new Vector2(area.xMin + 40f, area.yMax - 40f), new Vector2(area.xMax - 40f, area.yMax - 40f) }
 			.Select(p => p - GameManager.halfScreen)
+			.Where(p => !Units(false).Any(u => (u.viewPosition - p).sqrMagnitude < 80f * 80f))
 			.OrderByDescending(p => (p - _enemy.viewPosition).sqrMagnitude).First();
 	}
 
@@ -283,6 +284,71 @@ public class BattleTests
 			SceneManager sm = SingleObject<SceneManager>.instance;
 			RunUntil(() => sm.nowScene.scene == SceneList.SceneTower.ToString() && !sm.isTransiting);
 			Assert.Equal((uint)TransitMode.Tower_BrigadeTeamTop, sm.nowScene.to);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
+
+	// Mission 100002 is listed by the trial stage 2 and the tower stage 3: its clear in a trial battle (Normal
+	// mode) records no tower floor, on the server or in the client's tower progress.
+	[Fact]
+	public void TrialClearOfATowersMissionRecordsNoFloor()
+	{
+		EngineHost.Reset();
+		try
+		{
+			GameStart.Boot(600);
+			NetworkManager nm = SingleObject<NetworkManager>.instance;
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			ed.battleMode = GameConfig.BattleMode.Normal;
+			Call(cb => nm.StartSolo(100002u, new ushort[0], 0, 0, 0, 0, 0, 0, 0, cb));
+			Call(cb => nm.ResultSolo(ed.userInfo.hash, new uint[0], 2, new ExcludeDropUnitData[0], new ExcludeDropGemData[0], cb));
+			Assert.True(ed.IsMissionClear(100002u));
+			Call(cb => nm.Player(cb));
+			Assert.Empty(ed.userInfo.playerData.u_sroad ?? new Dictionary<string, SRoadData>());
+			Assert.Equal(0, ed.GetSRoadProgressMax(100002u));
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
+
+	// A lost tower floor after an earlier clear (mission 100001 started and reported, its reply's rewards kept for
+	// a result page): the team's buddies keep away from the boss until all teams fall; the "all teams defeated"
+	// window's close (the scene's button) asks whether to continue, and its no moves to the result pages, which
+	// show no rewards, and their one tap returns to the tower (no helper's reward page).
+	[Fact]
+	public void LostTowerFloorsResultShowsNoRewards()
+	{
+		EngineHost.Reset();
+		try
+		{
+			GameManager gm = StartBattle(100002u, 0, false, true);
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			NetworkManager nm = SingleObject<NetworkManager>.instance;
+			CommonManager cm = SingleObject<CommonManager>.instance;
+			Call(cb => nm.StartSolo(100001u, new ushort[0], 2, 0, 0, 0, 0, 0, 0, cb));
+			Call(cb => nm.ResultSolo(ed.userInfo.hash, new uint[0], 2, new ExcludeDropUnitData[0], new ExcludeDropGemData[0], cb));
+			Assert.Equal(10u, ed.missionResultData.getExp);
+			Assert.Single(ed.dropResultDataList);
+
+			PlayTurns(gm, () => gm.bpMng.transitMode == TransitMode.Battle_DefeatAllTeamsConfirm, AwayFrom);
+			gm.container.battleTowerManager.OnCloseWindow();
+			RunUntil(() => gm.bpMng.transitMode == TransitMode.Battle_ContinueConfirm && cm.pageManager.transitMode == TransitMode.Common_DialogWindow);
+			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageDialogWindow.window.buttons[1].gameObject));
+			BattleResultPageManager result = null;
+			RunUntil(() => (result = UnityEngine.Object.FindObjectOfType<BattleResultPageManager>()) != null && result.isReady);
+			GameStart.Run(120);
+			Assert.Equal("0", result.dataPageMainReward.expLabel.text);
+			Assert.Equal("0", result.dataPageMainReward.coinLabel.text);
+			result.OnClickNext();
+			SceneManager sm = SingleObject<SceneManager>.instance;
+			RunUntil(() => sm.nowScene.scene == SceneList.SceneTower.ToString() && !sm.isTransiting);
 		}
 		finally
 		{
