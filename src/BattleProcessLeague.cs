@@ -520,13 +520,10 @@ public partial class GameManager
 			Disconnect();
 		}
 
-		/// <summary>ランクマッチの結果をサーバーに記録させる (フレンド対戦は成績を変えない)</summary>
+		/// <summary>バトルの結果をサーバーに記録させる (フレンド対戦は対戦記録だけで、成績を変えない)</summary>
 		private void SendLeagueResult()
 		{
-			if (!ed.isFriendBattle)
-			{
-				SingleObject<NetworkManager>.instance.RtPvPResult(null);
-			}
+			SingleObject<NetworkManager>.instance.RtPvPResult(null);
 		}
 
 		private void Disconnect()

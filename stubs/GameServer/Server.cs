@@ -41,6 +41,7 @@ namespace GameServer
 		string soloHash;
 		JObject hostedMatch;	// the last RtPvPStartHost, until its guest starts
 		JObject leagueBattle;	// the last league start's season and the outcomes it offered, until its result
+		JObject practiceBattle;	// the last friend battle start's log entry, until its result
 		readonly Dictionary<string, Func<JObject>> apis;
 
 		public string Url { get; private set; }
@@ -791,11 +792,28 @@ namespace GameServer
 		{
 			uint season = _season ? (uint)Season()["rtpvp_id"] : 0;
 			JArray log = (JArray)player[_log] ?? new JArray();
-			log.Add(new JObject { ["season_id"] = season, ["player_id"] = _opponent ?? (ulong?)body["opponent_player_id"] ?? 0, ["hash"] = body["hash"], ["in_date"] = DateTime.Now });
+			log.Add(Opponent(new JObject { ["season_id"] = season, ["player_id"] = _opponent ?? (ulong?)body["opponent_player_id"] ?? 0, ["hash"] = body["hash"], ["in_date"] = DateTime.Now }));
 			player[_log] = log;
+			practiceBattle = _season ? null : (JObject)log.Last;
 			if (!_season) { return new JObject(); }
 			leagueBattle = Outcomes(Season());
 			return (JObject)leagueBattle.DeepClone();
+		}
+
+		// Gives a log entry its opponent as the log's reader reads it: the name, the frame and player_info (format 1: rank,
+		// title points, title, ranking points, ranking, the six units' ids and levels, the leader's ability, six lucks, the
+		// leader's pluses and limit breaks), from the opponent's row in the player lists (its leader unit) and, for a
+		// league battle, in the season's standings.
+		JObject Opponent(JObject _entry)
+		{
+			ulong id = (ulong)_entry["player_id"];
+			JObject known = new[] { "friend_list", "request_list", "accept_list", "others" }.Select(l => (JObject)P(l)[id.ToString()]).FirstOrDefault(p => p != null) ?? new JObject();
+			JObject row = (uint)_entry["season_id"] == 0 ? new JObject() : Ranked(Standings((uint)_entry["season_id"]), "ranking_pt").FirstOrDefault(r => (ulong)r["player_id"] == id) ?? new JObject();
+			object[] info = { 1, known["player_rank"] ?? 0, row["title_pt"] ?? 0, row["title_id"] ?? 0, row["ranking_pt"] ?? 0, row["ranking"] ?? 0, known["chara_id"] ?? 0 };
+			_entry["player_name"] = known["player_name"] ?? string.Empty;
+			_entry["frame_id"] = row["frame_id"] ?? 0;
+			_entry["player_info"] = string.Join(",", info.Concat(Enumerable.Repeat<object>(0, 5)).Append(known["chara_level"] ?? 0).Concat(Enumerable.Repeat<object>(0, 17)));
+			return _entry;
 		}
 
 		// What a win, a loss and a draw would give, from the season's rules and the player's record: each
@@ -820,10 +838,17 @@ namespace GameServer
 
 		// The result of the last league start (1 win, 2 loss, 3 draw): the outcome offered for it goes to the
 		// season's record (points, counts, streaks; a loss's title points are taken off, not below 0) and the
-		// player's league coins, the result and its report to the battle's log entry.
+		// player's league coins, the result and its report to the battle's log entry. A friend battle's result
+		// goes to its log entry only.
 		JObject RtPvPResult()
 		{
 			uint result = U("result");
+			if (practiceBattle != null && result >= 1 && result <= 3)
+			{
+				practiceBattle["result"] = result;
+				practiceBattle = null;
+				return new JObject();
+			}
 			if (leagueBattle == null || (uint)leagueBattle["season_id"] != U("season_id") || result < 1 || result > 3)
 			{
 				throw new Error(BadRequest, "no league battle to end");

@@ -172,12 +172,12 @@ public class LeagueScreenTests
 		return other;
 	}
 
-	// After the host's start ("Rpg", its start reply holds the outcomes) the other answers "Rpr" and the
-	// battle loads; the scene's unit frames (six, and the two sides' roots) are supplied before its set-up,
+	// After the host's start ("Rpg", its start reply holds the outcomes) the other, as guest, answers "Rpr" and
+	// the battle loads; the scene's unit frames (six, and the two sides' roots) are supplied before its set-up,
 	// the other is ready and the battle runs to its first turn.
 	static void StartTheBattle(MultiplayManager _other)
 	{
-		_other.Client.SetRequestSyncSingle("Rpr");
+		if (!_other.IsHost) { _other.Client.SetRequestSyncSingle("Rpr"); }
 		GameManager gm = null;
 		Frames.RunUntil(() => (gm = GameManager.instance) != null && gm.container != null);
 		gm.container.unitFrameParents = Enumerable.Range(0, 6).Select(i => new GameObject("UnitFrameParent" + i).transform).ToArray();
@@ -258,7 +258,7 @@ public class LeagueScreenTests
 	// service in this run, with its own team. Both clients share this run's ExternalData, so the other
 	// side's inbox is served by hand and looked at last.
 	[Fact]
-	public void TwoClientsMatchInARoomSeeEachOthersTeamAndTheWinnerSeesAWinsPoints()
+	public void TwoClientsMatchInARoomSeeEachOthersTeamAndTheWinnerSeesAWinsPointsAndItsRecord()
 	{
 		EngineHost.Reset();
 		RoomService.Reset();
@@ -294,6 +294,19 @@ public class LeagueScreenTests
 			RtPvPData record = ed.selectedLeaguePlayerLeagueData;
 			Assert.Equal((30u, 20u, 1u, 1u, 0u), (record.ranking_pt, record.title_pt, record.win_count, record.wins_count, record.lose_count));
 			Assert.False(ed.isLeagueResultData);
+
+			// The result's Next goes back to the top; its battle record lists the battle: the opponent (its name,
+			// title and leader unit from the server's log) and the win.
+			lrpm.OnClickRewardNextButton();
+			LeaguePageManager lpm = OpenLeagueTop();
+			lpm.OpenLeagueRecordMatching();
+			Frames.RunUntil(() => lpm.transitMode == TransitMode.League_RecordMatching);
+			GameStart.Run(60);
+			InfiniteScrollLeagueMatchingRecordListItem row = Object.FindObjectsOfType<InfiniteScrollLeagueMatchingRecordListItem>().Single(r => r.record != null);
+			FriendListItem opponent = row.GetComponentInChildren<FriendListItem>(true);
+			Assert.Equal(("Rival", "4", 1u), (opponent.commonObj.nameValue.text, opponent.commonObj.rankValue.text, row.record.titleId));
+			Assert.Equal(1003u, row.record.charas[0].chara_id);
+			Assert.True(row.getLeagueMatchingRecordItem.resultWin.activeSelf);
 		}
 		finally
 		{
@@ -367,9 +380,9 @@ public class LeagueScreenTests
 	// The guest of a friend battle: the other client hosts the room of its ID. An ID with no room opens the
 	// "room not found" dialog, whose No asks for the ID again; the host's ID joins its room, and the guest
 	// moves from the friend-battle selection to the matching page with the host's team, and starts the
-	// host's friend battle.
+	// host's friend battle; its result goes to the friend battles' record.
 	[Fact]
-	public void FriendBattleGuestFindsNoRoomThenJoinsTheHostsAndReachesTheMatchingPage()
+	public void FriendBattleGuestFindsNoRoomThenJoinsTheHostsAndItsLossIsRecordedApartFromTheSeason()
 	{
 		EngineHost.Reset();
 		RoomService.Reset();
@@ -408,6 +421,22 @@ public class LeagueScreenTests
 			host.Client.SetRequestSyncSingle("Rpg");
 			Frames.RunUntil(() => GameManager.instance != null);
 			Assert.Equal(ExternalData.LeagueBattleKind.FriendBattle, ed.GetLeagueResultData(GameConfig.LeagueResultType.Win).battleKind);
+
+			// The program loses its room at the first turn: the disconnect dialog's OK ends the friend battle as a
+			// loss. The friend battles' record lists the loss; the season's record is unchanged.
+			StartTheBattle(host);
+			mm.ConnectStop();
+			Frames.RunUntil(() => cm.pageManager.transitMode == TransitMode.Common_ConfirmDialogWindow);
+			Assert.Equal(ed.GetLanguageData("system_797"), cm.pageManager.dataPageConfirmDialogWindow.bodyText);
+			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageConfirmDialogWindow.window.buttons[0].gameObject));
+			Frames.RunUntil(() => Object.FindObjectOfType<LeagueResultPageManager>() != null);
+			SingleObject<UIManager>.instance.OnClickLeague();
+			lpm = OpenLeagueTop();
+			lpm.OpenLeagueFriendBattleRecordMatching();
+			Frames.RunUntil(() => lpm.transitMode == TransitMode.League_FriendBattleRecordMatching);
+			GameStart.Run(60);
+			Assert.True(Object.FindObjectsOfType<LeagueFriendBattleMatchingRecordItem>().Single().resultLose.activeSelf);
+			Assert.Equal((0u, 0u), (ed.selectedLeaguePlayerLeagueData.win_count, ed.selectedLeaguePlayerLeagueData.lose_count));
 		}
 		finally
 		{
