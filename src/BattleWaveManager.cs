@@ -87,11 +87,13 @@ public class BattleWaveManager
 				GameManager.BuddyUnit buddy = myDeck.Dequeue();
 				AddEffect(mountUnitCall != null ? mountUnitCall(buddy.front) : null);
 				if(!waveSkip && mountInCall != null) { mountInCall(buddy.front); }
+				if(myDeck.Count == 0) { ++_waveCount; }
 			}
 			else if(emDeck.Count != 0) {
 				CharacterUnit enemy = emDeck.Dequeue();
 				emitted.Add(enemy);
 				AddEffect(mountWaveUnitCall != null ? mountWaveUnitCall(enemy) : null);
+				if(emDeck.Count == 0) { ++_waveCount; }
 			}
 			else {
 				break;

@@ -20,15 +20,17 @@ public class BattleTests
 	// one per buddy) are not written, so the test supplies them before the start-up load hangs the units on them.
 	// A new player (_tutorial) keeps the server's tutorial progress, so the battle plays its tutorial.
 	// A tower floor (_tower) is started as the tower page does, with the tower's nine frames and three team roots.
-	static GameManager StartBattle(uint _missionId, ulong _helperId, bool _tutorial = false, bool _tower = false)
+	// A buddy (_buddy) has unit 1002 (chara_no 2, given as the debug page gives it) behind the front unit.
+	static GameManager StartBattle(uint _missionId, ulong _helperId, bool _tutorial = false, bool _tower = false, bool _buddy = false)
 	{
 		GameStart.Boot(600);
 		NetworkManager nm = SingleObject<NetworkManager>.instance;
 		ExternalData ed = SingleObject<ExternalData>.instance;
 		if (!_tutorial) { Call(cb => nm.ModTutorial(ExternalData.TutorialEndProgress, cb)); }
+		if (_buddy) { Call(cb => nm.AddChara(new Dictionary<string, EventInfoData> { { "1", new EventInfoData { chara_id = 1002, num = 1 } } }, cb)); }
 		ed.userInfo.playerData.u_chara_team_mission = new Dictionary<string, CharaTeamMissionData>
 		{
-			{ "1", new CharaTeamMissionData { team_no = 1, main_team_flag = 1, member1_chara_no = 1 } },
+			{ "1", new CharaTeamMissionData { team_no = 1, main_team_flag = 1, member1_chara_no = 1, member2_chara_no = _buddy ? 2u : 0u } },
 		};
 		Call(cb => nm.TeamMission(ed.userInfo.playerData.u_chara_team_mission, cb));
 		ed.CacheCharaTeamMissionData();
@@ -190,6 +192,43 @@ public class BattleTests
 			Assert.Equal(ed.userInfo.playerData.u_status.friend_point.ToString(), result.dataPageGuestReward.totalFriendPointLabel.text);
 			result.OnClickNext();
 			RunUntil(() => UnityEngine.Object.FindObjectOfType<HomeManager>() != null);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
+
+	// Issue 33: the waves are counted as they finish entering (the team's, then the enemies'), so the second
+	// one's end plays the start effect and StartUpStatus: the front unit of a buddy shows its buddy status's
+	// label at the first touch turn. A turn's save holds the two waves; the battle left for the home and resumed
+	// from it (the flag ExternalData.isInterrupted that a resume prompt would set, none is written) skips their
+	// entries up to the second and brings the enemy back as it was saved.
+	[Fact]
+	public void SoloBattlesStartGivesTheBuddyItsBuddyStatusAndAResumeSkipsToTheSavedWave()
+	{
+		EngineHost.Reset();
+		try
+		{
+			GameManager gm = StartBattle(100001u, 0, false, false, true);
+			CharacterUnit front = Acting(gm);
+			Assert.NotNull(front.buddyBuff);
+			Assert.Contains(UnityEngine.Object.FindObjectsOfType<UILabel>(), l => l.text == front.buddyBuff.text);
+
+			CharacterUnit enemy = Units(true).Single();
+			int hp = enemy.hp;
+			PlayTurns(gm, () => enemy.hp < hp && gm.GetPhase == GameManager.Phase.Touch, NextTo);
+			Assert.Equal(2, BattleInterruptedData.Load().waveCount);
+			SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneHome, TransitMode.Home_Home);
+			RunUntil(() => UnityEngine.Object.FindObjectOfType<HomeManager>() != null && GameManager.instance == null);
+			SingleObject<ExternalData>.instance.isInterrupted = true;
+			SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneBattle, TransitMode.Battle_Main);
+			RunUntil(() => GameManager.instance != null && GameManager.instance.container != null);
+			gm = GameManager.instance;
+			gm.container.unitFrameParents = Enumerable.Range(0, 3).Select(i => new GameObject("UnitFrameParent" + i).transform).ToArray();
+			RunUntil(() => gm.GetPhase == GameManager.Phase.Touch);
+			Assert.Equal(enemy.hp, Units(true).Single().hp);
 		}
 		finally
 		{
