@@ -1524,7 +1524,7 @@ public class LeagueResultPageManager : ManagerPageBase
 				format,
 				nowLabel,
 				totalLabel,
-				true,
+				totalLabel != null,
 				() =>
 				{
 					if (isParticle)

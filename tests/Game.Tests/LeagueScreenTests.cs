@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using ExitGames.Client.MultiplayCode;
 using ExitGames.Client.Photon;
@@ -191,8 +192,9 @@ public class LeagueScreenTests
 	// turn-ready ("Next", the battle connecter's event 2) with its own, and while the program shows that the
 	// opponent is choosing, it sends its choice (event 1: the point its unit moves to, a normal attack, no
 	// buddy change) from _otherAim (its unit, the program's). On the program's turns its unit is dragged next
-	// to the other's. The result screen's reward page counts the points up to the outcome's.
-	static LeagueResultPageManager PlayToTheResultScreen(MultiplayManager _other, System.Func<CharacterUnit, CharacterUnit, Vector2> _otherAim)
+	// to the other's. The result screen's reward page counts the points up to the outcome's (_eachFrame, if
+	// given, looks at it after each of those frames).
+	static LeagueResultPageManager PlayToTheResultScreen(MultiplayManager _other, System.Func<CharacterUnit, CharacterUnit, Vector2> _otherAim, System.Action<LeagueResultPageManager> _eachFrame = null)
 	{
 		GameManager gm = GameManager.instance;
 		_other.Client.onEvent += (code, sender, content) => { if (code == 2) { _other.Client.RaiseEvent(2, content, false); } };
@@ -219,7 +221,11 @@ public class LeagueScreenTests
 			label.transform.parent = new GameObject("badge").transform;
 		}
 		Frames.RunUntil(() => lrpm.isReady && lrpm.transitMode == TransitMode.LeagueResult_Reward);
-		GameStart.Run(600);
+		for (int i = 0; i < 600; i++)
+		{
+			GameStart.Run(1);
+			_eachFrame?.Invoke(lrpm);
+		}
 		return lrpm;
 	}
 
@@ -285,10 +291,12 @@ public class LeagueScreenTests
 			// The ranked battle by turns: the other's unit moves away on each of its turns, the program's
 			// follows and attacks until the other's HP is gone, so the program wins. The result screen shows a
 			// win's points from the start's outcomes (the season's rules on the server), and the reported
-			// result changed the server's record.
+			// result changed the server's record. The total title points label counts with the gained points.
 			StartTheBattle(other);
-			LeagueResultPageManager lrpm = PlayToTheResultScreen(other, BattleTests.AwayFrom);
+			List<string> titlePoints = new List<string>();
+			LeagueResultPageManager lrpm = PlayToTheResultScreen(other, BattleTests.AwayFrom, r => titlePoints.Add(r.dataPageLeagueResultReward.getTitlePointLabel.text + " " + r.dataPageLeagueResultReward.titlePointLabel.text));
 			Assert.Equal(GameConfig.LeagueResultType.Win, ed.leagueResultData.result);
+			Assert.Equal(Enumerable.Range(0, 21).Select(n => string.Format(ed.GetLanguageData("system_664"), n)).Select(p => p + " " + p), titlePoints.Distinct());
 			Assert.Equal(string.Format(ed.GetLanguageData("system_664"), 30), lrpm.dataPageLeagueResultReward.getRankPointLabel.text);
 			Assert.Equal("3", lrpm.dataPageLeagueResultReward.getCoinLabel.text);
 			RtPvPData record = ed.selectedLeaguePlayerLeagueData;
