@@ -75,13 +75,13 @@ public class BattleTutorialManager : SingleObject<BattleTutorialManager>
 
 	public bool isCtrlMask(ControlMask mask) { return !isTutorial || (ctrlMask & mask) != 0; }
 
-	/// <summary>カーソルで示した相手を攻撃範囲に入れているか</summary>
+	/// <summary>カーソルで示した敵を攻撃範囲に入れているか（示した味方なら、狙った敵にその味方の攻撃も届き一緒に攻撃するか。示す味方がいなければ問わない）</summary>
 	public bool isAttackCheck(CharacterUnit selectUnit, List<CharacterUnit> searchList)
 	{
 		if(!isTutorial || current == null) { return true; }
 		switch(current.cursor) {
-			case CursorType.ToTarget:
-			case CursorType.ToFriend: return searchList != null && cursorTarget != null && searchList.Contains(cursorTarget);
+			case CursorType.ToTarget: return searchList != null && cursorTarget != null && searchList.Contains(cursorTarget);
+			case CursorType.ToFriend: return cursorTarget == null || (searchList != null && GameBattle.GameUtility.SearchChainUnit(new[] { cursorTarget }, searchList).Count != 0);
 			case CursorType.ToSkill: return searchList != null && searchList.Count != 0;
 		}
 		return true;

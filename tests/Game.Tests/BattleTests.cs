@@ -294,8 +294,10 @@ public class BattleTests
 	// A new player's first battle plays the battle tutorial: the first step shows its help and lets only
 	// an attack on the target through (a move away from it is refused); the attack on the first turn
 	// opens the next step, which halts the battle until a tap, and the next turn opens the step after it.
+	// The third turn's step asks for an attack together with a friend: the new player's one unit has no
+	// friend to point at, so its attack passes, the enemy falls and the result pages lead to the home.
 	[Fact]
-	public void NewPlayersFirstBattleStepsThroughTheTutorialAtItsCheckPoints()
+	public void NewPlayersFirstBattleStepsThroughTheTutorialAtItsCheckPointsToItsResult()
 	{
 		EngineHost.Reset();
 		try
@@ -329,6 +331,25 @@ public class BattleTests
 			RunUntil(() => gm.GetPhase == GameManager.Phase.Touch);
 			Assert.Equal(2, gm.getTurn);
 			Assert.Equal("属性には相性があります。有利な属性の敵を狙おう！", text.text);
+
+			PlayTurns(gm, () => gm.getTurn == 3 && gm.GetPhase == GameManager.Phase.Touch, NextTo);
+			Assert.Equal("味方の近くへ動くと、味方と一緒に攻撃できます。", text.text);
+			PlayTurns(gm, () => gm.GetPhase == GameManager.Phase.GameClear, NextTo);
+			Assert.Equal(3, gm.getTurn);
+			GameStart.Run(300);
+			Input.SetMouseButton(0, true);
+			GameStart.Run(2);
+			Input.SetMouseButton(0, false);
+			BattleResultPageManager result = null;
+			RunUntil(() => (result = UnityEngine.Object.FindObjectOfType<BattleResultPageManager>()) != null && result.isReady);
+			Assert.True(SingleObject<ExternalData>.instance.IsMissionClear(100001u));
+			foreach (TransitMode page in new[] { TransitMode.BattleResult_MainReward, TransitMode.BattleResult_FirstMeeting, TransitMode.BattleResult_GuestReward })
+			{
+				Assert.Equal(page, result.transitMode);
+				GameStart.Run(200);
+				result.OnClickNext();
+			}
+			RunUntil(() => UnityEngine.Object.FindObjectOfType<HomeManager>() != null);
 		}
 		finally
 		{
