@@ -116,6 +116,9 @@ namespace GameBattle
 
 			Vector2 from = unit.viewPosition;
 			unit.mapPosition = selectPos;
+			// 移動した自分と吹き飛ばす対象は、重なったユニットを押し出す
+			GameManager.instance.AddPushUnit(unit);
+			foreach(CharacterUnit t in targets) { if(t.computeResult.isPush) { GameManager.instance.AddPushUnit(t); } }
 			move = new CharacterUnit.MoveUnitData(unit, from, selectPos, false, null);
 		}
 

@@ -106,7 +106,8 @@ public class BattleTests
 		return ((GameManager.BuddyUnit)process.GetType().GetProperty("selectBuddy").GetValue(process)).front;
 	}
 
-	// Next to the enemy (kept inside the field's touch area), on the side farthest from the front unit.
+	// Next to the enemy (kept inside the field's touch area), on the side farthest from the front unit that
+	// no other unit of the player's holds (a press there would pick that unit, not move the front one).
 	internal static Vector2 NextTo(CharacterUnit _me, CharacterUnit _enemy)
 	{
 		Rect area = GameManager.touchArea;
@@ -114,7 +115,8 @@ public class BattleTests
 		return new[] { Vector2.up, Vector2.right, Vector2.left, Vector2.down }
 			.Select(d => _enemy.viewPosition + d * 80f + half)
 			.Select(p => new Vector2(Mathf.Clamp(p.x, area.xMin + 1f, area.xMax - 1f), Mathf.Clamp(p.y, area.yMin + 1f, area.yMax - 1f)) - half)
-			.OrderByDescending(p => (p - _me.viewPosition).sqrMagnitude).First();
+			.OrderBy(p => Units(false).Any(u => u != _me && (u.viewPosition - p).sqrMagnitude <= u.radius * u.radius))
+			.ThenByDescending(p => (p - _me.viewPosition).sqrMagnitude).First();
 	}
 
 	// The corner of the field's touch area farthest from the enemy that no unit of the player's holds (a drag moves).
@@ -193,6 +195,31 @@ public class BattleTests
 			Assert.Equal(ed.userInfo.playerData.u_status.friend_point.ToString(), result.dataPageGuestReward.totalFriendPointLabel.text);
 			result.OnClickNext();
 			RunUntil(() => UnityEngine.Object.FindObjectOfType<HomeManager>() != null);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
+
+	// An attack's move that ends on a unit pushes it out (GameManager.PushUnit): the front unit is dropped 45
+	// above the enemy (past the enemy's touch radius, well inside their two radii), the enemy's attack then
+	// ends on it, and at the next touch turn the two stand apart.
+	[Fact]
+	public void AttackOntoAUnitPushesItOut()
+	{
+		EngineHost.Reset();
+		try
+		{
+			GameManager gm = StartBattle(100001u, 0);
+			CharacterUnit me = Acting(gm);
+			CharacterUnit enemy = Units(true).Single();
+			Drag(gm, enemy.viewPosition + Vector2.up * 45f);
+			RunUntil(() => gm.GetPhase != GameManager.Phase.Touch);
+			RunUntil(() => gm.GetPhase == GameManager.Phase.Touch);
+			Assert.Equal(2, gm.getTurn);
+			Assert.InRange((me.viewPosition - enemy.viewPosition).magnitude, me.radius + enemy.radius, float.MaxValue);
 		}
 		finally
 		{
