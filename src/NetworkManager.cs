@@ -1541,6 +1541,12 @@ public partial class NetworkManager : SingleObject<NetworkManager>
     }
 
     [Serializable]
+    public class ResRtPvPPracticeLogCurrent : ResRtPvPLogCurrent
+    {
+        public RtPvPPracticeData u_rtpvp_practice;                              // フレンド対戦の成績
+    }
+
+    [Serializable]
     public class ResRtPvPLogPast : CommonData
     {
         public Dictionary<string, RtPvPLogPastData> log_list;
@@ -1581,8 +1587,8 @@ public partial class NetworkManager : SingleObject<NetworkManager>
 
     public void RtPvPPracticeLogCurrent(Action<CommonData> _callback)
     {
-        Connect<ResRtPvPLogCurrent>("RtPvPPracticeLogCurrent", new RtPvPRequestBodyData(this),
-            res => { ed.logListFriendBattle = res.log_list ?? new Dictionary<string, RtPvPLogCurrentData>(); },
+        Connect<ResRtPvPPracticeLogCurrent>("RtPvPPracticeLogCurrent", new RtPvPRequestBodyData(this),
+            res => { ed.logListFriendBattle = res.log_list ?? new Dictionary<string, RtPvPLogCurrentData>(); ed.u_rtpvpPractice = res.u_rtpvp_practice ?? new RtPvPPracticeData(); },
             _callback);
     }
 

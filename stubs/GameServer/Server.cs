@@ -898,8 +898,13 @@ namespace GameServer
 			{
 				if (_season == null || (uint)entry["season_id"] == _season) { list[(++i).ToString()] = entry; }
 			}
-			return new JObject { ["log_list"] = list };
+			JObject res = new JObject { ["log_list"] = list };
+			// A friend battle's record (no season) counts its ended battles' results (1 win, 2 loss, 3 draw).
+			if (_season == null) { res["u_rtpvp_practice"] = new JObject { ["win_count"] = Count(list, 1), ["lose_count"] = Count(list, 2), ["draw_count"] = Count(list, 3) }; }
+			return res;
 		}
+
+		static int Count(JObject _list, uint _result) { return _list.Properties().Count(p => (uint?)p.Value["result"] == _result); }
 
 		IEnumerable<JObject> EndedSeasons()
 		{

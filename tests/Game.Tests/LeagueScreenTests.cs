@@ -431,7 +431,7 @@ public class LeagueScreenTests
 			Assert.Equal(ExternalData.LeagueBattleKind.FriendBattle, ed.GetLeagueResultData(GameConfig.LeagueResultType.Win).battleKind);
 
 			// The program loses its room at the first turn: the disconnect dialog's OK ends the friend battle as a
-			// loss. The friend battles' record lists the loss; the season's record is unchanged.
+			// loss. The friend battles' record lists the loss and counts it; the season's record is unchanged.
 			StartTheBattle(host);
 			mm.ConnectStop();
 			Frames.RunUntil(() => cm.pageManager.transitMode == TransitMode.Common_ConfirmDialogWindow);
@@ -444,6 +444,7 @@ public class LeagueScreenTests
 			Frames.RunUntil(() => lpm.transitMode == TransitMode.League_FriendBattleRecordMatching);
 			GameStart.Run(60);
 			Assert.True(Object.FindObjectsOfType<LeagueFriendBattleMatchingRecordItem>().Single().resultLose.activeSelf);
+			Assert.Equal(("1", "0", "1"), (lpm.dataPageLeagueFriendBattleMatchingRecord.battleCountLabel.text, lpm.dataPageLeagueFriendBattleMatchingRecord.winCountLabel.text, lpm.dataPageLeagueFriendBattleMatchingRecord.loseCountLabel.text));
 			Assert.Equal((0u, 0u), (ed.selectedLeaguePlayerLeagueData.win_count, ed.selectedLeaguePlayerLeagueData.lose_count));
 		}
 		finally
