@@ -223,9 +223,9 @@ public class UIManager : SingleObject<UIManager>
 			return false;
 		}
 		cm.OpenCharaListFullDialog(
-			() => sm.LoadScene(SceneList.SceneUnitMenu, TransitMode.Transit_NONE),
+			() => sm.LoadScene(SceneList.SceneUnit, TransitMode.Unit_SellAddMulti),
 			() => sm.LoadScene(SceneList.SceneShop, TransitMode.Transit_NONE),
-			() => sm.LoadScene(SceneList.SceneMix, TransitMode.Transit_NONE),
+			() => sm.LoadScene(SceneList.SceneUnit, TransitMode.Unit_MixSelect),
 			() =>
 			{
 				cm.CloseCharaListFullDialog();

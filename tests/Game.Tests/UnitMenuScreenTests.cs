@@ -8,7 +8,8 @@ using static Frames;
 // The unit menu's job from the program's start: its rows, and the team row's team setting (whose
 // scene's manager is not here, so the test edits the team as its page would) left back to the menu:
 // the server refuses the team while it is over its cost, and takes it once it is not; a refusal as the
-// session's first upload is not followed by the other teams' uploads.
+// session's first upload is not followed by the other teams' uploads. The other rows and the full unit
+// list's dialog lead to the unit list's pages, whose scene's manager is not here: only their headers show.
 public class UnitMenuScreenTests
 {
 	[Fact]
@@ -111,6 +112,90 @@ public class UnitMenuScreenTests
 			GameStart.server.Stop();
 			EngineHost.Reset();
 		}
+	}
+
+	// The menu's other rows: each asks for the unit list's scene (not here) in its row's mode under its
+	// header (the album's row is scrolled to), and the back key returns to the menu.
+	[Fact]
+	public void TheMenusRowsOpenTheirUnitListPagesUnderTheirHeadersAndTheBackKeyReturns()
+	{
+		EngineHost.Reset();
+		Boot();
+		try
+		{
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			SceneManager sm = SingleObject<SceneManager>.instance;
+			SystemTextPageManager stpm = SingleObject<SystemTextManager>.instance.stpm;
+			SingleObject<CommonManager>.instance.systemFadeSprite.color = Color.clear;
+			var rows = new[] { (2, TransitMode.Unit_EvolveSelect, "ユニット選択"), (3, TransitMode.Unit_ExceedLimitSelect, "限界突破"), (4, TransitMode.Unit_SellAddMulti, "売却"),
+				(5, TransitMode.Unit_Top, "ユニット一覧"), (6, TransitMode.Unit_Album_Top, "図鑑"), (7, TransitMode.Unit_Material, "素材一覧") };
+			foreach ((int menuId, TransitMode mode, string header) in rows)
+			{
+				UnitMenuPageManager umpm = OpenMenu();
+				if (menuId == 6) { umpm.dataPageUnitMenu.list.table.Scroll(umpm.dataPageUnitMenu.list.table.scrollMax); }
+				InfiniteScrollUnitMenuListItem row = null;
+				RunUntil(() => (row = umpm.dataPageUnitMenu.list.GetComponentsInChildren<InfiniteScrollUnitMenuListItem>()
+					.FirstOrDefault(r => ((InfiniteScrollUnitMenuListItem.UnitMenu)r.itemData).menuData.menuId == menuId)) != null);
+				Assert.True(NGUIHost.Tap(row.gameObject));
+				RunUntil(() => sm.nowScene.scene == SceneList.SceneUnit.ToString() && !sm.isTransiting);
+				Assert.Equal(mode, (TransitMode)(int)ed.transitParam.to);
+				Assert.Equal(header, stpm.labelContents.sceneLabel.text);
+				sm.BackAction();
+				RunUntil(() => sm.nowScene.scene == SceneList.SceneUnitMenu.ToString() && umpm.transitMode == TransitMode.UnitMenu_Top && !sm.isTransiting);
+				Assert.Equal("ユニット", stpm.labelContents.sceneLabel.text);
+			}
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
+
+	// With the unit list full, the move to the stories (the home's story button) opens the full list's
+	// dialog; its sale and fusion buttons open the unit list's sale and base selections, as the menu's rows do.
+	[Fact]
+	public void AFullUnitListsSaleAndFusionButtonsOpenTheSaleAndTheFusionBaseSelections()
+	{
+		EngineHost.Reset();
+		Boot();
+		try
+		{
+			NetworkManager nm = SingleObject<NetworkManager>.instance;
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			SceneManager sm = SingleObject<SceneManager>.instance;
+			CommonManager cm = SingleObject<CommonManager>.instance;
+			SystemTextPageManager stpm = SingleObject<SystemTextManager>.instance.stpm;
+			Call(cb => nm.AddChara(new Dictionary<string, EventInfoData> {
+				{ "1", new EventInfoData { chara_id = 1002, num = (uint)(ed.getCharaListMax - ed.userCharas.Count) } } }, cb));
+			Call(cb => nm.Player(cb));
+			foreach ((int button, TransitMode mode, string header) in new[] { (0, TransitMode.Unit_SellAddMulti, "売却"), (2, TransitMode.Unit_MixSelect, "ユニット選択") })
+			{
+				OpenMenu();
+				sm.LoadScene(SceneList.SceneMission, TransitMode.Mission_PlayMode);
+				RunUntil(() => cm.isOpenCharaListFullDialog);
+				Assert.True(NGUIHost.Tap(cm.pageManager.dataPageCharaListFullDialogWindow.window.buttons[button].gameObject));
+				RunUntil(() => sm.nowScene.scene == SceneList.SceneUnit.ToString() && !sm.isTransiting);
+				Assert.Equal(mode, (TransitMode)(int)ed.transitParam.to);
+				RunUntil(() => stpm.labelContents.sceneLabel.text == header);
+			}
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
+
+	// The footer's unit button: the menu, ready to be tapped.
+	static UnitMenuPageManager OpenMenu()
+	{
+		SceneManager sm = SingleObject<SceneManager>.instance;
+		sm.LoadScene(SceneList.SceneUnitMenu, TransitMode.UnitMenu_Top);
+		UnitMenuPageManager umpm = null;
+		RunUntil(() => (umpm = Object.FindObjectOfType<UnitMenuPageManager>()) != null && umpm.isReady && umpm.transitMode == TransitMode.UnitMenu_Top && !sm.isTransiting);
+		RunUntil(() => UICamera.FirstEnabled() != null);
+		return umpm;
 	}
 
 	// Past the tutorial, with units 1002-1005 added (chara_no 2-5) as the debug page adds them.
