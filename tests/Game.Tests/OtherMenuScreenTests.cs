@@ -1,0 +1,44 @@
+using UnityEngine;
+using Xunit;
+using static Frames;
+
+// The other menu's common windows that a screen reaches: the help of the screen's header.
+public class OtherMenuScreenTests
+{
+	[Fact]
+	public void TheFusionHeadersHelpShowsItsHelpPage()
+	{
+		EngineHost.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			CommonManager cm = SingleObject<CommonManager>.instance;
+			SystemTextPageManager stpm = SingleObject<SystemTextManager>.instance.stpm;
+			SingleObject<TutorialManager>.instance.tutorialState = TutorialManager.TutorialState.None;
+
+			// The fusion screen's header shows its name and the help button.
+			SceneManager sm = SingleObject<SceneManager>.instance;
+			sm.LoadScene(SceneList.SceneMix, TransitMode.Mix_Top);
+			RunUntil(() => sm.nowScene.scene == SceneList.SceneMix.ToString() && !sm.isTransiting);
+			Assert.Equal(ed.GetLanguageData("common_name_11"), stpm.labelContents.sceneLabel.text);
+			Assert.True(stpm.labelContents.helpButton.activeSelf);
+
+			// The help button's tap (wired in the system text prefab, not here) opens the header's help.
+			cm.OpenHelpPageDialog();
+			RunUntil(() => cm.pageManager.transitMode == TransitMode.Common_OtherMenu_HelpDescription);
+			GameStart.Run(2);
+			CommonPageManager.DataDescription help = cm.pageManager.dataDescription;
+			Assert.Equal(ed.GetLanguageData("help_title_3_6"), help.title.text);
+			Assert.Equal(ed.GetLanguageData("help_text_3_6"), help.rootParent.GetComponentInChildren<UILabel>().text);
+
+			cm.pageManager.OnClickCloseOtherMenuHelpDescription();
+			RunUntil(() => cm.pageManager.transitMode == TransitMode.Common_In);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
+}
