@@ -489,4 +489,106 @@ public class BattleTests
 			EngineHost.Reset();
 		}
 	}
+
+	// The scene's three unit frames (GameReferenceContainer.unitFrameParents) stand in a row below the field. The icon
+	// touches test each plate's world position times half the virtual height (y down); the back plate hangs on the
+	// frame's under frame (a placeholder at the frame's origin), so the back icon's smaller area takes the centre and
+	// the front icon is pressed 60 to its right. Returns the acting buddy's icon point.
+	static Vector2 PlaceFrames(GameManager _gm)
+	{
+		for (int i = 0; i < 3; i++) { _gm.container.unitFrameParents[i].position = new Vector3(-0.8f + 0.8f * i, 1.5f, 0f); }
+		return (Vector2)Acting(_gm).cacheTrans.position * (SystemConfig.virtualScreenHeight * 0.5f);
+	}
+
+	// Presses a finger at a point of the icon space, slides it by _slide and lifts it.
+	static void Press(GameManager _gm, Vector2 _icon, Vector2 _slide)
+	{
+		float scale = _gm.container.vrRoot.screenToVirtualScale;
+		Func<Vector2, Vector3> mouse = p => new Vector3(p.x / scale + Screen.width * 0.5f, -p.y / scale + Screen.height * 0.5f);
+		Input.SetMousePosition(mouse(_icon));
+		Input.SetMouseButton(0, true);
+		GameStart.Run(2);
+		Input.SetMousePosition(mouse(_icon + _slide));
+		GameStart.Run(2);
+		Input.SetMouseButton(0, false);
+		GameStart.Run(1);
+	}
+
+	// A tap on the front unit's icon switches its attack to its skill: with too little chakra it stays on the attack
+	// and says so; with the gauge full (one chakra a turn, three) the skill ("attack:x2") is chosen, its hit takes
+	// twice the normal attack's 450 (unit 1001's 300 attack, x1.5 on the enemy's attribute) and the gauge is paid.
+	[Fact]
+	public void FrontIconTapSwitchesToTheSkillWhichPaysTheGaugeAndHitsTwice()
+	{
+		EngineHost.Reset();
+		try
+		{
+			GameManager gm = StartBattle(100001u, 0, false, false, true);
+			Vector2 icon = PlaceFrames(gm) + Vector2.right * 60f;
+			CharacterUnit me = Acting(gm);
+			CharacterUnit enemy = Units(true).Single();
+			Press(gm, icon, Vector2.zero);
+			Assert.Equal(CharacterBase.UseAttackType.Attack, me.attackType);
+			Assert.Equal(BattleHelpMessage.MessageType.SkillLack, gm.container.helpMessage.messageType);
+
+			PlayTurns(gm, () => gm.GetPhase == GameManager.Phase.Touch && me.current_chakra == me.max_chakra, AwayFrom);
+			Press(gm, icon, Vector2.zero);
+			Assert.Equal(CharacterBase.UseAttackType.Skill, me.attackType);
+			int hp = enemy.hp;
+			Drag(gm, NextTo(me, enemy));
+			RunUntil(() => gm.GetPhase != GameManager.Phase.Touch);
+			RunUntil(() => gm.GetPhase == GameManager.Phase.Touch);
+			Assert.Equal(900, hp - enemy.hp);
+			// The three paid, one piled up at the next turn's start.
+			Assert.Equal(1, me.current_chakra);
+			Assert.Equal(CharacterBase.UseAttackType.Attack, me.attackType);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
+
+	// Sliding the back icon up swaps the buddy's front and back: unit 1002 takes the front's place on the field and
+	// the turn, 1001 leaves the field for the back; sliding the front icon down swaps them back.
+	[Fact]
+	public void IconSlideSwapsTheBuddysFrontAndBack()
+	{
+		EngineHost.Reset();
+		try
+		{
+			GameManager gm = StartBattle(100001u, 0, false, false, true);
+			Vector2 icon = PlaceFrames(gm);
+			CharacterUnit first = Acting(gm);
+			Vector2 at = first.viewPosition;
+			Press(gm, icon, Vector2.up * 20f);
+			GameStart.Run(60);
+			CharacterUnit second = Acting(gm);
+			Assert.Equal(1002u, second.chara_id);
+			Assert.Same(first, second.currentBuddy.back);
+			Assert.True(second.isFieldMount);
+			Assert.False(first.isFieldMount);
+			Assert.Equal(at, second.viewPosition);
+			Assert.Equal(GameManager.Phase.Touch, gm.GetPhase);
+			// The new front attacks: 1002's 320 attack on an enemy of its own attribute.
+			CharacterUnit enemy = Units(true).Single();
+			int hp = enemy.hp;
+			Drag(gm, NextTo(second, enemy));
+			RunUntil(() => gm.GetPhase != GameManager.Phase.Touch);
+			RunUntil(() => gm.GetPhase == GameManager.Phase.Touch);
+			Assert.Equal(320, hp - enemy.hp);
+
+			Press(gm, icon + Vector2.right * 60f, Vector2.down * 20f);
+			GameStart.Run(60);
+			Assert.Same(first, Acting(gm));
+			Assert.True(first.isFieldMount);
+			Assert.False(second.isFieldMount);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
 }
