@@ -1175,7 +1175,7 @@ public partial class DebugAPIPageManager : ManagerPageBase
         if(ed.getOpenPvPId == 0)
         {
             OpenConfirmDialog
-                        ( string.Empty, "system_550" , ()=>{sm.TransitTo(TransitMode.Debug_PvPAPI); } ,false );
+                        ( string.Empty, ed.GetLanguageData("system_550") , ()=>{sm.TransitTo(TransitMode.Debug_PvPAPI); } ,false );
 			return false;
         }
 		return true;

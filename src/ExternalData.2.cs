@@ -48,12 +48,14 @@ public partial class ExternalData : SingleObject<ExternalData>
 	{
 		units = new Dictionary<uint, Unit>();
 		gameUnits = new Dictionary<uint, Unit>();
+		albumUnits = new Dictionary<uint, Unit>();
 
 		foreach( Unit unit in rm.LoadUnitList( asset, _useBin ) )
 		{
 			if( !units.ContainsKey( unit.id ) ) {
 				units.Add( unit.id, unit );
 				gameUnits.Add( unit.id, unit );
+				if( unit.albumId != 0 ) { albumUnits.Add( unit.id, unit ); }
 			}
 		}
 	}

@@ -100,4 +100,56 @@ public class DebugScreenTests
 			EngineHost.Reset();
 		}
 	}
+
+	[Fact]
+	public void DebugMissionOpenAlbumAllAndNoPvPRowsReachTheServerAndShowTheirTexts()
+	{
+		EngineHost.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneDebugAPI, TransitMode.Debug_APITop);
+			GameStart.Run(300);
+			DebugAPIPageManager page = Object.FindObjectOfType<DebugAPIPageManager>();
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			CommonManager cm = SingleObject<CommonManager>.instance;
+
+			// Mission API → mission progress → open normal: the normal mission goes out cleared, the hard one stays out.
+			page.OnClickMissionAPI();
+			GameStart.Run(30);
+			page.OnClickModMission();
+			GameStart.Run(30);
+			page.OnClickOpenNormalMission();
+			Frames.RunUntil(() => cm.pageManager.dataPageConfirmFrameWindow.window != null && cm.pageManager.dataPageConfirmFrameWindow.window.bodyLabel.text == "ミッションの進捗を更新しました");
+			Assert.Equal(1, ed.getPlayerMissionClearData["100001"].clear_flag);
+			Assert.False(ed.getPlayerMissionClearData.ContainsKey("100002"));
+			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageConfirmFrameWindow.window.buttons[0].gameObject));
+			GameStart.Run(30);
+
+			// Unit API → album → register all → yes: every unit of the album goes out and the player's book holds them.
+			page.OnClickCharaAPI();
+			GameStart.Run(30);
+			page.OnClickModCharaBook();
+			GameStart.Run(30);
+			page.OnClickCharaSelectAll();
+			GameStart.Run(30);
+			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageDialogWindow.window.buttons[0].gameObject));
+			Frames.RunUntil(() => cm.pageManager.dataPageConfirmFrameWindow.window.bodyLabel.text == "キャラクター図鑑を更新しました");
+			Assert.Equal(ed.gameUnits.Count, ed.userInfo.playerData.u_chara_book.Count);
+			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageConfirmFrameWindow.window.buttons[0].gameObject));
+			GameStart.Run(30);
+
+			// PvP API → point, with no PvP open: the message reads as text, not as its key.
+			page.OnClickPvPAPI();
+			GameStart.Run(30);
+			page.OnClickModPvPPoint();
+			GameStart.Run(30);
+			Assert.Equal("現在開催中の無幻城はありません。", cm.pageManager.dataPageConfirmFrameWindow.window.bodyLabel.text);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
 }
