@@ -66,6 +66,9 @@ public class BattleTests
 		gm.container.unitFrameParents = Enumerable.Range(0, _tower ? 9 : 3).Select(i => new GameObject("UnitFrameParent" + i).transform).ToArray();
 		if (_tower) { gm.container.unitFrameRoots = Enumerable.Range(0, 3).Select(i => new GameObject("UnitFrameRoot" + i).transform).ToArray(); }
 		RunUntil(() => gm.GetPhase == GameManager.Phase.Touch);
+		// A solo battle seeds its draws (hits, the enemy's moves) from the clock; a fixed seed from the first
+		// touch on makes each run play the same battle.
+		typeof(GameManager).GetField("rMT", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(gm, new Utility.RandomMT(5489u));
 		return gm;
 	}
 
