@@ -86,7 +86,7 @@ public class BattleWaveManager
 			if(myDeck.Count != 0) {
 				GameManager.BuddyUnit buddy = myDeck.Dequeue();
 				AddEffect(mountUnitCall != null ? mountUnitCall(buddy.front) : null);
-				if(!waveSkip && mountInCall != null) { mountInCall(buddy.front); }
+				if(waveSkip) { buddy.front.MountController(); } else if(mountInCall != null) { mountInCall(buddy.front); }
 				if(myDeck.Count == 0) { ++_waveCount; }
 			}
 			else if(emDeck.Count != 0) {

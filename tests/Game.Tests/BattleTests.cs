@@ -235,7 +235,7 @@ public class BattleTests
 	// one's end plays the start effect and StartUpStatus: the front unit of a buddy shows its buddy status's
 	// label at the first touch turn. A turn's save holds the two waves; the battle left for the home and resumed
 	// from it (the flag ExternalData.isInterrupted that a resume prompt would set, none is written) skips their
-	// entries up to the second and brings the enemy back as it was saved.
+	// entries up to the second and brings the enemy back as it was saved; the skipped team is still mounted.
 	[Fact]
 	public void SoloBattlesStartGivesTheBuddyItsBuddyStatusAndAResumeSkipsToTheSavedWave()
 	{
@@ -260,6 +260,10 @@ public class BattleTests
 			gm.container.unitFrameParents = Enumerable.Range(0, 3).Select(i => new GameObject("UnitFrameParent" + i).transform).ToArray();
 			RunUntil(() => gm.GetPhase == GameManager.Phase.Touch);
 			Assert.Equal(enemy.hp, Units(true).Single().hp);
+			// Its units are mounted without their entrance: the front is on the field and shows its buddy status.
+			front = Acting(gm);
+			Assert.True(front.isFieldMount);
+			Assert.Contains(UnityEngine.Object.FindObjectsOfType<UILabel>(), l => l.text == front.buddyBuff.text);
 		}
 		finally
 		{
