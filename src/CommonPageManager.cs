@@ -314,6 +314,7 @@ public partial class CommonPageManager : ManagerPageBase
 
 	public void OnClickCloseOtherMenuHelpDescription()
 	{
+		SingleObject<SceneManager>.instance.ClearBackKeyCallback();
 		SingleObject<AudioManager>.instance.SE_UI_play(AudioManager.SE_Type.SE_CANCEL_AUDIO, ed.getSEVolume);
 		pageOtherMenuHelpDescription.Close();
 	}

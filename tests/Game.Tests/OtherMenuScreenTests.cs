@@ -15,6 +15,7 @@ public class OtherMenuScreenTests
 			ExternalData ed = SingleObject<ExternalData>.instance;
 			CommonManager cm = SingleObject<CommonManager>.instance;
 			SystemTextPageManager stpm = SingleObject<SystemTextManager>.instance.stpm;
+			Call(cb => SingleObject<NetworkManager>.instance.ModTutorial(ExternalData.TutorialEndProgress, cb));
 			SingleObject<TutorialManager>.instance.tutorialState = TutorialManager.TutorialState.None;
 
 			// The fusion screen's header shows its name and the help button.
@@ -34,6 +35,11 @@ public class OtherMenuScreenTests
 
 			cm.pageManager.OnClickCloseOtherMenuHelpDescription();
 			RunUntil(() => cm.pageManager.transitMode == TransitMode.Common_In);
+			// The close leaves no back key of the help's: the next back key (the scene's fade sprite clear) leaves the fusion
+			// screen for its unit choice.
+			cm.systemFadeSprite.color = Color.clear;
+			sm.BackAction();
+			RunUntil(() => sm.nowScene.scene == SceneList.SceneUnit.ToString() && !sm.isTransiting);
 		}
 		finally
 		{
