@@ -1666,6 +1666,7 @@ public partial class NetworkManager : SingleObject<NetworkManager>
                 if (res.u_rtpvp != null) { ed.u_rtpvp = res.u_rtpvp; }
                 if (res.u_status != null) { ed.userInfo.SetPlayerStatusData(res.u_status); }
                 ed.DeleteLeagueResultData();
+                ed.leagueRecordMatchingInfos.Clear(); ed.leagueFriendBattleRecordMatchingInfos.Clear();
             },
             _callback);
     }

@@ -39,7 +39,7 @@ namespace GameServer
 		Random random = new Random(1);
 		public TimeSpan clockOffset;	// how far a test has moved the server's clock past the machine's (the day Date counts)
 		string soloHash;
-		JObject hostedMatch;	// the last RtPvPStartHost, until its guest starts
+		JObject hostedMatch;	// the last RtPvPStartHost or RtPvPPracticeStartHost (season 0), until its guest starts
 		JObject leagueBattle;	// the last league start's season and the outcomes it offered, until its result
 		JObject practiceBattle;	// the last friend battle start's log entry, until its result
 		readonly Dictionary<string, Func<JObject>> apis;
@@ -87,10 +87,10 @@ namespace GameServer
 				{ "RtPvPRRankingTotal", () => RankingList(Ranked(Standings((uint)Season()["rtpvp_id"]), "ranking_pt").Take(RankingTop)) },
 				{ "RtPvPRRankingAround", () => AroundPlayer(Ranked(Standings((uint)Season()["rtpvp_id"]), "ranking_pt")) },
 				{ "RtPvPResult", RtPvPResult },
-				{ "RtPvPStartHost", RtPvPStartHost },
-				{ "RtPvPStartGuest", RtPvPStartGuest },
-				{ "RtPvPPracticeStartHost", () => StartBattle("rtpvp_practice_log", false) },
-				{ "RtPvPPracticeStartGuest", () => StartBattle("rtpvp_practice_log", false) },
+				{ "RtPvPStartHost", () => RtPvPStartHost("rtpvp_log", true) },
+				{ "RtPvPStartGuest", () => RtPvPStartGuest("rtpvp_log", true) },
+				{ "RtPvPPracticeStartHost", () => RtPvPStartHost("rtpvp_practice_log", false) },
+				{ "RtPvPPracticeStartGuest", () => RtPvPStartGuest("rtpvp_practice_log", false) },
 				{ "RankingSelf", RankingSelf },
 				{ "JewelShopList", JewelShopList },
 				{ "JewelShop", () => JewelShop("m_jewel_shop", "u_jewel_shop") },
@@ -871,15 +871,16 @@ namespace GameServer
 			return new JObject { ["u_rtpvp"] = P("u_rtpvp"), ["u_status"] = Status() };
 		}
 
-		// The host names its opponent; that player's RtPvPStartGuest then finds the match.
-		JObject RtPvPStartHost()
+		// The host names its opponent; that player's RtPvPStartGuest then finds the match. The host is the
+		// request's player: another player's start (its program, matched with this one) goes to no log here.
+		JObject RtPvPStartHost(string _log, bool _season)
 		{
-			JObject reply = StartBattle("rtpvp_log", true);
-			hostedMatch = new JObject { ["season_id"] = U("season_id"), ["host"] = player["player_id"], ["guest"] = (ulong)body["opponent_player_id"] };
+			JObject reply = (ulong)body["player_id"] == (ulong)player["player_id"] ? StartBattle(_log, _season) : new JObject();
+			hostedMatch = new JObject { ["season_id"] = U("season_id"), ["host"] = body["player_id"], ["guest"] = (ulong)body["opponent_player_id"] };
 			return reply;
 		}
 
-		JObject RtPvPStartGuest()
+		JObject RtPvPStartGuest(string _log, bool _season)
 		{
 			if (hostedMatch == null || (uint)hostedMatch["season_id"] != U("season_id") || (ulong)hostedMatch["guest"] != (ulong)player["player_id"])
 			{
@@ -887,7 +888,7 @@ namespace GameServer
 			}
 			ulong host = (ulong)hostedMatch["host"];
 			hostedMatch = null;
-			return StartBattle("rtpvp_log", true, host);
+			return StartBattle(_log, _season, host);
 		}
 
 		JObject Logs(string _log, uint? _season)

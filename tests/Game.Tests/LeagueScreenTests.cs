@@ -385,6 +385,42 @@ public class LeagueScreenTests
 		}
 	}
 
+	// Two ranked battles, each won when the other leaves: after each, the record page (left by the league's
+	// button from the result screen) lists every battle so far, the second visit too.
+	[Fact]
+	public void RecordPageAfterASecondRankedBattleListsBoth()
+	{
+		EngineHost.Reset();
+		RoomService.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			CommonManager cm = SingleObject<CommonManager>.instance;
+			for (int battles = 1; battles <= 2; battles++)
+			{
+				MultiplayManager other = MatchFromTheTop();
+				Frames.RunUntil(() => SingleObject<MultiplayManager>.instance.LocalPlayer.SyncKey == "Rpg");
+				StartTheBattle(other);
+				other.ConnectStop();
+				Frames.RunUntil(() => cm.pageManager.transitMode == TransitMode.Common_ConfirmDialogWindow);
+				Assert.True(NGUIHost.Tap(cm.pageManager.dataPageConfirmDialogWindow.window.buttons[0].gameObject));
+				Frames.RunUntil(() => Object.FindObjectOfType<LeagueResultPageManager>() != null);
+				SingleObject<UIManager>.instance.OnClickLeague();
+				LeaguePageManager lpm = OpenLeagueTop();
+				lpm.OpenLeagueRecordMatching();
+				Frames.RunUntil(() => lpm.transitMode == TransitMode.League_RecordMatching);
+				GameStart.Run(60);
+				Assert.Equal(battles, Object.FindObjectsOfType<InfiniteScrollLeagueMatchingRecordListItem>().Count(r => r.record != null));
+			}
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+			RoomService.Reset();
+		}
+	}
+
 	// The guest of a friend battle: the other client hosts the room of its ID. An ID with no room opens the
 	// "room not found" dialog, whose No asks for the ID again; the host's ID joins its room, and the guest
 	// moves from the friend-battle selection to the matching page with the host's team, and starts the
@@ -425,13 +461,18 @@ public class LeagueScreenTests
 			host.Client.Service();
 			Frames.RunUntil(() => ed.otherLeagueTeam != null && ed.otherLeagueTeam.playerID == 3ul);
 
-			// The host's start ("Rpg"): the guest starts too and loads a friend battle, not a ranked one.
+			// The host's start (its program's start request as player 3, naming the program, then "Rpg"): the guest
+			// starts too and loads a friend battle, not a ranked one.
+			ulong me = ed.userInfo.playerId;
+			ed.userInfo.playerId = 3;
+			Frames.Call(cb => SingleObject<NetworkManager>.instance.RtPvPPracticeStartHost(me, "host", cb));
+			ed.userInfo.playerId = me;
 			host.Client.SetRequestSyncSingle("Rpg");
 			Frames.RunUntil(() => GameManager.instance != null);
 			Assert.Equal(ExternalData.LeagueBattleKind.FriendBattle, ed.GetLeagueResultData(GameConfig.LeagueResultType.Win).battleKind);
 
 			// The program loses its room at the first turn: the disconnect dialog's OK ends the friend battle as a
-			// loss. The friend battles' record lists the loss and counts it; the season's record is unchanged.
+			// loss. The friend battles' record lists the loss against the host and counts it; the season's record is unchanged.
 			StartTheBattle(host);
 			mm.ConnectStop();
 			Frames.RunUntil(() => cm.pageManager.transitMode == TransitMode.Common_ConfirmDialogWindow);
@@ -443,7 +484,9 @@ public class LeagueScreenTests
 			lpm.OpenLeagueFriendBattleRecordMatching();
 			Frames.RunUntil(() => lpm.transitMode == TransitMode.League_FriendBattleRecordMatching);
 			GameStart.Run(60);
-			Assert.True(Object.FindObjectsOfType<LeagueFriendBattleMatchingRecordItem>().Single().resultLose.activeSelf);
+			LeagueFriendBattleMatchingRecordItem row = Object.FindObjectsOfType<LeagueFriendBattleMatchingRecordItem>().Single();
+			Assert.True(row.resultLose.activeSelf);
+			Assert.Equal("Rival", row.GetComponentInChildren<FriendListItem>(true).commonObj.nameValue.text);
 			Assert.Equal(("1", "0", "1"), (lpm.dataPageLeagueFriendBattleMatchingRecord.battleCountLabel.text, lpm.dataPageLeagueFriendBattleMatchingRecord.winCountLabel.text, lpm.dataPageLeagueFriendBattleMatchingRecord.loseCountLabel.text));
 			Assert.Equal((0u, 0u), (ed.selectedLeaguePlayerLeagueData.win_count, ed.selectedLeaguePlayerLeagueData.lose_count));
 		}
