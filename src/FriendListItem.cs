@@ -236,9 +236,7 @@ public class FriendListItem : LanguageUtil
 				{
 					lastPlayTimeObj.objectParent.SetActive(true);
 					lastPlayTimeObj.lastPlayTimeUnitValue.text = ed.GetLastTimeText(_friendData.last_access_date);
-					// The new mark is shown when IsNewFriend returns false, so it depends on that
-					// method's sense and not on its name.
-					commonObj.newMark.SetActive(!ed.userInfo.IsNewFriend(_friendData.player_id));
+					commonObj.newMark.SetActive(ed.userInfo.IsNewFriend(_friendData.player_id));
 				}
 				break;
 			// 友情ポイント 贈る・返事を返す

@@ -52,6 +52,7 @@ public class FriendScreenTests
 			Assert.Equal("Friend", friend.commonObj.nameValue.text);
 			Assert.Equal("3", friend.commonObj.rankValue.text);
 			Assert.Equal("2000-01-01", friend.lastPlayTimeObj.lastPlayTimeUnitValue.text);
+			Assert.False(friend.commonObj.newMark.activeSelf);	// a friend of long standing is not new
 			FriendData requester = nm.requestListData.accept_list.Values.Single();
 			Assert.True(cm.RequestCountBatch.activeSelf);
 
