@@ -101,6 +101,7 @@ public class CommonHeader : MonoBehaviour
 
 	void Update()
 	{
+		UpdateInfo();
 		staminaInfo.Update(Time.deltaTime);
 	}
 }

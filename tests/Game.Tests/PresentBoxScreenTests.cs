@@ -80,4 +80,30 @@ public class PresentBoxScreenTests
 			EngineHost.Reset();
 		}
 	}
+
+	// The header is shown on the box: the coins a present gives show there at once, as the record has them.
+	[Fact]
+	public void AReceivedPresentsCoinsShowInTheHeader()
+	{
+		EngineHost.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			Call(cb => SingleObject<NetworkManager>.instance.ModTutorial(ExternalData.TutorialEndProgress, cb));
+			SingleObject<SceneManager>.instance.LoadScene(SceneList.ScenePresentBox, TransitMode.PresentBox_Top);
+			PresentBoxPageManager pbpm = null;
+			RunUntil(() => (pbpm = UnityEngine.Object.FindObjectOfType<PresentBoxPageManager>()) != null && pbpm.isReady);
+
+			uint coin = ed.getPlayerCoin;
+			TapRow(pbpm, 1, TransitMode.PresentBox_Confirm);
+			GameStart.Run(2);
+			Assert.Equal((coin + 500).ToString(), SingleObject<CommonManager>.instance.pageManager.dataPageCommon.header.coinLabel.text);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
 }
