@@ -54,6 +54,8 @@ public class BootPageManager : ManagerPageBase
 					nm.Date(date => {
 						if (NetworkManager.IsStartUpConflictResponseOk((StatusCode)date.status_code))
 						{
+							// タイトルと同じく、今日のログインを数えたのでアクセス日を今日にする (ホームへの遷移で日付変更にしない)
+							ed.userInfo.SetLastAccessDay();
 							sm.LoadScene(SceneList.SceneHome, TransitMode.Home_Home);
 						}
 					});

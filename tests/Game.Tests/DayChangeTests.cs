@@ -56,4 +56,38 @@ public class DayChangeTests
 			EngineHost.Reset();
 		}
 	}
+
+	// The game is started again the next day against the same server (a player past the tutorial): the
+	// save holds the day of the last move, the day before. The boot's own calls count the new day's
+	// login, so it moves on to the home with no day change dialog.
+	[Fact]
+	public void AStartOnTheNextDayOpensTheHomeWithNoDayChangeDialog()
+	{
+		EngineHost.Reset();
+		GameStart.Boot(600);
+		GameServer.Server server = GameStart.server;
+		try
+		{
+			Call(cb => SingleObject<NetworkManager>.instance.ModTutorial(ExternalData.TutorialEndProgress, cb));
+			server.clockOffset = System.TimeSpan.FromDays(1);
+			EngineHost.Reset();
+			UserInfo saved = new UserInfo().Load();
+			saved.lastAccessDay = System.DateTime.Now.AddDays(-1).Day;
+			saved.Save();
+			GameStart.Boot(0);
+			GameStart.server.Stop();
+			HttpConnect.serverUrl = server.Url;
+			GameStart.Run(600);
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			Assert.Equal(SceneList.SceneHome.ToString(), SingleObject<SceneManager>.instance.nowScene.scene);
+			Assert.NotEqual(TransitMode.Common_ConfirmDialogWindow, SingleObject<CommonManager>.instance.pageManager.transitMode);
+			Assert.Equal(2u, ed.userInfo.dateData.login_total_count);
+			Assert.Equal(System.DateTime.Now.Day, ed.userInfo.lastAccessDay);
+		}
+		finally
+		{
+			server.Stop();
+			EngineHost.Reset();
+		}
+	}
 }
