@@ -213,6 +213,7 @@ public partial class GameManager : MonoBehaviour
             // An attacker aims at the enemy side, anyone else at its own side, for example a
             // support unit.
             attackInfo.targetDeck = (front.isAttacker ? this.gm.GetEnemyTargetDeck(front, paramInfo.targetType) : this.gm.GetMyTargetDeck(front, paramInfo.targetType));
+            attackInfo.chainDeck = (front.isAttacker ? this.gm.GetEmUnits() : this.gm.GetMyUnits());
             attackInfo.paramInfo = paramInfo;
             paramInfo.GetSearchPointRot(attackInfo.targetDeck, attackInfo.selectPos, out attackInfo.searchPos, out attackInfo.searchRot);
             this.gm.markerMng.GetMarker().enable = true;

@@ -20,6 +20,8 @@ namespace GameBattle
 		public float searchRot;
 		/// <summary>対象にできるユニット</summary>
 		public IEnumerable<CharacterUnit> targetDeck;
+		/// <summary>連鎖で一緒に攻撃できる味方</summary>
+		public IEnumerable<CharacterUnit> chainDeck;
 		public CharacterUnit.AttackParamInfo paramInfo;
 
 		/// <summary>範囲に入った生きている対象</summary>
@@ -112,6 +114,14 @@ namespace GameBattle
 
 			paramInfo.compute.DamageComputes(targets.Cast<ICalculateObject>(), targetGimmicks.OfType<ICalculateObject>(),
 				IsExCounterMode, paramInfo.circle, searchPos);
+			// 対象を通常攻撃の範囲に入れている味方が連鎖で一緒に攻撃する
+			if(chainDeck != null && paramInfo.compute.isChainBase()) {
+				foreach(CharacterUnit t in targets) {
+					foreach(CharacterUnit u in GameUtility.SearchChainUnit(chainDeck, t.mapPosition)) {
+						if(u != unit) { u.attackInfo.compute.ChainDamage(t); }
+					}
+				}
+			}
 			isChakraCutIn = unit.ChakraConsumption(paramInfo, IsExCounterMode);
 
 			Vector2 from = unit.viewPosition;

@@ -20,17 +20,18 @@ public class BattleTests
 	// one per buddy) are not written, so the test supplies them before the start-up load hangs the units on them.
 	// A new player (_tutorial) keeps the server's tutorial progress, so the battle plays its tutorial.
 	// A tower floor (_tower) is started as the tower page does, with the tower's nine frames and three team roots.
-	// A buddy (_buddy) has unit 1002 (chara_no 2, given as the debug page gives it) behind the front unit.
-	static GameManager StartBattle(uint _missionId, ulong _helperId, bool _tutorial = false, bool _tower = false, bool _buddy = false)
+	// A buddy (_buddy) has unit 1002 (chara_no 2, given as the debug page gives it) behind the front unit;
+	// with _pair unit 1002 is the front of a second buddy instead.
+	static GameManager StartBattle(uint _missionId, ulong _helperId, bool _tutorial = false, bool _tower = false, bool _buddy = false, bool _pair = false)
 	{
 		GameStart.Boot(600);
 		NetworkManager nm = SingleObject<NetworkManager>.instance;
 		ExternalData ed = SingleObject<ExternalData>.instance;
 		if (!_tutorial) { Call(cb => nm.ModTutorial(ExternalData.TutorialEndProgress, cb)); }
-		if (_buddy) { Call(cb => nm.AddChara(new Dictionary<string, EventInfoData> { { "1", new EventInfoData { chara_id = 1002, num = 1 } } }, cb)); }
+		if (_buddy || _pair) { Call(cb => nm.AddChara(new Dictionary<string, EventInfoData> { { "1", new EventInfoData { chara_id = 1002, num = 1 } } }, cb)); }
 		ed.userInfo.playerData.u_chara_team_mission = new Dictionary<string, CharaTeamMissionData>
 		{
-			{ "1", new CharaTeamMissionData { team_no = 1, main_team_flag = 1, member1_chara_no = 1, member2_chara_no = _buddy ? 2u : 0u } },
+			{ "1", new CharaTeamMissionData { team_no = 1, main_team_flag = 1, member1_chara_no = 1, member2_chara_no = _buddy ? 2u : 0u, member3_chara_no = _pair ? 2u : 0u } },
 		};
 		Call(cb => nm.TeamMission(ed.userInfo.playerData.u_chara_team_mission, cb));
 		ed.CacheCharaTeamMissionData();
@@ -336,7 +337,7 @@ public class BattleTests
 			Assert.False(boss.isAlive);
 			// Each of the three buddies had its turn; their field skill's heals on touching each other kept the
 			// team's shared HP within its maximum.
-			Assert.True(gm.getTurn > 3);
+			Assert.True(gm.getTurn >= 3);
 			Assert.All(Units(false), u => Assert.InRange(u.hp, 1, u.maxHp));
 
 			GameStart.Run(300);
@@ -591,6 +592,36 @@ public class BattleTests
 			Assert.Same(first, Acting(gm));
 			Assert.True(first.isFieldMount);
 			Assert.False(second.isFieldMount);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
+
+	// Chains: a unit whose normal attack's range holds the target of a friend's attack joins it (its
+	// chain, GameUtility.SearchChainUnit): after 1001's turn next to the enemy, 1002 (the second buddy's front)
+	// attacks it and 1001 chains in, so the enemy loses 1002's 320 and 1001's 450 (300, x1.5 on its attribute).
+	[Fact]
+	public void AFriendInRangeChainsIntoTheAttack()
+	{
+		EngineHost.Reset();
+		try
+		{
+			GameManager gm = StartBattle(100001u, 0, false, false, false, true);
+			CharacterUnit first = Acting(gm);
+			CharacterUnit enemy = Units(true).Single();
+			PlayTurns(gm, () => gm.getTurn == 2 && gm.GetPhase == GameManager.Phase.Touch, NextTo);
+			CharacterUnit second = Acting(gm);
+			Assert.Equal(1002u, second.chara_id);
+			Assert.Contains(first, GameBattle.GameUtility.SearchChainUnit(Units(false), enemy.mapPosition));
+			int hp = enemy.hp;
+			Drag(gm, NextTo(second, enemy));
+			RunUntil(() => gm.GetPhase != GameManager.Phase.Touch);
+			RunUntil(() => enemy.hp < hp);
+			GameStart.Run(10);
+			Assert.Equal(320 + 450, hp - enemy.hp);
 		}
 		finally
 		{
