@@ -253,6 +253,7 @@ public class BattleInfoConnecter : SingleObject<BattleInfoConnecter>
 		case EventNext:
 			if (!isMulti)
 			{
+				isNextSent = false;
 				if (receiveNext != null) receiveNext();
 				break;
 			}

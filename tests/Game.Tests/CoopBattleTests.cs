@@ -13,6 +13,87 @@ using static Frames;
 // buddies' order), the mission starts on the server and the battle loads. Both play it by turns to its end.
 public class CoopBattleTests
 {
+	// The program's player hosts the room, the other (3) joins; each brings one unit, the mission starts on the server
+	// and the battle loads with the scene's three unit frames. The other is ready and answers each turn-ready ("Next",
+	// the connecter's event 2) with its own.
+	static GameManager StartCoopBattle(out MultiplayManager _other)
+	{
+		NetworkManager nm = SingleObject<NetworkManager>.instance;
+		ExternalData ed = SingleObject<ExternalData>.instance;
+		MultiplayManager mm = SingleObject<MultiplayManager>.instance;
+		Call(cb => nm.ModTutorial(ExternalData.TutorialEndProgress, cb));
+
+		mm.Connect(ed.getPlayerId.ToString(), ed.getPlayerName, "_MP");
+		mm.CreateRoom("coop", 2);
+		GameStart.Run(3);
+		MultiplayManager other = _other = new GameObject("Other").AddComponent<MultiplayManager>();
+		other.enabled = false;
+		other.Connect("3", "Other", "_MP");
+		other.Client.Service();
+		other.JoinRoom("coop");
+		other.Client.Service();
+		GameStart.Run(3);
+		Assert.Equal(2, mm.PlayerCountInRoom);
+		Assert.True(mm.IsHost);
+
+		ed.multi_player_list.player_list = new Dictionary<string, MultiJoinPlayerData>
+		{
+			{ ed.getPlayerId.ToString(), new MultiJoinPlayerData { player_id = ed.getPlayerId, player_name = ed.getPlayerName, u_chara_multi = new[] { new CharaData(1001), null } } },
+			{ "3", new MultiJoinPlayerData { player_id = 3, player_name = "Other", u_chara_multi = new[] { new CharaData(1003), null } } },
+		};
+		ed.missionId = 100001u;
+		ed.battleMode = GameConfig.BattleMode.Multi;
+		ed.subMissionAchievementInfo = new ExternalData.SubMissionAchievementInfo(ed.GetMissionInfo(100001u).subMission);
+		Call(cb => nm.StartSolo(ed.missionId, new ushort[0], 0, 0, 0, 0, 0, 0, 0, cb));
+		SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneBattle, TransitMode.Battle_Multi);
+		GameManager gm = null;
+		RunUntil(() => (gm = GameManager.instance) != null && gm.container != null);
+		gm.container.unitFrameParents = Enumerable.Range(0, 3).Select(i => new GameObject("UnitFrameParent" + i).transform).ToArray();
+		other.SendBattleReady();
+		other.Client.onEvent += (code, sender, content) => { if (code == 2) { other.Client.RaiseEvent(2, content, false); } };
+		return gm;
+	}
+
+	// Plays the battle by turns until the result page (or until _stop, given the turns so far, says so on a turn): each
+	// turn's acting unit goes next to the enemy on the side away from the other units: the program's by a drag on its
+	// turns, the other's by its choice (event 1) while the program shows it is the other's turn. Returns the other's turns.
+	static int PlayCoopBattle(GameManager gm, MultiplayManager other, System.Func<int, bool> _stop = null)
+	{
+		System.Func<CharacterUnit, Vector2> aim = enemy =>
+		{
+			CharacterUnit[] team = Object.FindObjectsOfType<CharacterUnit>().Where(u => !u.isEnemy && u.isMounted).ToArray();
+			Rect area = GameManager.touchArea;
+			Vector2 half = GameManager.halfScreen;
+			return new[] { Vector2.up, Vector2.right, Vector2.left, Vector2.down }.Select(d => enemy.viewPosition + d * 80f + half)
+				.Select(p => new Vector2(Mathf.Clamp(p.x, area.xMin + 1f, area.xMax - 1f), Mathf.Clamp(p.y, area.yMin + 1f, area.yMax - 1f)) - half)
+				.OrderByDescending(p => team.Min(u => (u.viewPosition - p).sqrMagnitude)).First();
+		};
+		int turns = 0, otherTurns = 0;
+		UILabel help = gm.container.helpMessage.GetComponentInChildren<UILabel>(true);
+		for (int i = 0; i < 20000 && Object.FindObjectOfType<BattleResultPageManager>() == null; i++)
+		{
+			other.Client.Service();
+			if (gm && gm.GetPhase == GameManager.Phase.Touch)
+			{
+				if (_stop != null && _stop(turns)) { break; }
+				turns++;
+				CharacterUnit enemy = Object.FindObjectsOfType<CharacterUnit>().First(u => u.isEnemy && u.isAlive && u.isMounted);
+				if (gm.container.helpMessage.messageType != BattleHelpMessage.MessageType.MultiPlayer) { BattleTests.Drag(gm, aim(enemy)); }
+				else
+				{
+					Assert.Equal(GameBattle.GameUtility.HelpMultiPlayer, help.text);
+					Vector2 p = aim(enemy);
+					other.Client.RaiseEvent(1, new object[] { p.x, p.y, (byte)0, false }, false);
+					otherTurns++;
+					RunUntil(() => gm.GetPhase != GameManager.Phase.Touch);
+				}
+			}
+			if (gm && gm.GetPhase == GameManager.Phase.GameClear) { Input.SetMouseButton(0, true); GameStart.Run(2); Input.SetMouseButton(0, false); }
+			GameStart.Run(1);
+		}
+		return otherTurns;
+	}
+
 	[Fact]
 	public void CoopBattlePlayedByBothReachesTheResult()
 	{
@@ -21,74 +102,13 @@ public class CoopBattleTests
 		GameStart.Boot(600);
 		try
 		{
-			NetworkManager nm = SingleObject<NetworkManager>.instance;
 			ExternalData ed = SingleObject<ExternalData>.instance;
 			MultiplayManager mm = SingleObject<MultiplayManager>.instance;
-			Call(cb => nm.ModTutorial(ExternalData.TutorialEndProgress, cb));
-
-			mm.Connect(ed.getPlayerId.ToString(), ed.getPlayerName, "_MP");
-			mm.CreateRoom("coop", 2);
-			GameStart.Run(3);
-			MultiplayManager other = new GameObject("Other").AddComponent<MultiplayManager>();
-			other.enabled = false;
-			other.Connect("3", "Other", "_MP");
-			other.Client.Service();
-			other.JoinRoom("coop");
-			other.Client.Service();
-			GameStart.Run(3);
-			Assert.Equal(2, mm.PlayerCountInRoom);
-			Assert.True(mm.IsHost);
-
-			ed.multi_player_list.player_list = new Dictionary<string, MultiJoinPlayerData>
-			{
-				{ ed.getPlayerId.ToString(), new MultiJoinPlayerData { player_id = ed.getPlayerId, player_name = ed.getPlayerName, u_chara_multi = new[] { new CharaData(1001), null } } },
-				{ "3", new MultiJoinPlayerData { player_id = 3, player_name = "Other", u_chara_multi = new[] { new CharaData(1003), null } } },
-			};
-			ed.missionId = 100001u;
-			ed.battleMode = GameConfig.BattleMode.Multi;
-			ed.subMissionAchievementInfo = new ExternalData.SubMissionAchievementInfo(ed.GetMissionInfo(100001u).subMission);
-			Call(cb => nm.StartSolo(ed.missionId, new ushort[0], 0, 0, 0, 0, 0, 0, 0, cb));
-			SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneBattle, TransitMode.Battle_Multi);
-			GameManager gm = null;
-			RunUntil(() => (gm = GameManager.instance) != null && gm.container != null);
-			gm.container.unitFrameParents = Enumerable.Range(0, 3).Select(i => new GameObject("UnitFrameParent" + i).transform).ToArray();
-			// The other is ready and answers each turn-ready ("Next", the connecter's event 2) with its own.
-			other.SendBattleReady();
-			other.Client.onEvent += (code, sender, content) => { if (code == 2) { other.Client.RaiseEvent(2, content, false); } };
-			// Each turn's acting unit goes next to the enemy on the side away from the other units: the program's by a
-			// drag on its turns, the other's by its choice (event 1) while the program shows it is the other's turn.
-			System.Func<CharacterUnit, Vector2> aim = enemy =>
-			{
-				CharacterUnit[] team = Object.FindObjectsOfType<CharacterUnit>().Where(u => !u.isEnemy && u.isMounted).ToArray();
-				Rect area = GameManager.touchArea;
-				Vector2 half = GameManager.halfScreen;
-				return new[] { Vector2.up, Vector2.right, Vector2.left, Vector2.down }.Select(d => enemy.viewPosition + d * 80f + half)
-					.Select(p => new Vector2(Mathf.Clamp(p.x, area.xMin + 1f, area.xMax - 1f), Mathf.Clamp(p.y, area.yMin + 1f, area.yMax - 1f)) - half)
-					.OrderByDescending(p => team.Min(u => (u.viewPosition - p).sqrMagnitude)).First();
-			};
+			MultiplayManager other;
+			GameManager gm = StartCoopBattle(out other);
 			uint exp = ed.userInfo.playerData.u_status.player_exp;
-			BattleResultPageManager result = null;
-			int otherTurns = 0;
-			UILabel help = gm.container.helpMessage.GetComponentInChildren<UILabel>(true);
-			for (int i = 0; i < 20000 && (result = Object.FindObjectOfType<BattleResultPageManager>()) == null; i++)
-			{
-				other.Client.Service();
-				if (gm && gm.GetPhase == GameManager.Phase.Touch)
-				{
-					CharacterUnit enemy = Object.FindObjectsOfType<CharacterUnit>().First(u => u.isEnemy && u.isAlive && u.isMounted);
-					if (gm.container.helpMessage.messageType != BattleHelpMessage.MessageType.MultiPlayer) { BattleTests.Drag(gm, aim(enemy)); }
-					else
-					{
-						Assert.Equal(GameBattle.GameUtility.HelpMultiPlayer, help.text);
-						Vector2 p = aim(enemy);
-						other.Client.RaiseEvent(1, new object[] { p.x, p.y, (byte)0, false }, false);
-						otherTurns++;
-						RunUntil(() => gm.GetPhase != GameManager.Phase.Touch);
-					}
-				}
-				if (gm && gm.GetPhase == GameManager.Phase.GameClear) { Input.SetMouseButton(0, true); GameStart.Run(2); Input.SetMouseButton(0, false); }
-				GameStart.Run(1);
-			}
+			int otherTurns = PlayCoopBattle(gm, other);
+			BattleResultPageManager result = Object.FindObjectOfType<BattleResultPageManager>();
 			// The other chose on its turns; the program's clear was reported and the result page shows the server's
 			// rewards for the mission (10 exp for the enemy's level, the coins laid on the map), recorded as cleared.
 			Assert.True(otherTurns > 0);
@@ -101,6 +121,37 @@ public class CoopBattleTests
 			Assert.Null(mm.CurrentRoom);
 			other.Client.Service();
 			Assert.Null(other.CurrentRoom);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+			RoomService.Reset();
+		}
+	}
+
+	// The other leaves the room after the first two turns: the dialog names it, and after its OK the program plays on
+	// alone by its turns to the clear and its result page.
+	[Fact]
+	public void CoopBattleLeftByTheOtherPlaysOnAloneToTheResult()
+	{
+		EngineHost.Reset();
+		RoomService.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			CommonManager cm = SingleObject<CommonManager>.instance;
+			MultiplayManager other;
+			GameManager gm = StartCoopBattle(out other);
+			PlayCoopBattle(gm, other, turns => turns == 2);
+			other.ConnectStop();
+			RunUntil(() => cm.pageManager.transitMode == TransitMode.Common_ConfirmDialogWindow);
+			Assert.Equal(string.Format(GameBattle.GameUtility.DisconnectUser, "Other"), cm.pageManager.dataPageConfirmDialogWindow.bodyText);
+			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageConfirmDialogWindow.window.buttons[0].gameObject));
+			Assert.Equal(0, PlayCoopBattle(gm, other));
+			Assert.NotNull(Object.FindObjectOfType<BattleResultPageManager>());
+			Assert.True(ed.IsMissionClear(100001u));
 		}
 		finally
 		{
