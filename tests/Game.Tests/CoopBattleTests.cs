@@ -160,4 +160,32 @@ public class CoopBattleTests
 			RoomService.Reset();
 		}
 	}
+
+	// The program loses its connection at the second turn: the disconnect dialog says so, and its OK leaves the battle
+	// for the quest's room (the location scene).
+	[Fact]
+	public void CoopBattleCutOffShowsTheDisconnectDialogAndLeavesForTheLocation()
+	{
+		EngineHost.Reset();
+		RoomService.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			CommonManager cm = SingleObject<CommonManager>.instance;
+			MultiplayManager other;
+			GameManager gm = StartCoopBattle(out other);
+			PlayCoopBattle(gm, other, turns => turns == 1);
+			SingleObject<MultiplayManager>.instance.ConnectStop();
+			RunUntil(() => cm.pageManager.transitMode == TransitMode.Common_ConfirmDialogWindow);
+			Assert.Equal("サーバーから切断されました。", cm.pageManager.dataPageConfirmDialogWindow.bodyText);
+			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageConfirmDialogWindow.window.buttons[0].gameObject));
+			RunUntil(() => SingleObject<SceneManager>.instance.nowScene.scene == SceneList.SceneLocation.ToString());
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+			RoomService.Reset();
+		}
+	}
 }
