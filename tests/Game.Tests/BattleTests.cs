@@ -73,11 +73,14 @@ public class BattleTests
 		return gm;
 	}
 
-	// Presses the pointer at a point of the battle's view (the space of the units' viewPosition), holds it
+	// Presses the pointer at a point of the battle's view (the space of the units' viewPosition; on a mirrored field at
+	// its mirrored point on the screen), holds it
 	// and releases it, as a finger on the screen would: the battle's touch manager reads it through InputManager.
 	internal static void Drag(GameManager _gm, Vector2 _view)
 	{
 		_gm.SafePointConvertToFollow(ref _view, true);
+		// The guest of a league battle sees the field mirrored: its touch's x is read mirrored.
+		if (GameBattle.GameUtility.mirrorWorld) { _view.x = -_view.x; }
 		float scale = _gm.container.vrRoot.screenToVirtualScale;
 		Input.SetMousePosition(new Vector3(_view.x / scale + Screen.width * 0.5f, _view.y / scale + Screen.height * 0.5f));
 		Input.SetMouseButton(0, true);

@@ -204,7 +204,9 @@ public class LeagueScreenTests
 			_other.Client.Service();
 			if (gm && gm.GetPhase == GameManager.Phase.Touch)
 			{
-				CharacterUnit mine = Object.FindObjectsOfType<CharacterUnit>().Single(u => u.isMounted && u.isDefender), its = Object.FindObjectsOfType<CharacterUnit>().Single(u => u.isMounted && u.isAttacker);
+				// The host's units are the defenders, the guest's the attackers.
+				bool host = SingleObject<MultiplayManager>.instance.IsHost;
+				CharacterUnit mine = Object.FindObjectsOfType<CharacterUnit>().Single(u => u.isMounted && u.isDefender == host), its = Object.FindObjectsOfType<CharacterUnit>().Single(u => u.isMounted && u.isDefender != host);
 				if (gm.container.helpMessage.messageType != BattleHelpMessage.MessageType.FriendTime) { BattleTests.Drag(gm, BattleTests.NextTo(mine, its)); }
 				else
 				{
@@ -315,6 +317,49 @@ public class LeagueScreenTests
 			Assert.Equal(("Rival", "4", 1u), (opponent.commonObj.nameValue.text, opponent.commonObj.rankValue.text, row.record.titleId));
 			Assert.Equal(1003u, row.record.charas[0].chara_id);
 			Assert.True(row.getLeagueMatchingRecordItem.resultWin.activeSelf);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+			RoomService.Reset();
+		}
+	}
+
+	// The program as guest of a ranked battle: the other waits alone in a room of the season's matching lobby, the
+	// program's matching joins it; the host's start (its start request as player 3, naming the program, then "Rpg")
+	// starts the guest's. The guest's field is mirrored; the program's unit follows and attacks the other's, which
+	// moves away, until the program wins and sees a win's points.
+	[Fact]
+	public void RankedBattleAsGuestIsWonOnTheMirroredField()
+	{
+		EngineHost.Reset();
+		RoomService.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			MultiplayManager mm = SingleObject<MultiplayManager>.instance;
+			Frames.Call(cb => SingleObject<NetworkManager>.instance.ModTutorial(ExternalData.TutorialEndProgress, cb));
+			SingleObject<UIManager>.instance.OnClickLeague();
+			LeaguePageManager lpm = OpenLeagueTop();
+			SupplyTheMatchingPlayerPrefab();
+			MultiplayManager host = ConnectTheOtherClient("_RP" + ed.selectedLeagueMatchingGroup.ToString("D4"), string.Empty, false);
+			lpm.OnClickMatching_MatchingButton(new GameObject("effectAnchor").transform);
+			Frames.RunUntil(() => mm.PlayerCountInRoom == 2);
+			Assert.False(mm.IsHost);
+			host.Client.Service();
+			Frames.RunUntil(() => ed.otherLeagueTeam != null && ed.otherLeagueTeam.playerID == 3ul);
+
+			ulong me = ed.userInfo.playerId;
+			ed.userInfo.playerId = 3;
+			Frames.Call(cb => SingleObject<NetworkManager>.instance.RtPvPStartHost(ed.selectedSeasonId, me, ed.userInfo.hash, cb));
+			ed.userInfo.playerId = me;
+			host.Client.SetRequestSyncSingle("Rpg");
+			StartTheBattle(host);
+			LeagueResultPageManager lrpm = PlayToTheResultScreen(host, BattleTests.AwayFrom);
+			Assert.Equal(GameConfig.LeagueResultType.Win, ed.leagueResultData.result);
+			Assert.Equal(string.Format(ed.GetLanguageData("system_664"), 30), lrpm.dataPageLeagueResultReward.getRankPointLabel.text);
 		}
 		finally
 		{
