@@ -40,7 +40,7 @@ public class InfiniteScrollPresentBoxListItem : InfiniteScrollCommonListItemBase
 		ed.getPresentBoxData = boxData;
 		ed.nm.BoxGet(new List<ulong> { boxData.box_no }, res =>
 		{
-			SingleObject<SceneManager>.instance.TransitTo(NetworkManager.IsConflictResponseOk((StatusCode)res.status_code) ? TransitMode.PresentBox_Confirm : TransitMode.PresentBox_Error);
+			SingleObject<SceneManager>.instance.TransitTo((StatusCode)res.status_code == StatusCode.OK ? TransitMode.PresentBox_Confirm : TransitMode.PresentBox_Error);
 		});
 	}
 }

@@ -106,4 +106,34 @@ public class PresentBoxScreenTests
 			EngineHost.Reset();
 		}
 	}
+
+	// A present taken on another device (the box's list still shows it): the box's error page answers the refused
+	// reply, with no network error dialog over it; its OK shows the box's list again.
+	[Fact]
+	public void APresentTakenElsewhereShowsOnlyTheBoxsErrorPage()
+	{
+		EngineHost.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			NetworkManager nm = SingleObject<NetworkManager>.instance;
+			CommonManager cm = SingleObject<CommonManager>.instance;
+			Call(cb => nm.ModTutorial(ExternalData.TutorialEndProgress, cb));
+			SingleObject<SceneManager>.instance.LoadScene(SceneList.ScenePresentBox, TransitMode.PresentBox_Top);
+			PresentBoxPageManager pbpm = null;
+			RunUntil(() => (pbpm = UnityEngine.Object.FindObjectOfType<PresentBoxPageManager>()) != null && pbpm.isReady);
+
+			Call(cb => nm.BoxGet(new List<ulong> { 1 }, cb));
+			TapRow(pbpm, 1, TransitMode.PresentBox_Error);
+			GameStart.Run(60);
+			Assert.NotEqual(TransitMode.Common_ConfirmDialogWindow, cm.pageManager.transitMode);
+			pbpm.OnClickPresentBoxErrorOk();
+			RunUntil(() => pbpm.transitMode == TransitMode.PresentBox_Top);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
 }
