@@ -794,7 +794,7 @@ namespace GameServer
 			uint season = _season ? (uint)Season()["rtpvp_id"] : 0;
 			JArray log = (JArray)player[_log] ?? new JArray();
 			log.Add(Opponent(new JObject { ["season_id"] = season, ["player_id"] = _opponent ?? (ulong?)body["opponent_player_id"] ?? 0, ["hash"] = body["hash"], ["in_date"] = DateTime.Now }));
-			player[_log] = log;
+			if (player[_log] == null) { player[_log] = log; }
 			practiceBattle = _season ? null : (JObject)log.Last;
 			if (!_season) { return new JObject(); }
 			leagueBattle = Outcomes(Season());

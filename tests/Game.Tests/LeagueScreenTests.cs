@@ -543,6 +543,56 @@ public class LeagueScreenTests
 		}
 	}
 
+	// The program hosts a friend battle twice (the second time it reopens its room through the dialog's Yes); the
+	// other joins with the room's ID and leaves at the first turn, and the disconnect dialog's OK ends each as a
+	// win. The friend battles' record then counts both.
+	[Fact]
+	public void TwoHostedFriendBattlesWonAreBothCountedInTheFriendBattleRecord()
+	{
+		EngineHost.Reset();
+		RoomService.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			CommonManager cm = SingleObject<CommonManager>.instance;
+			MultiplayManager mm = SingleObject<MultiplayManager>.instance;
+			LeaguePageManager lpm = null;
+			for (int battles = 1; battles <= 2; battles++)
+			{
+				SingleObject<UIManager>.instance.OnClickLeague();
+				lpm = OpenLeagueTop();
+				SupplyTheMatchingPlayerPrefab();
+				lpm.OnClickMatching_Common(null, true);
+				Frames.RunUntil(() => lpm.transitMode == TransitMode.League_SelectFriendBattle);
+				lpm.OnClickMatching_FriendBattleHost();
+				if (battles == 2) { Assert.True(NGUIHost.Tap(cm.pageManager.dataPageDialogWindow.window.buttons[0].gameObject)); }
+				Frames.RunUntil(() => lpm.dataPageLeagueMatchingFriendBattle.passLabel.text != string.Empty);
+				MultiplayManager other = ConnectTheOtherClient("_FB" + ed.userInfo.friendBattleRoomId, ed.userInfo.friendBattleRoomId, false);
+				Frames.RunUntil(() => mm.LocalPlayer.SyncKey == "Rph" && ed.otherLeagueTeam != null);
+				lpm.OnClickMatching_FriendBattleStart();
+				Frames.RunUntil(() => mm.LocalPlayer.SyncKey == "Rpg");
+				StartTheBattle(other);
+				other.ConnectStop();
+				Frames.RunUntil(() => cm.pageManager.transitMode == TransitMode.Common_ConfirmDialogWindow);
+				Assert.True(NGUIHost.Tap(cm.pageManager.dataPageConfirmDialogWindow.window.buttons[0].gameObject));
+				Frames.RunUntil(() => Object.FindObjectOfType<LeagueResultPageManager>() != null);
+			}
+			SingleObject<UIManager>.instance.OnClickLeague();
+			lpm = OpenLeagueTop();
+			lpm.OpenLeagueFriendBattleRecordMatching();
+			Frames.RunUntil(() => lpm.transitMode == TransitMode.League_FriendBattleRecordMatching);
+			GameStart.Run(60);
+			Assert.Equal(("2", "2", "0"), (lpm.dataPageLeagueFriendBattleMatchingRecord.battleCountLabel.text, lpm.dataPageLeagueFriendBattleMatchingRecord.winCountLabel.text, lpm.dataPageLeagueFriendBattleMatchingRecord.loseCountLabel.text));
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+			RoomService.Reset();
+		}
+	}
+
 	[Fact]
 	public void FriendScreenAcceptsARequestAndFetchesTheListAgain()
 	{
