@@ -40,6 +40,8 @@ public class InfiniteScrollPresentBoxListItem : InfiniteScrollCommonListItemBase
 		ed.getPresentBoxData = boxData;
 		ed.nm.BoxGet(new List<ulong> { boxData.box_no }, res =>
 		{
+			// 通信できなかったときは受け取れなかったのではないので、通信エラー (OK で起動し直す) を出す
+			if ((StatusCode)res.status_code == StatusCode.ServiceUnavailable && !NetworkManager.IsConflictResponseOk((StatusCode)res.status_code)) { return; }
 			SingleObject<SceneManager>.instance.TransitTo((StatusCode)res.status_code == StatusCode.OK ? TransitMode.PresentBox_Confirm : TransitMode.PresentBox_Error);
 		});
 	}

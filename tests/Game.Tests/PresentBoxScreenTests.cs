@@ -136,4 +136,34 @@ public class PresentBoxScreenTests
 			EngineHost.Reset();
 		}
 	}
+
+	// The server cannot be reached when a present's row is tapped: the network error dialog (whose OK boots again)
+	// answers, not the box's error page, which would say the present was already received or expired.
+	[Fact]
+	public void APresentTappedWithTheServerDownShowsTheNetworkErrorDialog()
+	{
+		EngineHost.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			CommonManager cm = SingleObject<CommonManager>.instance;
+			Call(cb => SingleObject<NetworkManager>.instance.ModTutorial(ExternalData.TutorialEndProgress, cb));
+			SingleObject<SceneManager>.instance.LoadScene(SceneList.ScenePresentBox, TransitMode.PresentBox_Top);
+			PresentBoxPageManager pbpm = null;
+			RunUntil(() => (pbpm = UnityEngine.Object.FindObjectOfType<PresentBoxPageManager>()) != null && pbpm.isReady);
+			RunUntil(() => pbpm.presentBoxList.GetComponentsInChildren<InfiniteScrollPresentBoxListItem>(true).Any(r => r.itemData != null));
+
+			GameStart.server.Stop();
+			TapRow(pbpm, 1, TransitMode.PresentBox_Top);
+			RunUntil(() => cm.pageManager.transitMode == TransitMode.Common_ConfirmDialogWindow);
+			GameStart.Run(60);
+			Assert.Equal(SingleObject<ExternalData>.instance.GetLanguageData("system_491"), cm.pageManager.dataPageConfirmDialogWindow.bodyText);
+			Assert.Equal(TransitMode.PresentBox_Top, pbpm.transitMode);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
 }
