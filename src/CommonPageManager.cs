@@ -347,7 +347,7 @@ public partial class CommonPageManager : ManagerPageBase
 				//生成
 				charaListFullDialogWindow.CreateWindow(cpm.rootPageCharaListFullDialogWindow, null);
 				//ボタン生成
-				charaListFullDialogWindow.CreateButtons(onClickFulldialogDel, onClickFulldialogExt, onClickFulldialogMix, onConfirmCallback);
+				charaListFullDialogWindow.CreateButtons(onClickFulldialogDel, onClickFulldialogExt, onClickFulldialogMix, () => onConfirmCallback());
 			}
 			
 			//編集

@@ -80,4 +80,45 @@ public class PurchaseScreenTests
 			EngineHost.Reset();
 		}
 	}
+
+	// The full list's dialog, closed by its confirm after a summon's OK, opens again on the move to the
+	// stories: its confirm now ends that move, so the transit mask is down and the back key answers.
+	[Fact]
+	public void AFullListsConfirmAfterASummonsEndsTheNextMovesDialog()
+	{
+		EngineHost.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			NetworkManager nm = SingleObject<NetworkManager>.instance;
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			SceneManager sm = SingleObject<SceneManager>.instance;
+			CommonManager cm = SingleObject<CommonManager>.instance;
+			Call(cb => nm.ModTutorial(ExternalData.TutorialEndProgress, cb));
+			Call(cb => nm.AddChara(new Dictionary<string, EventInfoData> {
+				{ "1", new EventInfoData { chara_id = 1002, num = (uint)(ed.getCharaListMax - ed.userCharas.Count) } } }, cb));
+			Call(cb => nm.Player(cb));
+			Assert.True(NGUIHost.Tap(RareSummonButton("1").gameObject));
+			GashaPageManager gpm = Object.FindObjectOfType<GashaPageManager>();
+			RunUntil(() => gpm.transitMode == TransitMode.Gasha_RareGashaConfirm);
+			gpm.OnClickGashaStart();
+			RunUntil(() => cm.isOpenCharaListFullDialog);
+			CommonDialogBase window = cm.pageManager.dataPageCharaListFullDialogWindow.window;
+			Assert.True(NGUIHost.Tap(window.buttons[3].gameObject));
+			RunUntil(() => !cm.isOpenCharaListFullDialog);
+
+			sm.LoadScene(SceneList.SceneMission, TransitMode.Mission_PlayMode);
+			RunUntil(() => cm.isOpenCharaListFullDialog);
+			Assert.True(sm.isTransitMaskCollider);
+			Assert.True(NGUIHost.Tap(window.buttons[3].gameObject));
+			RunUntil(() => !cm.isOpenCharaListFullDialog);
+			Assert.False(sm.isTransitMaskCollider);
+			Assert.False(sm.isTransitBackButton);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
 }
