@@ -194,4 +194,36 @@ public class SummonScreenTests
 			EngineHost.Reset();
 		}
 	}
+
+	// The event summon ended after the list was loaded (the client's copy still has it open): the server
+	// refuses its OK as closed, the ended dialog says so, and its OK shows the summon list again.
+	[Fact]
+	public void ASummonEndedSinceTheListWasLoadedShowsItsEndedDialogThenTheList()
+	{
+		EngineHost.Reset();
+		try
+		{
+			GameStart.Boot(600);
+			NetworkManager nm = SingleObject<NetworkManager>.instance;
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			Call(cb => nm.ModTutorial(ExternalData.TutorialEndProgress, cb));
+			nm.startUpData.m_gasha_rare["2"].ed_date = DateTime.Now.AddDays(1);
+			uint jewel = ed.getPlayerJewel;
+			Assert.True(NGUIHost.Tap(SummonItem("Event summon").JewelButton.GetComponentsInChildren<GashaButton>().First().gameObject));
+			GashaPageManager gpm = UnityEngine.Object.FindObjectOfType<GashaPageManager>();
+			RunUntil(() => gpm.transitMode == TransitMode.Gasha_EventGashaConfirm);
+			gpm.OnClickGashaStart();
+			CommonPageManager cpm = SingleObject<CommonManager>.instance.pageManager;
+			RunUntil(() => cpm.transitMode == TransitMode.Common_ConfirmDialogWindow);
+			Assert.Equal("このガチャは終了しました。", cpm.dataPageConfirmDialogWindow.bodyText);
+			Assert.True(NGUIHost.Tap(cpm.dataPageConfirmDialogWindow.window.buttons[0].gameObject));
+			RunUntil(() => gpm.transitMode == TransitMode.Gasha_Top && cpm.transitMode == TransitMode.Common_In);
+			Assert.Equal(jewel, ed.getPlayerJewel);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
 }
