@@ -101,6 +101,12 @@ public class BattlePageManager : ManagerPageBase
 	private void ExitBattle(bool _isResult = true)
 	{
 		ed.isBattleCharaDetail = false;
+		// 負けたバトルは何も得ていないので、前のクリアの報酬を結果画面に残さない
+		if (!_isResult)
+		{
+			ed.missionResultData = new ExternalData.MissionResultData();
+			ed.dropResultDataList.Clear();
+		}
 		if (ed.battleMode == GameConfig.BattleMode.Normal || ed.battleMode == GameConfig.BattleMode.Tower)
 		{
 			// 終わったバトルを次のバトルが中断データとして再開しないように消す (リーグ戦の開始と同じ書き方)
@@ -108,12 +114,6 @@ public class BattlePageManager : ManagerPageBase
 			interruptedData.useInterruption = false;
 			interruptedData.startUnits = new Net.CharaData[0];
 			interruptedData.Save();
-			// 負けたバトルは何も得ていないので、前のクリアの報酬を結果画面に残さない
-			if (!_isResult)
-			{
-				ed.missionResultData = new ExternalData.MissionResultData();
-				ed.dropResultDataList.Clear();
-			}
 			if (!_isResult && ed.battleMode == GameConfig.BattleMode.Normal)
 			{
 				sm.LoadScene(SceneList.SceneHome, TransitMode.Home_Home);

@@ -54,12 +54,13 @@ public class CoopBattleTests
 		return gm;
 	}
 
-	// Plays the battle by turns until the result page (or until _stop, given the turns so far, says so on a turn): each
-	// turn's acting unit goes next to the enemy on the side away from the other units: the program's by a drag on its
-	// turns, the other's by its choice (event 1) while the program shows it is the other's turn. Returns the other's turns.
-	static int PlayCoopBattle(GameManager gm, MultiplayManager other, System.Func<int, bool> _stop = null)
+	// Plays the battle by turns until the result page or the team's fall (or until _stop, given the turns so far, says so on a
+	// turn): each turn's acting unit goes next to the enemy on the side away from the other units (with _away, to the corner
+	// farthest from it): the program's by a drag on its turns, the other's by its choice (event 1) while the program shows
+	// it is the other's turn. Returns the other's turns.
+	static int PlayCoopBattle(GameManager gm, MultiplayManager other, System.Func<int, bool> _stop = null, bool _away = false)
 	{
-		System.Func<CharacterUnit, Vector2> aim = enemy =>
+		System.Func<CharacterUnit, Vector2> aim = _away ? (enemy => BattleTests.AwayFrom(null, enemy)) : enemy =>
 		{
 			CharacterUnit[] team = Object.FindObjectsOfType<CharacterUnit>().Where(u => !u.isEnemy && u.isMounted).ToArray();
 			Rect area = GameManager.touchArea;
@@ -70,7 +71,7 @@ public class CoopBattleTests
 		};
 		int turns = 0, otherTurns = 0;
 		UILabel help = gm.container.helpMessage.GetComponentInChildren<UILabel>(true);
-		for (int i = 0; i < 20000 && Object.FindObjectOfType<BattleResultPageManager>() == null; i++)
+		for (int i = 0; i < 20000 && Object.FindObjectOfType<BattleResultPageManager>() == null && !(gm && gm.IsGameOver()); i++)
 		{
 			other.Client.Service();
 			if (gm && gm.GetPhase == GameManager.Phase.Touch)
@@ -121,6 +122,43 @@ public class CoopBattleTests
 			Assert.Null(mm.CurrentRoom);
 			other.Client.Service();
 			Assert.Null(other.CurrentRoom);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+			RoomService.Reset();
+		}
+	}
+
+	// A lost co-op battle after an earlier clear (mission 100001 started and reported, its reply's rewards kept for a result
+	// page): both keep away from the enemy until the team falls; the continue confirm's no moves to the result page, which
+	// shows no rewards.
+	[Fact]
+	public void LostCoopBattlesResultShowsNoRewards()
+	{
+		EngineHost.Reset();
+		RoomService.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			NetworkManager nm = SingleObject<NetworkManager>.instance;
+			CommonManager cm = SingleObject<CommonManager>.instance;
+			MultiplayManager other;
+			GameManager gm = StartCoopBattle(out other);
+			Call(cb => nm.StartSolo(100001u, new ushort[0], 0, 0, 0, 0, 0, 0, 0, cb));
+			Call(cb => nm.ResultSolo(ed.userInfo.hash, new uint[0], 2, new ExcludeDropUnitData[0], new ExcludeDropGemData[0], cb));
+			Assert.Equal(10u, ed.missionResultData.getExp);
+			PlayCoopBattle(gm, other, null, true);
+			RunUntil(() => gm.IsGameOver() && cm.pageManager.transitMode == TransitMode.Common_DialogWindow);
+			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageDialogWindow.window.buttons[1].gameObject));
+			BattleResultPageManager result = null;
+			RunUntil(() => (result = Object.FindObjectOfType<BattleResultPageManager>()) != null && result.isReady);
+			GameStart.Run(120);
+			Assert.Equal("0", result.dataPageMainReward.expLabel.text);
+			Assert.Equal("0", result.dataPageMainReward.coinLabel.text);
+			Assert.Empty(ed.dropResultDataList);
 		}
 		finally
 		{
