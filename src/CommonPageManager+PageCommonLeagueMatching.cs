@@ -52,7 +52,8 @@ public partial class CommonPageManager
 		{
 			cancelHandler = null;
 			DestroyObjects();
-			mpb.TransitPage(TransitMode.Common_In);
+			// 開いていなければ、その後に開いたダイアログなどを閉じない
+			if (isOn) { mpb.TransitPage(TransitMode.Common_In); }
 		}
 
 		/// <summary>

@@ -368,7 +368,7 @@ public class UIManager : SingleObject<UIManager>
 	/// </summary>
 	public bool CheckConnectMulti(System.Action _onDisconnect)
 	{
-		if (SingleObject<MultiplayManager>.isInstance && mm.Client.IsConnected)
+		if (SingleObject<MultiplayManager>.isInstance && (mm.Client.IsConnected || mm.isFailed))
 		{
 			return true;
 		}

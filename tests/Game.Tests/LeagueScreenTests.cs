@@ -369,6 +369,44 @@ public class LeagueScreenTests
 		}
 	}
 
+	// The ranked matching finds no one before its matching time: the wider search's dialog stays open (no connection-lost
+	// dialog over it, the top page does not close it), and its Yes searches again; the other joins and the battle starts.
+	[Fact]
+	public void RankedMatchingTimedOutOffersTheWiderSearchWhoseYesMatchesTheOther()
+	{
+		EngineHost.Reset();
+		RoomService.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			CommonManager cm = SingleObject<CommonManager>.instance;
+			MultiplayManager mm = SingleObject<MultiplayManager>.instance;
+			ed.playerParamInfo.league.leagueMatchingTime = 2000;
+			SingleObject<UIManager>.instance.OnClickLeague();
+			LeaguePageManager lpm = OpenLeagueTop();
+			SupplyTheMatchingPlayerPrefab();
+			lpm.OnClickMatching_MatchingButton(new GameObject("effectAnchor").transform);
+			Frames.RunUntil(() => cm.pageManager.transitMode == TransitMode.Common_DialogWindow);
+			GameStart.Run(60);
+			Assert.Equal(TransitMode.League_Top, lpm.transitMode);
+			Assert.Equal(TransitMode.Common_DialogWindow, cm.pageManager.transitMode);
+			Assert.Equal(ed.GetLanguageData("system_894"), cm.pageManager.dataPageDialogWindow.bodyText);
+
+			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageDialogWindow.window.buttons[0].gameObject));
+			Frames.RunUntil(() => lpm.transitMode == TransitMode.League_Matching && mm.PlayerCountInRoom == 1);
+			MultiplayManager other = ConnectTheOtherClient(mm.LobbyId, string.Empty, false);
+			Frames.RunUntil(() => mm.LocalPlayer.SyncKey == "Rpg");
+			Frames.RunUntil(() => GameManager.instance != null);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+			RoomService.Reset();
+		}
+	}
+
 	// The same match and battle, lost: the other's unit attacks next to the program's on each of its turns
 	// and, stronger, takes the program's HP first. The result screen shows a loss's points, and the server's
 	// record counts the loss; its title points are taken off, not below 0.
