@@ -269,6 +269,7 @@ public class UIManager : SingleObject<UIManager>
 			team.member3_chara_no = GetSelectCharaNo(3);
 			team.member4_chara_no = GetSelectCharaNo(4);
 			team.member5_chara_no = GetSelectCharaNo(5);
+			team.member6_chara_no = GetSelectCharaNo(6);
 		}
 		CommitSelect();
 	}

@@ -131,6 +131,45 @@ public class LeagueScreenTests
 		}
 	}
 
+	// The team page's set-all button: the unit list's six-slot panel (its scene is not here; the test
+	// supplies it) chooses units 1-6 and commits; all six are the league team, uploaded on the way home.
+	[Fact]
+	public void TheSixSlotPanelsChoiceIsTheLeagueTeamTheServerHolds()
+	{
+		EngineHost.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			NetworkManager nm = SingleObject<NetworkManager>.instance;
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			SceneManager sm = SingleObject<SceneManager>.instance;
+			Assert.Equal((int)StatusCode.OK, Call(cb => nm.ModTutorial(ExternalData.TutorialEndProgress, cb)).status_code);
+			SingleObject<TutorialManager>.instance.tutorialState = TutorialManager.TutorialState.None;
+			Assert.Equal((int)StatusCode.OK, Call(cb => nm.AddChara(new Dictionary<string, EventInfoData> { { "1", new EventInfoData { chara_id = 1002, num = 5 } } }, cb)).status_code);
+			SingleObject<UIManager>.instance.OnClickLeague();
+			LeaguePageManager lpm = OpenLeagueTop();
+			lpm.OnClickLeagueTop_BrigadeButton();
+			GameStart.Run(60);
+			lpm.OnClickLeagueBrigade_SetAllUnits();
+			for (int i = 0; i < 2000 && (sm.nowScene.scene != SceneList.SceneUnit.ToString() || sm.isTransiting); i++) { GameStart.Run(1); }
+			ed.ClearAllSelectCharaData();
+			for (uint no = 1; no <= 6; no++) { ed.AddSelectCharaData(ed.GetPlayerCharaData(no).chara_id, 0, no, (int)no); }
+			new GameObject("UnitLeagueAddMulti").AddComponent<UnitLeagueAddMulti>().OnClickLeagueAddMultiCommit();
+			GameStart.Run(300);
+			Assert.Equal(SceneList.SceneLeague.ToString(), sm.nowScene.scene);
+			SingleObject<CommonManager>.instance.systemFadeSprite.color = Color.clear;
+			sm.LoadScene(SceneList.SceneHome, TransitMode.Home_Home);
+			GameStart.Run(300);
+			Assert.Equal((int)StatusCode.OK, Call(cb => nm.Player(cb)).status_code);
+			Assert.Equal(new ulong[] { 1, 2, 3, 4, 5, 6 }, ed.currentLeagueTeamCharaNos);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
+
 	// The matching screen's player prefab (scene-authored) with its six unit slots.
 	static void SupplyTheMatchingPlayerPrefab()
 	{
