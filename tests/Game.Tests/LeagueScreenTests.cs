@@ -262,6 +262,51 @@ public class LeagueScreenTests
 		}
 	}
 
+	// A title promotion battle's win (the record's upgrade_flag) on the result screen: each of its three detail pages
+	// (rank points, league coins, title points) names itself, its total and its rows by their texts, not their keys.
+	[Fact]
+	public void PromotionWinsDetailPagesShowTheirTexts()
+	{
+		EngineHost.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			SceneManager sm = SingleObject<SceneManager>.instance;
+			SingleObject<UIManager>.instance.OnClickLeague();
+			OpenLeagueTop();
+			ed.selectedLeaguePlayerLeagueData.upgrade_flag = 1;
+			Frames.Call(cb => SingleObject<NetworkManager>.instance.RtPvPStartHost(ed.selectedSeasonId, 3, ed.userInfo.hash, cb));
+			ed.leagueResultData = ed.GetLeagueResultData(GameConfig.LeagueResultType.Win);
+			Assert.Equal(ExternalData.LeagueBattleKind.TitlePromotion, ed.leagueResultData.battleKind);
+			sm.LoadScene(SceneList.SceneLeagueResult, TransitMode.LeagueResult_Reward);
+			LeagueResultPageManager lrpm = null;
+			Frames.RunUntil(() => (lrpm = (LeagueResultPageManager)sm.GetSceneCache(SceneList.SceneLeagueResult.ToString())) != null);
+			LeagueResultPageManager.DataPageLeagueResultReward reward = lrpm.dataPageLeagueResultReward;
+			foreach (UILabel label in new[] { reward.rankPointCampaignLabel, reward.coinCampaignLabel, reward.titlePointCampaignLabel })
+			{
+				label.transform.parent = new GameObject("badge").transform;
+			}
+			Frames.RunUntil(() => lrpm.isReady && reward.nextButton.activeSelf);
+
+			LeagueResultPageManager.DataPageLeagueResultRewardDetail detail = lrpm.dataPageLeagueResultRewardDetail;
+			foreach ((GameObject button, Transform rows) in new[] { (reward.rankDetailButton, detail.rankAnchor), (reward.coinDetailButton, detail.coinAnchor), (reward.titleDetailButton, detail.titleAnchor) })
+			{
+				lrpm.OnClickDetailButton(button);
+				Frames.RunUntil(() => lrpm.transitMode == TransitMode.LeagueResult_RewardDetail);
+				IEnumerable<string> texts = rows.GetComponentsInChildren<LeagueResultDetailItem>(true).Select(r => r.titleLabel.text).Append(detail.pageTitle.text).Append(detail.totalTitle.text);
+				Assert.DoesNotContain(texts, t => t.StartsWith("common_name_"));
+				lrpm.OnClickDetailClose();
+				Frames.RunUntil(() => lrpm.transitMode == TransitMode.LeagueResult_Reward);
+			}
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
+
 	// The program's league page matches from its top; the other player is a second client of the room
 	// service in this run, with its own team. Both clients share this run's ExternalData, so the other
 	// side's inbox is served by hand and looked at last.
