@@ -117,6 +117,7 @@ public class HomeManager : ManagerPageBase
 		if (ed.isTutorialOpen && tm.tutorialState != TutorialManager.TutorialState.Play)
 		{
 			ed.LoadCurrentTutorialList();
+			TutorialEventButton.Reset();
 			tm.PlayTutorialEvent(true);
 		}
 	}

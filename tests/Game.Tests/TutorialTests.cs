@@ -64,4 +64,55 @@ public class TutorialTests
 			EngineHost.Reset();
 		}
 	}
+
+	// Boots to the tutorial's first message with the scene's opening tween and tutorial button supplied, and taps it
+	// on to the Story step.
+	static TutorialManager BootToTheStoryStep()
+	{
+		GameStart.Boot(600);
+		TutorialManager tm = SingleObject<TutorialManager>.instance;
+		Tween open = tm.tpm.rootPageNaviCharaMessageLeft.GetComponent<Tween>();
+		open.SetStartIn(open.type);
+		tm.tpm.touchEventCollider.gameObject.AddComponent<TutorialEventButton>();
+		GameStart.Run(60);
+		Assert.True(NGUIHost.Tap(tm.tpm.touchEventCollider.gameObject));
+		GameStart.Run(120);
+		Assert.Equal((int)TutorialDataAsset.Categorys.TouchEvent, SingleObject<SceneManager>.instance.getNowPlayTutorialData.category);
+		return tm;
+	}
+
+	// Makes a debug page's tutorial call, whose dialog's OK reboots to the home.
+	static void DebugReboot(System.Action<DebugAPIPageManager> _call)
+	{
+		SceneManager sm = SingleObject<SceneManager>.instance;
+		sm.LoadScene(SceneList.SceneDebugAPI, TransitMode.Debug_APITop);
+		GameStart.Run(300);
+		_call(Object.FindObjectOfType<DebugAPIPageManager>());
+		GameStart.Run(120);
+		Assert.True(NGUIHost.Tap(SingleObject<CommonManager>.instance.pageManager.dataPageConfirmFrameWindow.window.buttons[0].gameObject));
+		Frames.RunUntil(() => sm.nowScene.scene == SceneList.SceneHome.ToString() && Object.FindObjectOfType<HomeManager>() != null);
+		GameStart.Run(200);
+	}
+
+	// The debug page's tutorial start (the player deleted) reboots into the first message again: a tap moves it on.
+	[Fact]
+	public void ATutorialStartedAgainMovesOnFromItsFirstMessage()
+	{
+		EngineHost.Reset();
+		try
+		{
+			TutorialManager tm = BootToTheStoryStep();
+			DebugReboot(d => d.OnClickTutoriaStart());
+			SceneManager sm = SingleObject<SceneManager>.instance;
+			Assert.Equal((int)TutorialDataAsset.Categorys.FocusEvent, sm.getNowPlayTutorialData.category);
+			Assert.True(NGUIHost.Tap(tm.tpm.touchEventCollider.gameObject));
+			GameStart.Run(120);
+			Assert.Equal((int)TutorialDataAsset.Categorys.TouchEvent, sm.getNowPlayTutorialData.category);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
 }
