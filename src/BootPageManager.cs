@@ -28,6 +28,7 @@ public class BootPageManager : ManagerPageBase
 		pm.CreateTutorialManager();
 		// 常駐のチュートリアルマネージャーは前の状態を持ち越さず、プレイヤーの記録の進行度に従う
 		SingleObject<TutorialManager>.instance.tutorialState = TutorialManager.TutorialState.None;
+		if (SingleObject<TutorialManager>.instance.tpm != null) SingleObject<TutorialManager>.instance.CloseTutorialEvent();
 		pm.CreateCriAudioManager();
 		pm.CreateWebviewManager();
 

@@ -94,6 +94,28 @@ public class TutorialTests
 		GameStart.Run(200);
 	}
 
+	// The tutorial ended at its Story step (the debug page's end): the rebooted home shows no navi window, mask,
+	// focus, cursor or collider of that step.
+	[Fact]
+	public void AfterTheTutorialsEndTheHomeKeepsNoStepsWindowOrMask()
+	{
+		EngineHost.Reset();
+		try
+		{
+			TutorialManager tm = BootToTheStoryStep();
+			Assert.NotEqual(0, tm.tpm.contents.childCount);
+			DebugReboot(d => d.OnClickTutoriaEnd());
+			Assert.False(SingleObject<ExternalData>.instance.isTutorialOpen);
+			Assert.Equal(TransitMode.Tutorial_None, tm.tpm.transitMode);
+			Assert.Equal(0, tm.tpm.contents.childCount);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
+
 	// The debug page's tutorial start (the player deleted) reboots into the first message again: a tap moves it on.
 	[Fact]
 	public void ATutorialStartedAgainMovesOnFromItsFirstMessage()
