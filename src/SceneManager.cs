@@ -1687,6 +1687,10 @@ public class SceneManager : SingleObject<SceneManager> {
 						yield return null;
 					}
 				}
+				// A move within this scene starts no start page to close the uploads' connecting display.
+				if (isConnect && isResult && _nextSceneName.ToStringFromEnum() == nowScene.scene) {
+					cm.ConnectClose();
+				}
 			}
 			#endregion
 		}

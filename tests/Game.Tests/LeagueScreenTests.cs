@@ -158,8 +158,15 @@ public class LeagueScreenTests
 			GameStart.Run(300);
 			Assert.Equal(SceneList.SceneLeague.ToString(), sm.nowScene.scene);
 			SingleObject<CommonManager>.instance.systemFadeSprite.color = Color.clear;
-			sm.LoadScene(SceneList.SceneHome, TransitMode.Home_Home);
+			// The back key to the top uploads the team within the scene; the top closes its connecting display.
+			Object.FindObjectOfType<LeaguePageManager>().dataPageLeagueTop.bannerEffects = lpm.dataPageLeagueTop.bannerEffects;
+			sm.BackAction();
 			GameStart.Run(300);
+			Assert.Equal((uint)TransitMode.League_Top, sm.nowScene.to);
+			Assert.False(sm.isConnectOpen);
+			sm.BackAction();
+			GameStart.Run(300);
+			Assert.Equal(SceneList.SceneHome.ToString(), sm.nowScene.scene);
 			Assert.Equal((int)StatusCode.OK, Call(cb => nm.Player(cb)).status_code);
 			Assert.Equal(new ulong[] { 1, 2, 3, 4, 5, 6 }, ed.currentLeagueTeamCharaNos);
 		}

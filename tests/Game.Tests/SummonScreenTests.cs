@@ -195,8 +195,9 @@ public class SummonScreenTests
 		}
 	}
 
-	// The event summon ended after the list was loaded (the client's copy still has it open): the server
-	// refuses its OK as closed, the ended dialog says so, and its OK shows the summon list again.
+	// The event summon ended after the list was loaded (the client's copy still has it open, with its end
+	// date shown): the server refuses its OK as closed, the ended dialog says so, and its OK shows the
+	// summon list again.
 	[Fact]
 	public void ASummonEndedSinceTheListWasLoadedShowsItsEndedDialogThenTheList()
 	{
@@ -209,7 +210,10 @@ public class SummonScreenTests
 			Call(cb => nm.ModTutorial(ExternalData.TutorialEndProgress, cb));
 			nm.startUpData.m_gasha_rare["2"].ed_date = DateTime.Now.AddDays(1);
 			uint jewel = ed.getPlayerJewel;
-			Assert.True(NGUIHost.Tap(SummonItem("Event summon").JewelButton.GetComponentsInChildren<GashaButton>().First().gameObject));
+			GashaListItem item = SummonItem("Event summon");
+			// Its row shows its end date.
+			Assert.Matches(@"^終了日時 \d{4}/\d\d/\d\d \d\d:\d\d$", item.timeLabel.text);
+			Assert.True(NGUIHost.Tap(item.JewelButton.GetComponentsInChildren<GashaButton>().First().gameObject));
 			GashaPageManager gpm = UnityEngine.Object.FindObjectOfType<GashaPageManager>();
 			RunUntil(() => gpm.transitMode == TransitMode.Gasha_EventGashaConfirm);
 			gpm.OnClickGashaStart();
