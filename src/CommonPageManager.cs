@@ -363,6 +363,7 @@ public partial class CommonPageManager : ManagerPageBase
 
 			// 他の遷移画面でアクティブされるかもしれないので
 			cpm.dataPageCommon.SystemColliderEnable(false);
+			SingleObject<SceneManager>.instance.ClearBackKeyCallback();
 		}
 
 		public override void Update()

@@ -153,7 +153,8 @@ public class UnitMenuScreenTests
 	}
 
 	// With the unit list full, the move to the stories (the home's story button) opens the full list's
-	// dialog; its sale and fusion buttons open the unit list's sale and base selections, as the menu's rows do.
+	// dialog; its sale and fusion buttons open the unit list's sale and base selections, as the menu's rows do,
+	// and the back key there returns to the menu.
 	[Fact]
 	public void AFullUnitListsSaleAndFusionButtonsOpenTheSaleAndTheFusionBaseSelections()
 	{
@@ -169,6 +170,7 @@ public class UnitMenuScreenTests
 			Call(cb => nm.AddChara(new Dictionary<string, EventInfoData> {
 				{ "1", new EventInfoData { chara_id = 1002, num = (uint)(ed.getCharaListMax - ed.userCharas.Count) } } }, cb));
 			Call(cb => nm.Player(cb));
+			cm.systemFadeSprite.color = Color.clear;
 			foreach ((int button, TransitMode mode, string header) in new[] { (0, TransitMode.Unit_SellAddMulti, "売却"), (2, TransitMode.Unit_MixSelect, "ユニット選択") })
 			{
 				OpenMenu();
@@ -178,6 +180,8 @@ public class UnitMenuScreenTests
 				RunUntil(() => sm.nowScene.scene == SceneList.SceneUnit.ToString() && !sm.isTransiting);
 				Assert.Equal(mode, (TransitMode)(int)ed.transitParam.to);
 				RunUntil(() => stpm.labelContents.sceneLabel.text == header);
+				sm.BackAction();
+				RunUntil(() => sm.nowScene.scene == SceneList.SceneUnitMenu.ToString() && !sm.isTransiting);
 			}
 		}
 		finally
