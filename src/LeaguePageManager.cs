@@ -4224,6 +4224,8 @@ public class LeaguePageManager : ManagerPageBase
             mm.ConnectStop();
 
             mpb.um.isClickStandbyOk = false;
+            // The top stays on under this page, so its Start does not clear the one-tap flag.
+            mpb.leaguePageManager.isClickMatchingButton = false;
             ExcuteTransitTo = false;
         }
 

@@ -595,10 +595,11 @@ public class LeagueScreenTests
 		}
 	}
 
-	// The guest of a friend battle: the other client hosts the room of its ID. An ID with no room opens the
-	// "room not found" dialog, whose No asks for the ID again; the host's ID joins its room, and the guest
-	// moves from the friend-battle selection to the matching page with the host's team, and starts the
-	// host's friend battle; its result goes to the friend battles' record.
+	// The guest of a friend battle (past the tutorial), after the back key from its selection to the top: the
+	// other client hosts the room of its ID. An ID with no room opens the "room not found" dialog, whose No
+	// asks for the ID again; the host's ID joins its room, and the guest moves from the friend-battle selection
+	// to the matching page with the host's team, and starts the host's friend battle; its result goes to the
+	// friend battles' record.
 	[Fact]
 	public void FriendBattleGuestFindsNoRoomThenJoinsTheHostsAndItsLossIsRecordedApartFromTheSeason()
 	{
@@ -610,9 +611,17 @@ public class LeagueScreenTests
 			ExternalData ed = SingleObject<ExternalData>.instance;
 			CommonManager cm = SingleObject<CommonManager>.instance;
 			MultiplayManager mm = SingleObject<MultiplayManager>.instance;
+			Frames.Call(cb => SingleObject<NetworkManager>.instance.ModTutorial(ExternalData.TutorialEndProgress, cb));
 			SingleObject<UIManager>.instance.OnClickLeague();
 			LeaguePageManager lpm = OpenLeagueTop();
 			SupplyTheMatchingPlayerPrefab();
+			lpm.OnClickMatching_Common(null, true);
+			Frames.RunUntil(() => lpm.transitMode == TransitMode.League_SelectFriendBattle);
+			// The back key to the top, whose friend battle button then opens the selection again.
+			cm.systemFadeSprite.color = Color.clear;
+			SingleObject<SceneManager>.instance.BackAction();
+			GameStart.Run(120);
+			Assert.Equal(TransitMode.League_Top, lpm.transitMode);
 			lpm.OnClickMatching_Common(null, true);
 			Frames.RunUntil(() => lpm.transitMode == TransitMode.League_SelectFriendBattle);
 			MultiplayManager host = ConnectTheOtherClient("_FB1234567", "1234567", true);
