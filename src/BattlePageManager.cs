@@ -121,6 +121,6 @@ public class BattlePageManager : ManagerPageBase
 			}
 		}
 		SceneList next = ed.battleMode == GameConfig.BattleMode.League ? SceneList.SceneLeagueResult : SceneList.SceneBattleResult;
-		sm.LoadScene(next, TransitMode.Transit_NONE);
+		sm.LoadScene(next, next == SceneList.SceneBattleResult ? TransitMode.BattleResult_MainReward : TransitMode.Transit_NONE);
 	}
 }

@@ -138,7 +138,8 @@ public class BattleTests
 
 	// A solo battle from the start: the normal attacks take the enemy's HP by the battle's rules until it
 	// falls, the clear sends ResultSolo with the turn count and the result page shows the server's rewards
-	// (the reward, the unit met for the first time, the helper's reward), then leaves for the home.
+	// (the reward, the unit met for the first time, the helper's reward), where the back key is dead, then
+	// leaves for the home.
 	[Fact]
 	public void SoloBattleIsWonThroughTouchesAndShowsTheServersRewards()
 	{
@@ -200,6 +201,11 @@ public class BattleTests
 			Assert.Equal(TransitMode.BattleResult_GuestReward, result.transitMode);
 			RunUntil(() => result.dataPageGuestReward.friendPointLabel.text == "10");
 			Assert.Equal(ed.userInfo.playerData.u_status.friend_point.ToString(), result.dataPageGuestReward.totalFriendPointLabel.text);
+			// The back key is dead on the result's pages (it only closes a dialog): the result stays.
+			SingleObject<CommonManager>.instance.systemFadeSprite.color = Color.clear;
+			SingleObject<SceneManager>.instance.BackAction();
+			GameStart.Run(200);
+			Assert.True(result != null);
 			result.OnClickNext();
 			RunUntil(() => UnityEngine.Object.FindObjectOfType<HomeManager>() != null);
 		}
