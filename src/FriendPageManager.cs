@@ -35,6 +35,18 @@ public class FriendPageManager : ManagerPageBase
 		});
 	}
 
+	/// <summary>
+	/// キャッシュから戻った時 (Start は走らない): チームの送信の接続表示を閉じ、フェードを解いてページを開き直す
+	/// </summary>
+	private void OnEnable()
+	{
+		if (isReady)
+		{
+			cm.ConnectClose();
+			cm.SceneFadeOut(() => TransitPage(CheckStartTransitMode(TransitMode.Friend_Top, ed.transitParam)));
+		}
+	}
+
 	protected override void Update()
 	{
 		if (!isReady)

@@ -78,4 +78,41 @@ public class FriendScreenTests
 			EngineHost.Reset();
 		}
 	}
+
+	// The helper choice before a quest, left for the quest's team (whose scene's manager is not here) and
+	// come back to with the team changed: the cached screen opens again, the team's upload's connecting
+	// display closed, and its back key leads on to the play mode choice.
+	[Fact]
+	public void HelperChoiceComeBackToFromAChangedTeamOpensAgainWithTheBackKeyLive()
+	{
+		EngineHost.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			NetworkManager nm = SingleObject<NetworkManager>.instance;
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			SceneManager sm = SingleObject<SceneManager>.instance;
+			Call(cb => nm.ModTutorial(ExternalData.TutorialEndProgress, cb));
+			SingleObject<TutorialManager>.instance.tutorialState = TutorialManager.TutorialState.None;
+			Call(cb => nm.AddChara(new System.Collections.Generic.Dictionary<string, EventInfoData> { { "1", new EventInfoData { chara_id = 1002, num = 1 } } }, cb));
+			sm.LoadScene(SceneList.SceneFriend, TransitMode.Friend_Top_Support);
+			FriendPageManager fpm = null;
+			RunUntil(() => (fpm = Object.FindObjectOfType<FriendPageManager>()) != null && fpm.isReady);
+			sm.LoadScene(SceneList.SceneLocation, TransitMode.Location_Top_mission_Solo_Setting);
+			RunUntil(() => sm.nowScene.scene == SceneList.SceneLocation.ToString() && !sm.isTransiting);
+			ed.userInfo.playerData.u_chara_team_mission["1"].member2_chara_no = 2;
+			SingleObject<CommonManager>.instance.systemFadeSprite.color = Color.clear;
+			sm.BackAction();
+			GameStart.Run(300);
+			Assert.Equal(TransitMode.Friend_Top_Support, fpm.transitMode);
+			Assert.False(sm.isConnectOpen);
+			sm.BackAction();
+			RunUntil(() => sm.nowScene.scene == SceneList.SceneMission.ToString());
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
 }
