@@ -36,6 +36,17 @@ public class ArenaPageManager : ManagerPageBase
 		});
 	}
 
+	/// <summary>
+	/// キャッシュから戻った時 (Start は走らない): フェードを解いてページを開き直す
+	/// </summary>
+	private void OnEnable()
+	{
+		if (isReady)
+		{
+			cm.SceneFadeOut(() => TransitPage(CheckStartTransitMode(TransitMode.Arena_Top, ed.transitParam)));
+		}
+	}
+
 	protected override void Update()
 	{
 		if (!isReady)
