@@ -121,6 +121,6 @@ public class BattlePageManager : ManagerPageBase
 			}
 		}
 		SceneList next = ed.battleMode == GameConfig.BattleMode.League ? SceneList.SceneLeagueResult : SceneList.SceneBattleResult;
-		sm.LoadScene(next, next == SceneList.SceneBattleResult ? TransitMode.BattleResult_MainReward : TransitMode.Transit_NONE);
+		sm.LoadScene(next, next == SceneList.SceneBattleResult ? TransitMode.BattleResult_MainReward : ed.isFriendBattle ? TransitMode.LeagueResult_FriendBattle : TransitMode.LeagueResult_Reward);
 	}
 }

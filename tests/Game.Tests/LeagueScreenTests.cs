@@ -530,7 +530,7 @@ public class LeagueScreenTests
 	}
 
 	// The same match, left by the other at the battle's first turn: the disconnect dialog (its text named by
-	// key) opens, and its OK ends the battle as a win on the league result screen.
+	// key) opens, and its OK ends the battle as a win on the league result screen, whose back key goes to the league top.
 	[Fact]
 	public void RankedBattleLeftByTheOtherEndsOnTheDisconnectDialogAsAWin()
 	{
@@ -550,6 +550,10 @@ public class LeagueScreenTests
 			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageConfirmDialogWindow.window.buttons[0].gameObject));
 			Frames.RunUntil(() => Object.FindObjectOfType<LeagueResultPageManager>() != null);
 			Assert.Equal(GameConfig.LeagueResultType.Win, ed.leagueResultData.result);
+			GameStart.Run(120);
+			cm.systemFadeSprite.color = Color.clear;
+			SingleObject<SceneManager>.instance.BackAction();
+			OpenLeagueTop();
 		}
 		finally
 		{
