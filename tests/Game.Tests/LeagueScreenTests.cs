@@ -530,7 +530,8 @@ public class LeagueScreenTests
 	}
 
 	// The same match, left by the other at the battle's first turn: the disconnect dialog (its text named by
-	// key) opens, and its OK ends the battle as a win on the league result screen, whose back key goes to the league top.
+	// key) opens, and its OK ends the battle as a win on the league result screen, whose back key goes to
+	// the league top.
 	[Fact]
 	public void RankedBattleLeftByTheOtherEndsOnTheDisconnectDialogAsAWin()
 	{
