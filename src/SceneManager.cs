@@ -1632,6 +1632,7 @@ public class SceneManager : SingleObject<SceneManager> {
 						isConnect = true;
 					},
 					(string text) => {
+						cm.ConnectClose();
 						isResult = false;
 						isConnect = true;
 					});
@@ -1657,6 +1658,7 @@ public class SceneManager : SingleObject<SceneManager> {
 						isConnect = true;
 					},
 					(string text) => {
+						cm.ConnectClose();
 						isResult = false;
 						isConnect = true;
 					});
@@ -1680,6 +1682,7 @@ public class SceneManager : SingleObject<SceneManager> {
 					isConnect = true;
 					},
 					(string text) => {
+						cm.ConnectClose();
 						isResult = false;
 						isConnect = true;
 					});

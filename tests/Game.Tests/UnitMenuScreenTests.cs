@@ -76,7 +76,8 @@ public class UnitMenuScreenTests
 
 	// The session's first upload: the team setting's edit (its commit raises the member change flag) left
 	// for the home. The server refuses the quest team; its dialog stays up with the connecting display
-	// closed, and the arena and league teams, never opened, are not uploaded after it.
+	// closed, and the arena and league teams, never opened, are not uploaded after it. Then the server
+	// cannot be reached.
 	[Fact]
 	public void AnOverCostTeamAsTheFirstUploadShowsItsDialogAndNoOtherTeamIsSent()
 	{
@@ -106,6 +107,19 @@ public class UnitMenuScreenTests
 			Assert.False(sm.isConnectOpen);
 			// No other team was taken after the refusal: the member change flag still stands.
 			Assert.True(ed.isMemberChange);
+
+			// Within its cost, with the server down: the upload's connecting display closes, the team setting
+			// stays with the team unsent and the back key live.
+			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageConfirmDialogWindow.window.buttons[0].gameObject));
+			GameStart.Run(60);
+			team.member5_chara_no = 0;
+			GameStart.server.Stop();
+			sm.LoadScene(SceneList.SceneHome, TransitMode.Home_Home);
+			GameStart.Run(120);
+			Assert.False(sm.isConnectOpen);
+			Assert.Equal(TransitMode.Common_In, cm.pageManager.transitMode);
+			Assert.Equal(SceneList.SceneLocation.ToString(), sm.nowScene.scene);
+			Assert.True(ed.ModifiedCharaTeamMissionData());
 		}
 		finally
 		{
