@@ -498,6 +498,46 @@ public class LeagueScreenTests
 		}
 	}
 
+	// A matched start that the server cannot take: after the wait the connection-lost dialog's OK returns to
+	// the top, and the next matching waits in a room of its own for the next other player.
+	[Fact]
+	public void RankedMatchingAfterAStartTheServerCouldNotTakeWaitsForTheNextOther()
+	{
+		EngineHost.Reset();
+		RoomService.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			CommonManager cm = SingleObject<CommonManager>.instance;
+			MultiplayManager mm = SingleObject<MultiplayManager>.instance;
+			mm.LeagueTimeoutAfterMatchingSec = 1f;
+			SingleObject<UIManager>.instance.OnClickLeague();
+			LeaguePageManager lpm = OpenLeagueTop();
+			SupplyTheMatchingPlayerPrefab();
+			lpm.OnClickMatching_MatchingButton(new GameObject("effectAnchor").transform);
+			Frames.RunUntil(() => lpm.transitMode == TransitMode.League_Matching && mm.PlayerCountInRoom == 1);
+			int port = new System.Uri(GameStart.server.Url).Port;
+			GameStart.server.Stop();
+			ConnectTheOtherClient(mm.LobbyId, string.Empty, false);
+			Frames.RunUntil(() => cm.pageManager.transitMode == TransitMode.Common_ConfirmDialogWindow);
+			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageConfirmDialogWindow.window.buttons[0].gameObject));
+			Frames.RunUntil(() => lpm.transitMode == TransitMode.League_Top && !SingleObject<SceneManager>.instance.isTransiting);
+			GameStart.server = new GameServer.Server();
+			GameStart.server.Start(port);
+			lpm.OnClickMatching_MatchingButton(new GameObject("effectAnchor").transform);
+			Frames.RunUntil(() => lpm.transitMode == TransitMode.League_Matching && mm.PlayerCountInRoom == 1);
+			GameStart.Run(60);
+			Assert.False(ed.isMatched);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+			RoomService.Reset();
+		}
+	}
+
 	// The same match and battle, lost: the other's unit attacks next to the program's on each of its turns
 	// and, stronger, takes the program's HP first. The result screen shows a loss's points, and the server's
 	// record counts the loss; its title points are taken off, not below 0.

@@ -213,6 +213,7 @@ namespace ExitGames.Client.MultiplayCode
 		{
 			leftPlayerNames.Clear();
 			battleReadyActors.Clear();
+			ClearSync();
 		}
 
 		#endregion
