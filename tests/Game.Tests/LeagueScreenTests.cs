@@ -538,6 +538,37 @@ public class LeagueScreenTests
 		}
 	}
 
+	// A matched start that the server refuses (a season it does not hold is not open): the dialog's OK goes
+	// home, and the next matching meets the next other player.
+	[Fact]
+	public void RankedStartRefusedAsNotOpenGoesHomeAndTheNextMatchingMeetsTheNextOther()
+	{
+		EngineHost.Reset();
+		RoomService.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			CommonManager cm = SingleObject<CommonManager>.instance;
+			SceneManager sm = SingleObject<SceneManager>.instance;
+			MultiplayManager mm = SingleObject<MultiplayManager>.instance;
+			MatchFromTheTop();
+			ed.selectedSeasonId++;
+			Frames.RunUntil(() => cm.pageManager.transitMode == TransitMode.Common_ConfirmDialogWindow);
+			ed.selectedSeasonId--;
+			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageConfirmDialogWindow.window.buttons[0].gameObject));
+			Frames.RunUntil(() => sm.nowScene.scene == SceneList.SceneHome.ToString() && !sm.isTransiting);
+			MatchFromTheTop();
+			Frames.RunUntil(() => mm.LocalPlayer.SyncKey == "Rpg");
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+			RoomService.Reset();
+		}
+	}
+
 	// The same match and battle, lost: the other's unit attacks next to the program's on each of its turns
 	// and, stronger, takes the program's HP first. The result screen shows a loss's points, and the server's
 	// record counts the loss; its title points are taken off, not below 0.

@@ -102,6 +102,7 @@ namespace ExitGames.Client.MultiplayCode
 		{
 			if (!string.IsNullOrEmpty(region)) regionCode = region;
 			leagueTeam = null;
+			ResetRoomState();
 			Client.Connect(regionCode, userId, playerName, lobbyId);
 		}
 
