@@ -73,7 +73,7 @@ public class FriendPageManager : ManagerPageBase
 				friendDialogClose();
 				ed.nm.Cancel(CANCEL_TYPE_REQUEST, new ulong[] { friendData.player_id }, (CommonData res) =>
 				{
-					OpenResultDialog(this, (StatusCode)res.status_code == StatusCode.OK ? CommonManager.ConfirmDialogType.FriendRequestCancel : CommonManager.ConfirmDialogType.Friend_Irreversible, friendData);
+					OpenResultDialog(this, (StatusCode)res.status_code == StatusCode.OK ? CommonManager.ConfirmDialogType.FriendRequestCancel : (StatusCode)res.status_code == StatusCode.ServiceUnavailable ? CommonManager.ConfirmDialogType.NetworkConflict : CommonManager.ConfirmDialogType.Friend_Irreversible, friendData);
 				});
 			},
 			(Action friendDialogClose) =>

@@ -71,6 +71,13 @@ public class FriendScreenTests
 			Assert.Empty(nm.requestListData.accept_list);
 			Assert.Equal(new[] { "2" }, nm.friendListData.friend_list.Keys);
 			Assert.False(cm.RequestCountBatch.activeSelf);
+
+			// A withdrawal that cannot reach the server shows the network error, not that it cannot be withdrawn.
+			Row(new FriendData { player_id = 3, player_name = "Rival" }).OnClickRequestOK();
+			Confirm();
+			GameStart.server.Stop();
+			Row(nm.requestListData.request_list["3"]).OnClickRequestCancel();
+			Assert.Equal(ed.GetLanguageData("system_491"), Confirm());
 		}
 		finally
 		{
