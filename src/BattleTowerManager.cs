@@ -65,6 +65,9 @@ public class BattleTowerManager : MonoBehaviour
 		if(autoSelected) {
 			ChangeTeam(last);
 			Decide();
+		} else if(hps[(int)selectNumber - 1] <= 0) {
+			// A fallen team stays out: the choice moves to a team with HP left.
+			ChangeTeam(last);
 		}
 	}
 

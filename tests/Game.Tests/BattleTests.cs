@@ -21,8 +21,10 @@ public class BattleTests
 	// A new player (_tutorial) keeps the server's tutorial progress, so the battle plays its tutorial.
 	// A tower floor (_tower) is started as the tower page does, with the tower's nine frames and three team roots.
 	// A buddy (_buddy) has unit 1002 (chara_no 2, given as the debug page gives it) behind the front unit;
-	// with _pair unit 1002 is the front of a second buddy instead.
-	static GameManager StartBattle(uint _missionId, ulong _helperId, bool _tutorial = false, bool _tower = false, bool _buddy = false, bool _pair = false)
+	// with _pair unit 1002 is the front of a second buddy instead. With _threeTeams the tower's three teams are units 1001,
+	// 1003 and 1004 (chara_no 4, added as the others) alone, and the floor waits for the team to be chosen: the decide
+	// button sends out the first.
+	static GameManager StartBattle(uint _missionId, ulong _helperId, bool _tutorial = false, bool _tower = false, bool _buddy = false, bool _pair = false, bool _threeTeams = false)
 	{
 		GameStart.Boot(600);
 		NetworkManager nm = SingleObject<NetworkManager>.instance;
@@ -46,11 +48,18 @@ public class BattleTests
 			SingleObject<TutorialManager>.instance.tutorialState = TutorialManager.TutorialState.None;
 			Call(cb => nm.AddChara(new Dictionary<string, EventInfoData> {
 				{ "1", new EventInfoData { chara_id = 1002, num = 1 } },
-				{ "2", new EventInfoData { chara_id = 1003, num = 1 } } }, cb));
+				{ "2", new EventInfoData { chara_id = 1003, num = 1 } },
+				{ "3", new EventInfoData { chara_id = 1004, num = 1 } } }, cb));
 			for (int i = 0; i < 3; i++) { ed.userInfo.towerTeams[i].teamNo = (uint)(i + 1); }
 			ed.userInfo.towerTeams[0].member1CharaNo = 1;
 			ed.userInfo.towerTeams[0].member3CharaNo = 2;
 			ed.userInfo.towerTeams[0].member5CharaNo = 3;
+			if (_threeTeams)
+			{
+				ed.userInfo.towerTeams[0].member3CharaNo = ed.userInfo.towerTeams[0].member5CharaNo = 0;
+				ed.userInfo.towerTeams[1].member1CharaNo = 3;
+				ed.userInfo.towerTeams[2].member1CharaNo = 4;
+			}
 			Assert.True(ed.SetTowerMissionData());
 			Assert.Equal(_missionId, ed.missionId);
 			ed.battleMode = GameConfig.BattleMode.Tower;
@@ -66,6 +75,11 @@ public class BattleTests
 		// The tower's three teams of three buddies hang on nine frames under the teams' three roots.
 		gm.container.unitFrameParents = Enumerable.Range(0, _tower ? 9 : 3).Select(i => new GameObject("UnitFrameParent" + i).transform).ToArray();
 		if (_tower) { gm.container.unitFrameRoots = Enumerable.Range(0, 3).Select(i => new GameObject("UnitFrameRoot" + i).transform).ToArray(); }
+		if (_threeTeams)
+		{
+			RunUntil(() => gm.container.battleTowerManager.isSelectingTeam);
+			Assert.True(NGUIHost.Tap(gm.container.battleTowerManager.decideButton.gameObject));
+		}
 		RunUntil(() => gm.GetPhase == GameManager.Phase.Touch);
 		// A solo battle seeds its draws (hits, the enemy's moves) from the clock; a fixed seed from the first
 		// touch on makes each run play the same battle.
@@ -367,6 +381,34 @@ public class BattleTests
 			SceneManager sm = SingleObject<SceneManager>.instance;
 			RunUntil(() => sm.nowScene.scene == SceneList.SceneTower.ToString() && !sm.isTransiting);
 			Assert.Equal((uint)TransitMode.Tower_BrigadeTeamTop, sm.nowScene.to);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
+
+	// A tower floor with three teams: when the first team's one buddy (unit 1001, kept away from the boss) falls, the
+	// team choice opens again with the choice moved off the fallen team, so the decide button sends out a team with HP
+	// left (the last, unit 1004) and the floor goes on with one team lost.
+	[Fact]
+	public void FallenTowerTeamIsNotChosenAgain()
+	{
+		EngineHost.Reset();
+		try
+		{
+			GameManager gm = StartBattle(100002u, 0, false, true, false, false, true);
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			BattleTowerManager tm = gm.container.battleTowerManager;
+			Assert.Equal(1001u, Acting(gm).chara_id);
+			PlayTurns(gm, () => ed.isDefeatTowerTeam, AwayFrom);
+			RunUntil(() => tm.isSelectingTeam);
+			Assert.Equal(1u, ed.userInfo.towerDefeat);
+			Assert.True(NGUIHost.Tap(tm.decideButton.gameObject));
+			RunUntil(() => gm.GetPhase == GameManager.Phase.Touch);
+			Assert.Equal(1004u, Acting(gm).chara_id);
+			Assert.Equal(1u, ed.userInfo.towerDefeat);
 		}
 		finally
 		{
