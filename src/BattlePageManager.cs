@@ -62,12 +62,14 @@ public class BattlePageManager : ManagerPageBase
 		}
 		ed.isBattleCharaDetail = true;
 		TransitPage(TransitMode.Battle_CharaDetail);
+		sm.SetBackKeyCallback(CloseCharaDetail);
 	}
 
 	public void CloseCharaDetail()
 	{
 		ed.isBattleCharaDetail = false;
 		TransitPage(TransitMode.Battle_Main);
+		sm.ClearBackKeyCallback();
 	}
 
 	/// <summary>全滅したのでコンティニューを確認する</summary>

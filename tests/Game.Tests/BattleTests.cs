@@ -559,14 +559,14 @@ public class BattleTests
 		return (Vector2)Acting(_gm).cacheTrans.position * (SystemConfig.virtualScreenHeight * 0.5f);
 	}
 
-	// Presses a finger at a point of the icon space, slides it by _slide and lifts it.
-	static void Press(GameManager _gm, Vector2 _icon, Vector2 _slide)
+	// Presses a finger at a point of the icon space (held for _hold frames), slides it by _slide and lifts it.
+	static void Press(GameManager _gm, Vector2 _icon, Vector2 _slide, int _hold = 2)
 	{
 		float scale = _gm.container.vrRoot.screenToVirtualScale;
 		Func<Vector2, Vector3> mouse = p => new Vector3(p.x / scale + Screen.width * 0.5f, -p.y / scale + Screen.height * 0.5f);
 		Input.SetMousePosition(mouse(_icon));
 		Input.SetMouseButton(0, true);
-		GameStart.Run(2);
+		GameStart.Run(_hold);
 		Input.SetMousePosition(mouse(_icon + _slide));
 		GameStart.Run(2);
 		Input.SetMouseButton(0, false);
@@ -576,6 +576,7 @@ public class BattleTests
 	// A tap on the front unit's icon switches its attack to its skill: with too little chakra it stays on the attack
 	// and says so; with the gauge full (one chakra a turn, three) the skill ("attack:x2") is chosen, its hit takes
 	// twice the normal attack's 450 (unit 1001's 300 attack, x1.5 on the enemy's attribute) and the gauge is paid.
+	// A hold on the icon first opens the unit's detail with its skill, and the back key closes it.
 	[Fact]
 	public void FrontIconTapSwitchesToTheSkillWhichPaysTheGaugeAndHitsTwice()
 	{
@@ -586,6 +587,14 @@ public class BattleTests
 			Vector2 icon = PlaceFrames(gm) + Vector2.right * 60f;
 			CharacterUnit me = Acting(gm);
 			CharacterUnit enemy = Units(true).Single();
+			Press(gm, icon, Vector2.zero, 40);
+			Assert.Equal(TransitMode.Battle_CharaDetail, gm.bpMng.transitMode);
+			Assert.Equal("強打", gm.bpMng.dataPageBattleCharaDetail.battleCharaDetail.skillName.text);
+			SingleObject<CommonManager>.instance.systemFadeSprite.color = Color.clear;
+			SingleObject<SceneManager>.instance.BackAction();
+			GameStart.Run(60);
+			Assert.Equal(TransitMode.Battle_Main, gm.bpMng.transitMode);
+			Assert.False(SingleObject<ExternalData>.instance.isBattleCharaDetail);
 			Press(gm, icon, Vector2.zero);
 			Assert.Equal(CharacterBase.UseAttackType.Attack, me.attackType);
 			Assert.Equal(BattleHelpMessage.MessageType.SkillLack, gm.container.helpMessage.messageType);
