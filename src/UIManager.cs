@@ -123,7 +123,7 @@ public class UIManager : SingleObject<UIManager>
 	}
 
 	/// <summary>
-	/// "シーン名" または "シーン名,遷移モード" の文字列のシーンへ遷移する
+	/// URL クエリ ("scene=シーン名&to=遷移モード") のシーンへ遷移する
 	/// </summary>
 	public void LoadSceneFromString(string _scene)
 	{
@@ -131,14 +131,11 @@ public class UIManager : SingleObject<UIManager>
 		{
 			return;
 		}
-		string[] parts = _scene.Split(',');
-		SceneList scene = parts[0].Trim().ToEnumFromString();
-		TransitMode transit = TransitMode.Transit_NONE;
-		if (parts.Length > 1)
+		TransitParam param = TransitParam.GetSceneJumpParam(_scene);
+		if (param != null)
 		{
-			transit = parts[1].Trim().ToEnumFromString<TransitMode>();
+			sm.LoadScene(param);
 		}
-		sm.LoadScene(scene, transit);
 	}
 
 	/// <summary>バナー: 遷移先のシーンがあればそこへ、無ければ URL を開く</summary>

@@ -95,6 +95,29 @@ public class StartTests
 		}
 	}
 
+	// A home banner whose link (its scene, a URL query as the web view's links are) names the summon screen
+	// opens that screen.
+	[Fact]
+	public void AHomeBannersSceneLinkOpensItsScreen()
+	{
+		EngineHost.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			BannerHomeBase banner = Object.FindObjectOfType<HomeManager>().homeBannerRollListAdviser.bannerHomes.Single();
+			banner.data.scene = "scene=SceneGacha&to=" + (int)TransitMode.Gasha_Top;
+			banner.OnClickHomeBanner();
+			GashaPageManager gpm = null;
+			Frames.RunUntil(() => (gpm = Object.FindObjectOfType<GashaPageManager>()) != null && gpm.isReady);
+			Assert.Equal(SceneList.SceneGacha.ToString(), SingleObject<SceneManager>.instance.nowScene.scene);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
+
 	[Fact]
 	public void TheHomeShowsItsBannerAndOnReturnTheNewPresentCount()
 	{
