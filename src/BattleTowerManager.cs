@@ -114,10 +114,10 @@ public class BattleTowerManager : MonoBehaviour
 
 	public bool IsOpenBossBoostWindow() { return bpMng.transitMode == TransitMode.Battle_BossBoost; }
 
-	public void OpenDefeatAllTeamsConfirmWindow() { bpMng.TransitPage(TransitMode.Battle_DefeatAllTeamsConfirm); }
+	public void OpenDefeatAllTeamsConfirmWindow() { bpMng.TransitPage(TransitMode.Battle_DefeatAllTeamsConfirm); bpMng.sm.SetBackKeyCallback(OnCloseWindow); }
 
 	public bool IsOpenDefeatAllTeamsConfirmWindow() { return bpMng.transitMode == TransitMode.Battle_DefeatAllTeamsConfirm; }
 
 	/// <summary>ウィンドウの閉じるボタン</summary>
-	public void OnCloseWindow() { bpMng.StartBattleMainMode(); }
+	public void OnCloseWindow() { bpMng.sm.ClearBackKeyCallback(); bpMng.StartBattleMainMode(); }
 }

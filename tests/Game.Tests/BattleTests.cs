@@ -482,6 +482,39 @@ public class BattleTests
 		}
 	}
 
+	// The back key on the tower's "all teams defeated" window closes it as its own close does: the continue question
+	// follows, its yes plays on, and the back key then opens the battle menu, back again closes it and a drag plays a turn.
+	[Fact]
+	public void BackKeyOnTheTowersAllDefeatedWindowContinuesAndTheMenuOpensOnTheNextBackKey()
+	{
+		EngineHost.Reset();
+		try
+		{
+			GameManager gm = StartBattle(100002u, 0, false, true);
+			CommonManager cm = SingleObject<CommonManager>.instance;
+			SceneManager sm = SingleObject<SceneManager>.instance;
+			PlayTurns(gm, () => gm.bpMng.transitMode == TransitMode.Battle_DefeatAllTeamsConfirm, AwayFrom);
+			cm.systemFadeSprite.color = Color.clear;
+			sm.BackAction();
+			RunUntil(() => gm.bpMng.transitMode == TransitMode.Battle_ContinueConfirm && cm.pageManager.transitMode == TransitMode.Common_DialogWindow);
+			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageDialogWindow.window.buttons[0].gameObject));
+			RunUntil(() => gm.GetPhase == GameManager.Phase.Touch);
+			sm.BackAction();
+			GameStart.Run(60);
+			Assert.Equal(TransitMode.Battle_Menu, gm.bpMng.transitMode);
+			sm.BackAction();
+			GameStart.Run(60);
+			Assert.Equal(TransitMode.Battle_Main, gm.bpMng.transitMode);
+			Drag(gm, AwayFrom(Acting(gm), Units(true).First()));
+			RunUntil(() => gm.GetPhase != GameManager.Phase.Touch);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
+
 	// A new player's first battle plays the battle tutorial: the first step shows its help and lets only
 	// an attack on the target through (a move away from it is refused); the attack on the first turn
 	// opens the next step, which halts the battle until a tap, and the next turn opens the step after it.
