@@ -2290,6 +2290,7 @@ public class LeaguePageManager : ManagerPageBase
                 (System.Action closeDialog) =>
                 {
                     closeDialog.Invoke();
+                    mpb.ed.isMatched = false;
                     mpb.sm.TransitTo(TransitMode.League_Top);
                 });
         }

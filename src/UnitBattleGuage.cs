@@ -32,7 +32,7 @@ public class UnitBattleGuage : MonoBehaviour
 		if(cover) { Destroy(cover); cover = null; }
 		if(gauge) { gaugeWidth = gauge.width; }
 		if(charaIcon) {
-			StartCoroutine(ABRManager.instance.LoadUnitIconTextureCoroutine(unit.iconImageId, true, tex => {
+			GlobalCoroutine.Go(ABRManager.instance.LoadUnitIconTextureCoroutine(unit.iconImageId, true, tex => {
 				if(charaIcon) { charaIcon.mainTexture = tex; }
 			}));
 		}

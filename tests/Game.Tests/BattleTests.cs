@@ -391,7 +391,7 @@ public class BattleTests
 
 	// A tower floor with three teams: when the first team's one buddy (unit 1001, kept away from the boss) falls, the
 	// team choice opens again with the choice moved off the fallen team, so the decide button sends out a team with HP
-	// left (the last, unit 1004) and the floor goes on with one team lost.
+	// left (the last, unit 1004, its plate showing its icon) and the floor goes on with one team lost.
 	[Fact]
 	public void FallenTowerTeamIsNotChosenAgain()
 	{
@@ -408,6 +408,7 @@ public class BattleTests
 			Assert.True(NGUIHost.Tap(tm.decideButton.gameObject));
 			RunUntil(() => gm.GetPhase == GameManager.Phase.Touch);
 			Assert.Equal(1004u, Acting(gm).chara_id);
+			Assert.NotNull(Acting(gm).GetComponent<UnitBattleGuage>().charaIcon.mainTexture);
 			Assert.Equal(1u, ed.userInfo.towerDefeat);
 		}
 		finally

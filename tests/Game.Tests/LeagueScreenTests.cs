@@ -499,7 +499,7 @@ public class LeagueScreenTests
 	}
 
 	// A matched start that the server cannot take: after the wait the connection-lost dialog's OK returns to
-	// the top, and the next matching waits in a room of its own for the next other player.
+	// the top, whose back key leads home, and the next matching waits in a room of its own for the next other player.
 	[Fact]
 	public void RankedMatchingAfterAStartTheServerCouldNotTakeWaitsForTheNextOther()
 	{
@@ -512,6 +512,7 @@ public class LeagueScreenTests
 			CommonManager cm = SingleObject<CommonManager>.instance;
 			MultiplayManager mm = SingleObject<MultiplayManager>.instance;
 			mm.LeagueTimeoutAfterMatchingSec = 1f;
+			Frames.Call(cb => SingleObject<NetworkManager>.instance.ModTutorial(ExternalData.TutorialEndProgress, cb));
 			SingleObject<UIManager>.instance.OnClickLeague();
 			LeaguePageManager lpm = OpenLeagueTop();
 			SupplyTheMatchingPlayerPrefab();
@@ -525,6 +526,13 @@ public class LeagueScreenTests
 			Frames.RunUntil(() => lpm.transitMode == TransitMode.League_Top && !SingleObject<SceneManager>.instance.isTransiting);
 			GameStart.server = new GameServer.Server();
 			GameStart.server.Start(port);
+			SceneManager sm = SingleObject<SceneManager>.instance;
+			cm.systemFadeSprite.color = Color.clear;
+			sm.BackAction();
+			Frames.RunUntil(() => sm.nowScene.scene == SceneList.SceneHome.ToString() && !sm.isTransiting);
+			SingleObject<UIManager>.instance.OnClickLeague();
+			lpm = OpenLeagueTop();
+			SupplyTheMatchingPlayerPrefab();
 			lpm.OnClickMatching_MatchingButton(new GameObject("effectAnchor").transform);
 			Frames.RunUntil(() => lpm.transitMode == TransitMode.League_Matching && mm.PlayerCountInRoom == 1);
 			GameStart.Run(60);
