@@ -80,6 +80,8 @@ public class LeagueScreenTests
 			LeaguePageManager lpm = OpenLeagueTop();
 			Assert.Equal(season, ed.selectedSeasonId);
 			Assert.Equal(season, ed.selectedLeaguePlayerLeagueData.rtpvp_id);
+			// The top's plate names the player's title.
+			Assert.Equal("見習い", Object.FindObjectOfType<LeagueLeaguePlate>().titleLabel.text);
 			// Ranked by the server behind the other player of the season (3; the player is 1 there), as the
 			// world ranking lists them.
 			Assert.Equal(2u, ed.selectedLeagueRank);
