@@ -4290,6 +4290,7 @@ public class LeaguePageManager : ManagerPageBase
                         {
                             lgpm.sm.TransitTo(TransitMode.League_MatchingFriendBattle);
                             cm.CloseDialog();
+                            lgpm.sm.ClearBackKeyCallback();
                             ExcuteTransitTo = true;
                         }
                         break;

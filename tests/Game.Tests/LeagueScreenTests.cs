@@ -727,6 +727,17 @@ public class LeagueScreenTests
 			// The host, on the guest's entry, sends its team (both clients share ExternalData, so its inbox first).
 			host.Client.Service();
 			Frames.RunUntil(() => ed.otherLeagueTeam != null && ed.otherLeagueTeam.playerID == 3ul);
+			// The host's row opens its team detail (the scene's six unit anchors supplied); the back key closes it to the
+			// room, the host still in it.
+			lpm.dataPageLeagueTeamDetail.unitAnchor = Enumerable.Range(0, 6).Select(i => new GameObject("UnitAnchor" + i).transform).ToArray();
+			FriendListItem hostRow = null;
+			Frames.RunUntil(() => (hostRow = lpm.dataPageLeagueMatchingFriendBattle.otherPlayerItemAnchor.GetComponentInChildren<FriendListItem>()) != null);
+			hostRow.OnClickTeamDetail();
+			Frames.RunUntil(() => lpm.transitMode == TransitMode.League_TeamDetailFriendBattle);
+			cm.systemFadeSprite.color = Color.clear;
+			SingleObject<SceneManager>.instance.BackAction();
+			GameStart.Run(60);
+			Assert.Equal((TransitMode.League_MatchingFriendBattle, 2), (lpm.transitMode, mm.PlayerCountInRoom));
 
 			// The host's start (its program's start request as player 3, naming the program, then "Rpg"): the guest
 			// starts too and loads a friend battle, not a ranked one.
