@@ -1476,6 +1476,7 @@ public class LeaguePageManager : ManagerPageBase
         {
             base.End();
             dataPageLeagueBrigadeTeam.SetChangePositionMask(false);
+            lgpm.EnableRollList(true);
         }
 
         public override void Update()

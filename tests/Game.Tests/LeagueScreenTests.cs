@@ -152,6 +152,13 @@ public class LeagueScreenTests
 			LeaguePageManager lpm = OpenLeagueTop();
 			lpm.OnClickLeagueTop_BrigadeButton();
 			GameStart.Run(60);
+			// The position change left by the back key: the team page's list scrolls again.
+			lpm.OnClickLeagueBrigade_ChangePosition();
+			GameStart.Run(60);
+			SingleObject<CommonManager>.instance.systemFadeSprite.color = Color.clear;
+			sm.BackAction();
+			GameStart.Run(60);
+			Assert.Equal((TransitMode.League_BrigadeTeam, true), (lpm.transitMode, lpm.dataPageLeagueBrigadeTeam.rollListAdviserCollider.enabled));
 			lpm.OnClickLeagueBrigade_SetAllUnits();
 			for (int i = 0; i < 2000 && (sm.nowScene.scene != SceneList.SceneUnit.ToString() || sm.isTransiting); i++) { GameStart.Run(1); }
 			ed.ClearAllSelectCharaData();
