@@ -129,7 +129,7 @@ public class UnitMenuScreenTests
 	}
 
 	// The menu's other rows: each asks for the unit list's scene (not here) in its row's mode under its
-	// header (the album's row is scrolled to), and the back key returns to the menu.
+	// header (the album's row is scrolled to), whose help shows its page, and the back key returns to the menu.
 	[Fact]
 	public void TheMenusRowsOpenTheirUnitListPagesUnderTheirHeadersAndTheBackKeyReturns()
 	{
@@ -141,9 +141,9 @@ public class UnitMenuScreenTests
 			SceneManager sm = SingleObject<SceneManager>.instance;
 			SystemTextPageManager stpm = SingleObject<SystemTextManager>.instance.stpm;
 			SingleObject<CommonManager>.instance.systemFadeSprite.color = Color.clear;
-			var rows = new[] { (2, TransitMode.Unit_EvolveSelect, "ユニット選択"), (3, TransitMode.Unit_ExceedLimitSelect, "限界突破"), (4, TransitMode.Unit_SellAddMulti, "売却"),
-				(5, TransitMode.Unit_Top, "ユニット一覧"), (6, TransitMode.Unit_Album_Top, "図鑑"), (7, TransitMode.Unit_Material, "素材一覧") };
-			foreach ((int menuId, TransitMode mode, string header) in rows)
+			var rows = new[] { (2, TransitMode.Unit_EvolveSelect, "ユニット選択", "4_1"), (3, TransitMode.Unit_ExceedLimitSelect, "限界突破", "4_8"), (4, TransitMode.Unit_SellAddMulti, "売却", null),
+				(5, TransitMode.Unit_Top, "ユニット一覧", null), (6, TransitMode.Unit_Album_Top, "図鑑", null), (7, TransitMode.Unit_Material, "素材一覧", null) };
+			foreach ((int menuId, TransitMode mode, string header, string help) in rows)
 			{
 				UnitMenuPageManager umpm = OpenMenu();
 				if (menuId == 6) { umpm.dataPageUnitMenu.list.table.Scroll(umpm.dataPageUnitMenu.list.table.scrollMax); }
@@ -154,6 +154,18 @@ public class UnitMenuScreenTests
 				RunUntil(() => sm.nowScene.scene == SceneList.SceneUnit.ToString() && !sm.isTransiting);
 				Assert.Equal(mode, (TransitMode)(int)ed.transitParam.to);
 				Assert.Equal(header, stpm.labelContents.sceneLabel.text);
+				// The header's help (evolution, limit break) shows its page; the back key closes it.
+				Assert.Equal(help != null, stpm.labelContents.helpButton.activeSelf);
+				if (help != null)
+				{
+					CommonManager cm = SingleObject<CommonManager>.instance;
+					cm.OpenHelpPageDialog();
+					RunUntil(() => cm.pageManager.transitMode == TransitMode.Common_OtherMenu_HelpDescription);
+					GameStart.Run(2);
+					Assert.Equal(ed.GetLanguageData("help_title_" + help), cm.pageManager.dataDescription.title.text);
+					sm.BackAction();
+					RunUntil(() => cm.pageManager.transitMode == TransitMode.Common_In);
+				}
 				sm.BackAction();
 				RunUntil(() => sm.nowScene.scene == SceneList.SceneUnitMenu.ToString() && umpm.transitMode == TransitMode.UnitMenu_Top && !sm.isTransiting);
 				Assert.Equal("ユニット", stpm.labelContents.sceneLabel.text);
