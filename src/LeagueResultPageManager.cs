@@ -481,6 +481,11 @@ public class LeagueResultPageManager : ManagerPageBase
 		public override void End()
 		{
 			base.End();
+			// Leaving the page another way than the finish button (the back key) ends the rematch wait too.
+			if (isSelectingRematch)
+			{
+				EndRematch((CommonManager.ConfirmDialogType)(-1));
+			}
 		}
 
 		public override bool isOnTransitMode(TransitMode transitMode)

@@ -691,8 +691,8 @@ public class LeagueScreenTests
 	// The guest of a friend battle (past the tutorial), after the back key from its selection to the top: the
 	// other client hosts the room of its ID. An ID with no room opens the "room not found" dialog, whose No
 	// asks for the ID again; the host's ID joins its room, and the guest moves from the friend-battle selection
-	// to the matching page with the host's team, and starts the host's friend battle; its result goes to the
-	// friend battles' record.
+	// to the matching page with the host's team, and starts the host's friend battle; its result page's back key leaves the
+	// rematch lobby, and its result goes to the friend battles' record.
 	[Fact]
 	public void FriendBattleGuestFindsNoRoomThenJoinsTheHostsAndItsLossIsRecordedApartFromTheSeason()
 	{
@@ -766,6 +766,14 @@ public class LeagueScreenTests
 			Assert.Equal(ed.GetLanguageData("system_797"), cm.pageManager.dataPageConfirmDialogWindow.bodyText);
 			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageConfirmDialogWindow.window.buttons[0].gameObject));
 			Frames.RunUntil(() => Object.FindObjectOfType<LeagueResultPageManager>() != null);
+			// The result page waits in the rematch lobby; the back key to the friend request page leaves it, as
+			// the finish button does.
+			LeagueResultPageManager lrpm = Object.FindObjectOfType<LeagueResultPageManager>();
+			Frames.RunUntil(() => lrpm.isReady && mm.PlayerCountInRoom == 1);
+			cm.systemFadeSprite.color = Color.clear;
+			SingleObject<SceneManager>.instance.BackAction();
+			Frames.RunUntil(() => lrpm.transitMode == TransitMode.LeagueResult_FriendBattleFriendRequest);
+			Assert.False(mm.Client.IsConnected);
 			SingleObject<UIManager>.instance.OnClickLeague();
 			lpm = OpenLeagueTop();
 			lpm.OpenLeagueFriendBattleRecordMatching();
