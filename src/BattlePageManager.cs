@@ -94,6 +94,16 @@ public class BattlePageManager : ManagerPageBase
 		SingleObject<BattleInfoConnecter>.instance.SendGameOver();
 	}
 
+	/// <summary>他のプレイヤーが先に答えた時: 開いたままのコンティニュー確認を閉じてバトル画面に戻す</summary>
+	public void CloseContinueConfirm()
+	{
+		if (transitMode == TransitMode.Battle_ContinueConfirm && cm.pageManager.transitMode == TransitMode.Common_DialogWindow)
+		{
+			cm.pageManager.pageDialogWindow.Close();
+			TransitPage(TransitMode.Battle_Main);
+		}
+	}
+
 	public void ClearBattleExit() { ExitBattle(); }
 	public void GiveUpBattleExit() { ExitBattle(false); }
 	public void FailedBattleExit() { ExitBattle(false); }

@@ -834,6 +834,11 @@ public partial class GameManager : MonoBehaviour
         var updateLost  = true;
 
         // 継続処理対応
+        if (this.call_continue || this.call_gameover)
+        {
+            // Another player's answer leaves this player's own continue confirm open.
+            this.bpMng.CloseContinueConfirm();
+        }
         if (this.call_continue)
         {
             // Continue and game-over requests from the receivers are applied here, so they run on

@@ -168,6 +168,37 @@ public class CoopBattleTests
 		}
 	}
 
+	// The team falls and the other answers its continue confirm first: its yes closes the program's confirm and both play
+	// on; at the next fall its no takes the program to the result page, its confirm closed.
+	[Fact]
+	public void TheOthersAnswerToTheContinueConfirmClosesTheProgramsConfirm()
+	{
+		EngineHost.Reset();
+		RoomService.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			CommonManager cm = SingleObject<CommonManager>.instance;
+			MultiplayManager other;
+			GameManager gm = StartCoopBattle(out other);
+			foreach (byte answer in new byte[] { 3, 4 })
+			{
+				PlayCoopBattle(gm, other, null, true);
+				RunUntil(() => gm.IsGameOver() && cm.pageManager.transitMode == TransitMode.Common_DialogWindow);
+				other.Client.RaiseEvent(answer, new object[0], false);
+				RunUntil(() => { other.Client.Service(); return cm.pageManager.transitMode == TransitMode.Common_In; }, 300);
+			}
+			RunUntil(() => Object.FindObjectOfType<BattleResultPageManager>() != null);
+			Assert.Equal(TransitMode.Common_In, cm.pageManager.transitMode);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+			RoomService.Reset();
+		}
+	}
+
 	// The other leaves the room after the first two turns: the dialog names it, and after its OK the program plays on
 	// alone by its turns to the clear and its result page.
 	[Fact]
