@@ -693,6 +693,11 @@ namespace GameServer
 			}
 			soloHash = null;
 			Status()["player_exp"] = (uint)Status()["player_exp"] + exp;
+			// The rank is the first row of the client's rank table (ranktablebin) whose total exp is not reached yet (else its last);
+			// a rise fills the stamina up to the new rank's.
+			JArray ranks = (JArray)Asset("ranktablebin");
+			JToken rank = ranks.FirstOrDefault(r => (uint)r["totalExp"] > (uint)Status()["player_exp"]) ?? ranks.Last;
+			if ((uint)rank["rank"] > (uint)Status()["player_rank"]) { Status()["player_rank"] = rank["rank"]; Status()["stamina"] = Math.Max((uint)Status()["stamina"], (uint)rank["stamina"]); }
 			Status()["coin"] = (uint)Status()["coin"] + coin;
 			uint friendPoint = soloSupport ? (uint)Math.Max(0, Math.Min((int)SupportFriendPoint, (int)master["friend_point_max_cap"] - (int)Status()["friend_point"])) : 0;
 			Status()["friend_point"] = (uint)Status()["friend_point"] + friendPoint;

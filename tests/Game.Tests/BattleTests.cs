@@ -153,7 +153,8 @@ public class BattleTests
 	// A solo battle from the start: the normal attacks take the enemy's HP by the battle's rules until it
 	// falls, the clear sends ResultSolo with the turn count and the result page shows the server's rewards
 	// (the reward, the unit met for the first time, the helper's reward), where the back key is dead, then
-	// leaves for the home.
+	// leaves for the home. With 90 exp given first (as the debug page gives it), the clear's 10 reach rank 1's
+	// total (ranktablebin): the home's header shows rank 2 and the stamina filled up to rank 2's 21, as the server holds them.
 	[Fact]
 	public void SoloBattleIsWonThroughTouchesAndShowsTheServersRewards()
 	{
@@ -163,6 +164,9 @@ public class BattleTests
 			// The friend of player.json helps (a helper's reward goes to the player).
 			GameManager gm = StartBattle(100001u, 2);
 			ExternalData ed = SingleObject<ExternalData>.instance;
+			NetworkManager nm = SingleObject<NetworkManager>.instance;
+			Call(cb => nm.AddPlayerExp(90, cb));
+			Call(cb => nm.Player(cb));
 			CharacterUnit enemy = Units(true).Single();
 			int hp = enemy.hp;
 			PlayTurns(gm, () => enemy.hp < hp, NextTo);
@@ -222,6 +226,13 @@ public class BattleTests
 			Assert.True(result != null);
 			result.OnClickNext();
 			RunUntil(() => UnityEngine.Object.FindObjectOfType<HomeManager>() != null);
+			GameStart.Run(60);
+			CommonHeader header = SingleObject<CommonManager>.instance.pageManager.dataPageCommon.header;
+			Assert.Equal("2", header.rankLabel.text);
+			Assert.Equal("21", header.staminaInfo.staminaLabel.text);
+			Call(cb => nm.Player(cb));
+			Assert.Equal(2u, ed.getPlayerRank);
+			Assert.Equal(21u, ed.getStamina);
 		}
 		finally
 		{
