@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -35,14 +36,7 @@ public class GashaButton : LanguageUtil
 	/// </summary>
 	public void InitializeRareGasha(uint _gashaId, uint _count, byte _bonusFlag, uint _bonusCount, byte _firstFreeFlag, uint _firstFreeCount, uint _consume, uint _gashaRareType)
 	{
-		selectData = new SelectGashaData();
-		selectData.gasha_type = (SelectGashaData.GashaType)_gashaRareType;
-		selectData.gasha_id = _gashaId;
-		selectData.play_count = _count;
-		selectData.used = _consume;
-		selectData.total = ed.getPlayerJewel;
-		selectData.bonus_flag = _bonusFlag;
-		selectData.bonus_count = _bonusCount;
+		selectData = new SelectGashaData(ed.GetRareGashaData(_gashaId), new SelectGashaData((SelectGashaData.GashaType)_gashaRareType, _gashaId, _count, string.Empty, _consume, ed.getPlayerJewel));
 
 		SetLabels(_count, _consume);
 		freeObject.SetActive(_firstFreeFlag > 0 && _firstFreeCount > 0);
@@ -55,7 +49,7 @@ public class GashaButton : LanguageUtil
 	public void InitializeStepupGasha(ushort _stepupId, uint _gashaId, uint _count, byte _bonusFlag, uint _bonusCount, byte _firstFreeFlag, uint _firstFreeCount, uint _consume, uint _gashaRareType, int _stepCount, Net.GashaUserStepupData _userStepupData)
 	{
 		InitializeRareGasha(_gashaId, _count, _bonusFlag, _bonusCount, _firstFreeFlag, _firstFreeCount, _consume, _gashaRareType);
-		selectData.gasha_type = SelectGashaData.GashaType.Stepup;
+		selectData = new SelectGashaData(SingleObject<NetworkManager>.instance.GetOpenGashaStepUp().Find(data => data.gasha_stepup_id == _stepupId), selectData);
 		selectData.gasha_stepup_id = _stepupId;
 
 		int step = _userStepupData != null ? _userStepupData.stepup_count : 0;
@@ -67,7 +61,7 @@ public class GashaButton : LanguageUtil
 	/// </summary>
 	public void InitializeFriendGasha(uint _gashaId, uint _count, byte _bonusFlag, uint _bonusCount, int _consume)
 	{
-		selectData = new SelectGashaData(SelectGashaData.GashaType.Friend, _gashaId, _count, string.Empty, (uint)_consume, ed.getFriendPoint);
+		selectData = new SelectGashaData(SingleObject<NetworkManager>.instance.startUpData.m_gasha_friend.Values.First(data => data.gasha_friend_id == _gashaId), new SelectGashaData(SelectGashaData.GashaType.Friend, _gashaId, _count, string.Empty, (uint)_consume, ed.getFriendPoint));
 		selectData.bonus_flag = _bonusFlag;
 		selectData.bonus_count = _bonusCount;
 
@@ -83,9 +77,7 @@ public class GashaButton : LanguageUtil
 	public void InitializeTicketGasha(uint _gashaTicketId, uint _ticketId, uint _consume, bool _isTen, uint _possess)
 	{
 		uint count = _isTen ? 10u : 1u;
-		selectData = new SelectGashaData(SelectGashaData.GashaType.Ticket, _gashaTicketId, _ticketId, false, string.Empty, _consume, _possess);
-		selectData.play_count = count;
-		selectData.myTicketCount = _possess;
+		selectData = new SelectGashaData(SingleObject<NetworkManager>.instance.startUpData.m_gasha_g_ticket.Values.First(data => data.gasha_g_ticket_id == _gashaTicketId), count, _consume, _possess, _ticketId, _possess, false);
 
 		SetLabels(count, _consume);
 		possessLabel.text = _possess.ToString();

@@ -61,6 +61,7 @@ public class SummonScreenTests
 			RunUntil(() => gpm.transitMode == TransitMode.Gasha_TicketGashaConfirm);
 			Assert.Equal(_units + "回", gpm.dataPageTicketGashaConfirmData.NumberOfTimes.text);
 			Assert.True(gpm.dataPageTicketGashaConfirmData.gashaOK.activeSelf);
+			Assert.Equal(SingleObject<NetworkManager>.instance.startUpData.m_gasha_g_ticket[ed.selectGashaData.gasha_id.ToString()].confirm_message, gpm.dataPageTicketGashaConfirmData.body.text);
 			gpm.OnClickTicketGashaStart();
 		}
 		else if (ed.selectGashaData.gasha_type == SelectGashaData.GashaType.Tutorial)
@@ -74,6 +75,7 @@ public class SummonScreenTests
 			RunUntil(() => gpm.transitMode == TransitMode.Gasha_RareGashaConfirm);
 			Assert.Equal(SelectGashaData.GashaType.Rare, ed.selectGashaData.gasha_type);
 			Assert.True(gpm.dataRareGashaConfirmData.gashaOK.activeSelf);
+			Assert.Equal(ed.GetRareGashaData(ed.selectGashaData.gasha_id).confirm_message, gpm.dataRareGashaConfirmData.body.text);
 			gpm.OnClickGashaStart();
 		}
 
@@ -107,7 +109,10 @@ public class SummonScreenTests
 			Assert.Equal(units + 1, new UserInfo().Load().playerData.u_chara.Count);
 
 			// Back on the summon screen, the rare summon now offers ten at once: its result lists the
-			// ten units of this draw alone.
+			// ten units of this draw alone. Each confirm shows its summon's message (the master rows'
+			// message set here, as a server's would be).
+			rare.confirm_message = "Ten at once";
+			SingleObject<NetworkManager>.instance.startUpData.m_gasha_g_ticket["1"].confirm_message = "One ticket";
 			GashaButton ten = RareSummonButtons().Single(b => b.countLabel.text == rare.continuity_count.ToString());
 			Summon(ten, 10);
 			Assert.Equal(jewel - rare.once_consume_num - rare.continuity_consume_num, ed.getPlayerJewel);
