@@ -25,6 +25,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 		SetUnitTypeList( Resources.Load( ABRParams.unitTypeListBinParams[0] ), true );
 		SetBuddySkillList( Resources.Load( ABRParams.buddySkillListBinParams[0] ), true );
 		SetFieldSkillList( Resources.Load( ABRParams.fieldSkillListBinParams[0] ), true );
+		abilitySkills = rm.LoadAbilitySkillList( Resources.Load( ABRParams.abilitySkillListBinParams[0] ) );
 		SetUnitLeagueDataList( Resources.Load( ABRParams.unitLeagueListBinParams[0] ), true, () => {} );
 		SetCircleData( Resources.Load( ABRParams.circleDataBinParams[0] ) );
 		SetAIData( Resources.Load( ABRParams.aiDataBinParams[0] ) );
@@ -38,6 +39,10 @@ public partial class ExternalData : SingleObject<ExternalData>
 		SetTutorialData( Resources.Load( ABRParams.tutorialDataParams[0] + "tutorialdata" ) );
 		SetLeagueSeasonData( Resources.Load( ABRParams.leagueSeasonDataParams[0] ) );
 		SetHelpData( Resources.Load( ABRParams.homeHelpData2Params[0] ) );
+		SetMultiStampData( Resources.Load( ABRParams.multiStampDataBinParams[0] + "multistamp" ) );
+		SetGashaTicketData( Resources.Load( ABRParams.gashaTicketListParams[0] ) );
+		SetGemLimitedListData( Resources.Load( ABRParams.gemLimitedListParams[0] ) );
+		SetMapGimmickListData( Resources.Load( ABRParams.mapGimmickListBinParams[0] + "mapgimmicklist" ) );
 	}
 
 	/// <summary>

@@ -306,7 +306,7 @@ public class MarkerManager
 		if(!p.stamp) { p.stamp = createStampFrame(); }
 
 		ExternalData ed = SingleObject<ExternalData>.instance;
-		MultiStampData data = ed.GetMultiStampDataList(uint.MaxValue).Find(d => d.id == (int)stampId);
+		MultiStampData data = ed.GetMultiStampDataList(int.MaxValue).Find(d => d.id == (int)stampId);
 		if(data == null) { return; }
 
 		// The stamp is cut out of the combined stamp atlas, as the stamp menu does.

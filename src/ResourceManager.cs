@@ -293,6 +293,17 @@ public class ResourceManager : SingleObject<ResourceManager>
 		_callback(LoadMissionInfos(_asset));
 	}
 
+	/// <summary>アビリティの ID ごとのデータ</summary>
+	public Dictionary<uint, AbilitySkill> LoadAbilitySkillList(Object _asset) {
+		Dictionary<uint, AbilitySkill> skills = new Dictionary<uint, AbilitySkill>();
+		foreach (AbilitySkill skill in LoadList<AbilitySkill>(_asset)) {
+			if (!skills.ContainsKey(skill.id)) {
+				skills.Add(skill.id, skill);
+			}
+		}
+		return skills;
+	}
+
 	public List<CircleData> LoadCircleData(Object _asset) {
 		return LoadList<CircleData>(_asset);
 	}
@@ -439,6 +450,9 @@ public class ResourceManager : SingleObject<ResourceManager>
 	}
 
 	public List<GimmickData> LoadGimmickData(Object _asset) {
+		if (_asset is TextAsset) {
+			return LoadList<GimmickData>(_asset);
+		}
 		GimmickDataAsset asset = LoadComponent<GimmickDataAsset>(_asset);
 		List<GimmickData> list = new List<GimmickData>();
 		if (asset != null) {
@@ -450,6 +464,9 @@ public class ResourceManager : SingleObject<ResourceManager>
 	}
 
 	public List<MultiStampData> LoadMultiStampData(Object _asset) {
+		if (_asset is TextAsset) {
+			return LoadList<MultiStampData>(_asset);
+		}
 		MultiStampAsset asset = LoadComponent<MultiStampAsset>(_asset);
 		return asset != null ? asset.Clone() : new List<MultiStampData>();
 	}

@@ -24,12 +24,14 @@ public class BattleTests
 	// with _pair unit 1002 is the front of a second buddy instead. With _threeTeams the tower's three teams are units 1001,
 	// 1003 and 1004 (chara_no 4, added as the others) alone, and the floor waits for the team to be chosen: the decide
 	// button sends out the first.
-	static GameManager StartBattle(uint _missionId, ulong _helperId, bool _tutorial = false, bool _tower = false, bool _buddy = false, bool _pair = false, bool _threeTeams = false)
+	static GameManager StartBattle(uint _missionId, ulong _helperId, bool _tutorial = false, bool _tower = false, bool _buddy = false, bool _pair = false, bool _threeTeams = false, bool _ability = false)
 	{
 		GameStart.Boot(600);
 		NetworkManager nm = SingleObject<NetworkManager>.instance;
 		ExternalData ed = SingleObject<ExternalData>.instance;
 		if (!_tutorial) { Call(cb => nm.ModTutorial(ExternalData.TutorialEndProgress, cb)); }
+		// The unit's record holds its first ability (the debug page's unit change).
+		if (_ability) { CharaData chara = ed.userInfo.playerData.u_chara["1"]; chara.ability_count = 1; Call(cb => nm.ModChara(new Dictionary<string, CharaData> { { "1", chara } }, cb)); }
 		if (_buddy || _pair) { Call(cb => nm.AddChara(new Dictionary<string, EventInfoData> { { "1", new EventInfoData { chara_id = 1002, num = 1 } } }, cb)); }
 		ed.userInfo.playerData.u_chara_team_mission = new Dictionary<string, CharaTeamMissionData>
 		{
@@ -299,6 +301,23 @@ public class BattleTests
 			front = Acting(gm);
 			Assert.True(front.isFieldMount);
 			Assert.Contains(UnityEngine.Object.FindObjectsOfType<UILabel>(), l => l.text == front.buddyBuff.text);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
+
+	// A unit whose record holds an ability has the ability's buff in battle: the shipped ability's turn heal.
+	[Fact]
+	public void AUnitsAbilityGivesItsBuffInBattle()
+	{
+		EngineHost.Reset();
+		try
+		{
+			GameManager gm = StartBattle(100001u, 0, _ability: true);
+			Assert.Equal(100, Acting(gm).ability.heal);
 		}
 		finally
 		{

@@ -108,6 +108,24 @@ public class CoopBattleTests
 			MultiplayManager other;
 			GameManager gm = StartCoopBattle(out other);
 			uint exp = ed.userInfo.playerData.u_status.player_exp;
+			// On the program's turn the stamp button shows (the shipped stamps are open from rank 1); its menu lists them,
+			// and a stamp chosen there (the prefab button's handler) goes to the other; the other's stamp shows here.
+			for (int k = 0; k < 3000 && gm.GetPhase != GameManager.Phase.Touch; k++) { other.Client.Service(); GameStart.Run(1); }
+			Assert.True(gm.container.multiStampMenu.multiStampButtonObject.activeSelf);
+			object[] stamp = null;
+			other.Client.onEvent += (code, sender, content) => { if (code == 6) { stamp = (object[])content; } };
+			gm.OpenMultiStampMenu();
+			GameStart.Run(3);
+			CommonManager cm = SingleObject<CommonManager>.instance;
+			MultiStampItemButton[] stamps = cm.battleMultiStamp.GetComponentsInChildren<MultiStampItemButton>();
+			Assert.Equal(3, stamps.Length);
+			stamps[1].OnClickMultiStampSelect();
+			for (int k = 0; k < 20 && stamp == null; k++) { other.Client.Service(); GameStart.Run(1); }
+			Assert.Equal(new object[] { 0, 2 }, stamp);
+			int frames = gm.container.panelRoot.GetComponentsInChildren<UITexture>().Length;
+			other.Client.RaiseEvent(6, new object[] { 1, 3 }, false);
+			for (int k = 0; k < 20 && gm.container.panelRoot.GetComponentsInChildren<UITexture>().Length == frames; k++) { other.Client.Service(); GameStart.Run(1); }
+			Assert.Equal(frames + 1, gm.container.panelRoot.GetComponentsInChildren<UITexture>().Length);
 			int otherTurns = PlayCoopBattle(gm, other);
 			BattleResultPageManager result = Object.FindObjectOfType<BattleResultPageManager>();
 			// The other chose on its turns; the program's clear was reported and the result page shows the server's

@@ -82,6 +82,14 @@ public class LeagueScreenTests
 			Assert.Equal(season, ed.selectedLeaguePlayerLeagueData.rtpvp_id);
 			// The top's plate names the player's title.
 			Assert.Equal("見習い", Object.FindObjectOfType<LeagueLeaguePlate>().titleLabel.text);
+			// The field effect button's window lists the league mission's field effects.
+			lpm.OnClickLeagueTop_FieldEffectButton();
+			CommonPageManager cpm = SingleObject<CommonManager>.instance.pageManager;
+			GameStart.Run(120);
+			Assert.Equal(TransitMode.Common_RoomGimmickWindow, cpm.transitMode);
+			Assert.Equal("回復の床\n毎ターン、床の上のユニットのHPが回復します。", cpm.dataPageRoomGimmickWindow.bodyText);
+			cpm.pageRoomGimmickWindow.Close();
+			GameStart.Run(120);
 			// Ranked by the server behind the other player of the season (3; the player is 1 there), as the
 			// world ranking lists them.
 			Assert.Equal(2u, ed.selectedLeagueRank);

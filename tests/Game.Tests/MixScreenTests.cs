@@ -26,6 +26,9 @@ public class MixScreenTests
 				{ "1", new EventInfoData { chara_id = 1002, chara_level = 2, num = 1 } },
 				{ "2", new EventInfoData { chara_id = 1001, num = 1 } } }, cb));
 			List<CharaData> charas = ed.userInfo.playerData.u_chara.Values.OrderBy(c => c.chara_no).ToList();
+			// The base holds its one ability already (the debug page's unit change).
+			charas[0].ability_count = 1;
+			Call(cb => nm.ModChara(new Dictionary<string, CharaData> { { "1", charas[0] } }, cb));
 
 			// Home -> unit menu -> its fusion row, which opens the unit list's base selection.
 			sm.LoadScene(SceneList.SceneUnitMenu, TransitMode.UnitMenu_Top);

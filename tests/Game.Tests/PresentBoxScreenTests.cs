@@ -81,7 +81,8 @@ public class PresentBoxScreenTests
 		}
 	}
 
-	// The header is shown on the box: the coins a present gives show there at once, as the record has them.
+	// The header is shown on the box: the coins a present gives show there at once, as the record has them. A summon
+	// ticket present's confirm names the ticket.
 	[Fact]
 	public void AReceivedPresentsCoinsShowInTheHeader()
 	{
@@ -91,9 +92,17 @@ public class PresentBoxScreenTests
 		{
 			ExternalData ed = SingleObject<ExternalData>.instance;
 			Call(cb => SingleObject<NetworkManager>.instance.ModTutorial(ExternalData.TutorialEndProgress, cb));
+			// A summon ticket present (the debug page's box add), whose name comes from the ticket list.
+			EventInfoData ticket = new EventInfoData(1, 2, (uint)GameConfig.PresentItemType.GashaTicket) { g_ticket_id = 1 };
+			Call(cb => SingleObject<NetworkManager>.instance.AddBox(new Dictionary<string, EventInfoData> { { "1", ticket } }, cb));
 			SingleObject<SceneManager>.instance.LoadScene(SceneList.ScenePresentBox, TransitMode.PresentBox_Top);
 			PresentBoxPageManager pbpm = null;
 			RunUntil(() => (pbpm = UnityEngine.Object.FindObjectOfType<PresentBoxPageManager>()) != null && pbpm.isReady);
+
+			TapRow(pbpm, 4, TransitMode.PresentBox_Confirm);
+			Assert.StartsWith("ガシャチケット ×2", pbpm.dataPagePresentBoxConfirm.bodyText);
+			pbpm.OnClickPresentBoxConfirmOk();
+			RunUntil(() => pbpm.transitMode == TransitMode.PresentBox_Top);
 
 			uint coin = ed.getPlayerCoin;
 			TapRow(pbpm, 1, TransitMode.PresentBox_Confirm);
