@@ -515,6 +515,13 @@ public partial class ExternalData : SingleObject<ExternalData>
             return;
         }
 
+        // デバッグで指定された状態があればそれにする
+        if (leagueLockStateDebug != null)
+        {
+            leagueLockState = leagueLockStateDebug.Value;
+            return;
+        }
+
         // 既に解放済みなら終了
         if (leagueLockState == LeagueLockState.Open)
         {

@@ -145,6 +145,23 @@ public class DebugScreenTests
 			page.OnClickModPvPPoint();
 			GameStart.Run(30);
 			Assert.Equal("現在開催中の無幻城はありません。", cm.pageManager.dataPageConfirmFrameWindow.window.bodyLabel.text);
+
+			// League lock state → the tutorial battle's button: the override holds through the next moves, and the league
+			// opens locked; the reset gives the player's own state back.
+			// (The window's four state buttons are the scene's; the scene saves no map of them, the window makes it.)
+			DebugAPIPageManager.DataPageNinkaiLockStateWindow lockWindow = page.dataPageNinkaiLockStateWindow;
+			lockWindow.StateChangeButtons = null;
+			lockWindow.lockButton = new GameObject("lock").AddComponent<CommonButtonSetting>();
+			lockWindow.achivementButton = new GameObject("achivement").AddComponent<CommonButtonSetting>();
+			lockWindow.tutorialBatteleButton = new GameObject("tutorialBattele").AddComponent<CommonButtonSetting>();
+			lockWindow.tutorialBatteleWinButton = new GameObject("tutorialBatteleWin").AddComponent<CommonButtonSetting>();
+			page.OnClickLeagueLockState();
+			GameStart.Run(30);
+			page.OnClickLeagueLockStateUpdate(lockWindow.tutorialBatteleButton);
+			SingleObject<UIManager>.instance.OnClickLeague();
+			Frames.RunUntil(() => Object.FindObjectOfType<LeaguePageManager>()?.transitMode == TransitMode.League_TopLocked);
+			page.OnClickLeagueLockStateReset();
+			Assert.Equal(ExternalData.LeagueLockState.Open, ed.leagueLockState);
 		}
 		finally
 		{
