@@ -37,6 +37,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 		SetAchievementsData( Resources.Load( ABRParams.achievementsDataParams[0] + "achievements" ) );
 		SetTutorialData( Resources.Load( ABRParams.tutorialDataParams[0] + "tutorialdata" ) );
 		SetLeagueSeasonData( Resources.Load( ABRParams.leagueSeasonDataParams[0] ) );
+		SetLeagueCPUData( Resources.Load( ABRParams.leagueCPUBinParams[0] ) );
 		SetHelpData( Resources.Load( ABRParams.homeHelpData2Params[0] ) );
 	}
 

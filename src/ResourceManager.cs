@@ -379,7 +379,11 @@ public class ResourceManager : SingleObject<ResourceManager>
 		return LoadObject<GashaTicketList>(_asset);
 	}
 
+	/// <summary>リーグ: バイナリ(テキスト)か、一覧のプレハブ</summary>
 	public List<LeagueLeagueData> LoadLeagueLeagueData(Object _asset) {
+		if (_asset is TextAsset) {
+			return LoadList<LeagueLeagueData>(_asset);
+		}
 		LeagueLeagueAsset asset = LoadComponent<LeagueLeagueAsset>(_asset);
 		return asset != null ? asset.Clone() : new List<LeagueLeagueData>();
 	}
@@ -432,8 +436,11 @@ public class ResourceManager : SingleObject<ResourceManager>
 		return asset != null ? asset.Clone() : new List<LeagueResultBonusData>();
 	}
 
-	/// <summary>地域ごとの CPU</summary>
+	/// <summary>地域ごとの CPU: バイナリ(地域と CPU の一覧のテキスト)か、アセットのプレハブ</summary>
 	public LeagueCPUAsset.LeagueCPUList LoadLeagueCPUData(Object _asset) {
+		if (_asset is TextAsset) {
+			return new LeagueCPUAsset.LeagueCPUList { _lists = LoadList<LeagueCPUAsset.LeagueCPUKeyAndValue>(_asset) };
+		}
 		LeagueCPUAsset asset = LoadComponent<LeagueCPUAsset>(_asset);
 		return asset != null ? asset.leagueCPUDatas : new LeagueCPUAsset.LeagueCPUList();
 	}

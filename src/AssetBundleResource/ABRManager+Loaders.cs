@@ -153,11 +153,11 @@ namespace AssetBundleResource
 		}
 
 		/// <summary>
-		/// バンドルのプレハブを読んで _load でデータにし _callback に渡す。読めなければ _failCallback(パス)
+		/// バンドルのプレハブ(またはバイナリのテキスト)を読んで _load でデータにし _callback に渡す。読めなければ _failCallback(パス)
 		/// </summary>
 		IEnumerator LoadDataCoroutine<T>(string _path, Func<UnityEngine.Object, T> _load, Action<T> _callback, Action<string> _failCallback)
 		{
-			return LoadAssetCoroutine<GameObject>(_path, false, (GameObject _asset) =>
+			return LoadAssetCoroutine<UnityEngine.Object>(_path, false, (UnityEngine.Object _asset) =>
 			{
 				if (_asset == null)
 				{

@@ -286,6 +286,87 @@ public class LeagueScreenTests
 		return lrpm;
 	}
 
+	// The top's matching button when the league's rules give the CPU: the search ends on the CPU (its start
+	// sent with its id), the scene's unit frames are supplied, and the battle is played against it: the
+	// program's unit is dragged next to the CPU's on its own turns, the CPU acts on its. Ends on the result screen.
+	static GameManager MeetTheCPUFromTheTop(LeaguePageManager _lpm)
+	{
+		SupplyTheMatchingPlayerPrefab();
+		_lpm.OnClickMatching_MatchingButton(new GameObject("effectAnchor").transform);
+		GameManager gm = null;
+		Frames.RunUntil(() => (gm = GameManager.instance) != null && gm.container != null, 4000);
+		Assert.True(SingleObject<UIManager>.instance.isStartMatchingCpu);
+		return gm;
+	}
+
+	static LeagueResultPageManager PlayTheCPU(GameManager gm)
+	{
+		gm.container.unitFrameParents = Enumerable.Range(0, 6).Select(i => new GameObject("UnitFrameParent" + i).transform).ToArray();
+		gm.container.unitFrameTopRoots = Enumerable.Range(0, 2).Select(i => new GameObject("UnitFrameTopRoot" + i).transform).ToArray();
+		gm.container.unitFrameRoots = Enumerable.Range(0, 2).Select(i => new GameObject("UnitFrameRoot" + i).transform).ToArray();
+		LeagueResultPageManager lrpm = null;
+		for (int i = 0; i < 60000 && (lrpm = Object.FindObjectOfType<LeagueResultPageManager>()) == null; i++)
+		{
+			if (gm && gm.GetPhase == GameManager.Phase.Touch && gm.container.helpMessage.messageType != BattleHelpMessage.MessageType.FriendTime)
+			{
+				CharacterUnit mine = Object.FindObjectsOfType<CharacterUnit>().Single(u => u.isMounted && u.isDefender);
+				CharacterUnit its = Object.FindObjectsOfType<CharacterUnit>().Where(u => u.isMounted && !u.isDefender).OrderBy(u => (u.viewPosition - mine.viewPosition).sqrMagnitude).First();
+				BattleTests.Drag(gm, BattleTests.NextTo(mine, its));
+			}
+			GameStart.Run(1);
+		}
+		Assert.NotNull(lrpm);
+		foreach (UILabel label in new[] { lrpm.dataPageLeagueResultReward.rankPointCampaignLabel, lrpm.dataPageLeagueResultReward.coinCampaignLabel, lrpm.dataPageLeagueResultReward.titlePointCampaignLabel })
+		{
+			label.transform.parent = new GameObject("badge").transform;
+		}
+		GameStart.Run(600);
+		return lrpm;
+	}
+
+	// A player on a losing streak of three (the league's CPU rule) meets the league's CPU from the top, whose plate
+	// names the league; the VS names the CPU, its title and league; the battle's result is reported and recorded, and the
+	// top's battle record lists it.
+	[Fact]
+	public void RankedMatchingOnALosingStreakMeetsTheCPUAndItsBattleIsRecorded()
+	{
+		EngineHost.Reset();
+		RoomService.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			NetworkManager nm = SingleObject<NetworkManager>.instance;
+			Frames.Call(cb => nm.ModTutorial(ExternalData.TutorialEndProgress, cb));
+			Frames.Call(cb => nm.ModRtPvP(1, 0, 3, 0, 0, 0, 1, 0, 3, 0, cb));
+			SingleObject<UIManager>.instance.OnClickLeague();
+			LeaguePageManager lpm = OpenLeagueTop();
+			Assert.Equal("初級リーグ", Object.FindObjectOfType<LeagueLeaguePlate>().leagueLabel.text);
+			GameManager gm = MeetTheCPUFromTheTop(lpm);
+			Assert.Equal(102ul, ed.otherLeagueTeam.playerID);
+			LeagueMatchingVSPlayer vs = Object.FindObjectsOfType<LeagueMatchingVSPlayer>().Single(p => p.playerNameLabel.text != ed.myLeagueTeam.playerName);
+			Assert.Equal(("League CPU", "見習い", "初級リーグ"), (vs.playerNameLabel.text, vs.titleLabel.text, vs.leagueLabel.text));
+			LeagueResultPageManager lrpm = PlayTheCPU(gm);
+			// The CPU's six units take the program's one.
+			Assert.Equal(GameConfig.LeagueResultType.Lose, ed.leagueResultData.result);
+			RtPvPData record = ed.selectedLeaguePlayerLeagueData;
+			Assert.Equal((4u, 4u), (record.lose_count, record.loses_count));
+			// The result's Next goes back to the top, whose battle record lists the battle against the CPU.
+			lrpm.OnClickRewardNextButton();
+			lpm = OpenLeagueTop();
+			lpm.OpenLeagueRecordMatching();
+			Frames.RunUntil(() => lpm.transitMode == TransitMode.League_RecordMatching);
+			GameStart.Run(60);
+			Assert.Equal(102ul, Object.FindObjectsOfType<InfiniteScrollLeagueMatchingRecordListItem>().Single(r => r.record != null).record.playerId);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+			RoomService.Reset();
+		}
+	}
+
 	// With no season open (the season ended after the boot), the league's tap shows the out-of-period
 	// dialog and the player stays on the home.
 	[Fact]
