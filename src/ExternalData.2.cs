@@ -38,6 +38,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 		SetAchievementsData( Resources.Load( ABRParams.achievementsDataParams[0] + "achievements" ) );
 		SetTutorialData( Resources.Load( ABRParams.tutorialDataParams[0] + "tutorialdata" ) );
 		SetLeagueSeasonData( Resources.Load( ABRParams.leagueSeasonDataParams[0] ) );
+		SetLeagueCPUData( Resources.Load( ABRParams.leagueCPUBinParams[0] ) );
 		SetHelpData( Resources.Load( ABRParams.homeHelpData2Params[0] ) );
 		SetMultiStampData( Resources.Load( ABRParams.multiStampDataBinParams[0] + "multistamp" ) );
 		SetGashaTicketData( Resources.Load( ABRParams.gashaTicketListParams[0] ) );
