@@ -17,6 +17,16 @@ public class BattlePageManager : ManagerPageBase
 	public Transform rootPageBattleCharaDetail;
 	public PageBattleCharaDetailData dataPageBattleCharaDetail = new PageBattleCharaDetailData();
 
+	/// <summary>メニューページの参照</summary>
+	[Serializable]
+	public class PageBattleMenuData
+	{
+		public UIButton giveUpButton;
+	}
+
+	public Transform rootPageBattleMenu;
+	public PageBattleMenuData dataPageBattleMenu = new PageBattleMenuData();
+
 	/// <summary>レアリティ毎に拾ったカードの数（結果画面に渡す）</summary>
 	[NonSerialized] public int[] battleDropCounts = new int[0];
 
@@ -32,6 +42,10 @@ public class BattlePageManager : ManagerPageBase
 		{
 			yield return null;
 		}
+		pages.AddPage(new PageBattleMenu(this, rootPageBattleMenu));
+		pages.AddPage(new PageGiveUpConfirm(this, null));
+		pages.AddPage(new PageGiveUp(this, null));
+		EventDelegate.Set(dataPageBattleMenu.giveUpButton.onClick, () => sm.TransitTo(TransitMode.Battle_GiveUpConfirm));
 		TransitPage(TransitMode.Battle_Main);
 		isReady = true;
 	}
@@ -102,6 +116,36 @@ public class BattlePageManager : ManagerPageBase
 			cm.pageManager.pageDialogWindow.Close();
 			TransitPage(TransitMode.Battle_Main);
 		}
+	}
+
+	/// <summary>メニュー: 開いている間(リタイア確認中も)バトルを止める</summary>
+	class PageBattleMenu : PageBase
+	{
+		public PageBattleMenu(ManagerPageBase _mpb, Transform _root) : base(_mpb, _root) { }
+		public override bool isOnTransitMode(TransitMode transitMode) { return transitMode == TransitMode.Battle_Menu || transitMode == TransitMode.Battle_GiveUpConfirm; }
+		public override void Start() { GameManager.instance.SetGamePause(true); }
+		public override void End() { GameManager.instance.SetGamePause(false); }
+	}
+
+	/// <summary>リタイアの確認: はいでリタイア、いいえでメニューに戻る</summary>
+	class PageGiveUpConfirm : PageBase
+	{
+		public PageGiveUpConfirm(ManagerPageBase _mpb, Transform _root) : base(_mpb, _root) { }
+		public override bool isOnTransitMode(TransitMode transitMode) { return transitMode == TransitMode.Battle_GiveUpConfirm; }
+		public override void Start()
+		{
+			cm.OpenCommonDialog(CommonManager.CommonDialogType.BattleGiveUp,
+				close => { close(); mpb.sm.TransitTo(TransitMode.Battle_GiveUp); },
+				close => { close(); mpb.sm.TransitTo(TransitMode.Battle_Menu); });
+		}
+	}
+
+	/// <summary>リタイア: 降参を送り、バトルを降参で終える</summary>
+	class PageGiveUp : PageBase
+	{
+		public PageGiveUp(ManagerPageBase _mpb, Transform _root) : base(_mpb, _root) { }
+		public override bool isOnTransitMode(TransitMode transitMode) { return transitMode == TransitMode.Battle_GiveUp; }
+		public override void Start() { GameManager.instance.GameGiveUpExit(); }
 	}
 
 	public void ClearBattleExit() { ExitBattle(); }

@@ -354,6 +354,42 @@ public class BattleTests
 		}
 	}
 
+	// The back key opens the battle menu, which pauses the battle; back again closes it and the battle runs on.
+	// The menu's retire asks its confirm, whose yes gives up: the battle ends as given up and leaves for the home.
+	[Fact]
+	public void BattleMenuPausesAndItsRetireGivesUpToTheHome()
+	{
+		EngineHost.Reset();
+		try
+		{
+			GameManager gm = StartBattle(100001u, 0);
+			CommonManager cm = SingleObject<CommonManager>.instance;
+			SceneManager sm = SingleObject<SceneManager>.instance;
+			cm.systemFadeSprite.color = Color.clear;
+			sm.BackAction();
+			RunUntil(() => gm.bpMng.transitMode == TransitMode.Battle_Menu);
+			Assert.True(gm.IsUpdatePause());
+			sm.BackAction();
+			RunUntil(() => gm.bpMng.transitMode == TransitMode.Battle_Main);
+			Assert.False(gm.IsUpdatePause());
+			sm.BackAction();
+			RunUntil(() => gm.bpMng.transitMode == TransitMode.Battle_Menu);
+			Assert.True(NGUIHost.Tap(gm.bpMng.dataPageBattleMenu.giveUpButton.gameObject));
+			RunUntil(() => cm.pageManager.transitMode == TransitMode.Common_DialogWindow);
+			Assert.Equal(TransitMode.Battle_GiveUpConfirm, gm.bpMng.transitMode);
+			Assert.True(gm.IsUpdatePause());
+			Assert.Equal("挑戦終了", cm.pageManager.dataPageDialogWindow.headerText);
+			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageDialogWindow.window.buttons[0].gameObject));
+			RunUntil(() => UnityEngine.Object.FindObjectOfType<HomeManager>() != null && GameManager.instance == null);
+			Assert.False(SingleObject<ExternalData>.instance.IsMissionClear(100001u));
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+		}
+	}
+
 	// A tower floor from the tower page: the first team's three buddies take turns against the floor's boss
 	// until it falls; the clear is reported (ResultSolo) and the server records the floor, the result page
 	// shows the floor's rewards and its last tap returns to the tower's page the tower page chose.

@@ -199,8 +199,8 @@ public class CoopBattleTests
 		}
 	}
 
-	// The other leaves the room after the first two turns: the dialog names it, and after its OK the program plays on
-	// alone by its turns to the clear and its result page.
+	// The other leaves the room after the first two turns: the battle menu opens and the dialog names the other; after
+	// its OK and the back key (closing the menu) the program plays on alone by its turns to the clear and its result page.
 	[Fact]
 	public void CoopBattleLeftByTheOtherPlaysOnAloneToTheResult()
 	{
@@ -218,6 +218,10 @@ public class CoopBattleTests
 			RunUntil(() => cm.pageManager.transitMode == TransitMode.Common_ConfirmDialogWindow);
 			Assert.Equal(string.Format(GameBattle.GameUtility.DisconnectUser, "Other"), cm.pageManager.dataPageConfirmDialogWindow.bodyText);
 			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageConfirmDialogWindow.window.buttons[0].gameObject));
+			// The leave opened the battle menu under the dialog, which holds the battle until the back key closes it.
+			Assert.Equal(TransitMode.Battle_Menu, gm.bpMng.transitMode);
+			cm.systemFadeSprite.color = Color.clear;
+			SingleObject<SceneManager>.instance.BackAction();
 			Assert.Equal(0, PlayCoopBattle(gm, other));
 			Assert.NotNull(Object.FindObjectOfType<BattleResultPageManager>());
 			Assert.True(ed.IsMissionClear(100001u));
