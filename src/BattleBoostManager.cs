@@ -11,7 +11,9 @@ public class BattleBoostManager : RoutineManagerBase
     private const float cTextTime = 3.0f;
 
     private Func<SpriteEffectController> createEffect;
+    private Func<UILabel> createLabel;
     private SpriteEffectController effect;
+    private UILabel label;
     private BossBoostData boost;
     private bool active = true;
     private float textTime;
@@ -19,6 +21,12 @@ public class BattleBoostManager : RoutineManagerBase
     public void SetCreateEffect( Func<SpriteEffectController> callback )
     {
         createEffect = callback;
+    }
+
+    /// <summary>The banner's text label, hung on the banner.</summary>
+    public void SetCreateLabel( Func<UILabel> callback )
+    {
+        createLabel = callback;
     }
 
     public void Initialize()
@@ -63,6 +71,10 @@ public class BattleBoostManager : RoutineManagerBase
                 effect.PlayEffect( true );
                 effect.SetActive( active );
                 textTime = cTextTime;
+                label = createLabel();
+                label.cachedTransform.parent = effect.cachedTransform;
+                label.cachedGameObject.SetActive( true );
+                label.text = boost.GetBoostText();
             }
         }
         else if ( !isBoost && effect )
@@ -85,6 +97,7 @@ public class BattleBoostManager : RoutineManagerBase
         }
         textTime = cTextTime;
         boost.NextBoostText();
+        label.text = boost.GetBoostText();
     }
 
     public void Destroy()

@@ -32,6 +32,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 		SetRankTable( Resources.Load( ABRParams.rankTableBinParams[0] ) );
 		SetStageInfo( Resources.Load( ABRParams.stageDataBinParams[0] + "stageinfo" ) );
 		SetMissionInfos( Resources.Load( ABRParams.missionDataListBinParams[0] ) );
+		foreach( BossList boss in rm.LoadBossListData( Resources.Load( ABRParams.bossListParams[0] ) ).bosses ) { bosses[boss.bossId] = boss; }
 		SetGimmickData( Resources.Load( ABRParams.gimmickDataBinParams[0] + "gimmickdata" ) );
 		SetHelperData( Resources.Load( ABRParams.helperDataBinParams[0] + "helperdata" ) );
 		SetAchievementsCategoryData( Resources.Load( ABRParams.achievementsCategoryRankParams[0] + "achievementscategoryrank" ) );

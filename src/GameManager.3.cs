@@ -815,6 +815,7 @@ public partial class GameManager : MonoBehaviour
       SetProgress(ProgressStartLoad.BoostMng);
       boostMng.Initialize();
       boostMng.SetCreateEffect(CreateTowerBoostEffect);
+      boostMng.SetCreateLabel(() => CreateUILabel(container.topRoot));
       boostMng.BoostCheck(friendBossBoost);
 
       yield return null;

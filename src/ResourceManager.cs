@@ -304,6 +304,11 @@ public class ResourceManager : SingleObject<ResourceManager>
 		return skills;
 	}
 
+	/// <summary>ボスの一覧</summary>
+	public BossListData LoadBossListData(Object _asset) {
+		return LoadObject<BossListData>(_asset);
+	}
+
 	public List<CircleData> LoadCircleData(Object _asset) {
 		return LoadList<CircleData>(_asset);
 	}

@@ -409,19 +409,30 @@ public class BattleTests
 		}
 	}
 
-	// A tower floor from the tower page: the first team's three buddies take turns against the floor's boss
-	// until it falls; the clear is reported (ResultSolo) and the server records the floor, the result page
-	// shows the floor's rewards and its last tap returns to the tower's page the tower page chose.
+	// A tower from the tower page: the first team's three buddies take turns against each floor's boss until it
+	// falls. The first floor's boss gives its boost (the boss list's turn heal), announced in the boost window
+	// whose close (the scene's button) moves on to the last floor. The clear is reported (ResultSolo) and the
+	// server records the floors, the result page shows the rewards and its last tap returns to the tower's page
+	// the tower page chose.
 	[Fact]
 	public void TowerFloorIsClearedThroughTouchesAndReturnsToTheTower()
 	{
 		EngineHost.Reset();
 		try
 		{
-			GameManager gm = StartBattle(100002u, 0, false, true);
+			GameManager gm = StartBattle(100003u, 0, false, true);
 			ExternalData ed = SingleObject<ExternalData>.instance;
-			Assert.Equal(0, ed.GetSRoadProgressMax(100002u));
+			Assert.Equal(0, ed.GetSRoadProgressMax(100003u));
 			CharacterUnit boss = Units(true).Single();
+			BattleTowerManager tower = gm.container.battleTowerManager;
+			PlayTurns(gm, () => tower.IsOpenBossBoostWindow(), NextTo);
+			Assert.False(boss.isAlive);
+			Assert.Equal("3ターンの間、毎ターンHPが100回復", tower.bossBoostLabel.text);
+			tower.OnCloseWindow();
+			RunUntil(() => Units(true).Any());
+			boss = Units(true).Single();
+			// On the last floor the boost's banner shows its text.
+			Assert.Contains(gm.container.topRoot.GetComponentsInChildren<UILabel>(), l => l.text == "3ターンの間、毎ターンHPが100回復");
 			PlayTurns(gm, () => gm.GetPhase == GameManager.Phase.GameClear, NextTo);
 			Assert.False(boss.isAlive);
 			// Each of the three buddies had its turn; their field skill's heals on touching each other kept the
@@ -435,14 +446,14 @@ public class BattleTests
 			Input.SetMouseButton(0, false);
 			BattleResultPageManager result = null;
 			RunUntil(() => (result = UnityEngine.Object.FindObjectOfType<BattleResultPageManager>()) != null && result.isReady);
-			// The floor's rewards (10 exp for the boss's level 2) and the floor recorded as cleared.
-			Assert.Equal(20u, ed.missionResultData.getExp);
-			Assert.True(ed.IsMissionClear(100002u));
-			Assert.Equal(1, ed.GetSRoadProgressMax(100002u));
+			// The floors' rewards (10 exp a level of each floor's level-2 boss) and both floors recorded as cleared.
+			Assert.Equal(40u, ed.missionResultData.getExp);
+			Assert.True(ed.IsMissionClear(100003u));
+			Assert.Equal(2, ed.GetSRoadProgressMax(100003u));
 			Assert.True(ed.isGetSelectedTowerCompleteRewards);
 			Assert.False(BattleInterruptedData.Load().useInterruption);
 
-			RunUntil(() => result.dataPageMainReward.expLabel.text == "20");
+			RunUntil(() => result.dataPageMainReward.expLabel.text == "40");
 			result.OnClickNext();
 			SceneManager sm = SingleObject<SceneManager>.instance;
 			RunUntil(() => sm.nowScene.scene == SceneList.SceneTower.ToString() && !sm.isTransiting);
@@ -464,7 +475,7 @@ public class BattleTests
 		EngineHost.Reset();
 		try
 		{
-			GameManager gm = StartBattle(100002u, 0, false, true, false, false, true);
+			GameManager gm = StartBattle(100003u, 0, false, true, false, false, true);
 			ExternalData ed = SingleObject<ExternalData>.instance;
 			BattleTowerManager tm = gm.container.battleTowerManager;
 			Assert.Equal(1001u, Acting(gm).chara_id);
@@ -484,7 +495,7 @@ public class BattleTests
 		}
 	}
 
-	// Mission 100002 is listed by the trial stage 2 and the tower stage 3: its clear in a trial battle (Normal
+	// Mission 100003 is listed by the trial stage 2 and the tower stage 3: its clear in a trial battle (Normal
 	// mode) records no tower floor, on the server or in the client's tower progress.
 	[Fact]
 	public void TrialClearOfATowersMissionRecordsNoFloor()
@@ -496,12 +507,12 @@ public class BattleTests
 			NetworkManager nm = SingleObject<NetworkManager>.instance;
 			ExternalData ed = SingleObject<ExternalData>.instance;
 			ed.battleMode = GameConfig.BattleMode.Normal;
-			Call(cb => nm.StartSolo(100002u, new ushort[0], 0, 0, 0, 0, 0, 0, 0, cb));
+			Call(cb => nm.StartSolo(100003u, new ushort[0], 0, 0, 0, 0, 0, 0, 0, cb));
 			Call(cb => nm.ResultSolo(ed.userInfo.hash, new uint[0], 2, new ExcludeDropUnitData[0], new ExcludeDropGemData[0], cb));
-			Assert.True(ed.IsMissionClear(100002u));
+			Assert.True(ed.IsMissionClear(100003u));
 			Call(cb => nm.Player(cb));
 			Assert.Empty(ed.userInfo.playerData.u_sroad ?? new Dictionary<string, SRoadData>());
-			Assert.Equal(0, ed.GetSRoadProgressMax(100002u));
+			Assert.Equal(0, ed.GetSRoadProgressMax(100003u));
 		}
 		finally
 		{
@@ -520,7 +531,7 @@ public class BattleTests
 		EngineHost.Reset();
 		try
 		{
-			GameManager gm = StartBattle(100002u, 0, false, true);
+			GameManager gm = StartBattle(100003u, 0, false, true);
 			ExternalData ed = SingleObject<ExternalData>.instance;
 			NetworkManager nm = SingleObject<NetworkManager>.instance;
 			CommonManager cm = SingleObject<CommonManager>.instance;
@@ -557,7 +568,7 @@ public class BattleTests
 		EngineHost.Reset();
 		try
 		{
-			GameManager gm = StartBattle(100002u, 0, false, true);
+			GameManager gm = StartBattle(100003u, 0, false, true);
 			CommonManager cm = SingleObject<CommonManager>.instance;
 			SceneManager sm = SingleObject<SceneManager>.instance;
 			PlayTurns(gm, () => gm.bpMng.transitMode == TransitMode.Battle_DefeatAllTeamsConfirm, AwayFrom);
