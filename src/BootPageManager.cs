@@ -15,6 +15,8 @@ public class BootPageManager : ManagerPageBase
 
 	private IEnumerator Start()
 	{
+		// やり直しでは前のセッションの状態 (マッチング・編成・戦闘モード・結果・選択) を消す
+		ed.RestartExternalDataInfo();
 		// 端末に保存したユーザー情報を読む (無ければ新しく作る)
 		ed.userInfo = ed.userInfo.Load();
 		// ダウンローダーの代わりにマスターデータと翻訳文字列を読む

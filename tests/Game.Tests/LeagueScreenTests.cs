@@ -955,6 +955,13 @@ public class LeagueScreenTests
 			Assert.Empty(nm.requestListData.accept_list);
 			Assert.Equal(friends + 1, nm.friendListData.friend_list.Count);
 			Assert.True(nm.friendListData.friend_list.ContainsKey(requester.player_id.ToString()));
+			// The new friend's row in the friend list shows its NEW mark the first time only.
+			SingleObject<ExternalData>.instance.friendListType = ExternalData.FriendListType.List;
+			FriendListItem row = new GameObject("row").AddComponent<FriendListItem>();
+			row.SetFriendState(nm.friendListData.friend_list[requester.player_id.ToString()]);
+			Assert.True(row.commonObj.newMark.activeSelf);
+			row.SetFriendState(nm.friendListData.friend_list[requester.player_id.ToString()]);
+			Assert.False(row.commonObj.newMark.activeSelf);
 		}
 		finally
 		{

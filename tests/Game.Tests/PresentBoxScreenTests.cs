@@ -146,8 +146,9 @@ public class PresentBoxScreenTests
 		}
 	}
 
-	// The server cannot be reached when a present's row is tapped: the network error dialog (whose OK boots again)
-	// answers, not the box's error page, which would say the present was already received or expired.
+	// The server cannot be reached when a present's row is tapped: the network error dialog answers, not the box's
+	// error page, which would say the present was already received or expired. Once the server is back its OK boots
+	// again, with the earlier session's state (here a tower battle's mode) cleared.
 	[Fact]
 	public void APresentTappedWithTheServerDownShowsTheNetworkErrorDialog()
 	{
@@ -156,7 +157,9 @@ public class PresentBoxScreenTests
 		try
 		{
 			CommonManager cm = SingleObject<CommonManager>.instance;
+			ExternalData ed = SingleObject<ExternalData>.instance;
 			Call(cb => SingleObject<NetworkManager>.instance.ModTutorial(ExternalData.TutorialEndProgress, cb));
+			ed.battleMode = GameConfig.BattleMode.Tower;
 			SingleObject<SceneManager>.instance.LoadScene(SceneList.ScenePresentBox, TransitMode.PresentBox_Top);
 			PresentBoxPageManager pbpm = null;
 			RunUntil(() => (pbpm = UnityEngine.Object.FindObjectOfType<PresentBoxPageManager>()) != null && pbpm.isReady);
@@ -166,8 +169,15 @@ public class PresentBoxScreenTests
 			TapRow(pbpm, 1, TransitMode.PresentBox_Top);
 			RunUntil(() => cm.pageManager.transitMode == TransitMode.Common_ConfirmDialogWindow);
 			GameStart.Run(60);
-			Assert.Equal(SingleObject<ExternalData>.instance.GetLanguageData("system_491"), cm.pageManager.dataPageConfirmDialogWindow.bodyText);
+			Assert.Equal(ed.GetLanguageData("system_491"), cm.pageManager.dataPageConfirmDialogWindow.bodyText);
 			Assert.Equal(TransitMode.PresentBox_Top, pbpm.transitMode);
+
+			int port = new System.Uri(GameStart.server.Url).Port;
+			GameStart.server = new GameServer.Server();
+			GameStart.server.Start(port);
+			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageConfirmDialogWindow.window.buttons[0].gameObject));
+			RunUntil(() => UnityEngine.Object.FindObjectOfType<HomeManager>() != null && UnityEngine.Object.FindObjectOfType<HomeManager>().isReady);
+			Assert.Equal(GameConfig.BattleMode.Normal, ed.battleMode);
 		}
 		finally
 		{
