@@ -27,6 +27,9 @@ public class BattlePageManager : ManagerPageBase
 	public Transform rootPageBattleMenu;
 	public PageBattleMenuData dataPageBattleMenu = new PageBattleMenuData();
 
+	/// <summary>リーグ戦でキャラ詳細とメニューをリーグ用に並べ替える</summary>
+	public ChangePageLayout changePageLayout = new ChangePageLayout();
+
 	/// <summary>レアリティ毎に拾ったカードの数（結果画面に渡す）</summary>
 	[NonSerialized] public int[] battleDropCounts = new int[0];
 
@@ -46,6 +49,7 @@ public class BattlePageManager : ManagerPageBase
 		pages.AddPage(new PageGiveUpConfirm(this, null));
 		pages.AddPage(new PageGiveUp(this, null));
 		EventDelegate.Set(dataPageBattleMenu.giveUpButton.onClick, () => sm.TransitTo(TransitMode.Battle_GiveUpConfirm));
+		changePageLayout.SetBattlePageManager(this);
 		TransitPage(TransitMode.Battle_Main);
 		isReady = true;
 	}
@@ -69,6 +73,11 @@ public class BattlePageManager : ManagerPageBase
 	public void OpenCharaDetail(Net.CharaData _charaData, CharacterUnit _unit, Skill _skill, Skill _secret)
 	{
 		BattleCharaDetail detail = dataPageBattleCharaDetail.battleCharaDetail;
+		// リーグ戦の最初の詳細で、コストを消して素早さを出す
+		if (ed.battleMode == GameConfig.BattleMode.League && changePageLayout.charaCost)
+		{
+			changePageLayout.ChangeLayoutCharaDetailByLeague();
+		}
 		if (detail)
 		{
 			detail.SetCharaData(_charaData, _unit, _skill, _secret);
@@ -123,7 +132,12 @@ public class BattlePageManager : ManagerPageBase
 	{
 		public PageBattleMenu(ManagerPageBase _mpb, Transform _root) : base(_mpb, _root) { }
 		public override bool isOnTransitMode(TransitMode transitMode) { return transitMode == TransitMode.Battle_Menu || transitMode == TransitMode.Battle_GiveUpConfirm; }
-		public override void Start() { GameManager.instance.SetGamePause(true); }
+		public override void Start()
+		{
+			GameManager.instance.SetGamePause(true);
+			// リーグ戦のメニューはミッションの代わりに相手の名前・リーグ・称号を出す
+			if (mpb.ed.battleMode == GameConfig.BattleMode.League) { ((BattlePageManager)mpb).changePageLayout.ChangeLayoutMenuByLeague(); }
+		}
 		public override void End() { GameManager.instance.SetGamePause(false); }
 	}
 

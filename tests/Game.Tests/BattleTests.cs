@@ -641,7 +641,7 @@ public class BattleTests
 	}
 
 	// Presses a finger at a point of the icon space (held for _hold frames), slides it by _slide and lifts it.
-	static void Press(GameManager _gm, Vector2 _icon, Vector2 _slide, int _hold = 2)
+	internal static void Press(GameManager _gm, Vector2 _icon, Vector2 _slide, int _hold = 2)
 	{
 		float scale = _gm.container.vrRoot.screenToVirtualScale;
 		Func<Vector2, Vector3> mouse = p => new Vector3(p.x / scale + Screen.width * 0.5f, -p.y / scale + Screen.height * 0.5f);

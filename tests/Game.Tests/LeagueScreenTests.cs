@@ -248,8 +248,8 @@ public class LeagueScreenTests
 	// opponent is choosing, it sends its choice (event 1: the point its unit moves to, a normal attack, no
 	// buddy change) from _otherAim (its unit, the program's). On the program's turns its unit is dragged next
 	// to the other's. The result screen's reward page counts the points up to the outcome's (_eachFrame, if
-	// given, looks at it after each of those frames).
-	static LeagueResultPageManager PlayToTheResultScreen(MultiplayManager _other, System.Func<CharacterUnit, CharacterUnit, Vector2> _otherAim, System.Action<LeagueResultPageManager> _eachFrame = null)
+	// given, looks at it after each of those frames). _firstTurn, if given, acts at the program's first turn on its unit.
+	static LeagueResultPageManager PlayToTheResultScreen(MultiplayManager _other, System.Func<CharacterUnit, CharacterUnit, Vector2> _otherAim, System.Action<LeagueResultPageManager> _eachFrame = null, System.Action<CharacterUnit> _firstTurn = null)
 	{
 		GameManager gm = GameManager.instance;
 		_other.Client.onEvent += (code, sender, content) => { if (code == 2) { _other.Client.RaiseEvent(2, content, false); } };
@@ -262,7 +262,12 @@ public class LeagueScreenTests
 				// The host's units are the defenders, the guest's the attackers.
 				bool host = SingleObject<MultiplayManager>.instance.IsHost;
 				CharacterUnit mine = Object.FindObjectsOfType<CharacterUnit>().Single(u => u.isMounted && u.isDefender == host), its = Object.FindObjectsOfType<CharacterUnit>().Single(u => u.isMounted && u.isDefender != host);
-				if (gm.container.helpMessage.messageType != BattleHelpMessage.MessageType.FriendTime) { BattleTests.Drag(gm, BattleTests.NextTo(mine, its)); }
+				if (gm.container.helpMessage.messageType != BattleHelpMessage.MessageType.FriendTime)
+				{
+					_firstTurn?.Invoke(mine);
+					_firstTurn = null;
+					BattleTests.Drag(gm, BattleTests.NextTo(mine, its));
+				}
 				else
 				{
 					Vector2 aim = _otherAim(its, mine);
@@ -588,7 +593,9 @@ public class LeagueScreenTests
 
 	// The same match and battle, lost: the other's unit attacks next to the program's on each of its turns
 	// and, stronger, takes the program's HP first. The result screen shows a loss's points, and the server's
-	// record counts the loss; its title points are taken off, not below 0.
+	// record counts the loss; its title points are taken off, not below 0. At the first turn a hold on the program's
+	// icon opens its detail in the league's layout (the cost gone, the speed shown; the speed prefab's labels supplied)
+	// and the back key's menu shows the opponent's name, league and title in place of the mission.
 	[Fact]
 	public void RankedBattleLostByHPShowsTheLossPoints()
 	{
@@ -601,8 +608,31 @@ public class LeagueScreenTests
 			MultiplayManager mm = SingleObject<MultiplayManager>.instance;
 			MultiplayManager other = MatchFromTheTop();
 			Frames.RunUntil(() => mm.LocalPlayer.SyncKey == "Rpg");
+			ExternalData.LeagueTeam opponent = ed.otherLeagueTeam;
 			StartTheBattle(other);
-			LeagueResultPageManager lrpm = PlayToTheResultScreen(other, BattleTests.NextTo);
+			GameManager gm = GameManager.instance;
+			Transform spd = (Resources.Load("Prefabs/BattleCharaDetail/Spd") as GameObject).transform;
+			foreach (string label in new[] { "Num", "Text" }) { new GameObject(label).AddComponent<UILabel>().transform.parent = spd; }
+			for (int i = 0; i < 6; i++) { gm.container.unitFrameParents[i].position = new Vector3(-0.8f + 0.3f * i, 1.5f, 0f); }
+			LeagueResultPageManager lrpm = PlayToTheResultScreen(other, BattleTests.NextTo, null, mine =>
+			{
+				BattleTests.Press(gm, (Vector2)mine.cacheTrans.position * (SystemConfig.virtualScreenHeight * 0.5f), Vector2.zero, 40);
+				Assert.Equal(TransitMode.Battle_CharaDetail, gm.bpMng.transitMode);
+				Assert.False(gm.bpMng.changePageLayout.charaCost);
+				Assert.Equal(mine.viewSpd.ToString(), gm.bpMng.changePageLayout.charaStatus.GetComponentsInChildren<UILabel>(true).Single(l => l.name == "Num").text);
+				SingleObject<CommonManager>.instance.systemFadeSprite.color = Color.clear;
+				SingleObject<SceneManager>.instance.BackAction();
+				Frames.RunUntil(() => gm.bpMng.transitMode == TransitMode.Battle_Main);
+				// The other client, in the same process, wrote the program's own team there on its match.
+				ed.otherLeagueTeam = opponent;
+				SingleObject<SceneManager>.instance.BackAction();
+				Frames.RunUntil(() => gm.bpMng.transitMode == TransitMode.Battle_Menu);
+				Assert.Equal("Other", gm.bpMng.changePageLayout.leagueInfoEnemyName.text);
+				Assert.Equal(ed.GetLeagueLeagueText(opponent.titleId), gm.bpMng.changePageLayout.leagueInfoLeagueText.text);
+				Assert.Equal(ed.GetLeagueTitleText(opponent.titleId), gm.bpMng.changePageLayout.leagueInfoLeagueTitle.text);
+				SingleObject<SceneManager>.instance.BackAction();
+				Frames.RunUntil(() => gm.bpMng.transitMode == TransitMode.Battle_Main);
+			});
 			Assert.Equal(GameConfig.LeagueResultType.Lose, ed.leagueResultData.result);
 			Assert.Equal(string.Format(ed.GetLanguageData("system_664"), 5), lrpm.dataPageLeagueResultReward.getRankPointLabel.text);
 			Assert.Equal("1", lrpm.dataPageLeagueResultReward.getCoinLabel.text);
