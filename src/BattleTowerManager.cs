@@ -61,6 +61,7 @@ public class BattleTowerManager : MonoBehaviour
 		}
 
 		selecting = true;
+		SetTeamButtons();
 		autoSelected = alive == 1;
 		if(autoSelected) {
 			ChangeTeam(last);
@@ -79,7 +80,17 @@ public class BattleTowerManager : MonoBehaviour
 		for(int i = 0; i < teamRoots.Length; ++i) {
 			if(teamRoots[i]) { teamRoots[i].gameObject.SetActive(i == number - 1); }
 		}
+		SetTeamButtons();
 		if(changeCall != null) { changeCall(number); }
+	}
+
+	/// <summary>チームボタンに「チームN」・人数（空のチームは赤）・選んだチームの印を出す</summary>
+	private void SetTeamButtons()
+	{
+		List<Net.CharaData> charas = ed.GetTowerTeamAllCharaDatas();
+		for(int i = 0; i < teamButtons.Length; ++i) {
+			teamButtons[i].GetComponent<TowerChangeTeamButton>().SetTeamNum(charas.GetRange(i * 6, 6).FindAll(c => c != null).Count, i == selectNumber - 1);
+		}
 	}
 
 	public void EnableDecideButton(bool enable)

@@ -77,6 +77,8 @@ public class BattleTests
 		if (_tower) { gm.container.unitFrameRoots = Enumerable.Range(0, 3).Select(i => new GameObject("UnitFrameRoot" + i).transform).ToArray(); }
 		if (_threeTeams)
 		{
+			// The scene's three team buttons, each with its label script.
+			gm.container.battleTowerManager.teamButtons = Enumerable.Range(0, 3).Select(i => { GameObject b = new GameObject("TeamButton" + i); b.AddComponent<TowerChangeTeamButton>().teamIndex = i; return b.AddComponent<UIButton>(); }).ToArray();
 			RunUntil(() => gm.container.battleTowerManager.isSelectingTeam);
 			Assert.True(NGUIHost.Tap(gm.container.battleTowerManager.decideButton.gameObject));
 		}
@@ -438,7 +440,8 @@ public class BattleTests
 
 	// A tower floor with three teams: when the first team's one buddy (unit 1001, kept away from the boss) falls, the
 	// team choice opens again with the choice moved off the fallen team, so the decide button sends out a team with HP
-	// left (the last, unit 1004, its plate showing its icon) and the floor goes on with one team lost.
+	// left (the last, unit 1004, its plate showing its icon) and the floor goes on with one team lost. The team buttons
+	// show "team N" and each team's one member, with the mark on the chosen team (the first, then the last).
 	[Fact]
 	public void FallenTowerTeamIsNotChosenAgain()
 	{
@@ -448,10 +451,15 @@ public class BattleTests
 			GameManager gm = StartBattle(100002u, 0, false, true, false, false, true);
 			ExternalData ed = SingleObject<ExternalData>.instance;
 			BattleTowerManager tm = gm.container.battleTowerManager;
+			TowerChangeTeamButton[] buttons = tm.teamButtons.Select(b => b.GetComponent<TowerChangeTeamButton>()).ToArray();
+			Assert.Equal(new[] { "チーム1", "チーム2", "チーム3" }, buttons.Select(b => b.teamNoLabel.text));
+			Assert.All(buttons, b => Assert.Equal("1", b.teamNumLabel.text));
+			Assert.Equal(new[] { true, false, false }, buttons.Select(b => b.teamSelectSprite.enabled));
 			Assert.Equal(1001u, Acting(gm).chara_id);
 			PlayTurns(gm, () => ed.isDefeatTowerTeam, AwayFrom);
 			RunUntil(() => tm.isSelectingTeam);
 			Assert.Equal(1u, ed.userInfo.towerDefeat);
+			Assert.Equal(new[] { false, false, true }, buttons.Select(b => b.teamSelectSprite.enabled));
 			Assert.True(NGUIHost.Tap(tm.decideButton.gameObject));
 			RunUntil(() => gm.GetPhase == GameManager.Phase.Touch);
 			Assert.Equal(1004u, Acting(gm).chara_id);
