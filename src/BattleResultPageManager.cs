@@ -42,6 +42,15 @@ public class BattleResultPageManager : ManagerPageBase
 	}
 	public DataPageGuestReward dataPageGuestReward = new DataPageGuestReward();
 
+	/// <summary>協力プレイの結果: 一緒に遊んだプレイヤーの行(フレンド申請ボタン付き)</summary>
+	[Serializable]
+	public class DataPageMultiFriendRequest
+	{
+		public GameObject friendListItemPrefab;
+		public Transform friendListItemAnchor;
+	}
+	public DataPageMultiFriendRequest dataPageMultiFriendRequest = new DataPageMultiFriendRequest();
+
 	/// <summary>数え上げの途中の値(経験値・コイン・フレンドポイントの順)と合計</summary>
 	int[] countNow = new int[3];
 	int[] countTotal = new int[3];
@@ -63,6 +72,13 @@ public class BattleResultPageManager : ManagerPageBase
 		pages.AddPage(new PageResult(this, rootPageMainReward, TransitMode.BattleResult_MainReward));
 		pages.AddPage(new PageResult(this, rootPageFirstMeeting, TransitMode.BattleResult_FirstMeeting));
 		pages.AddPage(new PageResult(this, rootPageGuestReward, TransitMode.BattleResult_GuestReward));
+		// 協力プレイの他のプレイヤーを申請の状態と並べる
+		foreach (Net.MultiJoinPlayerData player in ed.multi_player_list.player_list.Values)
+		{
+			if (player.player_id == ed.getPlayerId) { continue; }
+			ed.friendListType = ExternalData.FriendListType.ResultFriendRequest;
+			ResourceManager.CreateObject<FriendListItem>(dataPageMultiFriendRequest.friendListItemPrefab, dataPageMultiFriendRequest.friendListItemAnchor).SetFriestMeetingRequestFriendState(new Net.FriendData(player));
+		}
 		cm.SceneFadeOut(() =>
 		{
 			OpenPage(CheckStartTransitMode(TransitMode.BattleResult_MainReward, ed.transitParam));

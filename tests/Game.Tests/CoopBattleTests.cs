@@ -118,6 +118,18 @@ public class CoopBattleTests
 			Assert.Equal(1u, ed.userInfo.playerData.u_mission["100001"].clear_count);
 			RunUntil(() => result.isReady && result.dataPageMainReward.expLabel.text == "10");
 			RunUntil(() => result.dataPageMainReward.coinLabel.text == "100");
+			// The other's row (made from the result's item prefab) offers the request; its button (the prefab's) opens the
+			// confirm, whose yes sends it: the server holds the request.
+			FriendListItem row = result.dataPageMultiFriendRequest.friendListItemAnchor.GetComponentInChildren<FriendListItem>();
+			Assert.Equal("Other", row.commonObj.nameValue.text);
+			Assert.Equal("フレンド申請", row.resultFriendRequest.ResultFriendRequestButtonLabel.text);
+			row.OnClickRequestOK();
+			CommonManager cm = SingleObject<CommonManager>.instance;
+			RunUntil(() => cm.pageManager.transitMode == TransitMode.Common_FriendDialogWindow);
+			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageFriendDialogWindow.window.buttons[0].gameObject));
+			RunUntil(() => cm.pageManager.transitMode == TransitMode.Common_ConfirmDialogWindow);
+			Call(cb => SingleObject<NetworkManager>.instance.FriendList(cb));
+			Assert.Contains("3", SingleObject<NetworkManager>.instance.requestListData.request_list.Keys);
 			// The battle's end left the room; the other is sent out of it.
 			Assert.Null(mm.CurrentRoom);
 			other.Client.Service();
