@@ -237,6 +237,8 @@ public class FriendListItem : LanguageUtil
 					lastPlayTimeObj.objectParent.SetActive(true);
 					lastPlayTimeObj.lastPlayTimeUnitValue.text = ed.GetLastTimeText(_friendData.last_access_date);
 					commonObj.newMark.SetActive(ed.userInfo.IsNewFriend(_friendData.player_id));
+					// 一度見せた NEW は消す
+					ed.userInfo.DeleteNewFriend(_friendData.player_id);
 				}
 				break;
 			// 友情ポイント 贈る・返事を返す

@@ -97,6 +97,8 @@ public class FriendPageManager : ManagerPageBase
 					switch ((StatusCode)res.status_code)
 					{
 						case StatusCode.OK:
+							// 承認したフレンドは一覧で NEW を付ける
+							if (_isOK) { ed.userInfo.AddNewFriend(friendData.player_id); }
 							OpenResultDialog(this, _isOK ? CommonManager.ConfirmDialogType.FriendAcceptOk : CommonManager.ConfirmDialogType.FriendAcceptCancel, friendData);
 							break;
 						case StatusCode.AlreadyFriend:

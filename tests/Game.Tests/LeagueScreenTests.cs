@@ -896,6 +896,12 @@ public class LeagueScreenTests
 			Assert.Empty(nm.requestListData.accept_list);
 			Assert.Equal(friends + 1, nm.friendListData.friend_list.Count);
 			Assert.True(nm.friendListData.friend_list.ContainsKey(requester.player_id.ToString()));
+			// The new friend's row in the list shows NEW once: drawn again, it is no longer new.
+			FriendListItem row = new GameObject("row").AddComponent<FriendListItem>();
+			row.SetFriendState(nm.friendListData.friend_list[requester.player_id.ToString()]);
+			Assert.True(row.commonObj.newMark.activeSelf);
+			row.SetFriendState(nm.friendListData.friend_list[requester.player_id.ToString()]);
+			Assert.False(row.commonObj.newMark.activeSelf);
 		}
 		finally
 		{
