@@ -15,6 +15,8 @@ public class BootPageManager : ManagerPageBase
 
 	private IEnumerator Start()
 	{
+		// 再起動では前のセッションの状態 (マッチング・リーグの編成・戦闘モード・結果・選択) を捨てる
+		ed.RestartExternalDataInfo();
 		// 端末に保存したユーザー情報を読む (無ければ新しく作る)
 		ed.userInfo = ed.userInfo.Load();
 		// ダウンローダーの代わりにマスターデータと翻訳文字列を読む

@@ -69,6 +69,25 @@ public class StartTests
 			GameStart.Run(600);
 			Assert.Equal(SceneList.SceneHome.ToString(), SingleObject<SceneManager>.instance.nowScene.scene);
 			Assert.True(Object.FindObjectOfType<HomeManager>().isReady);
+
+			// A session's state (a league match's, a clear's result, a unit chosen), then a call that fails: the error
+			// dialog's OK reboots, and the rebooted home starts with that state cleared.
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			ed.isMatched = true;
+			ed.myLeagueTeam = ed.otherLeagueTeam = new ExternalData.LeagueTeam();
+			ed.battleMode = GameConfig.BattleMode.League;
+			ed.missionResultData = new ExternalData.MissionResultData { getExp = 10 };
+			ed.selectCharaList.Add(null);
+			GameStart.server.Stop();
+			bool failed = false;
+			SingleObject<NetworkManager>.instance.Player(res => failed = !NetworkManager.IsConflictResponseOk((StatusCode)res.status_code));
+			Frames.RunUntil(() => failed);
+			GameStart.server = new GameServer.Server();
+			GameStart.server.Start(port);
+			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageConfirmDialogWindow.window.buttons[0].gameObject));
+			GameStart.Run(600);
+			Assert.True(Object.FindObjectOfType<HomeManager>().isReady);
+			Assert.Equal((false, null, null, GameConfig.BattleMode.Normal, 0u, 0), (ed.isMatched, ed.myLeagueTeam, ed.otherLeagueTeam, ed.battleMode, ed.missionResultData.getExp, ed.selectCharaList.Count));
 		}
 		finally
 		{
