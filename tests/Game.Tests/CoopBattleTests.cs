@@ -142,7 +142,6 @@ public class CoopBattleTests
 			Assert.Equal("Other", row.commonObj.nameValue.text);
 			Assert.Equal("フレンド申請", row.resultFriendRequest.ResultFriendRequestButtonLabel.text);
 			row.OnClickRequestOK();
-			CommonManager cm = SingleObject<CommonManager>.instance;
 			RunUntil(() => cm.pageManager.transitMode == TransitMode.Common_FriendDialogWindow);
 			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageFriendDialogWindow.window.buttons[0].gameObject));
 			RunUntil(() => cm.pageManager.transitMode == TransitMode.Common_ConfirmDialogWindow);
