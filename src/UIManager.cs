@@ -86,7 +86,7 @@ public class UIManager : SingleObject<UIManager>
 	/// <summary>ホームに入った時のポップアップ(説明、お知らせ)を順に出す</summary>
 	public void POPUP_StartHomeQueues()
 	{
-		StartPopupQueues();
+		StartPopupQueues(true);
 	}
 
 	/// <summary>戦果の画面に入った時のポップアップ(説明、お知らせ)を順に出す</summary>
@@ -101,7 +101,7 @@ public class UIManager : SingleObject<UIManager>
 		StartPopupQueues();
 	}
 
-	void StartPopupQueues()
+	void StartPopupQueues(bool _isHome = false)
 	{
 		ResetEndHomePopupAction();
 		if (SingleObject<TutorialManager>.isInstance && TutorialManager.instance.tpm != null)
@@ -109,6 +109,12 @@ public class UIManager : SingleObject<UIManager>
 			TutorialPageManager tpm = TutorialManager.instance.tpm;
 			popupActions.Enqueue(tpm.OpenNowDescriptionWindow);
 			popupActions.Enqueue(tpm.OpenNowNewsWindow);
+			// ホームではランクで開いた戦果のカテゴリを一度ずつ知らせる
+			foreach (AchievementsCategoryRankData data in ed.achievementsCategoryDataListNoTutorial)
+			{
+				int category = data.category;
+				if (_isHome) { popupActions.Enqueue(() => { if (ed.IsSawAchievementOpenRank(category)) { TutorialManager.instance.OpenRankAllAchievementDialog(category); } else { DequeuePOPUP_Action(); } }); }
+			}
 		}
 		DequeuePOPUP_Action();
 	}

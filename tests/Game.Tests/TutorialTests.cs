@@ -95,7 +95,7 @@ public class TutorialTests
 	}
 
 	// The tutorial ended at its Story step (the debug page's end): the rebooted home shows no navi window, mask,
-	// focus, cursor or collider of that step.
+	// focus, cursor or collider of that step, and announces the achievement categories opened once.
 	[Fact]
 	public void AfterTheTutorialsEndTheHomeKeepsNoStepsWindowOrMask()
 	{
@@ -106,8 +106,20 @@ public class TutorialTests
 			Assert.NotEqual(0, tm.tpm.contents.childCount);
 			DebugReboot(d => d.OnClickTutoriaEnd());
 			Assert.False(SingleObject<ExternalData>.instance.isTutorialOpen);
+			// The home announces the achievement categories that rank 1 opened (2 and 5), one window each; the
+			// window's close (the scene's button) moves on, and the next home announces none.
+			foreach (int category in new[] { 2, 5 })
+			{
+				Assert.Equal(TransitMode.Tutorial_BeginnerDescription, tm.tpm.transitMode);
+				Assert.Equal(category, tm.tpm.dataPageBeginnerAchievement.achievementData.category);
+				tm.tpm.OnClickBeginnerAchievementCancel();
+				GameStart.Run(60);
+			}
 			Assert.Equal(TransitMode.Tutorial_None, tm.tpm.transitMode);
 			Assert.Equal(0, tm.tpm.contents.childCount);
+			SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneHome, TransitMode.Home_Home);
+			GameStart.Run(200);
+			Assert.Equal(TransitMode.Tutorial_None, tm.tpm.transitMode);
 		}
 		finally
 		{
