@@ -17,6 +17,8 @@ public class ArenaPageManager : ManagerPageBase
 
 	public DataPageArenaLocation dataPageArenaLocation;
 
+	public Transform rootPageArenaLocation;
+
 	public override void Awake()
 	{
 		base.Awake();
@@ -29,6 +31,7 @@ public class ArenaPageManager : ManagerPageBase
 		{
 			yield return null;
 		}
+		pages.AddPage(new PageArenaLocation(this, rootPageArenaLocation));
 		cm.SceneFadeOut(() =>
 		{
 			TransitPage(CheckStartTransitMode(TransitMode.Arena_Top, ed.transitParam));
@@ -54,5 +57,28 @@ public class ArenaPageManager : ManagerPageBase
 			return;
 		}
 		base.Update();
+	}
+
+	/// <summary>編成ページ: リストの各チームに編成を出し、リストでチームを送る度に出し直す</summary>
+	class PageArenaLocation : PageBase
+	{
+		public PageArenaLocation(ManagerPageBase _mpb, Transform _root) : base(_mpb, _root) { }
+		public override bool isOnTransitMode(TransitMode transitMode) { return transitMode == TransitMode.Arena_Location; }
+		public override void Start()
+		{
+			ArenaPageManager apm = (ArenaPageManager)mpb;
+			apm.dataPageArenaLocation.rollListAdviser.SettingTeamNoFinished(apm.SetDeckMembers);
+			apm.SetDeckMembers();
+		}
+	}
+
+	/// <summary>リストの項目 (n 番目がチーム n + 1) にチーム名・総 HP・ユニットを出す</summary>
+	void SetDeckMembers()
+	{
+		ArenaListItem[] items = dataPageArenaLocation.rollListAdviser.contents.GetComponentsInChildren<ArenaListItem>(true);
+		for (int i = 0; i < items.Length; i++)
+		{
+			items[i].SetDeckMembers(i + 1);
+		}
 	}
 }
