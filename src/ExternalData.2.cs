@@ -39,6 +39,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 		SetLeagueSeasonData( Resources.Load( ABRParams.leagueSeasonDataParams[0] ) );
 		SetLeagueCPUData( Resources.Load( ABRParams.leagueCPUBinParams[0] ) );
 		SetHelpData( Resources.Load( ABRParams.homeHelpData2Params[0] ) );
+		SetDescriptionDisplayData( Resources.Load( ABRParams.descriptionDisplayBinParams[0] + "descriptiondata" ) );
 	}
 
 	/// <summary>

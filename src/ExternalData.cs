@@ -2158,7 +2158,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 	public enum TabItemTypePvPLocation { Parameter, FieldSkill }
 
 	/// <summary>リーグ解放の段階(数が大きいほど進んでいる)</summary>
-	public enum LeagueLockState { NotAchieved = 0, Locked, Achievement, Unlock, Open }
+	public enum LeagueLockState { NotAchieved = 0, Achievement, Locked, Unlock, Open }
 
 	public enum LeagueBattleKind { Normal, TutorialBattle, TitlePromotion, LeaguePromotion, FriendBattle }
 

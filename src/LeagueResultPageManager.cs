@@ -2446,6 +2446,8 @@ public class LeagueResultPageManager : ManagerPageBase
 		public override void Start()
 		{
 			base.Start();
+			// 負けた後のアドバイス(この画面の説明)を出す
+			SingleObject<TutorialManager>.instance.PlayDescriptionDisplayEvent();
 		}
 
 		public override void End()

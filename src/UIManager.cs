@@ -339,7 +339,7 @@ public class UIManager : SingleObject<UIManager>
 	public void SetMatching2ndTime() { isMatching1stTime = false; }
 	public bool IsMatching1stTime() { return isMatching1stTime; }
 
-	/// <summary>このマッチングで CPU と当たるか</summary>
+	/// <summary>このマッチングで CPU と当たるか (チュートリアルの CPU 戦が済んでいなければ練習の CPU)</summary>
 	public bool isMatchingCpu
 	{
 		get
@@ -347,6 +347,10 @@ public class UIManager : SingleObject<UIManager>
 			if (ed.myLeagueTeam == null)
 			{
 				return false;
+			}
+			if (!ed.isCompleteLeagueTutorialBattle)
+			{
+				return true;
 			}
 			return isMatching1stTime ? ed.IsMatchingCPU1stTime(ed.myLeagueTeam) : ed.IsMatchingCPU(ed.myLeagueTeam);
 		}

@@ -123,6 +123,9 @@ namespace GameServer
 			};
 		}
 
+		/// <summary>Sets a field of the player's record, as the server's own tools would (for example the league's CPU flag, rtpvp_cpu_flag).</summary>
+		public void SetPlayerField(string _field, JToken _value) { player[_field] = _value; }
+
 		/// <summary>Loads player.json and listens on http://127.0.0.1:port/.</summary>
 		public void Start(int port)
 		{
@@ -869,6 +872,8 @@ namespace GameServer
 			record[name + "_count"] = (uint)record[name + "_count"] + 1;
 			record["wins_count"] = result == 1 ? (uint)record["wins_count"] + 1 : 0;
 			record["loses_count"] = result == 2 ? (uint)record["loses_count"] + 1 : 0;
+			// A win of the league's tutorial CPU battle (the player's CPU flag) clears the flag.
+			if (result == 1 && (int?)player["rtpvp_cpu_flag"] == 1) { player["rtpvp_cpu_flag"] = 0; }
 			Status()["jewel_special"] = (uint)Status()["jewel_special"] + (uint)outcome["jewel_special"]["total_pt"];
 			JObject entry = (JObject)((JArray)player["rtpvp_log"]).Last;
 			entry["result"] = result;

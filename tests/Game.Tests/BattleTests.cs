@@ -121,7 +121,7 @@ public class BattleTests
 	}
 
 	// The front unit of the buddy whose turn it is (the one a drag moves).
-	static CharacterUnit Acting(GameManager _gm)
+	internal static CharacterUnit Acting(GameManager _gm)
 	{
 		object process = typeof(GameManager).GetField("process", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_gm);
 		return ((GameManager.BuddyUnit)process.GetType().GetProperty("selectBuddy").GetValue(process)).front;

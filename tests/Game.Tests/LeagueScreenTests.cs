@@ -50,8 +50,8 @@ public class LeagueScreenTests
 	}
 
 	// Runs frames until the scene's manager is there, supplies the league top's banner effects
-	// (scene-authored, one per season type), then runs frames until the top is shown.
-	static LeaguePageManager OpenLeagueTop()
+	// (scene-authored, one per season type), then runs frames until the top is shown (or the top of its lock state).
+	static LeaguePageManager OpenLeagueTop(TransitMode _top = TransitMode.League_Top)
 	{
 		LeaguePageManager lpm = null;
 		for (int i = 0; i < 2000 && lpm == null; i++) { GameStart.Run(1); lpm = Object.FindObjectOfType<LeaguePageManager>(); }
@@ -59,7 +59,7 @@ public class LeagueScreenTests
 		lpm.dataPageLeagueTop.bannerEffects = new[] { new LeaguePageManager.BannerEffect { seasonType = LeagueSeasonData.SeasonType.On, bannerEffectPrefabs = new GameObject[0] } };
 		GameStart.Run(120);
 		Assert.True(lpm.isReady);
-		Assert.Equal(TransitMode.League_Top, lpm.transitMode);
+		Assert.Equal(_top, lpm.transitMode);
 		return lpm;
 	}
 
@@ -107,8 +107,9 @@ public class LeagueScreenTests
 			Assert.Equal(TransitMode.League_RankingWorldMy, lpm.transitMode);
 			Assert.Equal(new[] { 3ul, 1ul }, ed.GetLeagueRankingInfos(ExternalData.LeagueRankingType.WorldMy).Select(r => r.playerId));
 
-			// The battle's end leaves a result; the result screen's Next goes back to the top.
-			ed.leagueResultData = ed.GetLeagueResultData(GameConfig.LeagueResultType.Lose);
+			// The battle's end leaves a result; the result screen's Next goes back to the top (a first loss's Next would
+			// show its advice first).
+			ed.leagueResultData = ed.GetLeagueResultData(GameConfig.LeagueResultType.Draw);
 			sm.LoadScene(SceneList.SceneLeagueResult, TransitMode.LeagueResult_Reward);
 			LeagueResultPageManager lrpm = null;
 			for (int i = 0; i < 2000 && lrpm == null; i++) { GameStart.Run(1); lrpm = (LeagueResultPageManager)sm.GetSceneCache(SceneList.SceneLeagueResult.ToString()); }
@@ -309,7 +310,7 @@ public class LeagueScreenTests
 		{
 			if (gm && gm.GetPhase == GameManager.Phase.Touch && gm.container.helpMessage.messageType != BattleHelpMessage.MessageType.FriendTime)
 			{
-				CharacterUnit mine = Object.FindObjectsOfType<CharacterUnit>().Single(u => u.isMounted && u.isDefender);
+				CharacterUnit mine = BattleTests.Acting(gm);
 				CharacterUnit its = Object.FindObjectsOfType<CharacterUnit>().Where(u => u.isMounted && !u.isDefender).OrderBy(u => (u.viewPosition - mine.viewPosition).sqrMagnitude).First();
 				BattleTests.Drag(gm, BattleTests.NextTo(mine, its));
 			}
@@ -351,13 +352,74 @@ public class LeagueScreenTests
 			Assert.Equal(GameConfig.LeagueResultType.Lose, ed.leagueResultData.result);
 			RtPvPData record = ed.selectedLeaguePlayerLeagueData;
 			Assert.Equal((4u, 4u), (record.lose_count, record.loses_count));
-			// The result's Next goes back to the top, whose battle record lists the battle against the CPU.
-			lrpm.OnClickRewardNextButton();
+			// The back key goes to the top, whose battle record lists the battle against the CPU.
+			SingleObject<CommonManager>.instance.systemFadeSprite.color = Color.clear;
+			SingleObject<SceneManager>.instance.BackAction();
 			lpm = OpenLeagueTop();
 			lpm.OpenLeagueRecordMatching();
 			Frames.RunUntil(() => lpm.transitMode == TransitMode.League_RecordMatching);
 			GameStart.Run(60);
 			Assert.Equal(102ul, Object.FindObjectsOfType<InfiniteScrollLeagueMatchingRecordListItem>().Single(r => r.record != null).record.playerId);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+			RoomService.Reset();
+		}
+	}
+
+	// A player that the server flags for the league's tutorial CPU battle (its record's rtpvp_cpu_flag, read by the
+	// boot's Player) finds the beginner's gate on the top, whose "?" explains it; its matching meets the practice CPU.
+	// The lost tutorial battle shows its result page and then its advice, and leaves the league locked; the won one
+	// clears the flag, and the league opens where the record is read again.
+	[Fact]
+	public void FlaggedPlayerPlaysTheTutorialCPUBattleToOpenTheLeague()
+	{
+		EngineHost.Reset();
+		RoomService.Reset();
+		GameStart.Boot(0);
+		try
+		{
+			GameStart.server.SetPlayerField("tutorial_id", ExternalData.TutorialEndProgress);
+			GameStart.server.SetPlayerField("rtpvp_cpu_flag", 1);
+			GameStart.Run(600);
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			NetworkManager nm = SingleObject<NetworkManager>.instance;
+			TutorialPageManager tpm = SingleObject<TutorialManager>.instance.tpm;
+			SingleObject<UIManager>.instance.OnClickLeague();
+			LeaguePageManager lpm = OpenLeagueTop(TransitMode.League_TopAchievementBeginner);
+			Object.FindObjectOfType<LeagueConfirmButton>().OnClickDescription();
+			Frames.RunUntil(() => tpm.isOpenDescriptionDisplay);
+			Assert.Equal("リーグへの道", tpm.dataPageDescription.dataDescription1.headerLabel.text);
+			tpm.OnClickDescriptionEvent();
+			Frames.RunUntil(() => !tpm.isOpenDescriptionDisplay);
+
+			GameManager gm = MeetTheCPUFromTheTop(lpm);
+			Assert.Equal(101ul, ed.otherLeagueTeam.playerID);
+			LeagueResultPageManager lrpm = PlayTheCPU(gm);
+			Assert.Equal((GameConfig.LeagueResultType.Lose, ExternalData.LeagueBattleKind.TutorialBattle), (ed.leagueResultData.result, ed.leagueResultData.battleKind));
+			Assert.Equal(TransitMode.LeagueResult_TutorialBattle, lrpm.transitMode);
+			lrpm.OnClickRewardNextButton();
+			Frames.RunUntil(() => tpm.isOpenDescriptionDisplay);
+			Assert.Equal("次の試合へのアドバイス", tpm.dataPageDescription.dataDescription1.headerLabel.text);
+			tpm.OnClickDescriptionEvent();
+			Frames.RunUntil(() => !tpm.isOpenDescriptionDisplay);
+			SingleObject<CommonManager>.instance.systemFadeSprite.color = Color.clear;
+			SingleObject<SceneManager>.instance.BackAction();
+			lpm = OpenLeagueTop(TransitMode.League_TopLocked);
+
+			// Six units of level 10 as the league team (as the team page sends it), read with the record as the boot reads it;
+			// they win the practice CPU's battle, which clears the flag: read again, the league opens.
+			Frames.Call(cb => nm.AddChara(new Dictionary<string, EventInfoData> { { "1", new EventInfoData { chara_id = 1003, chara_level = 10, num = 6 } } }, cb));
+			Frames.Call(cb => nm.TeamRtPvP(new Dictionary<string, CharaTeamLeagueData> { { "1", new CharaTeamLeagueData { team_no = 1, member1_chara_no = 2, member2_chara_no = 3, member3_chara_no = 4, member4_chara_no = 5, member5_chara_no = 6, member6_chara_no = 7, main_team_flag = 1 } } }, cb));
+			Frames.Call(cb => nm.Player(cb));
+			SingleObject<UIManager>.instance.OnClickLeague();
+			lrpm = PlayTheCPU(MeetTheCPUFromTheTop(OpenLeagueTop(TransitMode.League_TopLocked)));
+			Assert.Equal((GameConfig.LeagueResultType.Win, TransitMode.LeagueResult_TutorialBattle), (ed.leagueResultData.result, lrpm.transitMode));
+			Frames.Call(cb => nm.Player(cb));
+			SingleObject<UIManager>.instance.OnClickLeague();
+			OpenLeagueTop();
 		}
 		finally
 		{
