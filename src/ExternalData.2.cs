@@ -38,6 +38,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 		SetTutorialData( Resources.Load( ABRParams.tutorialDataParams[0] + "tutorialdata" ) );
 		SetLeagueSeasonData( Resources.Load( ABRParams.leagueSeasonDataParams[0] ) );
 		SetLeagueCPUData( Resources.Load( ABRParams.leagueCPUBinParams[0] ) );
+		SetLeagueParamData( Resources.Load( ABRParams.leagueParamDataParams[0] ) );
 		SetHelpData( Resources.Load( ABRParams.homeHelpData2Params[0] ) );
 		SetDescriptionDisplayData( Resources.Load( ABRParams.descriptionDisplayBinParams[0] + "descriptiondata" ) );
 	}

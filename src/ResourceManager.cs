@@ -412,7 +412,11 @@ public class ResourceManager : SingleObject<ResourceManager>
 		return list;
 	}
 
+	/// <summary>リーグ戦のパラメータ: バイナリ(テキスト)か、アセットのプレハブ</summary>
 	public LeagueParamData LoadLeagueParamData(Object _asset) {
+		if (_asset is TextAsset) {
+			return LoadObject<LeagueParamData>(_asset);
+		}
 		LeagueParamDataAsset asset = LoadComponent<LeagueParamDataAsset>(_asset);
 		return asset != null ? asset.leagueParamData : new LeagueParamData();
 	}

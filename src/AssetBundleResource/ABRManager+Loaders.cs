@@ -189,21 +189,23 @@ namespace AssetBundleResource
 			});
 		}
 
-		/// <summary>シーズンのランキング</summary>
+		/// <summary>シーズンのランキング: バイナリ(テキスト)か、一覧のプレハブ</summary>
 		public IEnumerator LoadLeagueRankingDatas(uint _seasonId, Action<List<LeagueRankingData>> _callback, Action<string> _failCallback)
 		{
 			return LoadDataCoroutine("leaguedatabin/leagueranking" + _seasonId, (UnityEngine.Object _asset) =>
 			{
+				if (_asset is TextAsset) { return ((TextAsset)_asset).text.ListJsonUtilityToObject<LeagueRankingData>(); }
 				LeagueRankingAsset asset = ((GameObject)_asset).GetComponent<LeagueRankingAsset>();
 				return asset != null ? asset.Clone() : new List<LeagueRankingData>();
 			}, _callback, _failCallback);
 		}
 
-		/// <summary>シーズンの称号の報酬</summary>
+		/// <summary>シーズンの称号の報酬: バイナリ(テキスト)か、一覧のプレハブ</summary>
 		public IEnumerator LoadLeagueTitleRewardDatas(uint _seasonId, Action<List<LeagueTitleRewardData>> _callback, Action<string> _failCallback)
 		{
 			return LoadDataCoroutine("leaguedatabin/leaguetitlereward" + _seasonId, (UnityEngine.Object _asset) =>
 			{
+				if (_asset is TextAsset) { return ((TextAsset)_asset).text.ListJsonUtilityToObject<LeagueTitleRewardData>(); }
 				LeagueTitleReward asset = ((GameObject)_asset).GetComponent<LeagueTitleReward>();
 				return asset != null ? asset.GetData() : new List<LeagueTitleRewardData>();
 			}, _callback, _failCallback);

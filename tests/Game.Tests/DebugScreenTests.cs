@@ -159,7 +159,7 @@ public class DebugScreenTests
 			GameStart.Run(30);
 			page.OnClickLeagueLockStateUpdate(lockWindow.tutorialBatteleButton);
 			SingleObject<UIManager>.instance.OnClickLeague();
-			Frames.RunUntil(() => Object.FindObjectOfType<LeaguePageManager>()?.transitMode == TransitMode.League_TopLocked);
+			Frames.RunUntil(() => Object.FindObjectOfType<LeaguePageManager>()?.transitMode == TransitMode.League_TopLocked, 4000);
 			page.OnClickLeagueLockStateReset();
 			Assert.Equal(ExternalData.LeagueLockState.Open, ed.leagueLockState);
 		}

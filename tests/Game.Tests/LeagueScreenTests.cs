@@ -107,6 +107,18 @@ public class LeagueScreenTests
 			Assert.Equal(TransitMode.League_RankingWorldMy, lpm.transitMode);
 			Assert.Equal(new[] { 3ul, 1ul }, ed.GetLeagueRankingInfos(ExternalData.LeagueRankingType.WorldMy).Select(r => r.playerId));
 
+			// The reward pages (their rows' prefab is the scene's): the season's ranking bands and a reward for each title.
+			SupplyTheRewardRows(lpm.dataPageLeagueRankingReward.scrollList, typeof(InfiniteScrollLeagueRankingRewardListItem));
+			SupplyTheRewardRows(lpm.dataPageLeagueTitleReward.scrollList, typeof(InfiniteScrollLeagueTitleRewardListItem));
+			lpm.OnClickLeagueRewardHeader_RewardRanking();
+			Frames.RunUntil(() => lpm.transitMode == TransitMode.League_RewardRanking);
+			GameStart.Run(30);
+			Assert.Equal(new[] { "1位", "2～10位", "11～100位" }, RewardRows(lpm.dataPageLeagueRankingReward.scrollList));
+			lpm.OnClickLeagueRewardHeader_RewardTitle();
+			Frames.RunUntil(() => lpm.transitMode == TransitMode.League_RewardTitle);
+			GameStart.Run(30);
+			Assert.Equal(new[] { "見習い", "挑戦者" }, RewardRows(lpm.dataPageLeagueTitleReward.scrollList));
+
 			// The battle's end leaves a result; the result screen's Next goes back to the top (a first loss's Next would
 			// show its advice first).
 			ed.leagueResultData = ed.GetLeagueResultData(GameConfig.LeagueResultType.Draw);
@@ -132,6 +144,24 @@ public class LeagueScreenTests
 			GameStart.server.Stop();
 			EngineHost.Reset();
 		}
+	}
+
+	// A reward list's row prefab, as the scene holds it: its reward item with the four item labels.
+	static void SupplyTheRewardRows(InfiniteScrollCommonListBase _list, System.Type _row)
+	{
+		LeagueRewardItem item = new GameObject("rewardItem").AddComponent<LeagueRewardItem>();
+		item.rewardItemLabels = Enumerable.Range(0, 4).Select(i => new GameObject("itemLabel" + i) { transform = { parent = item.transform } }).ToArray();
+		item.rewardItemName = item.rewardItemLabels.Select(l => l.AddComponent<UILabel>()).ToArray();
+		GameObject row = new GameObject("row");
+		row.SetActive(false);
+		((InfiniteScrollCommonListItemBase)row.AddComponent(_row)).commonListItemPrefab = item.gameObject;
+		_list.listItemPrefab = row;
+	}
+
+	// The texts of a reward list's rows (the row's band or title), in the list's order.
+	static IEnumerable<string> RewardRows(InfiniteScrollCommonListBase _list)
+	{
+		return _list.GetItems().Select(r => r.GetComponentInChildren<LeagueRewardItem>(true).rewardValue.text);
 	}
 
 	// The team page's set-all button: the unit list's six-slot panel (its scene is not here; the test
@@ -250,7 +280,7 @@ public class LeagueScreenTests
 	// buddy change) from _otherAim (its unit, the program's). On the program's turns its unit is dragged next
 	// to the other's. The result screen's reward page counts the points up to the outcome's (_eachFrame, if
 	// given, looks at it after each of those frames).
-	static LeagueResultPageManager PlayToTheResultScreen(MultiplayManager _other, System.Func<CharacterUnit, CharacterUnit, Vector2> _otherAim, System.Action<LeagueResultPageManager> _eachFrame = null)
+	static LeagueResultPageManager PlayToTheResultScreen(MultiplayManager _other, System.Func<CharacterUnit, CharacterUnit, Vector2> _otherAim, System.Action<LeagueResultPageManager> _eachFrame = null, System.Func<CharacterUnit, CharacterUnit, Vector2> _myAim = null)
 	{
 		GameManager gm = GameManager.instance;
 		_other.Client.onEvent += (code, sender, content) => { if (code == 2) { _other.Client.RaiseEvent(2, content, false); } };
@@ -263,7 +293,7 @@ public class LeagueScreenTests
 				// The host's units are the defenders, the guest's the attackers.
 				bool host = SingleObject<MultiplayManager>.instance.IsHost;
 				CharacterUnit mine = Object.FindObjectsOfType<CharacterUnit>().Single(u => u.isMounted && u.isDefender == host), its = Object.FindObjectsOfType<CharacterUnit>().Single(u => u.isMounted && u.isDefender != host);
-				if (gm.container.helpMessage.messageType != BattleHelpMessage.MessageType.FriendTime) { BattleTests.Drag(gm, BattleTests.NextTo(mine, its)); }
+				if (gm.container.helpMessage.messageType != BattleHelpMessage.MessageType.FriendTime) { BattleTests.Drag(gm, (_myAim ?? BattleTests.NextTo)(mine, its)); }
 				else
 				{
 					Vector2 aim = _otherAim(its, mine);
@@ -751,6 +781,32 @@ public class LeagueScreenTests
 			Assert.Equal("1", lrpm.dataPageLeagueResultReward.getCoinLabel.text);
 			RtPvPData record = ed.selectedLeaguePlayerLeagueData;
 			Assert.Equal((5u, 0u, 0u, 1u, 1u), (record.ranking_pt, record.title_pt, record.win_count, record.lose_count, record.loses_count));
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+			RoomService.Reset();
+		}
+	}
+
+	// The same match, where each side's unit keeps away from the other's: no unit falls, and the battle ends at the
+	// league's turn limit (leagueparamdata), judged on the remaining HP: the other's unit, with more HP, wins.
+	[Fact]
+	public void RankedBattleReachesItsTurnLimitAndIsJudgedOnTheRemainingHP()
+	{
+		EngineHost.Reset();
+		RoomService.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			MultiplayManager other = MatchFromTheTop();
+			Frames.RunUntil(() => SingleObject<MultiplayManager>.instance.LocalPlayer.SyncKey == "Rpg");
+			StartTheBattle(other);
+			PlayToTheResultScreen(other, BattleTests.AwayFrom, null, BattleTests.AwayFrom);
+			Assert.Equal((0, 0), (ed.leagueBattleReport.deadUnit_Player, ed.leagueBattleReport.deadUnit_Opponent));
+			Assert.Equal(GameConfig.LeagueResultType.Lose, ed.leagueResultData.result);
 		}
 		finally
 		{
