@@ -872,6 +872,16 @@ namespace GameServer
 			record[name + "_count"] = (uint)record[name + "_count"] + 1;
 			record["wins_count"] = result == 1 ? (uint)record["wins_count"] + 1 : 0;
 			record["loses_count"] = result == 2 ? (uint)record["loses_count"] + 1 : 0;
+			// The titles (the client's leaguetitle): a won promotion battle (upgrade_flag) raises the title to the next one;
+			// title points that reach the next title's make the next battle the promotion battle.
+			List<JObject> titles = ((JArray)Asset("leaguedatabin/leaguetitle")).Children<JObject>().ToList();
+			int held = titles.FindIndex(t => (uint)t["titleId"] == (uint)record["title_id"]);
+			JObject next = held >= 0 && held + 1 < titles.Count ? titles[held + 1] : null;
+			if ((int?)record["upgrade_flag"] == 1 && next != null)
+			{
+				if (result == 1) { record["title_id"] = next["titleId"]; record["upgrade_flag"] = 0; }
+			}
+			else if (next != null && (uint)record["title_pt"] >= (uint)next["titlePoint"]) { record["upgrade_flag"] = 1; }
 			// A win of the league's tutorial CPU battle (the player's CPU flag) clears the flag.
 			if (result == 1 && (int?)player["rtpvp_cpu_flag"] == 1) { player["rtpvp_cpu_flag"] = 0; }
 			Status()["jewel_special"] = (uint)Status()["jewel_special"] + (uint)outcome["jewel_special"]["total_pt"];

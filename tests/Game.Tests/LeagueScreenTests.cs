@@ -251,9 +251,8 @@ public class LeagueScreenTests
 		LeaguePageManager lpm = OpenLeagueTop();
 		SupplyTheMatchingPlayerPrefab();
 		lpm.OnClickMatching_MatchingButton(new GameObject("effectAnchor").transform);
-		GameStart.Run(120);
-		Assert.Equal(TransitMode.League_Matching, lpm.transitMode);
-		Assert.Equal(1, mm.PlayerCountInRoom);
+		// (A promotion battle's effect plays first.)
+		Frames.RunUntil(() => lpm.transitMode == TransitMode.League_Matching && mm.PlayerCountInRoom == 1);
 		MultiplayManager other = ConnectTheOtherClient(mm.LobbyId, string.Empty, false);
 		Assert.Equal(2, other.PlayerCountInRoom);
 		return other;
@@ -877,6 +876,52 @@ public class LeagueScreenTests
 				Frames.RunUntil(() => lpm.transitMode == TransitMode.League_RecordMatching);
 				GameStart.Run(60);
 				Assert.Equal(battles, Object.FindObjectsOfType<InfiniteScrollLeagueMatchingRecordListItem>().Count(r => r.record != null));
+			}
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+			RoomService.Reset();
+		}
+	}
+
+	// Title points at the next title's (leaguetitle) make the next ranked battle the promotion battle, whose win (each
+	// battle here won when the other leaves) raises the title and shows the raised title's plate on the result; from the
+	// league's last title the promotion battle is the league's, and its win raises the title into the next league.
+	[Fact]
+	public void APromotionBattleFromTheThresholdRaisesTheTitleAndFromTheLeaguesLastTitleTheLeague()
+	{
+		EngineHost.Reset();
+		RoomService.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			CommonManager cm = SingleObject<CommonManager>.instance;
+			foreach ((uint points, uint title, ExternalData.LeagueBattleKind kind, string raised) in new[] { (80u, 1u, ExternalData.LeagueBattleKind.TitlePromotion, "挑戦者"), (180u, 2u, ExternalData.LeagueBattleKind.LeaguePromotion, "達人") })
+			{
+				Frames.Call(cb => SingleObject<NetworkManager>.instance.ModRtPvP(1, 0, 0, 0, 0, points, title, 0, 0, 0, cb));
+				foreach (ExternalData.LeagueBattleKind battle in new[] { ExternalData.LeagueBattleKind.Normal, kind })
+				{
+					MultiplayManager other = MatchFromTheTop();
+					Frames.RunUntil(() => SingleObject<MultiplayManager>.instance.LocalPlayer.SyncKey == "Rpg");
+					StartTheBattle(other);
+					other.ConnectStop();
+					Frames.RunUntil(() => cm.pageManager.transitMode == TransitMode.Common_ConfirmDialogWindow);
+					Assert.True(NGUIHost.Tap(cm.pageManager.dataPageConfirmDialogWindow.window.buttons[0].gameObject));
+					LeagueResultPageManager lrpm = null;
+					Frames.RunUntil(() => (lrpm = Object.FindObjectOfType<LeagueResultPageManager>()) != null);
+					Assert.Equal(battle, ed.leagueResultData.battleKind);
+					foreach (UILabel label in new[] { lrpm.dataPageLeagueResultReward.rankPointCampaignLabel, lrpm.dataPageLeagueResultReward.coinCampaignLabel, lrpm.dataPageLeagueResultReward.titlePointCampaignLabel })
+					{
+						label.transform.parent = new GameObject("badge").transform;
+					}
+					GameStart.Run(900);
+					RtPvPData record = ed.selectedLeaguePlayerLeagueData;
+					Assert.Equal(battle == kind ? (ed.GetLeagueTitleIds()[(int)title], 0) : (title, 1), (record.title_id, (int)record.upgrade_flag));
+				}
+				Assert.Equal(1f, Object.FindObjectsOfType<LeagueLeaguePlate>().Single(p => p.titleLabel.text == raised).GetComponent<UIWidget>().alpha);
 			}
 		}
 		finally
