@@ -40,11 +40,13 @@ public partial class ExternalData : SingleObject<ExternalData>
 		SetTutorialData( Resources.Load( ABRParams.tutorialDataParams[0] + "tutorialdata" ) );
 		SetLeagueSeasonData( Resources.Load( ABRParams.leagueSeasonDataParams[0] ) );
 		SetLeagueCPUData( Resources.Load( ABRParams.leagueCPUBinParams[0] ) );
+		SetLeagueParamData( Resources.Load( ABRParams.leagueParamDataParams[0] ) );
 		SetHelpData( Resources.Load( ABRParams.homeHelpData2Params[0] ) );
 		SetMultiStampData( Resources.Load( ABRParams.multiStampDataBinParams[0] + "multistamp" ) );
 		SetGashaTicketData( Resources.Load( ABRParams.gashaTicketListParams[0] ) );
 		SetGemLimitedListData( Resources.Load( ABRParams.gemLimitedListParams[0] ) );
 		SetMapGimmickListData( Resources.Load( ABRParams.mapGimmickListBinParams[0] + "mapgimmicklist" ) );
+		SetDescriptionDisplayData( Resources.Load( ABRParams.descriptionDisplayBinParams[0] + "descriptiondata" ) );
 	}
 
 	/// <summary>

@@ -50,8 +50,8 @@ public class LeagueScreenTests
 	}
 
 	// Runs frames until the scene's manager is there, supplies the league top's banner effects
-	// (scene-authored, one per season type), then runs frames until the top is shown.
-	static LeaguePageManager OpenLeagueTop()
+	// (scene-authored, one per season type), then runs frames until the top is shown (or the top of its lock state).
+	static LeaguePageManager OpenLeagueTop(TransitMode _top = TransitMode.League_Top)
 	{
 		LeaguePageManager lpm = null;
 		for (int i = 0; i < 2000 && lpm == null; i++) { GameStart.Run(1); lpm = Object.FindObjectOfType<LeaguePageManager>(); }
@@ -59,7 +59,7 @@ public class LeagueScreenTests
 		lpm.dataPageLeagueTop.bannerEffects = new[] { new LeaguePageManager.BannerEffect { seasonType = LeagueSeasonData.SeasonType.On, bannerEffectPrefabs = new GameObject[0] } };
 		GameStart.Run(120);
 		Assert.True(lpm.isReady);
-		Assert.Equal(TransitMode.League_Top, lpm.transitMode);
+		Assert.Equal(_top, lpm.transitMode);
 		return lpm;
 	}
 
@@ -115,8 +115,21 @@ public class LeagueScreenTests
 			Assert.Equal(TransitMode.League_RankingWorldMy, lpm.transitMode);
 			Assert.Equal(new[] { 3ul, 1ul }, ed.GetLeagueRankingInfos(ExternalData.LeagueRankingType.WorldMy).Select(r => r.playerId));
 
-			// The battle's end leaves a result; the result screen's Next goes back to the top.
-			ed.leagueResultData = ed.GetLeagueResultData(GameConfig.LeagueResultType.Lose);
+			// The reward pages (their rows' prefab is the scene's): the season's ranking bands and a reward for each title.
+			SupplyTheRewardRows(lpm.dataPageLeagueRankingReward.scrollList, typeof(InfiniteScrollLeagueRankingRewardListItem));
+			SupplyTheRewardRows(lpm.dataPageLeagueTitleReward.scrollList, typeof(InfiniteScrollLeagueTitleRewardListItem));
+			lpm.OnClickLeagueRewardHeader_RewardRanking();
+			Frames.RunUntil(() => lpm.transitMode == TransitMode.League_RewardRanking);
+			GameStart.Run(30);
+			Assert.Equal(new[] { "1位", "2～10位", "11～100位" }, RewardRows(lpm.dataPageLeagueRankingReward.scrollList));
+			lpm.OnClickLeagueRewardHeader_RewardTitle();
+			Frames.RunUntil(() => lpm.transitMode == TransitMode.League_RewardTitle);
+			GameStart.Run(30);
+			Assert.Equal(new[] { "見習い", "挑戦者" }, RewardRows(lpm.dataPageLeagueTitleReward.scrollList));
+
+			// The battle's end leaves a result; the result screen's Next goes back to the top (a first loss's Next would
+			// show its advice first).
+			ed.leagueResultData = ed.GetLeagueResultData(GameConfig.LeagueResultType.Draw);
 			sm.LoadScene(SceneList.SceneLeagueResult, TransitMode.LeagueResult_Reward);
 			LeagueResultPageManager lrpm = null;
 			for (int i = 0; i < 2000 && lrpm == null; i++) { GameStart.Run(1); lrpm = (LeagueResultPageManager)sm.GetSceneCache(SceneList.SceneLeagueResult.ToString()); }
@@ -139,6 +152,24 @@ public class LeagueScreenTests
 			GameStart.server.Stop();
 			EngineHost.Reset();
 		}
+	}
+
+	// A reward list's row prefab, as the scene holds it: its reward item with the four item labels.
+	static void SupplyTheRewardRows(InfiniteScrollCommonListBase _list, System.Type _row)
+	{
+		LeagueRewardItem item = new GameObject("rewardItem").AddComponent<LeagueRewardItem>();
+		item.rewardItemLabels = Enumerable.Range(0, 4).Select(i => new GameObject("itemLabel" + i) { transform = { parent = item.transform } }).ToArray();
+		item.rewardItemName = item.rewardItemLabels.Select(l => l.AddComponent<UILabel>()).ToArray();
+		GameObject row = new GameObject("row");
+		row.SetActive(false);
+		((InfiniteScrollCommonListItemBase)row.AddComponent(_row)).commonListItemPrefab = item.gameObject;
+		_list.listItemPrefab = row;
+	}
+
+	// The texts of a reward list's rows (the row's band or title), in the list's order.
+	static IEnumerable<string> RewardRows(InfiniteScrollCommonListBase _list)
+	{
+		return _list.GetItems().Select(r => r.GetComponentInChildren<LeagueRewardItem>(true).rewardValue.text);
 	}
 
 	// The team page's set-all button: the unit list's six-slot panel (its scene is not here; the test
@@ -228,9 +259,8 @@ public class LeagueScreenTests
 		LeaguePageManager lpm = OpenLeagueTop();
 		SupplyTheMatchingPlayerPrefab();
 		lpm.OnClickMatching_MatchingButton(new GameObject("effectAnchor").transform);
-		GameStart.Run(120);
-		Assert.Equal(TransitMode.League_Matching, lpm.transitMode);
-		Assert.Equal(1, mm.PlayerCountInRoom);
+		// (A promotion battle's effect plays first.)
+		Frames.RunUntil(() => lpm.transitMode == TransitMode.League_Matching && mm.PlayerCountInRoom == 1);
 		MultiplayManager other = ConnectTheOtherClient(mm.LobbyId, string.Empty, false);
 		Assert.Equal(2, other.PlayerCountInRoom);
 		return other;
@@ -256,8 +286,9 @@ public class LeagueScreenTests
 	// opponent is choosing, it sends its choice (event 1: the point its unit moves to, a normal attack, no
 	// buddy change) from _otherAim (its unit, the program's). On the program's turns its unit is dragged next
 	// to the other's. The result screen's reward page counts the points up to the outcome's (_eachFrame, if
-	// given, looks at it after each of those frames). _firstTurn, if given, acts at the program's first turn on its unit.
-	static LeagueResultPageManager PlayToTheResultScreen(MultiplayManager _other, System.Func<CharacterUnit, CharacterUnit, Vector2> _otherAim, System.Action<LeagueResultPageManager> _eachFrame = null, System.Action<CharacterUnit> _firstTurn = null)
+	// given, looks at it after each of those frames). _firstTurn, if given, acts at the program's first turn on its unit;
+	// _myAim, if given, is where the program's unit goes in place of next to the other's.
+	static LeagueResultPageManager PlayToTheResultScreen(MultiplayManager _other, System.Func<CharacterUnit, CharacterUnit, Vector2> _otherAim, System.Action<LeagueResultPageManager> _eachFrame = null, System.Action<CharacterUnit> _firstTurn = null, System.Func<CharacterUnit, CharacterUnit, Vector2> _myAim = null)
 	{
 		GameManager gm = GameManager.instance;
 		_other.Client.onEvent += (code, sender, content) => { if (code == 2) { _other.Client.RaiseEvent(2, content, false); } };
@@ -274,7 +305,7 @@ public class LeagueScreenTests
 				{
 					_firstTurn?.Invoke(mine);
 					_firstTurn = null;
-					BattleTests.Drag(gm, BattleTests.NextTo(mine, its));
+					BattleTests.Drag(gm, (_myAim ?? BattleTests.NextTo)(mine, its));
 				}
 				else
 				{
@@ -322,7 +353,7 @@ public class LeagueScreenTests
 		{
 			if (gm && gm.GetPhase == GameManager.Phase.Touch && gm.container.helpMessage.messageType != BattleHelpMessage.MessageType.FriendTime)
 			{
-				CharacterUnit mine = Object.FindObjectsOfType<CharacterUnit>().Single(u => u.isMounted && u.isDefender);
+				CharacterUnit mine = BattleTests.Acting(gm);
 				CharacterUnit its = Object.FindObjectsOfType<CharacterUnit>().Where(u => u.isMounted && !u.isDefender).OrderBy(u => (u.viewPosition - mine.viewPosition).sqrMagnitude).First();
 				BattleTests.Drag(gm, BattleTests.NextTo(mine, its));
 			}
@@ -364,13 +395,74 @@ public class LeagueScreenTests
 			Assert.Equal(GameConfig.LeagueResultType.Lose, ed.leagueResultData.result);
 			RtPvPData record = ed.selectedLeaguePlayerLeagueData;
 			Assert.Equal((4u, 4u), (record.lose_count, record.loses_count));
-			// The result's Next goes back to the top, whose battle record lists the battle against the CPU.
-			lrpm.OnClickRewardNextButton();
+			// The back key goes to the top, whose battle record lists the battle against the CPU.
+			SingleObject<CommonManager>.instance.systemFadeSprite.color = Color.clear;
+			SingleObject<SceneManager>.instance.BackAction();
 			lpm = OpenLeagueTop();
 			lpm.OpenLeagueRecordMatching();
 			Frames.RunUntil(() => lpm.transitMode == TransitMode.League_RecordMatching);
 			GameStart.Run(60);
 			Assert.Equal(102ul, Object.FindObjectsOfType<InfiniteScrollLeagueMatchingRecordListItem>().Single(r => r.record != null).record.playerId);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+			RoomService.Reset();
+		}
+	}
+
+	// A player that the server flags for the league's tutorial CPU battle (its record's rtpvp_cpu_flag, read by the
+	// boot's Player) finds the beginner's gate on the top, whose "?" explains it; its matching meets the practice CPU.
+	// The lost tutorial battle shows its result page and then its advice, and leaves the league locked; the won one
+	// clears the flag, and the league opens where the record is read again.
+	[Fact]
+	public void FlaggedPlayerPlaysTheTutorialCPUBattleToOpenTheLeague()
+	{
+		EngineHost.Reset();
+		RoomService.Reset();
+		GameStart.Boot(0);
+		try
+		{
+			GameStart.server.SetPlayerField("tutorial_id", ExternalData.TutorialEndProgress);
+			GameStart.server.SetPlayerField("rtpvp_cpu_flag", 1);
+			GameStart.Run(600);
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			NetworkManager nm = SingleObject<NetworkManager>.instance;
+			TutorialPageManager tpm = SingleObject<TutorialManager>.instance.tpm;
+			SingleObject<UIManager>.instance.OnClickLeague();
+			LeaguePageManager lpm = OpenLeagueTop(TransitMode.League_TopAchievementBeginner);
+			Object.FindObjectOfType<LeagueConfirmButton>().OnClickDescription();
+			Frames.RunUntil(() => tpm.isOpenDescriptionDisplay);
+			Assert.Equal("リーグへの道", tpm.dataPageDescription.dataDescription1.headerLabel.text);
+			tpm.OnClickDescriptionEvent();
+			Frames.RunUntil(() => !tpm.isOpenDescriptionDisplay);
+
+			GameManager gm = MeetTheCPUFromTheTop(lpm);
+			Assert.Equal(101ul, ed.otherLeagueTeam.playerID);
+			LeagueResultPageManager lrpm = PlayTheCPU(gm);
+			Assert.Equal((GameConfig.LeagueResultType.Lose, ExternalData.LeagueBattleKind.TutorialBattle), (ed.leagueResultData.result, ed.leagueResultData.battleKind));
+			Assert.Equal(TransitMode.LeagueResult_TutorialBattle, lrpm.transitMode);
+			lrpm.OnClickRewardNextButton();
+			Frames.RunUntil(() => tpm.isOpenDescriptionDisplay);
+			Assert.Equal("次の試合へのアドバイス", tpm.dataPageDescription.dataDescription1.headerLabel.text);
+			tpm.OnClickDescriptionEvent();
+			Frames.RunUntil(() => !tpm.isOpenDescriptionDisplay);
+			SingleObject<CommonManager>.instance.systemFadeSprite.color = Color.clear;
+			SingleObject<SceneManager>.instance.BackAction();
+			lpm = OpenLeagueTop(TransitMode.League_TopLocked);
+
+			// Six units of level 10 as the league team (as the team page sends it), read with the record as the boot reads it;
+			// they win the practice CPU's battle, which clears the flag: read again, the league opens.
+			Frames.Call(cb => nm.AddChara(new Dictionary<string, EventInfoData> { { "1", new EventInfoData { chara_id = 1003, chara_level = 10, num = 6 } } }, cb));
+			Frames.Call(cb => nm.TeamRtPvP(new Dictionary<string, CharaTeamLeagueData> { { "1", new CharaTeamLeagueData { team_no = 1, member1_chara_no = 2, member2_chara_no = 3, member3_chara_no = 4, member4_chara_no = 5, member5_chara_no = 6, member6_chara_no = 7, main_team_flag = 1 } } }, cb));
+			Frames.Call(cb => nm.Player(cb));
+			SingleObject<UIManager>.instance.OnClickLeague();
+			lrpm = PlayTheCPU(MeetTheCPUFromTheTop(OpenLeagueTop(TransitMode.League_TopLocked)));
+			Assert.Equal((GameConfig.LeagueResultType.Win, TransitMode.LeagueResult_TutorialBattle), (ed.leagueResultData.result, lrpm.transitMode));
+			Frames.Call(cb => nm.Player(cb));
+			SingleObject<UIManager>.instance.OnClickLeague();
+			OpenLeagueTop();
 		}
 		finally
 		{
@@ -736,6 +828,32 @@ public class LeagueScreenTests
 		}
 	}
 
+	// The same match, where each side's unit keeps away from the other's: no unit falls, and the battle ends at the
+	// league's turn limit (leagueparamdata), judged on the remaining HP: the other's unit, with more HP, wins.
+	[Fact]
+	public void RankedBattleReachesItsTurnLimitAndIsJudgedOnTheRemainingHP()
+	{
+		EngineHost.Reset();
+		RoomService.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			MultiplayManager other = MatchFromTheTop();
+			Frames.RunUntil(() => SingleObject<MultiplayManager>.instance.LocalPlayer.SyncKey == "Rpg");
+			StartTheBattle(other);
+			PlayToTheResultScreen(other, BattleTests.AwayFrom, null, _myAim: BattleTests.AwayFrom);
+			Assert.Equal((0, 0), (ed.leagueBattleReport.deadUnit_Player, ed.leagueBattleReport.deadUnit_Opponent));
+			Assert.Equal(GameConfig.LeagueResultType.Lose, ed.leagueResultData.result);
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+			RoomService.Reset();
+		}
+	}
+
 	// The same match, left by the other at the battle's first turn: the disconnect dialog (its text named by
 	// key) opens, and its OK ends the battle as a win on the league result screen, whose back key goes to
 	// the league top.
@@ -797,6 +915,52 @@ public class LeagueScreenTests
 				Frames.RunUntil(() => lpm.transitMode == TransitMode.League_RecordMatching);
 				GameStart.Run(60);
 				Assert.Equal(battles, Object.FindObjectsOfType<InfiniteScrollLeagueMatchingRecordListItem>().Count(r => r.record != null));
+			}
+		}
+		finally
+		{
+			GameStart.server.Stop();
+			EngineHost.Reset();
+			RoomService.Reset();
+		}
+	}
+
+	// Title points at the next title's (leaguetitle) make the next ranked battle the promotion battle, whose win (each
+	// battle here won when the other leaves) raises the title and shows the raised title's plate on the result; from the
+	// league's last title the promotion battle is the league's, and its win raises the title into the next league.
+	[Fact]
+	public void APromotionBattleFromTheThresholdRaisesTheTitleAndFromTheLeaguesLastTitleTheLeague()
+	{
+		EngineHost.Reset();
+		RoomService.Reset();
+		GameStart.Boot(600);
+		try
+		{
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			CommonManager cm = SingleObject<CommonManager>.instance;
+			foreach ((uint points, uint title, ExternalData.LeagueBattleKind kind, string raised) in new[] { (80u, 1u, ExternalData.LeagueBattleKind.TitlePromotion, "挑戦者"), (180u, 2u, ExternalData.LeagueBattleKind.LeaguePromotion, "達人") })
+			{
+				Frames.Call(cb => SingleObject<NetworkManager>.instance.ModRtPvP(1, 0, 0, 0, 0, points, title, 0, 0, 0, cb));
+				foreach (ExternalData.LeagueBattleKind battle in new[] { ExternalData.LeagueBattleKind.Normal, kind })
+				{
+					MultiplayManager other = MatchFromTheTop();
+					Frames.RunUntil(() => SingleObject<MultiplayManager>.instance.LocalPlayer.SyncKey == "Rpg");
+					StartTheBattle(other);
+					other.ConnectStop();
+					Frames.RunUntil(() => cm.pageManager.transitMode == TransitMode.Common_ConfirmDialogWindow);
+					Assert.True(NGUIHost.Tap(cm.pageManager.dataPageConfirmDialogWindow.window.buttons[0].gameObject));
+					LeagueResultPageManager lrpm = null;
+					Frames.RunUntil(() => (lrpm = Object.FindObjectOfType<LeagueResultPageManager>()) != null);
+					Assert.Equal(battle, ed.leagueResultData.battleKind);
+					foreach (UILabel label in new[] { lrpm.dataPageLeagueResultReward.rankPointCampaignLabel, lrpm.dataPageLeagueResultReward.coinCampaignLabel, lrpm.dataPageLeagueResultReward.titlePointCampaignLabel })
+					{
+						label.transform.parent = new GameObject("badge").transform;
+					}
+					GameStart.Run(900);
+					RtPvPData record = ed.selectedLeaguePlayerLeagueData;
+					Assert.Equal(battle == kind ? (ed.GetLeagueTitleIds()[(int)title], 0) : (title, 1), (record.title_id, (int)record.upgrade_flag));
+				}
+				Assert.Equal(1f, Object.FindObjectsOfType<LeagueLeaguePlate>().Single(p => p.titleLabel.text == raised).GetComponent<UIWidget>().alpha);
 			}
 		}
 		finally
