@@ -42,6 +42,9 @@ public class UnitIconBase : InfiniteScrollItemBase
 	[System.NonSerialized]
 	public Net.CharaUnitData charaData;
 
+	/// <summary>リーグの並び替え中、ドラッグ中のアイコンが重なっている枠のアイコン</summary>
+	UnitIconBase swapIconBase;
+
 	static readonly Color DisableColor = new Color(0.4f, 0.4f, 0.4f, 1f);
 
 	/// <summary>顔画像を出すテクスチャ (生成側が作って渡す)</summary>
@@ -208,6 +211,46 @@ public class UnitIconBase : InfiniteScrollItemBase
 	public void SetConnectSkillNoticeObj(bool value)
 	{
 		connectSkillNoticeObj.SetActive(value);
+	}
+
+	/// <summary>
+	/// リーグの並び替え中: 押すとドラッグ中のアイコンにし (動かすのはリーグ画面)、離すと重なった枠と入れ替えて表示し直す
+	/// </summary>
+	void OnPress(bool isDown)
+	{
+		LeagueBrigadeListItem listItem = GetComponentInParent<LeagueBrigadeListItem>();
+		if (listItem == null || !listItem.mpb.leaguePageManager.brigadeTeams[listItem.teamIndex].isChangePosition) return;
+		if (isDown)
+		{
+			ed.AddSelectUnitIconBases(this);
+			return;
+		}
+		if (swapIconBase != null)
+		{
+			ed.ClearAllSelectCharaData();
+			ed.AddSelectCharaData(id, 0, charaNo, int.Parse(name) + 1);
+			ed.AddSelectCharaData(swapIconBase.id, 0, swapIconBase.charaNo, int.Parse(swapIconBase.name) + 1);
+			ed.ChangeLeagueTeamLocation();
+			ed.ClearAllSelectCharaData();
+			ed.isMemberChangeConnectSkillAnimFlag = ed.isMemberChange = true;
+			swapIconBase = null;
+		}
+		ed.RemoveSelectUnitIconBases(this);
+		Destroy(GetComponent<Rigidbody>());
+		transform.localPosition = Vector3.zero;
+		listItem.mpb.leaguePageManager.ResetAllItems();
+	}
+
+	/// <summary>ドラッグ中に他の枠のアイコンに重なった</summary>
+	void OnTriggerEnter(Collider other)
+	{
+		if (ed.IsDragPosition(this)) swapIconBase = other.GetComponentInParent<UnitIconBase>();
+	}
+
+	/// <summary>重なっていた枠のアイコンから離れた</summary>
+	void OnTriggerExit(Collider other)
+	{
+		if (swapIconBase == other.GetComponentInParent<UnitIconBase>()) swapIconBase = null;
 	}
 
 	/// <summary>キャラごとの表示を全て隠す</summary>

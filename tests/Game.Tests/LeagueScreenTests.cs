@@ -142,7 +142,8 @@ public class LeagueScreenTests
 	}
 
 	// The team page's set-all button: the unit list's six-slot panel (its scene is not here; the test
-	// supplies it) chooses units 1-6 and commits; all six are the league team, uploaded on the way home.
+	// supplies it) chooses units 1-6 and commits; all six are the league team, the first two swapped by a drag on the
+	// position change, uploaded on the way home.
 	[Fact]
 	public void TheSixSlotPanelsChoiceIsTheLeagueTeamTheServerHolds()
 	{
@@ -172,11 +173,38 @@ public class LeagueScreenTests
 			ed.ClearAllSelectCharaData();
 			for (uint no = 1; no <= 6; no++) { ed.AddSelectCharaData(ed.GetPlayerCharaData(no).chara_id, 0, no, (int)no); }
 			new GameObject("UnitLeagueAddMulti").AddComponent<UnitLeagueAddMulti>().OnClickLeagueAddMultiCommit();
+			LeaguePageManager.BannerEffect[] bannerEffects = lpm.dataPageLeagueTop.bannerEffects;
+			for (lpm = null; lpm == null; lpm = Object.FindObjectOfType<LeaguePageManager>()) { GameStart.Run(1); }
+			// The scene's roll list holds the list items, each with its six slots.
+			lpm.dataPageLeagueBrigadeTeam.rollListAdviser.contents = lpm.dataPageLeagueBrigadeTeam.brigadeListContents;
+			foreach (LeagueBrigadeListItem item in lpm.brigadeListItems)
+			{
+				item.itemUnits = Enumerable.Range(0, 6).Select(i => new GameObject("unit").AddComponent<LeagueBrigadeListItemUnit>()).ToArray();
+				foreach (LeagueBrigadeListItemUnit unit in item.itemUnits) { unit.transform.parent = item.transform; }
+			}
 			GameStart.Run(300);
 			Assert.Equal(SceneList.SceneLeague.ToString(), sm.nowScene.scene);
 			SingleObject<CommonManager>.instance.systemFadeSprite.color = Color.clear;
+			// On the position change unit 1's icon is pressed and dragged onto unit 2's slot, whose collider the
+			// engine reports; the release swaps the two.
+			lpm.OnClickLeagueBrigade_ChangePosition();
+			GameStart.Run(60);
+			LeagueBrigadeListItemUnit[] slots = lpm.brigadeListItems.Single(item => item.teamIndex == ed.currentLeagueTeamNo - 1).itemUnits;
+			UnitIconBase held = slots[0].unitIconBase;
+			Input.SetMouseButton(0, true);
+			UICamera.Notify(held.gameObject, "OnPress", true);
+			GameStart.Run(2);
+			Input.SetMousePosition(new Vector3(200f, 0f));
+			GameStart.Run(2);
+			held.SendMessage("OnTriggerEnter", slots[1].unitIconBase.iconCollider);
+			Input.SetMouseButton(0, false);
+			UICamera.Notify(held.gameObject, "OnPress", false);
+			GameStart.Run(60);
+			Assert.Equal((2ul, 1ul), (slots[0].unitIconBase.charaNo, slots[1].unitIconBase.charaNo));
+			sm.BackAction();
+			GameStart.Run(60);
 			// The back key to the top uploads the team within the scene; the top closes its connecting display.
-			Object.FindObjectOfType<LeaguePageManager>().dataPageLeagueTop.bannerEffects = lpm.dataPageLeagueTop.bannerEffects;
+			lpm.dataPageLeagueTop.bannerEffects = bannerEffects;
 			sm.BackAction();
 			GameStart.Run(300);
 			Assert.Equal((uint)TransitMode.League_Top, sm.nowScene.to);
@@ -185,7 +213,7 @@ public class LeagueScreenTests
 			GameStart.Run(300);
 			Assert.Equal(SceneList.SceneHome.ToString(), sm.nowScene.scene);
 			Assert.Equal((int)StatusCode.OK, Call(cb => nm.Player(cb)).status_code);
-			Assert.Equal(new ulong[] { 1, 2, 3, 4, 5, 6 }, ed.currentLeagueTeamCharaNos);
+			Assert.Equal(new ulong[] { 2, 1, 3, 4, 5, 6 }, ed.currentLeagueTeamCharaNos);
 		}
 		finally
 		{
