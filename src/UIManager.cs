@@ -110,10 +110,13 @@ public class UIManager : SingleObject<UIManager>
 			popupActions.Enqueue(tpm.OpenNowDescriptionWindow);
 			popupActions.Enqueue(tpm.OpenNowNewsWindow);
 			// ホームではランクで開いた戦果のカテゴリを一度ずつ知らせる
-			foreach (AchievementsCategoryRankData data in ed.achievementsCategoryDataListNoTutorial)
+			if (_isHome)
 			{
-				int category = data.category;
-				if (_isHome) { popupActions.Enqueue(() => { if (ed.IsSawAchievementOpenRank(category)) { TutorialManager.instance.OpenRankAllAchievementDialog(category); } else { DequeuePOPUP_Action(); } }); }
+				foreach (AchievementsCategoryRankData data in ed.achievementsCategoryDataListNoTutorial)
+				{
+					int category = data.category;
+					popupActions.Enqueue(() => { if (ed.IsSawAchievementOpenRank(category)) { TutorialManager.instance.OpenRankAllAchievementDialog(category); } else { DequeuePOPUP_Action(); } });
+				}
 			}
 		}
 		DequeuePOPUP_Action();
