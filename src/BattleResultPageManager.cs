@@ -72,7 +72,10 @@ public class BattleResultPageManager : ManagerPageBase
 		pages.AddPage(new PageResult(this, rootPageMainReward, TransitMode.BattleResult_MainReward));
 		pages.AddPage(new PageResult(this, rootPageFirstMeeting, TransitMode.BattleResult_FirstMeeting));
 		pages.AddPage(new PageResult(this, rootPageGuestReward, TransitMode.BattleResult_GuestReward));
-		// 協力プレイの他のプレイヤーを申請の状態と並べる
+		// 協力プレイの他のプレイヤーを申請の状態と並べる(状態はフレンド一覧を読んでから)
+		bool isFriendListRead = false;
+		nm.FriendList(res => { isFriendListRead = true; });
+		while (!isFriendListRead) { yield return null; }
 		foreach (Net.MultiJoinPlayerData player in ed.multi_player_list.player_list.Values)
 		{
 			if (player.player_id == ed.getPlayerId) { continue; }

@@ -300,6 +300,14 @@ namespace GameServer
 				P("u_g_ticket")[id] = ticket;
 				((JObject)_save["u_g_ticket"])[id] = ticket;
 			}
+			else if (type == 9)
+			{
+				// A limited coin: the count of its id, which the shop's limited items are paid from.
+				string id = (string)_item["id"];
+				JObject coin = (JObject)P("u_jewel_limited")[id] ?? new JObject { ["jewel_limited_id"] = (uint)_item["id"], ["num"] = 0 };
+				coin["num"] = (uint)coin["num"] + num;
+				P("u_jewel_limited")[id] = coin;
+			}
 			else if (itemFields.TryGetValue(type, out field))
 			{
 				Status()[field] = ((uint?)Status()[field] ?? 0) + num;
@@ -570,6 +578,7 @@ namespace GameServer
 			bool accept = U("accept_flag") == 1;
 			foreach (JToken id in (JArray)body["partner_player_id_list"] ?? throw new Error(BadRequest, "missing partner_player_id_list"))
 			{
+				if (accept && P("friend_list")[(string)id] != null) { throw new Error(AlreadyFriend, "already friend"); }
 				JObject partner = FindPlayer(P("accept_list"), (uint)id);
 				if (accept)
 				{

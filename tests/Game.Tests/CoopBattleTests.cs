@@ -128,6 +128,7 @@ public class CoopBattleTests
 			Assert.Equal(frames + 1, gm.container.panelRoot.GetComponentsInChildren<UITexture>().Length);
 			int otherTurns = PlayCoopBattle(gm, other);
 			BattleResultPageManager result = Object.FindObjectOfType<BattleResultPageManager>();
+			ed.multi_player_list.player_list["2"] = new MultiJoinPlayerData { player_id = 2, player_name = "Friend", u_chara_multi = new[] { new CharaData(1002), null } };
 			// The other chose on its turns; the program's clear was reported and the result page shows the server's
 			// rewards for the mission (10 exp for the enemy's level, the coins laid on the map), recorded as cleared.
 			Assert.True(otherTurns > 0);
@@ -137,8 +138,11 @@ public class CoopBattleTests
 			RunUntil(() => result.isReady && result.dataPageMainReward.expLabel.text == "10");
 			RunUntil(() => result.dataPageMainReward.coinLabel.text == "100");
 			// The other's row (made from the result's item prefab) offers the request; its button (the prefab's) opens the
-			// confirm, whose yes sends it: the server holds the request.
-			FriendListItem row = result.dataPageMultiFriendRequest.friendListItemAnchor.GetComponentInChildren<FriendListItem>();
+			// confirm, whose yes sends it: the server holds the request. A player on the server's friend list (2, also in
+			// the room's list) shows as a friend.
+			FriendListItem[] rows = result.dataPageMultiFriendRequest.friendListItemAnchor.GetComponentsInChildren<FriendListItem>();
+			Assert.Equal("フレンド登録済み", rows.Single(r => r.friendData.player_id == 2).resultFriendRequest.ResultFriendRequestButtonLabel.text);
+			FriendListItem row = rows.Single(r => r.friendData.player_id == 3);
 			Assert.Equal("Other", row.commonObj.nameValue.text);
 			Assert.Equal("フレンド申請", row.resultFriendRequest.ResultFriendRequestButtonLabel.text);
 			row.OnClickRequestOK();

@@ -71,6 +71,9 @@ public class FriendScreenTests
 			Assert.Empty(nm.requestListData.accept_list);
 			Assert.Equal(new[] { "2" }, nm.friendListData.friend_list.Keys);
 			Assert.False(cm.RequestCountBatch.activeSelf);
+			// A request's accept from a player already a friend shows that, not the network error.
+			Row(nm.friendListData.friend_list["2"]).OnClickAcceptOK();
+			Assert.Equal(ed.GetLanguageData("system_83"), Confirm());
 
 			// A withdrawal that cannot reach the server shows the network error, not that it cannot be withdrawn.
 			Row(new FriendData { player_id = 3, player_name = "Rival" }).OnClickRequestOK();

@@ -92,9 +92,10 @@ public class PresentBoxScreenTests
 		{
 			ExternalData ed = SingleObject<ExternalData>.instance;
 			Call(cb => SingleObject<NetworkManager>.instance.ModTutorial(ExternalData.TutorialEndProgress, cb));
-			// A summon ticket present (the debug page's box add), whose name comes from the ticket list.
+			// A summon ticket present (the debug page's box add), whose name comes from the ticket list, and one of limited coin 1.
 			EventInfoData ticket = new EventInfoData(1, 2, (uint)GameConfig.PresentItemType.GashaTicket) { g_ticket_id = 1 };
-			Call(cb => SingleObject<NetworkManager>.instance.AddBox(new Dictionary<string, EventInfoData> { { "1", ticket } }, cb));
+			EventInfoData limited = new EventInfoData(2, 3, (uint)GameConfig.PresentItemType.Gem_Limited, 0, 1);
+			Call(cb => SingleObject<NetworkManager>.instance.AddBox(new Dictionary<string, EventInfoData> { { "1", ticket }, { "2", limited } }, cb));
 			SingleObject<SceneManager>.instance.LoadScene(SceneList.ScenePresentBox, TransitMode.PresentBox_Top);
 			PresentBoxPageManager pbpm = null;
 			RunUntil(() => (pbpm = UnityEngine.Object.FindObjectOfType<PresentBoxPageManager>()) != null && pbpm.isReady);
@@ -103,6 +104,14 @@ public class PresentBoxScreenTests
 			Assert.StartsWith("ガシャチケット ×2", pbpm.dataPagePresentBoxConfirm.bodyText);
 			pbpm.OnClickPresentBoxConfirmOk();
 			RunUntil(() => pbpm.transitMode == TransitMode.PresentBox_Top);
+
+			// The limited coin present: its confirm names the coin, and the player's count of it is given.
+			TapRow(pbpm, 5, TransitMode.PresentBox_Confirm);
+			Assert.StartsWith("限定コイン ×3", pbpm.dataPagePresentBoxConfirm.bodyText);
+			pbpm.OnClickPresentBoxConfirmOk();
+			RunUntil(() => pbpm.transitMode == TransitMode.PresentBox_Top);
+			Call(cb => SingleObject<NetworkManager>.instance.JewelShopList(cb));
+			Assert.Equal(3u, ed.getPlayerConsumePointMaxCap(GameConfig.PresentItemType.Gem_Limited, 1));
 
 			uint coin = ed.getPlayerCoin;
 			TapRow(pbpm, 1, TransitMode.PresentBox_Confirm);

@@ -106,12 +106,13 @@ public class TutorialTests
 			Assert.NotEqual(0, tm.tpm.contents.childCount);
 			DebugReboot(d => d.OnClickTutoriaEnd());
 			Assert.False(SingleObject<ExternalData>.instance.isTutorialOpen);
-			// The home announces the achievement categories that rank 1 opened (2 and 5), one window each; the
-			// window's close (the scene's button) moves on, and the next home announces none.
+			// The home announces the achievement categories that rank 1 opened (2 and 5), one window each with the
+			// category's description; the window's close (the scene's button) moves on, and the next home announces none.
 			foreach (int category in new[] { 2, 5 })
 			{
 				Assert.Equal(TransitMode.Tutorial_BeginnerDescription, tm.tpm.transitMode);
 				Assert.Equal(category, tm.tpm.dataPageBeginnerAchievement.achievementData.category);
+				Assert.Contains(SingleObject<ExternalData>.instance.GetLanguageData("achievement_category_text_" + category), tm.tpm.dataPageBeginnerDescription.rootParent.GetComponentInChildren<UILabel>().text);
 				tm.tpm.OnClickBeginnerAchievementCancel();
 				GameStart.Run(60);
 			}
