@@ -2060,7 +2060,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 
 	public bool IsExsistFriendData(ulong _player_id)
 	{
-		return _player_id != 0 && GetFriendData(_player_id).player_id == _player_id;
+		return _player_id != 0 && (GetFriendData(_player_id).player_id == _player_id || (nm.requestListData != null && nm.requestListData.request_list != null && nm.requestListData.request_list.ContainsKey(_player_id.ToString())));
 	}
 
 	/// <summary>届いているフレンド申請の数</summary>

@@ -138,17 +138,19 @@ public class CoopBattleTests
 			RunUntil(() => result.isReady && result.dataPageMainReward.expLabel.text == "10");
 			RunUntil(() => result.dataPageMainReward.coinLabel.text == "100");
 			// The other's row (made from the result's item prefab) offers the request; its button (the prefab's) opens the
-			// confirm, whose yes sends it: the server holds the request. A player on the server's friend list (2, also in
-			// the room's list) shows as a friend.
+			// confirm, whose yes sends it: the server holds the request, and once its notice closes the row shows the state
+			// of a friend's. A player on the server's friend list (2, also in the room's list) shows as a friend.
 			FriendListItem[] rows = result.dataPageMultiFriendRequest.friendListItemAnchor.GetComponentsInChildren<FriendListItem>();
 			Assert.Equal("フレンド登録済み", rows.Single(r => r.friendData.player_id == 2).resultFriendRequest.ResultFriendRequestButtonLabel.text);
 			FriendListItem row = rows.Single(r => r.friendData.player_id == 3);
 			Assert.Equal("Other", row.commonObj.nameValue.text);
 			Assert.Equal("フレンド申請", row.resultFriendRequest.ResultFriendRequestButtonLabel.text);
-			row.OnClickRequestOK();
+			row.OnClickFirstmeetingRequest();
 			RunUntil(() => cm.pageManager.transitMode == TransitMode.Common_FriendDialogWindow);
 			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageFriendDialogWindow.window.buttons[0].gameObject));
 			RunUntil(() => cm.pageManager.transitMode == TransitMode.Common_ConfirmDialogWindow);
+			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageConfirmDialogWindow.window.buttons[0].gameObject));
+			Assert.Equal("フレンド登録済み", row.resultFriendRequest.ResultFriendRequestButtonLabel.text);
 			Call(cb => SingleObject<NetworkManager>.instance.FriendList(cb));
 			Assert.Contains("3", SingleObject<NetworkManager>.instance.requestListData.request_list.Keys);
 			// The battle's end left the room; the other is sent out of it.

@@ -117,6 +117,14 @@ public class PresentBoxScreenTests
 			TapRow(pbpm, 1, TransitMode.PresentBox_Confirm);
 			GameStart.Run(2);
 			Assert.Equal((coin + 500).ToString(), SingleObject<CommonManager>.instance.pageManager.dataPageCommon.header.coinLabel.text);
+
+			// The shop's limited coin button (the shop's scene is not here; it fetches the shop list as the league's coin
+			// button does, above) opens the Nekobaa limited coin page, which shows the count held.
+			EngineHost.RegisterScene(SceneList.SceneNekobaa.ToString(), typeof(NekobaaPageManager), typeof(NekobaaScreenTests.ShopContentSlots));
+			SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneNekobaa, TransitMode.Shop_LimitedCoinFirst);
+			NekobaaPageManager nbpm = null;
+			RunUntil(() => (nbpm = UnityEngine.Object.FindObjectOfType<NekobaaPageManager>()) != null && nbpm.isReady);
+			Assert.Equal("3", nbpm.dataNowNekobaaContents.pageContents.activeInfoObject.pointLabel.text);
 		}
 		finally
 		{
