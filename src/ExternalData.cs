@@ -2096,7 +2096,6 @@ public partial class ExternalData : SingleObject<ExternalData>
 	/// <summary>リーグ戦 1 回ごとの結果のデータを捨てる</summary>
 	public void ClearLeagueExternalDataEveryTime()
 	{
-		leagueResultData = null;
 		resultOpponentFriendData = null;
 		demoted_flag = false;
 		leagueBattleReport = new LeagueBattleReport();

@@ -1665,6 +1665,8 @@ public partial class NetworkManager : SingleObject<NetworkManager>
             {
                 if (res.u_rtpvp != null) { ed.u_rtpvp = res.u_rtpvp; }
                 if (res.u_status != null) { ed.userInfo.SetPlayerStatusData(res.u_status); }
+                // A won tutorial CPU battle clears the player's flag on the server: the league opens through its unlock page.
+                if (ed.isTargetLeagueTutorialBattle && ed.userInfo.opponentPlayerData.leagueResultType == 1) { ed.userInfo.playerData.rtpvp_cpu_flag = 0; ed.userInfo.isLeagueOpenState = true; }
                 ed.DeleteLeagueResultData();
                 ed.leagueRecordMatchingInfos.Clear(); ed.leagueFriendBattleRecordMatchingInfos.Clear();
             },

@@ -69,6 +69,8 @@ namespace GameBattle
 				case Phase.Move: {
 					if(!StartUpdate()) { break; }
 					if(!move.Update()) { break; }
+					// 移動先に立っている使えるアイテムを使う
+					GameManager.instance.CheckItemPoint(selectPos, true);
 					var modules = new List<GameUtility.IModuleAccessor>();
 					foreach(CharacterUnit t in targets) { modules.Add(t); }
 					foreach(IGimmick g in targetGimmicks) { modules.Add(g); }

@@ -143,7 +143,6 @@ public class LeagueScreenTests
 			Assert.Equal(TransitMode.LeagueResult_Reward, lrpm.transitMode);
 
 			lrpm.OnClickRewardNextButton();
-			Assert.Null(ed.leagueResultData);
 			OpenLeagueTop();
 			Assert.Equal(SceneList.SceneLeague.ToString(), sm.nowScene.scene);
 		}
@@ -423,14 +422,15 @@ public class LeagueScreenTests
 			Assert.Equal(GameConfig.LeagueResultType.Lose, ed.leagueResultData.result);
 			RtPvPData record = ed.selectedLeaguePlayerLeagueData;
 			Assert.Equal((4u, 4u), (record.lose_count, record.loses_count));
-			// The back key goes to the top, whose battle record lists the battle against the CPU.
+			// The back key goes to the top, whose battle record lists the battle against the CPU, named with its leader unit.
 			SingleObject<CommonManager>.instance.systemFadeSprite.color = Color.clear;
 			SingleObject<SceneManager>.instance.BackAction();
 			lpm = OpenLeagueTop();
 			lpm.OpenLeagueRecordMatching();
 			Frames.RunUntil(() => lpm.transitMode == TransitMode.League_RecordMatching);
 			GameStart.Run(60);
-			Assert.Equal(102ul, Object.FindObjectsOfType<InfiniteScrollLeagueMatchingRecordListItem>().Single(r => r.record != null).record.playerId);
+			InfiniteScrollLeagueMatchingRecordListItem.LeagueMatchingRecord row = Object.FindObjectsOfType<InfiniteScrollLeagueMatchingRecordListItem>().Single(r => r.record != null).record;
+			Assert.Equal((102ul, "League CPU", 1003u), (row.playerId, row.playerName, row.charas[0].chara_id));
 		}
 		finally
 		{
@@ -442,8 +442,8 @@ public class LeagueScreenTests
 
 	// A player that the server flags for the league's tutorial CPU battle (its record's rtpvp_cpu_flag, read by the
 	// boot's Player) finds the beginner's gate on the top, whose "?" explains it; its matching meets the practice CPU.
-	// The lost tutorial battle shows its result page and then its advice, and leaves the league locked; the won one
-	// clears the flag, and the league opens where the record is read again.
+	// The lost tutorial battle shows its result page and then its advice, whose Next goes to the league, still locked; the won one
+	// clears the flag: its result's Next shows the unlock page, and the league is open from then on.
 	[Fact]
 	public void FlaggedPlayerPlaysTheTutorialCPUBattleToOpenTheLeague()
 	{
@@ -476,8 +476,8 @@ public class LeagueScreenTests
 			Assert.Equal("次の試合へのアドバイス", tpm.dataPageDescription.dataDescription1.headerLabel.text);
 			tpm.OnClickDescriptionEvent();
 			Frames.RunUntil(() => !tpm.isOpenDescriptionDisplay);
-			SingleObject<CommonManager>.instance.systemFadeSprite.color = Color.clear;
-			SingleObject<SceneManager>.instance.BackAction();
+			// The advice page's Next, as the result's, goes to the top.
+			lrpm.OnClickRewardNextButton();
 			lpm = OpenLeagueTop(TransitMode.League_TopLocked);
 
 			// Six units of level 10 as the league team (as the team page sends it), read with the record as the boot reads it;
@@ -487,8 +487,9 @@ public class LeagueScreenTests
 			Frames.Call(cb => nm.Player(cb));
 			SingleObject<UIManager>.instance.OnClickLeague();
 			lrpm = PlayTheCPU(MeetTheCPUFromTheTop(OpenLeagueTop(TransitMode.League_TopLocked)));
-			Assert.Equal((GameConfig.LeagueResultType.Win, TransitMode.LeagueResult_TutorialBattle), (ed.leagueResultData.result, lrpm.transitMode));
-			Frames.Call(cb => nm.Player(cb));
+			Assert.Equal(GameConfig.LeagueResultType.Win, ed.leagueResultData.result);
+			lrpm.OnClickRewardNextButton();
+			OpenLeagueTop(TransitMode.League_TopUnlock);
 			SingleObject<UIManager>.instance.OnClickLeague();
 			OpenLeagueTop();
 		}
@@ -870,7 +871,24 @@ public class LeagueScreenTests
 			MultiplayManager other = MatchFromTheTop();
 			Frames.RunUntil(() => SingleObject<MultiplayManager>.instance.LocalPlayer.SyncKey == "Rpg");
 			StartTheBattle(other);
-			PlayToTheResultScreen(other, BattleTests.AwayFrom, null, _myAim: BattleTests.AwayFrom);
+			// The other's unit attacks the program's once; at the first turn with the league's heal potion standing on the field
+			// the program's unit is moved onto it and uses it: by the other's next turn its HP is raised by the potion's rate
+			// (10%) and the potion is gone.
+			GameManager gm = GameManager.instance;
+			BattleItemPotion potion = null;
+			int hp = 0, attacks = 0;
+			PlayToTheResultScreen(other, (its, mine) =>
+			{
+				if (potion != null && hp != 0) { Assert.Equal((hp + 100, false), (mine.hp, potion.isUseItem())); hp = 0; }
+				return attacks++ == 0 ? BattleTests.NextTo(its, mine) : BattleTests.AwayFrom(its, mine);
+			}, null, _myAim: (mine, its) =>
+			{
+				if (potion != null) { return BattleTests.AwayFrom(mine, its); }
+				potion = ((IEnumerable<BattleItemPotion>)typeof(GameManager).GetField("itemMng", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(gm)).FirstOrDefault(i => i.isUseItem() && i.IsHit(i.mapPosition));
+				hp = mine.hp;
+				return potion?.mapPosition ?? BattleTests.AwayFrom(mine, its);
+			});
+			Assert.True(potion != null && hp == 0);
 			Assert.Equal((0, 0), (ed.leagueBattleReport.deadUnit_Player, ed.leagueBattleReport.deadUnit_Opponent));
 			Assert.Equal(GameConfig.LeagueResultType.Lose, ed.leagueResultData.result);
 		}
