@@ -90,8 +90,8 @@ public class GameConfig
 	/// <summary>ショップの種類</summary>
 	public enum JewelShopType
 	{
-		Limited = 0,
-		League,
+		Limited = 999,
+		League = 1,
 		Nekobaa,
 		Trial,
 	}

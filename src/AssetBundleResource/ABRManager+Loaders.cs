@@ -263,14 +263,13 @@ namespace AssetBundleResource
 			Resources.UnloadUnusedAssets();
 		}
 
-		/// <summary>メモリと端末のキャッシュを全て消す</summary>
+		/// <summary>メモリのキャッシュを全て消す(取り込んだ記録は残す)</summary>
 		public static void DeleteAllCaches()
 		{
 			if (isInstance)
 			{
 				instance.cachedAssets.Clear();
 			}
-			UserCaching.AssetBundleCaching.CleanCache();
 		}
 		#endregion
 	}

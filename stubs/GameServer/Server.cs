@@ -821,14 +821,16 @@ namespace GameServer
 		// Gives a log entry its opponent as the log's reader reads it: the name, the frame and player_info (format 1: rank,
 		// title points, title, ranking points, ranking, the six units' ids and levels, the leader's ability, six lucks, the
 		// leader's pluses and limit breaks), from the opponent's row in the player lists (its leader unit) or, for a league
-		// CPU, in the client's leaguecpu (its first unit leads) and, for a league battle, in the season's standings.
+		// CPU, in the client's leaguecpu (its first unit leads, its title and title points), and, for a league battle, in the
+		// season's standings.
 		JObject Opponent(JObject _entry)
 		{
 			ulong id = (ulong)_entry["player_id"];
 			JObject cpu = ((JArray)Asset("leaguedatabin/leaguecpu")).SelectMany(r => r["Value"].Children<JObject>()).FirstOrDefault(c => (ulong)c["id"] == id);
 			JObject known = new[] { "friend_list", "request_list", "accept_list", "others" }.Select(l => (JObject)P(l)[id.ToString()]).FirstOrDefault(p => p != null)
 				?? (cpu == null ? new JObject() : new JObject { ["player_name"] = cpu["userName"], ["player_rank"] = cpu["rank"], ["chara_id"] = cpu["chara_id"][0], ["chara_level"] = cpu["chara_level"][0] });
-			JObject row = (uint)_entry["season_id"] == 0 ? new JObject() : Ranked(Standings((uint)_entry["season_id"]), "ranking_pt").FirstOrDefault(r => (ulong)r["player_id"] == id) ?? new JObject();
+			JObject row = ((uint)_entry["season_id"] == 0 ? null : Ranked(Standings((uint)_entry["season_id"]), "ranking_pt").FirstOrDefault(r => (ulong)r["player_id"] == id))
+				?? (cpu == null ? new JObject() : new JObject { ["title_pt"] = cpu["titlePoint"] ?? 0, ["title_id"] = cpu["titleId"] ?? 0 });
 			object[] info = { 1, known["player_rank"] ?? 0, row["title_pt"] ?? 0, row["title_id"] ?? 0, row["ranking_pt"] ?? 0, row["ranking"] ?? 0, known["chara_id"] ?? 0 };
 			_entry["player_name"] = known["player_name"] ?? string.Empty;
 			_entry["frame_id"] = row["frame_id"] ?? 0;

@@ -430,7 +430,7 @@ public class LeagueScreenTests
 			Frames.RunUntil(() => lpm.transitMode == TransitMode.League_RecordMatching);
 			GameStart.Run(60);
 			InfiniteScrollLeagueMatchingRecordListItem.LeagueMatchingRecord row = Object.FindObjectsOfType<InfiniteScrollLeagueMatchingRecordListItem>().Single(r => r.record != null).record;
-			Assert.Equal((102ul, "League CPU", 1003u), (row.playerId, row.playerName, row.charas[0].chara_id));
+			Assert.Equal((102ul, "League CPU", 1003u, 10u), (row.playerId, row.playerName, row.charas[0].chara_id, row.titlePoint));
 		}
 		finally
 		{
@@ -443,7 +443,7 @@ public class LeagueScreenTests
 	// A player that the server flags for the league's tutorial CPU battle (its record's rtpvp_cpu_flag, read by the
 	// boot's Player) finds the beginner's gate on the top, whose "?" explains it; its matching meets the practice CPU.
 	// The lost tutorial battle shows its result page and then its advice, whose Next goes to the league, still locked; the won one
-	// clears the flag: its result's Next shows the unlock page, and the league is open from then on.
+	// clears the flag: its result's Next shows the unlock page once, and the league is open from then on.
 	[Fact]
 	public void FlaggedPlayerPlaysTheTutorialCPUBattleToOpenTheLeague()
 	{
@@ -490,6 +490,12 @@ public class LeagueScreenTests
 			Assert.Equal(GameConfig.LeagueResultType.Win, ed.leagueResultData.result);
 			lrpm.OnClickRewardNextButton();
 			OpenLeagueTop(TransitMode.League_TopUnlock);
+			// The back key goes straight home (the battle's end kept what was installed); the next visit opens the top.
+			SceneManager sm = SingleObject<SceneManager>.instance;
+			SingleObject<CommonManager>.instance.systemFadeSprite.color = Color.clear;
+			sm.BackAction();
+			GameStart.Run(300);
+			Assert.Equal((uint)TransitMode.Home_Home, sm.nowScene.to);
 			SingleObject<UIManager>.instance.OnClickLeague();
 			OpenLeagueTop();
 		}

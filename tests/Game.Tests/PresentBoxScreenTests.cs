@@ -125,6 +125,19 @@ public class PresentBoxScreenTests
 			NekobaaPageManager nbpm = null;
 			RunUntil(() => (nbpm = UnityEngine.Object.FindObjectOfType<NekobaaPageManager>()) != null && nbpm.isReady);
 			Assert.Equal("3", nbpm.dataNowNekobaaContents.pageContents.activeInfoObject.pointLabel.text);
+			// Its item (no limit) bought once: the list still shows it, with one coin left.
+			NekobaaShopContents contents = nbpm.dataNowNekobaaContents.pageContents;
+			NekobaaListItem[] rows = null;
+			RunUntil(() => (rows = contents.GetComponentsInChildren<NekobaaListItem>(true)).Length == 1);
+			rows[0].OnClickBuy();
+			RunUntil(() => nbpm.transitMode == TransitMode.Shop_LimitedCoinConfirm);
+			nbpm.OnClickBuyConfirmOk();
+			CommonManager cm = SingleObject<CommonManager>.instance;
+			RunUntil(() => cm.pageManager.transitMode == TransitMode.Common_ConfirmDialogWindow);
+			Assert.True(NGUIHost.Tap(cm.pageManager.dataPageConfirmDialogWindow.window.buttons[0].gameObject));
+			RunUntil(() => contents.activeInfoObject.pointLabel.text == "1");
+			GameStart.Run(60);
+			Assert.Equal(new[] { "2" }, contents.GetComponentsInChildren<NekobaaListItem>(true).Where(r => r.gameObject.activeInHierarchy).Select(r => r.priceLabel.text).ToArray());
 		}
 		finally
 		{
