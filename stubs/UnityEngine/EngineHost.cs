@@ -72,6 +72,7 @@ namespace UnityEngine
 			Resources.ClearCache();
 			SceneManagement.SceneManager.ResetState();
 			Time.Reset();
+			Random.InitState(0);
 			PlayerPrefs.DeleteAll();
 			Application.s_platform = RuntimePlatform.WindowsPlayer;
 			ResetStatics();
