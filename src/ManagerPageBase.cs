@@ -18,7 +18,7 @@ public partial class ManagerPageBase : MonoBehaviour
 		}
 
 		/// <summary>
-		/// 遷移モードを全ページに伝える。閉じるページの End を先に、開くページの Start を後に呼ぶ。
+		/// 遷移モードを全ページに伝える。閉じるページの End を先に、開くページ(と開いたまま Start し直すページ)の Start を後に呼ぶ。
 		/// </summary>
 		public void TransitPage(TransitMode _transitMode) {
 			// 途中でページが追加されても良いようにコピーしてから回す
@@ -29,7 +29,7 @@ public partial class ManagerPageBase : MonoBehaviour
 				}
 			}
 			foreach (PageBase page in list) {
-				if (!page.isOn && page.isOnTransitMode(_transitMode)) {
+				if ((!page.isOn || page.isStartOnEachMode) && page.isOnTransitMode(_transitMode)) {
 					page.SetTransitMode(_transitMode);
 				}
 			}

@@ -575,6 +575,9 @@ public class NekobaaPageManager : ManagerPageBase
 					transitMode == TransitMode.Shop_LeagueCoinTop ||
 					transitMode == TransitMode.Shop_LeagueCoinBuyConfirm);
 		}
+
+		// A tab tap keeps the header open; its start runs again to take the tab's pages and selection.
+		public override bool isStartOnEachMode { get { return true; } }
 	}
 
 	public class PageNekobaaHeaderLimited : PageBase
@@ -653,6 +656,9 @@ public class NekobaaPageManager : ManagerPageBase
 					transitMode == TransitMode.Shop_LimitedCoinFourth ||
 					transitMode == TransitMode.Shop_LimitedCoinConfirm);
 		}
+
+		// A tab tap keeps the header open; its start runs again to take the tab's pages and selection.
+		public override bool isStartOnEachMode { get { return true; } }
 	}
 
 	[System.Serializable]

@@ -69,6 +69,11 @@ public partial class PageBase
 		return false;
 	}
 
+	/// <summary>開いたまま遷移モードが変わった時も Start を呼び直すページか(タブの選択を追うヘッダーなど)</summary>
+	public virtual bool isStartOnEachMode {
+		get { return false; }
+	}
+
 	/// <summary>
 	/// 開閉が切り替わった。演出は最初から再生し直す。
 	/// </summary>
@@ -86,11 +91,14 @@ public partial class PageBase
 	}
 
 	/// <summary>
-	/// 遷移モードを受け取り、開閉が変わる時だけ OnChange と Start / End を呼ぶ。
+	/// 遷移モードを受け取り、開閉が変わる時だけ OnChange と Start / End を呼ぶ。開いたままなら Start だけを呼び直す。
 	/// </summary>
 	public void SetTransitMode(TransitMode transitMode) {
 		bool on = isOnTransitMode(transitMode);
 		if (on == isOn) {
+			if (on) {
+				Start();
+			}
 			return;
 		}
 		if (on && root != null) {
