@@ -69,8 +69,7 @@ public class BSpline
 	private float LinearInterpolate(float start, float end, int now, int max)
 	{
 		float rate = (float)now / (float)max;
-		// This is start + 1 - rate + end*rate, not a plain lerp. It gives 0 at rate 0 and n at
-		// rate 1.
-		return start + (1 - rate) + end * rate;
+		// This is a plain lerp. It gives start at rate 0 and end at rate 1.
+		return start * (1 - rate) + end * rate;
 	}
 }
