@@ -480,10 +480,10 @@ namespace BattleCompute {
 			AddPassiveStatus(target, status);
 			
 			//会心計算
-			status.criticalRate *= ownerPassive.criticalRise;
+			float criticalRate = status.criticalRate * ownerPassive.criticalRise;
 			// Base critical chance is 1/32 scaled by criticalRate; e.g. criticalRate 2.0 gives a
 			// 6.25% chance. criticalRise from the owner's passive is folded in just before.
-			bool critical = gGm.RandomValue < 0.03125f*status.criticalRate;
+			bool critical = gGm.RandomValue < 0.03125f*criticalRate;
 			// Enemies never land criticals, whatever the roll above produced.
 			if(owner.isEnemy)
 				critical = false; //敵の会心攻撃は存在しない
@@ -546,7 +546,12 @@ namespace BattleCompute {
 				// back to the owner and zeroes the main hit; e.g. mainE 200 with 0.5 reflects 100.
 				counter = target.ability.attrCounter[(int)owner.attribute-1];
 				if(counter>0.0f) {
-					owner.computeResult.counterDmg.Add(target, Mathf.FloorToInt(result.mainE*counter));
+					int mainDmg = Mathf.FloorToInt(result.mainE*counter);
+					if(owner.computeResult.counterDmg.ContainsKey(target)) {
+						owner.computeResult.counterDmg[target] += mainDmg;
+					}else{
+						owner.computeResult.counterDmg.Add(target, mainDmg);
+					}
 					result.mainS = 0;
 					result.mainE = 0;
 				}
