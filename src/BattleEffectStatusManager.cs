@@ -170,7 +170,7 @@ public class BattleEffectStatusManager : MonoBehaviour
 			}
 
 			// 場所再配置
-			statuses[i].SetPosition(Vector3.right * localPositionX);
+			statuses[i].SetPosition((direction == Direction.UpDown ? Vector3.down : Vector3.right) * localPositionX);
 			localPositionX += EFFECT_ICON_SIZE;
 		}
 
@@ -183,8 +183,8 @@ public class BattleEffectStatusManager : MonoBehaviour
 			popupCollider.center = center;
 
 			Vector3 size = popupCollider.size;
-			size.x = (effectStatusCount * EFFECT_ICON_SIZE);
-			size.y = EFFECT_ICON_SIZE;
+			size.x = direction == Direction.UpDown ? EFFECT_ICON_SIZE : (effectStatusCount * EFFECT_ICON_SIZE);
+			size.y = direction == Direction.UpDown ? (effectStatusCount * EFFECT_ICON_SIZE) : EFFECT_ICON_SIZE;
 			popupCollider.size = size;
 		}
 		else {
