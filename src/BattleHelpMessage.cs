@@ -182,7 +182,7 @@ public class BattleHelpMessage : MonoBehaviour
 			return;
 		}
 		// Asking again for the message already on screen does not restart its animation.
-		if (this.type == type && phase != HelpPhase.Exit)
+		if (this.type == type && type != MessageType.None && phase != HelpPhase.Exit)
 		{
 			return;
 		}
