@@ -164,9 +164,9 @@ public class BattleItemManager : RoutineManagerBase, IEnumerable<BattleItemPotio
         /// </summary>
         public void Reflect( BattleItemManager manager )
         {
-            // The manager now works on this array directly, so changes made after replay also
-            // change the recorded data.
-            manager.statusList.buffer = statusList;
+            // The manager works on a copy of this array, but the ItemStatus objects are shared,
+            // so changes to repeat made after replay also change the recorded data.
+            manager.statusList.buffer = (ItemStatus[])statusList.Clone();
             manager.statusList.size = statusList.Length;
             manager.itemList.Clear();
             foreach ( MileStoneItem val in itemList )
