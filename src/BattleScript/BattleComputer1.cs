@@ -1099,7 +1099,7 @@ namespace BattleScript {
             var res = ed.ConnectSkillMatch(this._data, unitDataList.ToArray() ?? unitEmpty);
             foreach (var i in units)
             {
-                if (i == owner) continue;
+                if (!i || i == owner) continue;
 
                 if (res.Containts(i.unitInfo))
                 {
