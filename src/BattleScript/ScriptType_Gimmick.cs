@@ -592,9 +592,8 @@ namespace BattleScript
 		public override int isTurnIndex { get { return 1; } }
 		public override string RegexFormat( PassiveType type )
 		{
-			// This pattern is identical to the change-bind pattern, even though the description
-			// says 行動不能.
-			return @"^(?=.*{1}ターンの間)(?=.*交代不能)(?=.*発生させる)";
+			// This pattern matches the 行動不能 wording that the description uses.
+			return @"^(?=.*{1}ターンの間)(?=.*行動不能)(?=.*発生させる)";
 		}
 
 		public override bool support
