@@ -96,8 +96,8 @@ public class CategoryManager
 	/// </summary>
 	public void Reloading( int pageIndex )
 	{
-		// Passing the default index skips the reload entirely.
-		if ( !IsReload( pageIndex ) ) return;
+		// Passing the default index skips the reload unless the enabled buttons changed.
+		if ( !IsReload() && !IsReload( pageIndex ) ) return;
 		
 		OnReloading( pageIndex );
 	}
