@@ -1357,9 +1357,9 @@ public class CharacterUnit : CharacterBase, MarkerManager.IMarkerPoint, ICalcula
 		// RemoveBuddyBuff can take it back off max HP.
 		if(rate != HP_RATE_EXCEPTION) {
 			int old = info.baseHp.Value;
-			// val is base × (rate − 1) and the stored rise is val − base. Example: base 1000 at
-			// rate 1.2 gives val 200 and a rise of −800.
-			int val = Mathf.RoundToInt(info.baseHp.Value * (rate - 1f));
+			// val is base × rate and the stored rise is val − base. Example: base 1000 at
+			// rate 1.2 gives val 1200 and a rise of 200.
+			int val = Mathf.RoundToInt(info.baseHp.Value * rate);
 			status.buddy.riseHP = new EntangledInt(val - old);
 			base_hp = val - old;
 			info.maxHp.Value += base_hp;
