@@ -12,7 +12,7 @@ public partial class DebugAPIPageManager : ManagerPageBase
 		public override void Update()
 		{
 			base.Update();
-			if (pageAddCharaParam.inputCharaId.value != string.Empty && pageAddCharaParam.addCharaData != null && pageAddCharaParam.unit.id > 0)
+			if (pageAddCharaParam.inputCharaId.value != string.Empty && pageAddCharaParam.addCharaData != null && pageAddCharaParam.unit != null && pageAddCharaParam.unit.id > 0)
 			{
 				CharaAttackHp_Display();
 			}
@@ -55,7 +55,7 @@ public partial class DebugAPIPageManager : ManagerPageBase
 						pageAddCharaParam.skillWindowBg.color = new Color32(byte.MaxValue, 180, 84, byte.MaxValue);
 						pageAddCharaParam.statusTypeLabel.text = "忍界武闘場ステータス";
 					}
-					if (pageAddCharaParam.unit.albumId == 0)
+					if (pageAddCharaParam.unit == null || pageAddCharaParam.unit.albumId == 0)
 					{
 						pageAddCharaParam.cautionLabel.enabled = true;
 					}
@@ -185,7 +185,7 @@ public partial class DebugAPIPageManager : ManagerPageBase
 								// Each connect-skill slot is filled only when its data exists.
 								// Otherwise both of its labels are cleared so text from the
 								// previous character does not remain.
-								pageAddCharaParam.connectSkillConditionsLabel[i].text = string.Format(conditions, mpb.ed.GetScriptParams(connectSkillData.effectLangId));
+								pageAddCharaParam.connectSkillConditionsLabel[i].text = string.Format(conditions, conditionsParams);
 							}
 							else
 							{
