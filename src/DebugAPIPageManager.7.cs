@@ -268,12 +268,14 @@ public partial class DebugAPIPageManager : ManagerPageBase
 
         public void CharaAttackHp_Display(){
 
-            // uint.Parse throws when inputLevel is empty or not a number. Callers must make sure
-            // it holds digits.
-            uint level = uint.Parse(pageModCharaParam.inputLevel.value);
+            // When inputLevel is empty or not a number, the texts are left as they were.
+            uint level;
+            if (!uint.TryParse(pageModCharaParam.inputLevel.value, out level)) {
+                return;
+            }
             // The level is capped at the max, e.g. max 80 and input 95 shows both halves at level
             // 80.
-            if (uint.Parse(pageModCharaParam.inputLevel.value) >= pageModCharaParam.unit.GetMaxLevel()) {
+            if (level >= pageModCharaParam.unit.GetMaxLevel()) {
                 level = pageModCharaParam.unit.GetMaxLevel();
             }
             //パラメータ文字表現
