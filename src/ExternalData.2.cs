@@ -1086,14 +1086,13 @@ public partial class ExternalData : SingleObject<ExternalData>
 				foreach(KeyValuePair<string, InfiniteScrollItemBase.SFState.Data> pair in userInfo.sfStates)
 				{
 					// リストにデータが存在していない場合、スルー
-					if(pair.Value.filterTypes.Length <= i)
+					if(pair.Value.filterTypes.Length <= id)
 					{
 						continue;
 					}
 
-					// The filter array is indexed by the unit type id, but the length guard above
-					// tests the loop position i. A short array is therefore only skipped when it
-					// is no longer than i, not when it is no longer than id.
+					// The filter array is indexed by the unit type id, and the length guard above
+					// tests that same id, so a short array is skipped when it is no longer than id.
 					pair.Value.filterTypes[(int)id] = true;
 				}
 			}
