@@ -594,7 +594,10 @@ public partial class ExternalData : SingleObject<ExternalData>
 
         foreach (GrowthCampaignData data in getOpenGrowthCampaignListData.Values)
         {
-            campaignList.Add((GameConfig.GrowthCampaignType)(int)data.campaignType, data.correction);
+            if (campaignList.ContainsKey((GameConfig.GrowthCampaignType)(int)data.campaignType) == false)
+            {
+                campaignList.Add((GameConfig.GrowthCampaignType)(int)data.campaignType, data.correction);
+            }
         }
 
         return campaignList;
@@ -709,7 +712,10 @@ public partial class ExternalData : SingleObject<ExternalData>
 
         foreach (PvPCampaignData data in getOpenPvPCampaignListData.Values)
         {
-            campaignList.Add((GameConfig.PvPCampaignType)(int)data.campaignType, data.correction);
+            if (campaignList.ContainsKey((GameConfig.PvPCampaignType)(int)data.campaignType) == false)
+            {
+                campaignList.Add((GameConfig.PvPCampaignType)(int)data.campaignType, data.correction);
+            }
         }
 
         return campaignList;
