@@ -119,9 +119,11 @@ public partial class ExternalData : SingleObject<ExternalData>
 	
 				switch(_presentItemType){
 				case PresentItemType.Charactor:
-					return dataList_part.Exists((RewardCommon.RewardItemType data)=>{ return (data.value == _value); });
+					if(dataList_part.Exists((RewardCommon.RewardItemType data)=>{ return (data.value == _value); })) return true;
+					break;
 				default:
-					return dataList_part.Exists((RewardCommon.RewardItemType data)=>{ return (data.value != 0); });
+					if(dataList_part.Exists((RewardCommon.RewardItemType data)=>{ return (data.value != 0); })) return true;
+					break;
 				}
 			}
 		}
