@@ -808,14 +808,14 @@ public partial class ExternalData : SingleObject<ExternalData>
 
         foreach(int missionItemKey in missionList.Keys)
         {
-            bool omit = false;
+            bool omit = true;
 
             foreach(KeyValuePair<string,MissionLimitedUserData> item in nm.startUpData.m_mission_limited)
             {
                 MissionLimitedUserData missionLimitedData = item.Value;
                 string missionLimitKey = item.Key;
 
-                // omit is true only when the last master entry did not match this mission. If any
+                // omit stays true unless a master entry matches this mission. If any
                 // entry matches, the break below leaves it false.
                 if (missionLimitedData.mission_id != missionItemKey)
                 {
