@@ -17,9 +17,9 @@ public partial class GameManager : MonoBehaviour
             if (currentBuddy == null)
             {
                 int index = getCurrentDeckIndex;
-                // Clamp uses Length as its upper bound, so an index equal to Length passes this
-                // check and the indexer below would throw on it.
-                if (index == UnityEngine.Mathf.Clamp(index, 0, this._deck.Length))
+                // Clamp uses Length - 1 as its upper bound, so only an index inside the deck
+                // passes this check.
+                if (index == UnityEngine.Mathf.Clamp(index, 0, this._deck.Length - 1))
                 {
                     currentBuddy = this._deck[index];
                 }
