@@ -757,7 +757,7 @@ public partial class GameManager : MonoBehaviour
 					gm.PlayHealCharaEffect(currentBuddy.front, itemLevel,false);
 					break;
 				case ItemLevelType.SRare:
-					int iL = currentBuddy.front.isAttacker ? 3 : 0;
+					int iL = currentBuddy.front.isAttacker ? 6 : 0;
 					float rate = itemData.healRate.sRare * 0.01f;
 					for (int i = 5; 0 <= i; --i)
 						hps[iL + i].CalculateRate(rate);
