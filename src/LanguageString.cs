@@ -197,7 +197,7 @@ public class LanguageStringData
  {
   LanguageStringData lsd = new LanguageStringData();
 
-  lsd.dataLsd = this.dataLsd;
+  lsd.dataLsd = this.dataLsd.Clone();
 
   return lsd;
  }
