@@ -76,7 +76,7 @@ public class LeagueBrigadeRollListAdviser : RollListAdviser
         }
 
         // The items are repositioned once after each Initialize, then only tracked.
-        if (!this.isResetAll)
+        if (!this.isResetAll && ed.leagueTeamCount > 0)
         {
             ResetAllItems();
         }
