@@ -49,8 +49,8 @@ public class LeagueConfirmButton : MonoBehaviour
 
     public void Start()
     {
-        // Openness is read only once at Start. Update reapplies it each frame, so colours or the
-        // collider changed elsewhere are put back.
+        // Openness is read at Start and again when the lock state changes. Update reapplies it
+        // each frame, so colours or the collider changed elsewhere are put back.
         isOpend = ed.isExistSelectedLeague && (ed.leagueLockState != ExternalData.LeagueLockState.NotAchieved);
         SetEnabled(isOpend);
     }
@@ -62,6 +62,8 @@ public class LeagueConfirmButton : MonoBehaviour
         // The button is rebuilt only when the lock state changes, not every frame.
         if (preState != ed.leagueLockState)
         {
+            isOpend = ed.isExistSelectedLeague && (ed.leagueLockState != ExternalData.LeagueLockState.NotAchieved);
+            SetEnabled(isOpend);
             UpdateButton();
         }
     }
