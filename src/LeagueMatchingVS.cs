@@ -193,8 +193,8 @@ public class LeagueMatchingVS : MonoBehaviour
 		{
 			this.myPlayer.anchor.gameObject.SetActive(true);
 		}
-		// This condition only re-activates an anchor that is already active.
-		if (this.otherPlayer.anchor.gameObject.activeSelf)
+		// This condition re-activates the other anchor when it is inactive.
+		if (!this.otherPlayer.anchor.gameObject.activeSelf)
 		{
 			this.otherPlayer.anchor.gameObject.SetActive(true);
 		}

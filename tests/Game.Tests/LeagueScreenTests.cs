@@ -417,6 +417,8 @@ public class LeagueScreenTests
 			Assert.Equal(102ul, ed.otherLeagueTeam.playerID);
 			LeagueMatchingVSPlayer vs = Object.FindObjectsOfType<LeagueMatchingVSPlayer>().Single(p => p.playerNameLabel.text != ed.myLeagueTeam.playerName);
 			Assert.Equal(("League CPU", "見習い", "初級リーグ"), (vs.playerNameLabel.text, vs.titleLabel.text, vs.leagueLabel.text));
+			// The opponent's panel, hidden by its own Start after it was filled in, is shown again.
+			Assert.True(vs.anchor.gameObject.activeSelf);
 			LeagueResultPageManager lrpm = PlayTheCPU(gm);
 			// The CPU's six units take the program's one.
 			Assert.Equal(GameConfig.LeagueResultType.Lose, ed.leagueResultData.result);
