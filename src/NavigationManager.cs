@@ -8,14 +8,14 @@ using System.Collections.Generic;
 internal static class ChipExt
 {
 	/// <summary>
-	/// Only Road chips are blocked here; every other chip type, including Item, counts as walkable.
+	/// Road and Item chips count as walkable; every other chip type is blocked.
 	/// </summary>
 	public static bool IsMovableChip( this Map.Chip chip )
 	{
-		if( chip == Map.Chip.Road ) {
-			return false;
+		if( chip == Map.Chip.Road || chip == Map.Chip.Item ) {
+			return true;
 		}
-		return true;
+		return false;
 	}
 
 	public static bool IsDismovableChip( this Map.Chip chip )
@@ -107,25 +107,25 @@ public class NavigationManager
 		// 範囲外チェック
 		if( isMarutai ) {
 			if (x < 0) return false;
-			// Bounds here use GetLength(1) for x and GetLength(0) for y, the reverse of how Init
-			// sized the array; on a square map the two agree.
-			if (x >= astarNodes.GetLength(1)) return false;
+			// Bounds here use GetLength(0) for x and GetLength(1) for y, matching how Init
+			// sized the array.
+			if (x >= astarNodes.GetLength(0)) return false;
 			if (y < 0) return false;
-			if (y >= astarNodes.GetLength(0)) return false;
+			if (y >= astarNodes.GetLength(1)) return false;
 			if (tx < 0) return false;
-			if (tx >= astarNodes.GetLength(1)) return false;
+			if (tx >= astarNodes.GetLength(0)) return false;
 			if (ty < 0) return false;
-			if (ty >= astarNodes.GetLength(0)) return false;
+			if (ty >= astarNodes.GetLength(1)) return false;
 		}
 		else {
 			if (x < 1) return false;
-			if (x >= astarNodes.GetLength(1) - 1) return false;
+			if (x >= astarNodes.GetLength(0) - 1) return false;
 			if (y < 1) return false;
-			if (y >= astarNodes.GetLength(0) - 1) return false;
+			if (y >= astarNodes.GetLength(1) - 1) return false;
 			if (tx < 1) return false;
-			if (tx >= astarNodes.GetLength(1) - 1) return false;
+			if (tx >= astarNodes.GetLength(0) - 1) return false;
 			if (ty < 1) return false;
-			if (ty >= astarNodes.GetLength(0) - 1) return false;
+			if (ty >= astarNodes.GetLength(1) - 1) return false;
 		}
 
 		// 歩けないチップはNG
@@ -309,13 +309,13 @@ public class NavigationManager
 
 		// 入力された情報をチェック
 		if (x0 < 0) return false;
-		if (x0 >= astarNodes.GetLength(1)) return false;
+		if (x0 >= astarNodes.GetLength(0)) return false;
 		if (y0 < 0) return false;
-		if (y0 >= astarNodes.GetLength(0)) return false;
+		if (y0 >= astarNodes.GetLength(1)) return false;
 		if (x1 < 0) return false;
-		if (x1 >= astarNodes.GetLength(1)) return false;
+		if (x1 >= astarNodes.GetLength(0)) return false;
 		if (y1 < 0) return false;
-		if (y1 >= astarNodes.GetLength(0)) return false;
+		if (y1 >= astarNodes.GetLength(1)) return false;
 
 		// サーチ
 		AStarNode start = astarNodes[x0, y0];
