@@ -125,6 +125,10 @@ public class NekobaaPageManager : ManagerPageBase
 
 			// There is one page per limited coin, taken from limitedShopPages by position. Its
 			// four entries cap how many coins can be shown.
+			if (limitedCoinInfo.Count > limitedShopPages.Length)
+			{
+				limitedCoinInfo.RemoveRange(limitedShopPages.Length, limitedCoinInfo.Count - limitedShopPages.Length);
+			}
 			limitedPageInfoDataTable = new PageInfoData[limitedCoinInfo.Count];
 			for (int i = 0; i < limitedPageInfoDataTable.Length; ++i)
 			{
@@ -742,9 +746,9 @@ public class NekobaaPageManager : ManagerPageBase
 						{
 							nbpm.ed.userInfo.pointShopFilter[modeLabel] = Enumerable.Repeat(true, GameConfig.UNIT_ATTRIBUTE_MAX).ToArray();
 						}
-						// Load the saved filter only the first time this slot shows filters. Later
-						// visits keep the slot's current array.
-						if (dataNekobaaContents.attributeFilter == null || dataNekobaaContents.attributeFilter.Length == 0)
+						// Load the saved filter when this slot does not already hold this
+						// destination's array. Later visits to the same destination keep it.
+						if (dataNekobaaContents.attributeFilter != nbpm.ed.userInfo.pointShopFilter[modeLabel])
 						{
 							// The slot's filter is the same array object stored in
 							// pointShopFilter. Writing into attributeFilter therefore changes the
