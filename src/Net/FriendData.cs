@@ -420,12 +420,18 @@ namespace Net
 			rtpvp_frame_id		= _rankFrame;
 
 			charas = new CharaData[6];
-			charas[0] = _charas[0].Clone;
-			charas[1] = _charas[1].Clone;
-			charas[2] = _charas[2].Clone;
-			charas[3] = _charas[3].Clone;
-			charas[4] = _charas[4].Clone;
-			charas[5] = _charas[5].Clone;
+			for( int i = 0; i < 6; i++ )
+			{
+				if( (i < _charas.Length) &&
+				    (_charas[i] != null) )
+				{
+					charas[i] = _charas[i].Clone;
+				}
+				else
+				{
+					charas[i] = new CharaData();
+				}
+			}
 
 			return this;
 		}
@@ -465,12 +471,18 @@ namespace Net
 			rtpvp_frame_id		= _rankFrame;
 
 			charas = new CharaData[6];
-			charas[0] = _charas[0].Clone;
-			charas[1] = _charas[1].Clone;
-			charas[2] = _charas[2].Clone;
-			charas[3] = _charas[3].Clone;
-			charas[4] = _charas[4].Clone;
-			charas[5] = _charas[5].Clone;
+			for( int i = 0; i < 6; i++ )
+			{
+				if( (i < _charas.Length) &&
+				    (_charas[i] != null) )
+				{
+					charas[i] = _charas[i].Clone;
+				}
+				else
+				{
+					charas[i] = new CharaData();
+				}
+			}
 
 			return this;
 		}
