@@ -120,15 +120,18 @@ public class StageListItemBase : LanguageUtil {
 
 	protected void SetClearReward(InfiniteScrollStageListItem.Stage _stage) {
 		if (RewardJewelStagePrefab && ed.playerParamInfo.useStoryStageClearReaward) {
-			// The jewel object is built only once per row; a later call with another stage keeps
-			// the first stage's jewel counts.
-			if (RewardJewelStageObject == false) {
-				rewardJewelInfo = ed.GetRewardJewelInfo(_stage.stageData.missionList);
-				// A stage with no reward jewel groups gets no jewel object at all.
-				if (rewardJewelInfo.groupCount > 0) {
+			// The jewel object is built only once per row and refreshed with each stage's jewel
+			// counts.
+			rewardJewelInfo = ed.GetRewardJewelInfo(_stage.stageData.missionList);
+			// A stage with no reward jewel groups shows no jewel object.
+			if (rewardJewelInfo.groupCount > 0) {
+				if (RewardJewelStageObject == false) {
 					RewardJewelStageObject = ResourceManager.CreateObject<StageRewardJewelObject>(RewardJewelStagePrefab, transform);
-					RewardJewelStageObject.SetState(rewardJewelInfo.jewelNow, rewardJewelInfo.jewelTotal);
 				}
+				RewardJewelStageObject.gameObject.SetActive(true);
+				RewardJewelStageObject.SetState(rewardJewelInfo.jewelNow, rewardJewelInfo.jewelTotal);
+			} else if (RewardJewelStageObject) {
+				RewardJewelStageObject.gameObject.SetActive(false);
 			}
 		}
 	}
