@@ -234,13 +234,13 @@ public class SystemTextPageManager : ManagerPageBase
 
     public void OpenFooter()
     {
-        // Footer open adds the footer to the current mode: None goes to Footer, Top, Header and
-        // Footer stay as they are.
+        // Footer open adds the footer to the current mode: None goes to Footer, Header goes to
+        // Top, Top and Footer stay as they are.
         switch ( transitMode )
         {
         case TransitMode.SystemText_Top:    TransitPage( TransitMode.SystemText_Top ); break;
         case TransitMode.SystemText_None:   TransitPage( TransitMode.SystemText_Footer ); break;
-        case TransitMode.SystemText_Header: TransitPage( TransitMode.SystemText_Header ); break;
+        case TransitMode.SystemText_Header: TransitPage( TransitMode.SystemText_Top ); break;
         case TransitMode.SystemText_Footer: TransitPage( TransitMode.SystemText_Footer ); break;
         }
     }
