@@ -17,6 +17,8 @@ public class TextureCommon : MonoBehaviour
 
     private Texture2D target;
 
+    private int loadRequest;
+
     private Transform _cachedTransform;
     private GameObject _cachedGameObject;
 
@@ -95,9 +97,10 @@ public class TextureCommon : MonoBehaviour
             }
 
             // The load is asynchronous; the texture is only set if the callback receives a result.
+            int request = this.loadRequest;
             GlobalCoroutine.Go(SingleObject<AssetBundleResource.ABRManager>.instance.LoadCommonTextureCoroutine(imageID, target =>
             {
-                if(target != null)
+                if(target != null && request == this.loadRequest && this.texture != null)
                 {
                     texture.mainTexture = target;
                     texture.material = ResourceManager.CreateMaterial(target, format);
@@ -123,6 +126,7 @@ public class TextureCommon : MonoBehaviour
     /// </summary>
     public void ResetTexture()
     {
+        this.loadRequest++;
         if (texture != null)
         {
             if (this.texture.material != null)
