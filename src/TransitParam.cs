@@ -45,7 +45,7 @@ public class TransitParam
 	{
 		scene = EnumExtensions.ToStringFromEnum(_scene);
 		to = (uint)_to;
-		data = 0;
+		data = (uint)_friend;
 		mode = 0;
 		type = 0;
 	}
