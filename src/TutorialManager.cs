@@ -149,9 +149,11 @@ public class TutorialManager : SingleObject<TutorialManager>
 		nextPage = false;
 
 		if( tpm == null ) {
-			// When tpm is null on this object, the call goes through the singleton's tpm. That
-			// assumes the singleton is a different, initialised instance.
-			SingleObject<TutorialManager>.instance.tpm.touchMaskCollider.enabled = false;
+			// When tpm is null on this object, the call goes through the singleton's tpm. It is
+			// skipped when the singleton has no tpm either.
+			if( SingleObject<TutorialManager>.instance.tpm != null ) {
+				SingleObject<TutorialManager>.instance.tpm.touchMaskCollider.enabled = false;
+			}
 			return;
 		}
 
