@@ -269,7 +269,7 @@ public partial class TutorialPageManager
 			SetRewards(_reward, dataBeginnerDescription.rewardPrefab, dataBeginnerDescription.rewardParent);
 			InitDescriptionObject();
 			LoadDescriptionText(string.Empty, _textLanguageId);
-			SetDescriptionBody(dataDescription, DisplayKind.Achievement);
+			SetDescriptionBody(dataDescription, displayKind);
 			AdjustScrollViewTop(string.Empty);
 		}
 
