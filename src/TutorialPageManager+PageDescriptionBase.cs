@@ -584,9 +584,9 @@ public partial class TutorialPageManager
 				{
 					int multiButtonsIndex = item.IndexOf(multiButtonsTag);
 					// Each button in MULTIBUTTONS is written inside braces. The "," pieces between
-					// the brace groups are dropped. With a single piece, paramScripts stays null.
+					// the brace groups are dropped. With no pieces, paramScripts stays null.
 					string[] multiParts = item.Remove(multiButtonsIndex, multiButtonsTag.Length).Split(new string[2] { "{", "}" }, StringSplitOptions.RemoveEmptyEntries);
-					if (multiParts.Length > 1)
+					if (multiParts.Length > 0)
 					{
 						List<string> buttonList = new List<string>();
 						for (int i = 0; i < multiParts.Length; i++)
