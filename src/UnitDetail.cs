@@ -65,6 +65,8 @@ public class UnitDetail : MonoBehaviour
 
     bool _isLoadComplete = false;
 
+    int texLoadRequest = 0;
+
     public UnitCardBase unitCardBase { get; private set; }
     #endregion
 
@@ -150,9 +152,11 @@ public class UnitDetail : MonoBehaviour
 
         // With no texture passed in, the card is filled asynchronously and isLoadComplete turns
         // true only inside the callback; with a texture passed in, the flag is left untouched.
+        int request = ++texLoadRequest;
         if (texture == null) {
             isLoadComplete = false;
             StartCoroutine(ed.abrm.LoadUnitCardTextureCoroutine(unitData.cardImageId, (tex) => {           
+                if (request != texLoadRequest || unitCardBase == null) { return; }
                 loadTexture = tex;
 				unitCardBase.Initialize(tex);
 				unitCardBase.MakePixelPerfect();
@@ -291,6 +295,7 @@ public class UnitDetail : MonoBehaviour
             Resources.UnloadAsset(loadTexture);
         }
         loadTexture = null;
+        ++texLoadRequest;
     }
 
 	/// <summary>
