@@ -321,11 +321,16 @@ public class UnitDetailSkillInfoEx : MonoBehaviour {
 				float defY						= targetFrameHeight[(int)transType];
 				int size						= UnitDetailSkillInfoEx.CheckMinValue((defY - frame.localSize.y) * animSpeed);
 			
-				// The position step is also kept to at least one unit, but localPosition is a
-				// float. Arrival therefore depends on the position landing exactly on targetPos.
+				// The position step is also kept to at least one unit; a step that would pass
+				// targetPos lands on it.
 				float moveY						= UnitDetailSkillInfoEx.CheckMinValue((targetPos[(int)transType] - obj.transform.localPosition.y) * animSpeed);
 				
-				obj.transform.localPosition			+= new Vector3(0, moveY);
+				float nextY						= obj.transform.localPosition.y + moveY;
+				if (Mathf.Abs(moveY) >= Mathf.Abs(y - obj.transform.localPosition.y))
+				{
+					nextY						= y;
+				}
+				obj.transform.localPosition			= new Vector3(obj.transform.localPosition.x, nextY, obj.transform.localPosition.z);
 				frame.SetDimensions((int)frame.localSize.x, (int)(frame.localSize.y + size));
 				SetRectPanel();
 				
