@@ -51,14 +51,15 @@ public class UnitDropIconList : MonoBehaviour
 		Transform parentTrans				= null;
 		UIGrid uiGrid						= null;
 		int index							= 0;
+		int iconCount						= 0;
 		for (int i = 0; i < _rares.Count; i++)
 		{
 			// ドロップ数が0の場合
 			if (_count[i] < 1) continue;
-			// Each group of five source entries goes into a new horizontal row. The grouping uses
-			// the index i, so skipped zero counts still use up slots and a row can hold fewer than
-			// five icons.
-			int moudle						= i % 5;
+			// Each group of five placed icons goes into a new horizontal row. The grouping counts
+			// only placed icons, so skipped zero counts use up no slots and each row but the last
+			// holds five icons.
+			int moudle						= iconCount++ % 5;
 			if (moudle == 0)
 			{
 				// The previous row's grid is enabled again so it lays out its children. The last
