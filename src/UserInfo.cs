@@ -504,8 +504,8 @@ public class UserInfo {
 	/// <returns>true:登録した / false:既に登録されていた</returns>
 	public bool AddSawJewelShopItems( uint _jewel_shop_id )
 	{
-		// なぜかsawAchievementsの初期化に依存しているのでそれに倣う
-		if( sawAchievements == null )
+		// 未初期化ならリストを作成する
+		if( sawJewelShopItems == null )
 		{
 			sawJewelShopItems = new List<uint>();
 		}
