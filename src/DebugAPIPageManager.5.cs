@@ -350,12 +350,15 @@ public partial class DebugAPIPageManager : ManagerPageBase
                     return;             
             }
 
+            // When inputLevel is empty or not a number, the texts are left as they were.
+            uint level;
+            if (!uint.TryParse(pageAddCharaParam.inputLevel.value, out level)) { return; }
             // Shows the current value as the stat at the input level plus the bonus, and the
             // maximum as the stat at max level plus the max bonus label. uint.Parse throws on
-            // empty, negative or non-numeric text.
-            pageAddCharaParam.charaHpLabel.text      = String.Format("{0}/{1}", pageAddCharaParam.unit.GetHp(uint.Parse(pageAddCharaParam.inputLevel.value)) + uint.Parse(pageAddCharaParam.inputPlus_s.value), pageAddCharaParam.unit.GetHp(pageAddCharaParam.unit.GetMaxLevel()) + uint.Parse(pageAddCharaParam.inputPlus_sMaxLabel.text));
-            pageAddCharaParam.charaAttackLabel.text  = String.Format("{0}/{1}", pageAddCharaParam.unit.GetAtk(uint.Parse(pageAddCharaParam.inputLevel.value)) + uint.Parse(pageAddCharaParam.inputPlus_a.value), pageAddCharaParam.unit.GetAtk(pageAddCharaParam.unit.GetMaxLevel()) + uint.Parse(pageAddCharaParam.inputPlus_aMaxLabel.text));
-            pageAddCharaParam.charaSpLabel.text      = String.Format("{0}/{1}", pageAddCharaParam.unit.GetSpeed(uint.Parse(pageAddCharaParam.inputLevel.value)) + uint.Parse(pageAddCharaParam.inputPlus_sp.value), pageAddCharaParam.unit.GetSpeed(pageAddCharaParam.unit.GetMaxLevel()) + uint.Parse(pageAddCharaParam.inputPlus_spMaxLabel.text));
+            // empty, negative or non-numeric bonus text.
+            pageAddCharaParam.charaHpLabel.text      = String.Format("{0}/{1}", pageAddCharaParam.unit.GetHp(level) + uint.Parse(pageAddCharaParam.inputPlus_s.value), pageAddCharaParam.unit.GetHp(pageAddCharaParam.unit.GetMaxLevel()) + uint.Parse(pageAddCharaParam.inputPlus_sMaxLabel.text));
+            pageAddCharaParam.charaAttackLabel.text  = String.Format("{0}/{1}", pageAddCharaParam.unit.GetAtk(level) + uint.Parse(pageAddCharaParam.inputPlus_a.value), pageAddCharaParam.unit.GetAtk(pageAddCharaParam.unit.GetMaxLevel()) + uint.Parse(pageAddCharaParam.inputPlus_aMaxLabel.text));
+            pageAddCharaParam.charaSpLabel.text      = String.Format("{0}/{1}", pageAddCharaParam.unit.GetSpeed(level) + uint.Parse(pageAddCharaParam.inputPlus_sp.value), pageAddCharaParam.unit.GetSpeed(pageAddCharaParam.unit.GetMaxLevel()) + uint.Parse(pageAddCharaParam.inputPlus_spMaxLabel.text));
         }
 
         // レーダーチャートのデータをAdmin画面側から入力する
