@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static Frames;
 
-// Issue 24: the achievements screen's dialog for an achievement.
+// The achievements screen's dialog for an achievement.
 public class AchievementsScreenTests
 {
 	// The row of _T whose data _match picks, once the list has it and touches are taken.

@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 using static Frames;
 
-// Issues 6 and 18: a solo battle from the program's start, played through the touch input to its end.
+// A solo battle from the program's start, played through the touch input to its end.
 public class BattleTests
 {
 	static IEnumerable<CharacterUnit> Units(bool _enemy)
@@ -270,7 +270,7 @@ public class BattleTests
 		}
 	}
 
-	// Issue 33: the waves are counted as they finish entering (the team's, then the enemies'), so the second
+	// The waves are counted as they finish entering (the team's, then the enemies'), so the second
 	// one's end plays the start effect and StartUpStatus: the front unit of a buddy shows its buddy status's
 	// label at the first touch turn. A turn's save holds the two waves; the battle left for the home and resumed
 	// from it (the flag ExternalData.isInterrupted that a resume prompt would set, none is written) skips their

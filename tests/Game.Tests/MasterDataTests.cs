@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 17: the master data and language texts, handed to their loaders by the boot before the home.
+// The master data and language texts, handed to their loaders by the boot before the home.
 public class MasterDataTests
 {
 	[Fact]

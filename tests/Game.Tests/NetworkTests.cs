@@ -4,7 +4,7 @@ using Net;
 using UnityEngine;
 using Xunit;
 
-// Issue 11: the game's NetworkManager against the server stand-in over loopback.
+// The game's NetworkManager against the server stand-in over loopback.
 public class NetworkTests : IDisposable
 {
 	readonly GameServer.Server server = new GameServer.Server();

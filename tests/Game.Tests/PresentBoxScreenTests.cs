@@ -6,8 +6,8 @@ using UnityEngine;
 using Xunit;
 using static Frames;
 
-// Issue 20: the present box's job from the program's start: a present received from its row, an
-// expired one, then all the rest at once (issue 25: one of them expired, left out of the list received).
+// The present box's job from the program's start: a present received from its row, an
+// expired one, then all the rest at once (one of them expired, left out of the list received).
 public class PresentBoxScreenTests
 {
 	// Taps the list's row of present _no and runs until the box's page has answered.

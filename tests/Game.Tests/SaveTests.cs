@@ -2,7 +2,7 @@ using Net;
 using UnityEngine;
 using Xunit;
 
-// Issue 5: the player's save, UserInfo through GameStateXML's RJ128 encryption and PlayerPrefs.
+// The player's save, UserInfo through GameStateXML's RJ128 encryption and PlayerPrefs.
 public class SaveTests
 {
 	static string SaveKey { get { return UserInfo.ConvertSh256Hex("UserInfo", 0); } }

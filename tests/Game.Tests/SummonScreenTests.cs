@@ -5,8 +5,8 @@ using UnityEngine;
 using Xunit;
 using static Frames;
 
-// Issue 8: the summon screen, from the program's start to the results of one summon and a ten-draw
-// (issue 25: and of a ticket summon, which draws as many as its button says); a summon's line-up
+// The summon screen, from the program's start to the results of one summon and a ten-draw
+// (and of a ticket summon, which draws as many as its button says); a summon's line-up
 // pages and rates page, the tutorial summon and the friend summon.
 public class SummonScreenTests
 {

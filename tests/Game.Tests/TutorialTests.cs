@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Issue 17: a new player's boot goes into the tutorial. Issue 29: the debug page's tutorial end frees the home.
+// A new player's boot goes into the tutorial; the debug page's tutorial end frees the home.
 public class TutorialTests
 {
 	// The server's player has not done the tutorial: the boot opens the home and starts the steps of
