@@ -392,7 +392,7 @@ public partial class GameManager
 				return false;
 			}
 
-			cpu.timeOut = Application.internetReachability != NetworkReachability.NotReachable;
+			cpu.connected = Application.internetReachability != NetworkReachability.NotReachable;
 
 			switch (phase)
 			{

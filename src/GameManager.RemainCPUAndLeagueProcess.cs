@@ -814,7 +814,7 @@ public partial class GameManager : MonoBehaviour
         /// Setting true records the current tick and marks the last connect; setting false keeps
         /// the old tick, so isTimeOut keeps counting from the last true set.
         /// </summary>
-        public bool timeOut { set { this.tick = (this.lastConnect = value) ? Environment.TickCount : this.tick; } }
+        public bool connected { set { this.tick = (this.lastConnect = value) ? Environment.TickCount : this.tick; } }
         /// <summary>
         /// Time out comes 16000 ms after the tick. Environment.TickCount is in milliseconds and can
         /// wrap, and the subtraction is done in int.
