@@ -59,8 +59,8 @@ public class UnitDropIconList : MonoBehaviour
 			// Each group of five placed icons goes into a new horizontal row. The grouping counts
 			// only placed icons, so skipped zero counts use up no slots and each row but the last
 			// holds five icons.
-			int moudle						= iconCount++ % 5;
-			if (moudle == 0)
+			int column						= iconCount++ % 5;
+			if (column == 0)
 			{
 				// The previous row's grid is enabled again so it lays out its children. The last
 				// row depends only on this.uiGrid being re-enabled after the loop.
