@@ -211,9 +211,6 @@ public class ArenaListItem : LanguageUtil {
     foreach(var unit in TabItem.itemUnits){
       if(unit && unit._unit.id != 0){
         units.Add(unit._unit);
-        // Each real unit is followed by an empty Unit placeholder, so the window gets two entries
-        // per filled slot.
-        units.Add(new Unit());
       }
     }
     _mpb.cm.OpenNested1Window(CommonManager.CommonNestedWindowType.TeamConnectSkillDetail,
