@@ -192,7 +192,7 @@ namespace AssetBundleResource
 		/// <summary>シーズンのランキング: バイナリ(テキスト)か、一覧のプレハブ</summary>
 		public IEnumerator LoadLeagueRankingDatas(uint _seasonId, Action<List<LeagueRankingData>> _callback, Action<string> _failCallback)
 		{
-			return LoadDataCoroutine("leaguedatabin/leagueranking" + _seasonId, (UnityEngine.Object _asset) =>
+			return LoadDataCoroutine(ABRParams.leagueRankingDataListParams[0] + _seasonId, (UnityEngine.Object _asset) =>
 			{
 				if (_asset is TextAsset) { return ((TextAsset)_asset).text.ListJsonUtilityToObject<LeagueRankingData>(); }
 				LeagueRankingAsset asset = ((GameObject)_asset).GetComponent<LeagueRankingAsset>();

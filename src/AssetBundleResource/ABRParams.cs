@@ -135,7 +135,7 @@ namespace AssetBundleResource
 		public static readonly List<String> connectSkillParams = new List<String>{"unitdata/connectskill"};
 		public static readonly List<String> leagueLeagueDataParams = new List<String>{"leaguedatabin/leagueleague"};
 		public static readonly List<String> leagueParamDataParams = new List<String>{"leaguedatabin/leagueparamdata"};
-		public static readonly List<String> leagueRankingDataListParams = new List<String>{"leaguedatabin/leagueparamdata"};
+		public static readonly List<String> leagueRankingDataListParams = new List<String>{"leaguedatabin/leagueranking"};
 		public static readonly List<String> leagueResultBonusParams = new List<String>{"leaguedatabin/leagueresultbonus"};
 		public static readonly List<String> leagueSeasonDataParams = new List<String>{"leaguedatabin/leagueseasondata"};
 		/// <summary>
