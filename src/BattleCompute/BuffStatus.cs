@@ -588,22 +588,17 @@ namespace BattleCompute
 			spdUp.SetInstant(value);
 		}
 
-		/// <summary>
-		/// These three setters write to different effects than their names suggest:
-		/// InstantInvalidateAtk sets turnHeal, InstantInvalidateSklScrt sets invalidateAtk, and
-		/// InstantTurnHeal sets invalidateSklScrt.
-		/// </summary>
-		public void InstantInvalidateAtk(int value)
+		public void InstantTurnHeal(int value)
 		{
 			turnHeal.SetInstant(value);
 		}
 
-		public void InstantInvalidateSklScrt()
+		public void InstantInvalidateAtk()
 		{
 			invalidateAtk.SetInstant(true);
 		}
 
-		public void InstantTurnHeal()
+		public void InstantInvalidateSklScrt()
 		{
 			invalidateSklScrt.SetInstant(true);
 		}
