@@ -149,6 +149,8 @@ namespace MsgPack
 
 				return;
 			}
+
+			throw new NotSupportedException ();
 		}
 
 		/// <summary>

@@ -40,4 +40,12 @@ public class BoxingPackerTests
 		Assert.Throws<FormatException>(() => packer.Unpack(packed.Take(packed.Length - 1).ToArray()));
 		Assert.Throws<FormatException>(() => packer.Unpack(packed.Take(4).ToArray()));
 	}
+
+	[Fact]
+	public void RefusesAValueItHasNoFormFor()
+	{
+		var packer = new BoxingPacker();
+
+		Assert.Throws<NotSupportedException>(() => packer.Pack(new Dictionary<object, object> { { "list", new List<int> { 1 } } }));
+	}
 }
