@@ -163,7 +163,7 @@ public partial class GameManager : MonoBehaviour {
 							closeDialog => {
 								closeDialog();
 								ed.userInfo.ResetMissionHash();
-								ed.userInfo.Save(0);
+								ed.userInfo.Save();
 								SingleObject<SceneManager>.instance.LoadScene(
 									SceneList.SceneLocation,
 									!SingleObject<ExitGames.Client.MultiplayCode.MultiplayManager>.instance.IsHost ?

@@ -666,7 +666,7 @@ public class LeagueResultPageManager : ManagerPageBase
 														// cleared and saved so a stale hash is not sent
 														// again.
 														mpb.ed.userInfo.hash = string.Empty;
-														mpb.ed.userInfo.Save(0);
+														mpb.ed.userInfo.Save();
 													}
 												);
 											}
@@ -710,7 +710,7 @@ public class LeagueResultPageManager : ManagerPageBase
 			if (mm.IsHost)
 			{
 				//AutoSave
-				mpb.ed.userInfo.Save(0);
+				mpb.ed.userInfo.Save();
 			}
 
 			mm.ConnectStop();

@@ -329,7 +329,7 @@ public class NekobaaPageManager : ManagerPageBase
 
 		if (isSave)
 		{
-			ed.userInfo.Save(0);
+			ed.userInfo.Save();
 		}
 	}
 
@@ -752,7 +752,7 @@ public class NekobaaPageManager : ManagerPageBase
 						{
 							// The slot's filter is the same array object stored in
 							// pointShopFilter. Writing into attributeFilter therefore changes the
-							// saved user data directly, and Save(0) persists it.
+							// saved user data directly, and Save() persists it.
 							dataNekobaaContents.attributeFilter = nbpm.ed.userInfo.pointShopFilter[modeLabel];
 							info.InitAttributeButtons(dataNekobaaContents.attributeFilter);
 						}
@@ -784,7 +784,7 @@ public class NekobaaPageManager : ManagerPageBase
 					}
 					if (count > 0)
 					{
-						mpb.ed.userInfo.Save(0);
+						mpb.ed.userInfo.Save();
 					}
 				}
 			}

@@ -958,12 +958,12 @@ public class SceneManager : SingleObject<SceneManager> {
 					bool isConnect = false;
 					if (ed.ModifiedCharaTeamPvPData()) {
 						// The coroutine waits on both the success and error callbacks. Only a good
-						// status code commits the cache and saves slot 0.
+						// status code commits the cache and saves the player's slot.
 						nm.TeamPvP(ed.userInfo.playerData.u_chara_team_pvp,
 						           (Net.CommonData res) => {
 							if (NetworkManager.IsTeamMissionCostResponseOk((StatusCode)res.status_code)) {
 								ed.CacheCharaTeamPvPData();
-								ed.userInfo.Save(0);
+								ed.userInfo.Save();
 								ed.isMemberChange = false;
 							}
 							isConnect = true;
@@ -983,7 +983,7 @@ public class SceneManager : SingleObject<SceneManager> {
 					if(_nextTransit == TransitMode.Tower_Top || _nextTransit == TransitMode.Tower_ConfirmTeam) {
 						if (ed.ModifiedCharaTeamTowerData()) {
 							ed.CacheCharaTeamTowerData();
-							ed.userInfo.Save(0);
+							ed.userInfo.Save();
 							ed.isMemberChange = false;
 						}
 					}
@@ -1567,7 +1567,7 @@ public class SceneManager : SingleObject<SceneManager> {
 				(Net.CommonData res) => {
 					if (NetworkManager.IsTeamMissionCostResponseOk((StatusCode)res.status_code)) {
 						ed.CacheCharaTeamMissionData();
-						ed.userInfo.Save(0);
+						ed.userInfo.Save();
 						ed.isMemberChange = false;
 						isResult = true;
 					} else {
@@ -1623,7 +1623,7 @@ public class SceneManager : SingleObject<SceneManager> {
 					(Net.CommonData res) => {
 						if (NetworkManager.IsTeamMissionCostResponseOk((StatusCode)res.status_code)) {
 							ed.CacheCharaTeamMissionData();
-							ed.userInfo.Save(0);
+							ed.userInfo.Save();
 							ed.isMemberChange = false;
 							isResult = true;
 						} else {
@@ -1649,7 +1649,7 @@ public class SceneManager : SingleObject<SceneManager> {
 					(Net.CommonData res) => {
 						if (NetworkManager.IsTeamMissionCostResponseOk((StatusCode)res.status_code)) {
 							ed.CacheCharaTeamPvPData();
-							ed.userInfo.Save(0);
+							ed.userInfo.Save();
 							ed.isMemberChange = false;
 							isResult = true;
 						} else {
@@ -1673,7 +1673,7 @@ public class SceneManager : SingleObject<SceneManager> {
 					(Net.CommonData res) => {
 					if (NetworkManager.IsLeagueResponseOk((StatusCode)res.status_code)) {
 						ed.CacheCharaTeamLeagueData();
-						ed.userInfo.Save(0);
+						ed.userInfo.Save();
 						ed.isMemberChange = false;
 						isResult = true;
 					} else {

@@ -1027,7 +1027,6 @@ public class UserInfo {
 			isStaminaReserved = false;
 			playerData.u_status.stamina = (uint)reservedStamina;
 			playerData.u_status.stamina_recovery_time = (uint)reservedLastStaminaTime;
-			// This writes to saveSlot, unlike the default slot 0 used by most Save calls here.
 			Save( saveSlot );
 		}
 	}
@@ -1243,12 +1242,12 @@ public class UserInfo {
 		return userInfo;
 	}
 	
-	public void Save (int _slotId = 0)
+	public void Save (int? _slotId = null)
 	{
 		string userListAsXml = Serialize();
 		// This overwrites the slot's single entry with the whole serialized object. The default
-		// slot is 0 whatever saveSlot holds.
-		PlayerPrefs.SetString (ConvertSh256Hex("UserInfo", _slotId), userListAsXml);
+		// slot is the loaded one, saveSlot.
+		PlayerPrefs.SetString (ConvertSh256Hex("UserInfo", _slotId ?? saveSlot), userListAsXml);
 	}
 	
 	/// <summary>セーブスロットのデータを読み込んで返す</summary>
@@ -1265,10 +1264,11 @@ public class UserInfo {
 		}
 
 		// Missing or unreadable data falls back to a fresh profile. Reset writes it back through
-		// Save with the default slot 0.
+		// Save to this slot.
 		if( userInfo == null )
 		{
 			userInfo = new UserInfo();
+			userInfo.saveSlot = _slotId;
 			userInfo.Reset ();
 		}
 

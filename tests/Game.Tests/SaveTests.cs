@@ -35,6 +35,19 @@ public class SaveTests
 		Assert.Equal("client-key", loaded.ckey);
 	}
 
+	// A profile loaded from another slot (a fresh one, as its slot is empty) is saved back to that slot.
+	[Fact]
+	public void AProfileLoadedFromASlotIsSavedToThatSlot()
+	{
+		EngineHost.Reset();
+		UserInfo user = new UserInfo().Load(2);
+		user.playerId = 42;
+		user.Save();
+
+		Assert.Equal(string.Empty, PlayerPrefs.GetString(SaveKey, string.Empty));
+		Assert.Equal(42ul, new UserInfo().Load(2).playerId);
+	}
+
 	[Fact]
 	public void CorruptedSaveIsReplacedByAFreshProfile()
 	{
