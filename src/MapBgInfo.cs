@@ -163,7 +163,7 @@ public class MapBgInfo
 	/// </summary>
 	public static string GetPackingBinPath()
 	{
-		return "MapBgDataBin/" + GetPackingAssetName().ToLower();
+		return ("MapBgDataBin/" + GetPackingAssetName()).ToLower();
 	}
 
 	/// <summary>
