@@ -1542,10 +1542,10 @@ public partial class CommonPageManager : ManagerPageBase
 			// 「[(2D)」を基準に分割		
 			string[] splitAtFirst = text.Split(new string[]{ "[(2D)" }, System.StringSplitOptions.RemoveEmptyEntries);
 			
-			// Starts at 1 because the piece before the first "[(2D)" is never a texture name,
-			// though this also skips a name when the text begins with the marker, since
-			// RemoveEmptyEntries drops the empty leading piece and the name lands at index 0.
-			for (int i = 1; i < splitAtFirst.Length; i++) 
+			// Starts at 1 because the piece before the first "[(2D)" is never a texture name; when
+			// the text begins with the marker, RemoveEmptyEntries drops the empty leading piece and
+			// the first name is at index 0.
+			for (int i = text.StartsWith("[(2D)") ? 0 : 1; i < splitAtFirst.Length; i++) 
 			{
 				// Sprite画像の名前だけ取り出す
 				string newText = splitAtFirst[i].Split (new string[]{ "]" }, System.StringSplitOptions.RemoveEmptyEntries)[0];

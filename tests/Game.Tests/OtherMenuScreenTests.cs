@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static Frames;
@@ -33,6 +34,17 @@ public class OtherMenuScreenTests
 			Assert.Equal(ed.GetLanguageData("help_title_3_6"), help.title.text);
 			Assert.Equal(ed.GetLanguageData("help_text_3_6"), help.rootParent.GetComponentInChildren<UILabel>().text);
 
+			cm.pageManager.OnClickCloseOtherMenuHelpDescription();
+			RunUntil(() => cm.pageManager.transitMode == TransitMode.Common_In);
+			GameStart.Run(30);
+
+			// A help text that begins with a picture shows the picture, not its name as text.
+			SingleObject<ResourceManager>.instance.getLanguageString["help_text_3_6"] = "[(2D)help_picture]" + ed.GetLanguageData("help_text_3_6");
+			cm.OpenHelpPageDialog();
+			RunUntil(() => cm.pageManager.transitMode == TransitMode.Common_OtherMenu_HelpDescription);
+			GameStart.Run(2);
+			Assert.DoesNotContain("help_picture", help.rootParent.GetComponentsInChildren<UILabel>().Select(l => l.text));
+			Assert.NotNull(help.rootParent.GetComponentInChildren<UITexture>());
 			cm.pageManager.OnClickCloseOtherMenuHelpDescription();
 			RunUntil(() => cm.pageManager.transitMode == TransitMode.Common_In);
 			// The close leaves no back key of the help's: the next back key (the scene's fade sprite clear) leaves the fusion
