@@ -426,8 +426,8 @@ public class LeagueRewardItem : LanguageUtil {
 	}
 
 	/// <summary>
-	/// Frame overload. The badge is made only once, under whichever present icon first gets a
-	/// frame, and stays there when that icon is later reused.
+	/// Frame overload. The badge is made only once, under the first present icon that gets a
+	/// frame, and moves to the icon that shows the frame when the card is reused.
 	/// </summary>
 	private void SetRewardPresentIcon(int index, uint _frameId) {
 		// 該当するユニットアイコンを活性化する.
@@ -440,6 +440,8 @@ public class LeagueRewardItem : LanguageUtil {
 		this.presentIconBases[index].transform.parent = this.enabledRewardIconAnchor;
 		if(leagueRankingFrameBadge == null){
 			this.leagueRankingFrameBadge = ResourceManager.CreateObject<LeagueRankingFrameBadge>( this.leagueRankingFrameBadgePrefab, this.presentIconBases[index].transform );
+		}else{
+			this.leagueRankingFrameBadge.transform.SetParent( this.presentIconBases[index].transform, false );
 		}
 	}
 

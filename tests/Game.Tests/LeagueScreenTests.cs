@@ -122,6 +122,14 @@ public class LeagueScreenTests
 			Frames.RunUntil(() => lpm.transitMode == TransitMode.League_RewardRanking);
 			GameStart.Run(30);
 			Assert.Equal(new[] { "1位", "2～10位", "11～100位" }, RewardRows(lpm.dataPageLeagueRankingReward.scrollList));
+			// A card shown again for a band whose frame follows another prize puts the frame's badge on the frame's icon.
+			LeagueRewardItem card = lpm.dataPageLeagueRankingReward.scrollList.GetItems()[0].GetComponentInChildren<LeagueRewardItem>(true);
+			foreach ((int jewel, uint frame) in new[] { (0, 1u), (5, 2u) })
+			{
+				ExternalData.LeagueRewardInfo band = new ExternalData.LeagueRewardInfo(ExternalData.LeagueRewardInfo.RewardType.Ranking, "1", new LeagueReward { jewel = jewel }, 0, frame);
+				card.SetRankingRewardItem(new InfiniteScrollLeagueRankingRewardListItem.LeagueRankingReward(0, band));
+			}
+			Assert.Equal("icon_league_frame_2", card.leagueRankingFrameBadge.transform.parent.GetComponent<PresentIconBase>().iconSprite.spriteName);
 			lpm.OnClickLeagueRewardHeader_RewardTitle();
 			Frames.RunUntil(() => lpm.transitMode == TransitMode.League_RewardTitle);
 			GameStart.Run(30);
