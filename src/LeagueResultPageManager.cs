@@ -136,8 +136,8 @@ public class LeagueResultPageManager : ManagerPageBase
 	{
 		SingleObject<AudioManager>.instance.SE_UI_play(AudioManager.SE_Type.SE_SELECT, SingleObject<ExternalData>.instance.getSEVolume, false);
 
-		// The flag is tested inverted as written. Without tutorial-battle origin, this goes to the
-		// tutorial-battle mode.
+		// Until the league is open (the unlock page after the tutorial CPU battle opens it), Next
+		// goes on to the tutorial battle's page; with the league open it goes to the rewards.
 		if (!ed.isOpenLeagueFromTutorialBattle)
 		{
 			sm.TransitTo(TransitMode.LeagueResult_TutorialBattle);
