@@ -23,6 +23,9 @@ public class OtherMenuScreenTests
 			SceneManager sm = SingleObject<SceneManager>.instance;
 			sm.LoadScene(SceneList.SceneMix, TransitMode.Mix_Top);
 			RunUntil(() => sm.nowScene.scene == SceneList.SceneMix.ToString() && !sm.isTransiting);
+			// The scene's ten material slots, which the fusion page fills once its fade ends.
+			MixMaterialBoard board = Object.FindObjectOfType<MixPageManager>().dataPageMixTop.mixMaterialBoard;
+			for (int i = 0; i < 10; i++) { board.materialParentList.Add(new GameObject("Slot" + i).transform); }
 			Assert.Equal(ed.GetLanguageData("common_name_11"), stpm.labelContents.sceneLabel.text);
 			Assert.True(stpm.labelContents.helpButton.activeSelf);
 
